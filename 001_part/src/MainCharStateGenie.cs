@@ -1,0 +1,266 @@
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// Genie bonus state: deals three cards, then flies the character while the button is held, with a
+/// press giving a short downward burst; it ends by timer, landing, or landing on a police enemy.
+/// </summary>
+public class MainCharStateGenie : MainCharState
+{
+	private bool finished;
+
+	private bool succeeded;
+
+	private bool fallToFinish;
+
+	private bool startUpDownAnim;
+
+	private float currY;
+
+	private Transform nyan;
+
+	private AudioObject nyanMusic;
+
+	private bool burst;
+
+	private ParticleSystem keyWizardParticles;
+
+	private GameObject keyWizardGO;
+
+	private Transform AnchorParticlesWizard;
+
+	public override void OnStart()
+	{
+		if (!SaveObject.Get<Progress>().gumblerDone)
+		{
+			SaveObject.Get<Progress>().gumblerDone = true;
+			MainCharState.pup.WaitToDo(delegate
+			{
+				UI.GetPage("pop_tutoGumbler", true).Show(false, false);
+			}, 10, null, UpdatePhase.LATE);
+		}
+		MainCharState.myChar.ZoomTo(0.8f, 0.33f, 0f, Ease.OutQuad, -1f);
+		AudioController.Play("BB3_SFX_HoneyPot_Activate");
+		AudioController.Play("BB3_SFX_Wizard_Activate");
+		System.Collections.Generic.List<int> list = new System.Collections.Generic.List<int>
+		{
+			0,
+			1,
+			2
+		};
+		// index may never be 0, and each later index must differ from the one before it, so the
+		// first card's triple of values is never (0, 0, 0) with a repeat in a row.
+		int index = Random.Range(0, list.Count);
+		while (index == 0)
+		{
+			index = Random.Range(0, list.Count);
+		}
+		System.Collections.Generic.List<int> list2 = new System.Collections.Generic.List<int>
+		{
+			0,
+			1,
+			2
+		};
+		int index2 = Random.Range(0, list2.Count);
+		while (index2 == index)
+		{
+			index2 = Random.Range(0, list2.Count);
+		}
+		System.Collections.Generic.List<int> list3 = new System.Collections.Generic.List<int>
+		{
+			0,
+			1,
+			2
+		};
+		int index3 = Random.Range(0, list3.Count);
+		while (index3 == index2)
+		{
+			index3 = Random.Range(0, list3.Count);
+		}
+		GameObject gameObject = Puppet.instantiate("enemies/GenieCard", MainCharState.myChar.transform.position, null);
+		GenieCard component = gameObject.GetComponent<GenieCard>();
+		// The first card uses list3, list2 and list in reverse order of how their indices were
+		// chosen; removing the used entries afterwards makes each list give every value 0 to 2
+		// once across the three cards.
+		component.Begin(0, list3[index3], list2[index2], list[index]);
+		list3.RemoveAt(index3);
+		index3 = Random.Range(0, list3.Count);
+		list2.RemoveAt(index2);
+		index2 = Random.Range(0, list2.Count);
+		list.RemoveAt(index);
+		// After one removal each list has 2 entries, so the new indices are 0 or 1; after the
+		// second removal only index 0 is left for the third card.
+		index = Random.Range(0, list.Count);
+		GameObject gameObject2 = Puppet.instantiate("enemies/GenieCard", MainCharState.myChar.transform.position, null);
+		GenieCard component2 = gameObject2.GetComponent<GenieCard>();
+		component2.Begin(1, list3[index3], list2[index2], list[index]);
+		list3.RemoveAt(index3);
+		list2.RemoveAt(index2);
+		list.RemoveAt(index);
+		GameObject gameObject3 = Puppet.instantiate("enemies/GenieCard", MainCharState.myChar.transform.position, null);
+		GenieCard component3 = gameObject3.GetComponent<GenieCard>();
+		component3.Begin(2, list3[0], list2[0], list[0]);
+		// The normal click control is removed at once, and the genie controls are registered 10
+		// ticks later so the press that started the state does not count as flight input.
+		MainCharState.pup.UnRegisterControl("click");
+		MainCharState.pup.WaitToDo(new System.Action(this.RegisterControls), 10, "registerControls", UpdatePhase.LATE);
+		MainCharState.myChar.vY = 50f;
+		MainCharState.myChar.inNormalState = false;
+		// The state quits by itself after 300 ticks unless it ended earlier; OnFinish cancels this
+		// timer.
+		MainCharState.pup.WaitToDo(new System.Action(this.Finish), 300, "finishState", UpdatePhase.LATE);
+		MainCharState.myChar.repositionCam(new Vector2(MainCharState.myChar.defaultCamPos.x, 350f), 0.1f, Ease.OutQuad, 1.70158f, false);
+		MainCharState.myChar.playAnim("gumblerFly", true);
+		MainCharState.pup.WaitToDo(delegate
+		{
+			// The raised priority is set a tick after start and is not set inside OnStart itself.
+			this.priority = 1;
+		}, 1, null, UpdatePhase.LATE);
+		MainCharState.pup.WaitToDo(delegate
+		{
+			AudioController.Play("PercussionStinger_1");
+		}, 30, null, UpdatePhase.LATE);
+		this.AnchorParticlesWizard = MainCharState.myChar.transform.Find("AnchorParticlesWizard").transform;
+		this.keyWizardGO = Puppet.instantiate("enemies/99_misc/sparkleWizardParticler", null);
+		this.keyWizardGO.transform.parent = this.AnchorParticlesWizard;
+		this.keyWizardGO.transform.localPosition = Vector3.zero;
+		this.keyWizardGO.transform.localRotation = default(Quaternion);
+		this.keyWizardGO.SetActive(true);
+		this.keyWizardParticles = this.keyWizardGO.GetComponent<ParticleSystem>();
+		this.keyWizardParticles.Play();
+		GameHelper.instance.spawnParticles(MainCharState.myChar, "enemies/02_particles/GeniePart", 0f, 0f, 0f, 12f, false, 0f);
+		MainCharState.pup.WaitToDo(delegate
+		{
+			Puppet.instantiate("enemies/02_particles/GeniePartGummy", MainCharState.myChar.transform.position, null).GetComponent<EnemyVictim>().Start2(false);
+		}, 2, null, UpdatePhase.LATE);
+		base.OnStart();
+	}
+
+	private void RegisterControls()
+	{
+		MainCharState.pup.RegisterControl(InputPhase.PRESSED, ControllerButton.Gamepad_cross, new System.Action(this.GoUp), "click", 30, 15);
+		MainCharState.pup.RegisterControl(InputPhase.DOWN, ControllerButton.Gamepad_cross, new System.Action(this.ClickDown), "clickDown", 30, 15);
+	}
+
+	private void GoUp()
+	{
+		if (MainCharState.canControl && !this.burst && MainCharState.myChar.y < 3000f)
+		{
+			// Holding adds 4 times the time scale each tick; it is blocked during a burst and
+			// above a height of 3000.
+			MainCharState.myChar.vY += 4f * MainCharState.myChar.time.timeScale;
+		}
+	}
+
+	private void GoDownBurst()
+	{
+		if (MainCharState.canControl && MainCharState.myChar.y < 3000f)
+		{
+			MainCharState.myChar.vY -= 4f * MainCharState.myChar.time.timeScale;
+		}
+	}
+
+	private void ClickDown()
+	{
+		// A burst can only start when upward speed is below 2, so it cannot cut off a fast climb;
+		// it pushes down for 8 ticks and clears the burst flag after the same 8 ticks.
+		if (MainCharState.canControl && MainCharState.myChar.vY < 2f)
+		{
+			this.burst = true;
+			MainCharState.pup.SetLimitedUpdate(new System.Action(this.GoDownBurst), "GoingDownBurst", 8, UpdatePhase.ROUTINE, 0);
+			MainCharState.pup.WaitToDo(delegate
+			{
+				this.burst = false;
+			}, 8, "UnBurst", UpdatePhase.LATE);
+		}
+	}
+
+	public void Finish()
+	{
+		MainCharState.myChar.QuitSpecial();
+	}
+
+	public override void OnLand()
+	{
+		this.BounceOnGround();
+	}
+
+	public override void BounceOnGround()
+	{
+		MainCharState.myChar.midExplosion();
+		MainCharState.myChar.receiveVerticalBoost(GummyStats.flappyVertical * 0.66f, Random.Range(22, 26), false, true, 0f);
+		MainCharState.myChar.receiveHorizontalBoost(GummyStats.flappyHorizontal * 0.33f, 0.5f, true);
+		GameMaster.caller.Call("ClearFlappyGame");
+		this.Finish();
+	}
+
+	public override void OnClick()
+	{
+	}
+
+	public override void OnUpdate()
+	{
+		base.OnUpdate();
+		// Damping scales with time scale: at 1 the speed keeps 97% each tick, at 0 it is
+		// unchanged.
+		MainCharState.myChar.vY *= Mathf.Lerp(1f, 0.97f, MainCharState.myChar.time.timeScale);
+		// Tilts the character along its flight path with a fixed forward speed of 150; for example
+		// a vY of 150 gives a 45 degree nose-up angle.
+		Quaternion rotation = Quaternion.AngleAxis(Mathf.Atan2(MainCharState.myChar.vY, 150f) * 57.29578f, Vector3.forward);
+		MainCharState.myChar.transform.rotation = rotation;
+	}
+
+	public override void receiveVerticalBoost(float boost, float minBounce = 18f, bool isBigBoost = false, bool forceBoost = false, float bounceAbsorb = 0f)
+	{
+		if (forceBoost)
+		{
+			base.receiveVerticalBoost(boost, minBounce, isBigBoost, forceBoost, bounceAbsorb);
+		}
+	}
+
+	public override void OnLandOnGummy(BasicEnemy enem)
+	{
+		// Only police enemies end the flight; other enemies landed on are ignored.
+		if (enem.specialEffect == SpecialEnemyType.police)
+		{
+			this.OnLand();
+			base.OnLandOnGummy(enem);
+		}
+	}
+
+	public override void OnFinish()
+	{
+		MainCharState.myChar.ZoomTo(1f, 0.22f, 0f, Ease.OutQuad, -1f);
+		MainCharState.pup.UnRegisterControl("clickDown");
+		MainCharState.pup.CancelWaitToDo("finishState");
+		MainCharState.pup.CancelWaitToDo("registerControls");
+		MainCharState.myChar.repositionCam(MainCharState.myChar.defaultCamPos, 0.1f, Ease.OutQuad, 1.70158f, false);
+		// The exit speed is vY plus 30, clamped between 40 and 60; for example a vY of -20 gives
+		// 40 and a vY of 45 gives 60.
+		MainCharState.myChar.vY = Mathf.Min(Mathf.Max(MainCharState.myChar.vY + 30f, 40f), 60f);
+		GameHelper.instance.shaker.Shock(0.3f, new Vector2(100f, 100f), 16, 0.1f);
+		// Input is blocked for 6 ticks so a held button does not carry over into the normal state.
+		MainCharState.canControl = false;
+		MainCharState.pup.WaitToDo(delegate
+		{
+			MainCharState.canControl = true;
+		}, 6, null, UpdatePhase.LATE);
+		this.keyWizardParticles.Stop();
+		this.keyWizardGO.SetActive(false);
+		this.keyWizardGO.GetComponent<Puppet>().Pool();
+		GameHelper.instance.spawnParticles(MainChar.instance, "enemies/02_particles/GenieHand", 0f, 0f, -5f, 15f, false, 0f);
+		GameHelper.instance.spawnParticles(MainChar.instance, "enemies/02_particles/GeniePartHat", 0f, 0f, -5f, 15f, false, 0f);
+	}
+
+	public override void OnDoor()
+	{
+		base.OnDoor();
+	}
+
+	public override bool IsAnimOk(string anim)
+	{
+		return anim.Contains("gumbler");
+	}
+
+	private int timeNyan = 210;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// JUST PUT "public bool name;" INSIDE THIS SCRIPT
+public class ProgressBogus : MonoBehaviour
+{
+
+}

@@ -1,0 +1,27 @@
+using System;
+using UnityEngine;
+
+public class UIReacting : UIItem
+{
+	protected Action onFinishCallback;
+
+	protected bool interrupted;
+
+	/// <summary>
+	/// Callback is cleared before invoking so a callback that sets a new one is not wiped out.
+	/// </summary>
+	private void ReactionFinished()
+	{
+		if (onFinishCallback != null)
+		{
+			Action obj = onFinishCallback;
+			onFinishCallback = null;
+			obj();
+		}
+	}
+
+	private void Interrupted()
+	{
+		interrupted = true;
+	}
+}
