@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Debug = UnityEngine.Debug;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.Serialization;
 using DG.Tweening;
 using Chronos;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Events;
 using Object = UnityEngine.Object;
 
 public class PuppetMaster : MonoBehaviour

@@ -1,0 +1,100 @@
+// Stand-in for the Unity engine: renderers, materials and art. They draw nothing; they keep the
+// state that the code sets and reads.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        Material material_;
+        public bool enabled { get; set; } = true;
+        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+        public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public int sortingLayerID { get; set; }
+        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+        public Material sharedMaterial { get { return material_ ?? (material_ = new Material((Shader)null) { name = name }); } set { material_ = value; } }
+        public Material material { get { return sharedMaterial; } set { material_ = value; } }
+        public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material_ = value[0]; } }
+        public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+        public bool flipX { get; set; }
+        public bool flipY { get; set; }
+    }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+        public static int PropertyToID(string name) { return name.GetHashCode(); }
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> properties = new Dictionary<string, object>();
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; foreach (var p in source.properties) properties[p.Key] = p.Value; }
+        public Shader shader { get; set; }
+        public Color color { get; set; } = Color.white;
+        public Texture mainTexture { get; set; }
+        public Vector2 mainTextureOffset { get; set; }
+        public Vector2 mainTextureScale { get; set; } = Vector2.one;
+        public int renderQueue { get; set; }
+        public void SetColor(string name, Color value) { if (name == "_Color") color = value; else properties[name] = value; }
+        public Color GetColor(string name) { return name == "_Color" ? color : properties.TryGetValue(name, out var v) ? (Color)v : Color.clear; }
+        public void SetFloat(string name, float value) { properties[name] = value; }
+        public float GetFloat(string name) { return properties.TryGetValue(name, out var v) ? (float)v : 0f; }
+        public void SetInt(string name, int value) { properties[name] = (float)value; }
+        public int GetInt(string name) { return (int)GetFloat(name); }
+        public void SetTexture(string name, Texture value) { if (name == "_MainTex") mainTexture = value; else properties[name] = value; }
+        public Texture GetTexture(string name) { return name == "_MainTex" ? mainTexture : properties.TryGetValue(name, out var v) ? (Texture)v : null; }
+        public void SetVector(string name, Vector4 value) { properties[name] = value; }
+        public bool HasProperty(string name) { return properties.ContainsKey(name) || name == "_Color" || name == "_MainTex"; }
+        public void EnableKeyword(string keyword) { properties["kw:" + keyword] = true; }
+        public void DisableKeyword(string keyword) { properties.Remove("kw:" + keyword); }
+    }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; } = 1;
+        public virtual int height { get; set; } = 1;
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D() { }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; set; } = new Texture2D();
+        public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
+        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width, rect.height, 0)); } }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public bool isPaused { get; private set; }
+        public bool isStopped { get { return !isPlaying && !isPaused; } }
+        public float time { get; set; }
+        public int particleCount { get; private set; }
+        public void Play() { Play(true); }
+        public void Play(bool withChildren) { isPlaying = true; isPaused = false; }
+        public void Stop() { Stop(true); }
+        public void Stop(bool withChildren) { isPlaying = false; isPaused = false; }
+        public void Pause() { Pause(true); }
+        public void Pause(bool withChildren) { if (isPlaying) { isPlaying = false; isPaused = true; } }
+        public void Clear() { Clear(true); }
+        public void Clear(bool withChildren) { particleCount = 0; }
+        public void Emit(int count) { particleCount += count; }
+    }
+}
