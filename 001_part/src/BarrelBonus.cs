@@ -118,8 +118,8 @@ public class BarrelBonus : BasicSimpleEntity
         // The base update is replaced; update2 (LATE1) sets velocities before update (LATE2)
         // applies them.
         pup.SetUpdate(null,"mainUpdate");
-        pup.SetUpdate(update, "mainUpdateBARREL", UpdatePhase.LATE2, 2);
-        pup.SetUpdate(update2, "mainUpdateBARREL2", UpdatePhase.LATE1, 2);
+        pup.SetUpdate(update, "mainUpdateBARREL", UpdatePhase.Update, 2);
+        pup.SetUpdate(update2, "mainUpdateBARREL2", UpdatePhase.Late, 2);
     }
 
     void onUnBarrel(){

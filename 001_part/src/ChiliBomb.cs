@@ -29,13 +29,13 @@ public class ChiliBomb : Fairy
 
 		// Switches the game into the white ending-animation state until atDestination restores
 		// normal play.
-		PuppetMaster.gameState = GameState.animEndingWhite;
+		PuppetMaster.gameState = GameState.PlayAlternative;
 
 		transform.Translate(0, 0, -100);
 
 		// Once the game-over state takes over, the homing update is cleared after a delay of 15 so
 		// the bomb stops moving.
-		PuppetMaster.GetStaticPuppet(GameState.gameOver).WaitToDo(()=>{
+		PuppetMaster.GetStaticPuppet(GameState.PlayAlternative).WaitToDo(()=>{
 			pup.SetUpdate(null, "mainUpdate");
 		}, 15);
 
@@ -105,7 +105,7 @@ public class ChiliBomb : Fairy
 
 		pup.Pool();
 
-		PuppetMaster.gameState = GameState.game;
+		PuppetMaster.gameState = GameState.Play;
 	}
 
 	protected override void OnLaunch()

@@ -109,9 +109,9 @@ public class ChipmunkBonus : BasicSimpleEntity
 		}, 15);
 		base.OnInstantiate();
 		// The default update is replaced with the two barrel updates.
-		pup.SetUpdate(null, "mainUpdate", UpdatePhase.FIXED_UPDATE);
-		pup.SetUpdate(update, "mainUpdateBARREL", UpdatePhase.POST_LATE_UPDATE, 2);
-		pup.SetUpdate(update2, "mainUpdateBARREL2", UpdatePhase.LATE_UPDATE, 2);
+		pup.SetUpdate(null, "mainUpdate", UpdatePhase.Fixed);
+		pup.SetUpdate(update, "mainUpdateBARREL", UpdatePhase.Update, 2);
+		pup.SetUpdate(update2, "mainUpdateBARREL2", UpdatePhase.Late, 2);
 	}
 
 	private void onUnBarrel()

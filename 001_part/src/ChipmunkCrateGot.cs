@@ -360,8 +360,8 @@ public class ChipmunkCrateGot : BasicSimpleEntity
 
 		// Replaces the escort update with falling physics before and after the main update.
 		pup.SetUpdate(null, "mainUpdate");
-		pup.SetUpdate(FallUpdate, "mainUpdateBARREL", UpdatePhase.BEFORE, 2);
-		pup.SetUpdate(update2, "mainUpdateBARREL2", UpdatePhase.AFTER, 2);
+		pup.SetUpdate(FallUpdate, "mainUpdateBARREL", UpdatePhase.Update, 2);
+		pup.SetUpdate(update2, "mainUpdateBARREL2", UpdatePhase.Late, 2);
 	}
 
 	void OnPool()

@@ -33,9 +33,9 @@ public class FireworkParticle : PhysicalParticle {
         canExplode = false;
         transform.rotation = Quaternion.Euler(0f,0f,Random.Range(0,-30));
 
-        pup.SetUpdate(update, "update", UpdatePhase.afterGettingInput, 0);
+        pup.SetUpdate(update, "update", UpdatePhase.Update, 0);
         // Bursts on its own after 80 ticks if nothing else set it off first.
-        pup.WaitToDo(explode, 80, "explode", UpdatePhase.afterApplication, 0);
+        pup.WaitToDo(explode, 80, "explode", UpdatePhase.Fixed, 0);
         // The proximity check stays off for the first 10 ticks, so a rocket launched near the
         // player flies before bursting.
         pup.WaitToDo(()=>{canExplode=true;}, 10);
@@ -62,7 +62,7 @@ public class FireworkParticle : PhysicalParticle {
         rend.enabled = false;
         pup.WaitToDo(pup.Pool, 35);
         pSys.Stop();
-        pup.SetUpdate(null, "update", UpdatePhase.afterGettingInput, 0);
+        pup.SetUpdate(null, "update", UpdatePhase.Update, 0);
         // Cancels the timed burst so it cannot fire after this one.
         pup.CancelWaitToDo("explode");
         Explosion temp = Puppet.instantiate("MainCharEffects/ExplosionFirework", transform.position).GetComponent<Explosion>();

@@ -73,10 +73,10 @@ public static class GameMaster {
 		// lastState is what Resume restores, so it must be captured before the state becomes
 		// paused.
 		lastState = PuppetMaster.gameState;
-		PuppetMaster.gameState = GameState.paused;
+		PuppetMaster.gameState = GameState.Paused;
 	}
 	public static void Resume() {
-		if (PuppetMaster.gameState == GameState.paused) {
+		if (PuppetMaster.gameState == GameState.Paused) {
 			// paused clears only after the delay while state switches at once, so a Pause during
 			// that window is still refused.
 			PuppetMaster.WaitToDo(() => {

@@ -278,7 +278,7 @@ public class LastBoss : Base
 	internal void GetHurtByChili()
 	{
 		// The chili rescue flag clears 10 updates later in the late phase.
-		pup.WaitToDo(() => MainChar.instance.savedByChili2 = false, 10, null, UpdatePhase.LATE);
+		pup.WaitToDo(() => MainChar.instance.savedByChili2 = false, 10, null, UpdatePhase.Late);
 		MainChar.instance.bigExplosion();
 
 		if (killed)

@@ -71,7 +71,7 @@ public class LevelEventMonitor
         helper = GameHelper.instance;
         CloudSkyPosition = GameObject.Find("LevelMover/SkyCloudsCottonCandy").transform.GetComponent<BGPane>();
 
-        PuppetMaster.SetUpdate(update, "levelUpdate", GameState.Playing, 0);
+        PuppetMaster.SetUpdate(update, "levelUpdate", GameState.Play, 0);
         GameMaster.caller.Listen("nextDoor0", onNextDoor);
         GameMaster.caller.Listen("midDoor", onDoorBroken);
         GameMaster.caller.Listen("exitFloorSimple", changeZone);
@@ -90,13 +90,13 @@ public class LevelEventMonitor
 
     void onDoorBroken()
     {
-        PuppetMaster.SetUpdate(update, "levelUpdate", GameState.Playing, 0);
+        PuppetMaster.SetUpdate(update, "levelUpdate", GameState.Play, 0);
         GameHelper.instance.spawnerBasic.RetardSpecials();
     }
 
     void onNextDoor()
     {
-        PuppetMaster.SetUpdate(null, "levelUpdate", GameState.Playing, 0);
+        PuppetMaster.SetUpdate(null, "levelUpdate", GameState.Play, 0);
     }
 
     void update()
@@ -306,7 +306,7 @@ public class LevelEventMonitor
         MainChar.instance.skyPosY = 4312;
         CloudSkyPosition.initialY = MainChar.instance.skyPosY - 200;
         Cameraman.inst.maxY = MainChar.instance.skyPosY - 1200;
-        PuppetMaster.SetUpdate(update, "levelUpdate", GameState.Playing, 0);
+        PuppetMaster.SetUpdate(update, "levelUpdate", GameState.Play, 0);
     }
 
     internal void TurnOff()

@@ -123,7 +123,7 @@ public partial class MainChar : BasicSimpleEntity
 	public void EaseThroughCake()
 	{
 		this.cakeRemoveSlow = 0.5f;
-		this.pup.SetUpdate(new Action(this.cakeRemoveSlowUpdate), "updateRemoveSlow", UpdatePhase.UP, 0);
+		this.pup.SetUpdate(new Action(this.cakeRemoveSlowUpdate), "updateRemoveSlow", UpdatePhase.Update, 0);
 	}
 
 	private void cakeRemoveSlowUpdate()
@@ -132,14 +132,14 @@ public partial class MainChar : BasicSimpleEntity
 		if (this.cakeRemoveSlow <= 0f)
 		{
 			this.cakeRemoveSlow = 0f;
-			this.pup.SetUpdate(null, "updateRemoveSlow", UpdatePhase.UP, 0);
+			this.pup.SetUpdate(null, "updateRemoveSlow", UpdatePhase.Update, 0);
 		}
 	}
 
 	public void EaseThroughCake2(float p)
 	{
 		this.cakeRemoveSlow = p;
-		this.pup.SetUpdate(new Action(this.cakeRemoveSlowUpdate), "updateRemoveSlow", UpdatePhase.UP, 0);
+		this.pup.SetUpdate(new Action(this.cakeRemoveSlowUpdate), "updateRemoveSlow", UpdatePhase.Update, 0);
 	}
 
 	private void rekindle(bool onStomp = false)
@@ -158,7 +158,7 @@ public partial class MainChar : BasicSimpleEntity
 			this.pup.WaitToDo(delegate
 			{
 				this.savedByChili = false;
-			}, 2, null, UpdatePhase.UPLATE, 0);
+			}, 2, null, UpdatePhase.Fixed, 0);
 		}
 		GameMaster.canControl = true;
 		this.BeginStompControl();
@@ -181,16 +181,16 @@ public partial class MainChar : BasicSimpleEntity
 		// After finished2 the second speed update is used instead of the normal one.
 		if (this.finished2)
 		{
-			this.pup.SetUpdate(new Action(this.speedUpdate2), "SpeedUpdate", UpdatePhase.DUP, 0);
+			this.pup.SetUpdate(new Action(this.speedUpdate2), "SpeedUpdate", UpdatePhase.Late, 0);
 		}
 		else
 		{
-			this.pup.SetUpdate(new Action(this.speedUpdate), "SpeedUpdate", UpdatePhase.DUP, 0);
+			this.pup.SetUpdate(new Action(this.speedUpdate), "SpeedUpdate", UpdatePhase.Late, 0);
 		}
-		PuppetMaster.SetUpdate(null, "justToBeSure", GameState.INGAME, 0, UpdatePhase.UP);
-		this.pup.SetUpdate(new Action(this.BaseUpdate), "baseUpdate", UpdatePhase.DUP, 0);
-		this.pup.SetUpdate(null, "gravityUpdate", UpdatePhase.UP, 0);
-		this.pup.SetUpdate(null, "patchMeUp", UpdatePhase.UP, 0);
+		PuppetMaster.SetUpdate(null, "justToBeSure", GameState.Play, 0, UpdatePhase.Update);
+		this.pup.SetUpdate(new Action(this.BaseUpdate), "baseUpdate", UpdatePhase.Late, 0);
+		this.pup.SetUpdate(null, "gravityUpdate", UpdatePhase.Update, 0);
+		this.pup.SetUpdate(null, "patchMeUp", UpdatePhase.Update, 0);
 		if (onStomp)
 		{
 			this.centerBurritoForCake(0.5f);
@@ -201,7 +201,7 @@ public partial class MainChar : BasicSimpleEntity
 		}
 		MissionMaster2.Call("launch");
 		AudioController.UnpauseMusic(0f);
-		PuppetMaster.GetStaticPuppet(GameState.MENUS).SetUpdate(new Action(this.BeSureLa), "BeSure", UpdatePhase.UP, 0);
+		PuppetMaster.GetStaticPuppet(GameState.Generic).SetUpdate(new Action(this.BeSureLa), "BeSure", UpdatePhase.Update, 0);
 	}
 
 	public void tryChili()
@@ -211,7 +211,7 @@ public partial class MainChar : BasicSimpleEntity
 		this.pup.WaitToDo(delegate
 		{
 			GameMaster.caller.Call("balayeuseCapote2");
-		}, 120, null, UpdatePhase.UPLATE, 0);
+		}, 120, null, UpdatePhase.Fixed, 0);
 		GameHelper.instance.GameEndCutsceneAfterChili();
 	}
 
@@ -223,7 +223,7 @@ public partial class MainChar : BasicSimpleEntity
 		if (!GameHelper.instance.canFinish)
 		{
 			this.pup.Listen("canFinish", new Action(this.CompileRunMaybe));
-			GameMaster.allPlaysPuppet.WaitToDo(new Action(this.CompileRunMaybe), 300, "safeguard", UpdatePhase.UPLATE, 0);
+			GameMaster.allPlaysPuppet.WaitToDo(new Action(this.CompileRunMaybe), 300, "safeguard", UpdatePhase.Fixed, 0);
 			return;
 		}
 		this.isDeadDefinitive = true;
@@ -232,7 +232,7 @@ public partial class MainChar : BasicSimpleEntity
 		{
 			return;
 		}
-		PuppetMaster.GetStaticPuppet(GameState.MENUS).SetUpdate(null, "BeSure", UpdatePhase.UP, 0);
+		PuppetMaster.GetStaticPuppet(GameState.Generic).SetUpdate(null, "BeSure", UpdatePhase.Update, 0);
 		this.debriefing = true;
 		Debrief.inst.willShowBestDist = false;
 		FPI.inst.previousGold = (long)SaveObject.Get<Progress>().golds;
@@ -274,7 +274,7 @@ public partial class MainChar : BasicSimpleEntity
 		{
 			// Delayed by one queued step unless a new rift was unlocked, where the debrief shows
 			// at once.
-			this.pup.WaitToDo(new Action(Debrief.inst.ShowDebrief), 0, "DebriefShow", UpdatePhase.UPLATE, 0);
+			this.pup.WaitToDo(new Action(Debrief.inst.ShowDebrief), 0, "DebriefShow", UpdatePhase.Fixed, 0);
 		}
 		if (!GameMaster.playerStats.specialEvents.Contains(SpecialEvent.FinishedGame) && LastBoss.instance == null)
 		{
@@ -292,7 +292,7 @@ public partial class MainChar : BasicSimpleEntity
 			this.CompileRun();
 			return;
 		}
-		GameMaster.allPlaysPuppet.WaitToDo(new Action(this.CompileRunEnd), 300, "safeguard2", UpdatePhase.UPLATE, 0);
+		GameMaster.allPlaysPuppet.WaitToDo(new Action(this.CompileRunEnd), 300, "safeguard2", UpdatePhase.Fixed, 0);
 	}
 
 	private void CompileRunEnd()
@@ -509,7 +509,7 @@ public partial class MainChar : BasicSimpleEntity
 		this.pup.WaitToDo(delegate
 		{
 			base.ZoomTo(1.2f, time, 0.5f, Ease.OutQuart, -1f);
-		}, 3, null, UpdatePhase.UPLATE, 0);
+		}, 3, null, UpdatePhase.Fixed, 0);
 		this.centerBurrito22(0.5f, Ease.OutQuad);
 	}
 
@@ -519,7 +519,7 @@ public partial class MainChar : BasicSimpleEntity
 		this.pup.WaitToDo(delegate
 		{
 			base.ZoomTo(1.3f, time, 0.5f, Ease.OutQuart, -1f);
-		}, 3, null, UpdatePhase.UPLATE, 0);
+		}, 3, null, UpdatePhase.Fixed, 0);
 		this.centerBurrito2(0.5f, Ease.OutQuad);
 	}
 
@@ -529,7 +529,7 @@ public partial class MainChar : BasicSimpleEntity
 		this.pup.WaitToDo(delegate
 		{
 			base.ZoomTo(1.3f, time, 0.5f, Ease.OutQuart, 0f);
-		}, 3, null, UpdatePhase.UPLATE, 0);
+		}, 3, null, UpdatePhase.Fixed, 0);
 		this.repositionCam(new Vector2(500f, 1100f), 1f, Ease.OutQuad, 1.70158f, false);
 	}
 
@@ -542,7 +542,7 @@ public partial class MainChar : BasicSimpleEntity
 		GameMaster.allPlaysPuppet.WaitToDo(delegate
 		{
 			base.ZoomTo2(1.2f, time, 0.5f, Ease.OutQuart, -1f);
-		}, 3, null, UpdatePhase.UPLATE, 0);
+		}, 3, null, UpdatePhase.Fixed, 0);
 		this.centerBurrito20(time, Ease.OutQuad);
 	}
 
@@ -583,7 +583,7 @@ public partial class MainChar : BasicSimpleEntity
 			MainCharState.canControl = false;
 		}
 		this.generalSpeed = 0f;
-		this.pup.SetUpdate(null, "mainUpdate", UpdatePhase.UP, 0);
+		this.pup.SetUpdate(null, "mainUpdate", UpdatePhase.Update, 0);
 	}
 
 	internal void receiveStompBoost(float stompToGive, BasicEnemy enemy = null)
@@ -699,7 +699,7 @@ public partial class MainChar : BasicSimpleEntity
 			this.pup.WaitToDo(delegate
 			{
 				this.lastSpawnedCurrency = false;
-			}, 2, null, UpdatePhase.UPLATE, 0);
+			}, 2, null, UpdatePhase.Fixed, 0);
 		}
 		// Tier values are the ground gummy money table scaled by rising factors, from 0.8 for the
 		// first entry up to 3.85 for the ninth, and truncated to int.
@@ -831,7 +831,7 @@ public partial class MainChar : BasicSimpleEntity
 			this.pup.WaitToDo(delegate
 			{
 				this.ZoomTo((!GameHelper.instance.isEnding) ? this.regularZoom : 1.01f, 0.35f, 0f, Ease.OutQuad, -1f);
-			}, 5, null, UpdatePhase.UPLATE, 0);
+			}, 5, null, UpdatePhase.Fixed, 0);
 		}
 		// Very low exits, below y -600, skip the break effect, money and slow-mo.
 		if (this.y < -600f)
@@ -839,7 +839,7 @@ public partial class MainChar : BasicSimpleEntity
 			return;
 		}
 		base.SlowMoInstant(0.1f, 4, 0.1f);
-		this.pup.WaitToDo(new Action(this.exitDoor2), 30, null, UpdatePhase.UPLATE, 0);
+		this.pup.WaitToDo(new Action(this.exitDoor2), 30, null, UpdatePhase.Fixed, 0);
 		GameObject gameObject;
 		if (GameHelper.instance.riftLevel <= 0)
 		{
@@ -887,7 +887,7 @@ public partial class MainChar : BasicSimpleEntity
 		this.pup.SetLimitedUpdate(delegate
 		{
 			this.generalSpeed = Mathf.Max(FieldStats.speedNeededToGothroughLastDoor, this.generalSpeed);
-		}, "vX Steady", 1, UpdatePhase.UP, 0);
+		}, "vX Steady", 1, UpdatePhase.Update, 0);
 	}
 
 	public bool savedByChili;

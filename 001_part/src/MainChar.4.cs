@@ -19,7 +19,7 @@ public partial class MainChar : BasicSimpleEntity
     public Vector2 defaultCamPos = new Vector2(200, 550);
     public float gravity = 1.19f;
     private bool ropePhase1 = true;
-    GameState previousState = GameState.initial;
+    GameState previousState = GameState.None;
     public bool isLaunching = true;
     private int fallStompingMaxSpeed = 45;
     public float regularZoom = 1f;
@@ -114,7 +114,7 @@ public partial class MainChar : BasicSimpleEntity
             alreadyParticling = true;
             // Named waits are assumed to replace earlier ones with the same key, which pushes the
             // stop back each frame while carving goes on.
-            pup.WaitToDo(() => { alreadyParticling = false; }, 0, null, UpdatePhase.SPECIAL1);
+            pup.WaitToDo(() => { alreadyParticling = false; }, 0, null, UpdatePhase.Update);
             pup.WaitToDo(() =>
             {
                 for (int i = 6; i-- > 0;)
@@ -310,15 +310,15 @@ public partial class MainChar : BasicSimpleEntity
             pup.WaitToDo(() =>
             {
                 endOfRound("lastBoss" + (killed ? "Killed" : ""));
-            }, 70, null, UpdatePhase.SPECIAL1);
-            pup.SetUpdate(speedUpdate, "SpeedUpdate", UpdatePhase.SPECIAL2);
+            }, 70, null, UpdatePhase.Update);
+            pup.SetUpdate(speedUpdate, "SpeedUpdate", UpdatePhase.Late);
         }
     }
 
     public void ResumeSpeedUpdate()
     {
         Debug.Log("Resume");
-        pup.SetUpdate(speedUpdate, "SpeedUpdate", UpdatePhase.SPECIAL2);
+        pup.SetUpdate(speedUpdate, "SpeedUpdate", UpdatePhase.Late);
     }
 
     private void burstStompBoucane()

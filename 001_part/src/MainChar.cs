@@ -434,7 +434,7 @@ public partial class MainChar : BasicSimpleEntity
     private void ShowCrit()
     {
         AudioController.Play("PPG_SFX_Crit");
-        PuppetMaster.GetStaticPuppet(GameState.Game).WaitToDo(() =>
+        PuppetMaster.GetStaticPuppet(GameState.Play).WaitToDo(() =>
             {
                 Puppet.instantiate("ui/crit",
                     transform.position + new Vector3(125, -25, .1f)).transform.parent =
@@ -487,7 +487,7 @@ public partial class MainChar : BasicSimpleEntity
             GameMaster.allPlaysPuppet.Tween(
                 "time",
                 clock.DOTimeScale(timeScale, timeFadeIn)
-                    .OnComplete(() => PuppetMaster.gameState = GameState.Menu)
+                    .OnComplete(() => PuppetMaster.gameState = GameState.Generic)
             );
             return;
         }

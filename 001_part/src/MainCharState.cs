@@ -75,14 +75,14 @@ public class MainCharState
         myChar.attackedSomeone = false;
         myChar.groundHeightMod = 0f;
         myChar.myColl.offset = Vector2.zero;
-        pup.SetUpdate(OnUpdate, "currentUpdate", UpdatePhase.SPECIAL1);
+        pup.SetUpdate(OnUpdate, "currentUpdate", UpdatePhase.Update);
         pup.CancelWaitToDo("prevVY");
         pup.CancelWaitToDo("showPineRockets");
         pup.SetUpdate(null, "displayUpdate");
-        pup.RegisterControl(InputPhase.STARTED, ControllerButton.GAME, OnClickInside, "click");
+        pup.RegisterControl(InputPhase.ButtonDown, ControllerButton.MOUSE, OnClickInside, "click");
         if (myChar.isPollo || myChar.isBeast)
         {
-            pup.RegisterControl(InputPhase.ENDED, ControllerButton.GAME, myChar.Unclick, "unclick");
+            pup.RegisterControl(InputPhase.ButtonUp, ControllerButton.MOUSE, myChar.Unclick, "unclick");
         }
         if (myChar.shadow)
         {

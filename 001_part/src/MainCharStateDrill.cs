@@ -104,8 +104,8 @@ public class MainCharStateDrill : MainCharState
 
     void RegisterControls()
     {
-        pup.RegisterControl(InputPhase.press, ControllerButton.touchAll, GoDown, "click", 30, 15);
-        pup.RegisterControl(InputPhase.down, ControllerButton.touchAll, ClickDown, "clickDown", 30, 15);
+        pup.RegisterControl(InputPhase.Button, ControllerButton.MOUSE, GoDown, "click", 30, 15);
+        pup.RegisterControl(InputPhase.ButtonDown, ControllerButton.MOUSE, ClickDown, "clickDown", 30, 15);
     }
 
     private void WormAppears()
@@ -186,7 +186,7 @@ public class MainCharStateDrill : MainCharState
         if (canControl && myChar.y < -575 && myChar.vY > -2)
         {
             burst = true;
-            pup.SetLimitedUpdate(GoDownBurst, "GoingDownBurst", 8, phase: UpdatePhase.currentPhase);
+            pup.SetLimitedUpdate(GoDownBurst, "GoingDownBurst", 8, phase: UpdatePhase.Update);
             pup.WaitToDo(() => { burst = false; }, 8, "UnBurst");
         }
     }

@@ -64,7 +64,7 @@ public class MainCharStateEnding : MainCharState
         MainChar.instance.playAnim("finishOnGroundSlide", true);
         MainChar.instance.activateBoucaneFinishSlide();
         pup.SetUpdate(Slide, "Slide", group: 1);
-        pup.SetUpdate(myChar.speedUpdate, "SpeedUpdate", UpdatePhase.lateUpdate, 1);
+        pup.SetUpdate(myChar.speedUpdate, "SpeedUpdate", UpdatePhase.Late, 1);
         AudioController.PauseMusic(2f);
         if (!SaveObject.Get<Progress>().reachedBag)
         {

@@ -26,7 +26,7 @@ public class MainCharStateFlappy : MainCharState
 		MainCharState.pup.WaitToDo(delegate
 		{
 			MissionMaster2.Call("inGumdalf");
-		}, 1, null, UpdatePhase.LATE);
+		}, 1, null, UpdatePhase.Late);
 		AudioController.Play("BB3_SFX_Wizard_Activate");
 		this.AnchorParticlesWizard = MainCharState.myChar.transform.Find("AnchorParticlesWizard").transform;
 		this.keyWizardGO = Puppet.instantiate("enemies/99_misc/sparkleWizardParticler", null);
@@ -57,11 +57,11 @@ public class MainCharStateFlappy : MainCharState
 			MainCharState.pup.WaitToDo(delegate
 			{
 				UI.GetPage("pop_tutoFlappy", true).Show(false, false);
-			}, 15, null, UpdatePhase.LATE);
+			}, 15, null, UpdatePhase.Late);
 			MainCharState.pup.WaitToDo(delegate
 			{
 				MainCharState.myChar.GetStar("FirstFlappyHit", 0);
-			}, 20, null, UpdatePhase.LATE);
+			}, 20, null, UpdatePhase.Late);
 		}
 	}
 
@@ -134,7 +134,7 @@ public class MainCharStateFlappy : MainCharState
 			MainCharState.pup.WaitToDo(delegate
 			{
 				this.canClick = true;
-			}, 6, "flapCooldown", UpdatePhase.LATE);
+			}, 6, "flapCooldown", UpdatePhase.Late);
 		}
 	}
 

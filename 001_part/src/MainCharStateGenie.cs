@@ -37,7 +37,7 @@ public class MainCharStateGenie : MainCharState
 			MainCharState.pup.WaitToDo(delegate
 			{
 				UI.GetPage("pop_tutoGumbler", true).Show(false, false);
-			}, 10, null, UpdatePhase.LATE);
+			}, 10, null, UpdatePhase.Late);
 		}
 		MainCharState.myChar.ZoomTo(0.8f, 0.33f, 0f, Ease.OutQuad, -1f);
 		AudioController.Play("BB3_SFX_HoneyPot_Activate");
@@ -103,23 +103,23 @@ public class MainCharStateGenie : MainCharState
 		// The normal click control is removed at once, and the genie controls are registered 10
 		// ticks later so the press that started the state does not count as flight input.
 		MainCharState.pup.UnRegisterControl("click");
-		MainCharState.pup.WaitToDo(new System.Action(this.RegisterControls), 10, "registerControls", UpdatePhase.LATE);
+		MainCharState.pup.WaitToDo(new System.Action(this.RegisterControls), 10, "registerControls", UpdatePhase.Late);
 		MainCharState.myChar.vY = 50f;
 		MainCharState.myChar.inNormalState = false;
 		// The state quits by itself after 300 ticks unless it ended earlier; OnFinish cancels this
 		// timer.
-		MainCharState.pup.WaitToDo(new System.Action(this.Finish), 300, "finishState", UpdatePhase.LATE);
+		MainCharState.pup.WaitToDo(new System.Action(this.Finish), 300, "finishState", UpdatePhase.Late);
 		MainCharState.myChar.repositionCam(new Vector2(MainCharState.myChar.defaultCamPos.x, 350f), 0.1f, Ease.OutQuad, 1.70158f, false);
 		MainCharState.myChar.playAnim("gumblerFly", true);
 		MainCharState.pup.WaitToDo(delegate
 		{
 			// The raised priority is set a tick after start and is not set inside OnStart itself.
 			this.priority = 1;
-		}, 1, null, UpdatePhase.LATE);
+		}, 1, null, UpdatePhase.Late);
 		MainCharState.pup.WaitToDo(delegate
 		{
 			AudioController.Play("PercussionStinger_1");
-		}, 30, null, UpdatePhase.LATE);
+		}, 30, null, UpdatePhase.Late);
 		this.AnchorParticlesWizard = MainCharState.myChar.transform.Find("AnchorParticlesWizard").transform;
 		this.keyWizardGO = Puppet.instantiate("enemies/99_misc/sparkleWizardParticler", null);
 		this.keyWizardGO.transform.parent = this.AnchorParticlesWizard;
@@ -132,14 +132,14 @@ public class MainCharStateGenie : MainCharState
 		MainCharState.pup.WaitToDo(delegate
 		{
 			Puppet.instantiate("enemies/02_particles/GeniePartGummy", MainCharState.myChar.transform.position, null).GetComponent<EnemyVictim>().Start2(false);
-		}, 2, null, UpdatePhase.LATE);
+		}, 2, null, UpdatePhase.Late);
 		base.OnStart();
 	}
 
 	private void RegisterControls()
 	{
-		MainCharState.pup.RegisterControl(InputPhase.PRESSED, ControllerButton.Gamepad_cross, new System.Action(this.GoUp), "click", 30, 15);
-		MainCharState.pup.RegisterControl(InputPhase.DOWN, ControllerButton.Gamepad_cross, new System.Action(this.ClickDown), "clickDown", 30, 15);
+		MainCharState.pup.RegisterControl(InputPhase.Button, ControllerButton.MOUSE, new System.Action(this.GoUp), "click", 30, 15);
+		MainCharState.pup.RegisterControl(InputPhase.ButtonDown, ControllerButton.MOUSE, new System.Action(this.ClickDown), "clickDown", 30, 15);
 	}
 
 	private void GoUp()
@@ -167,11 +167,11 @@ public class MainCharStateGenie : MainCharState
 		if (MainCharState.canControl && MainCharState.myChar.vY < 2f)
 		{
 			this.burst = true;
-			MainCharState.pup.SetLimitedUpdate(new System.Action(this.GoDownBurst), "GoingDownBurst", 8, UpdatePhase.ROUTINE, 0);
+			MainCharState.pup.SetLimitedUpdate(new System.Action(this.GoDownBurst), "GoingDownBurst", 8, UpdatePhase.Update, 0);
 			MainCharState.pup.WaitToDo(delegate
 			{
 				this.burst = false;
-			}, 8, "UnBurst", UpdatePhase.LATE);
+			}, 8, "UnBurst", UpdatePhase.Late);
 		}
 	}
 
@@ -244,7 +244,7 @@ public class MainCharStateGenie : MainCharState
 		MainCharState.pup.WaitToDo(delegate
 		{
 			MainCharState.canControl = true;
-		}, 6, null, UpdatePhase.LATE);
+		}, 6, null, UpdatePhase.Late);
 		this.keyWizardParticles.Stop();
 		this.keyWizardGO.SetActive(false);
 		this.keyWizardGO.GetComponent<Puppet>().Pool();

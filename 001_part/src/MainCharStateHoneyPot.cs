@@ -60,7 +60,7 @@ public class MainCharStateHoneyPot : MainCharState
 		honeyPotParent.transform.position = myChar.transform.position;
 		myChar.transform.parent = honeyPotParent;
 
-		pup.SetUpdate (update, "honeyUpdate", UpdatePhase.lateUpdate, -6000000);
+		pup.SetUpdate (update, "honeyUpdate", UpdatePhase.Late, -6000000);
 		GameMaster.caller.Listen ("nextDoor", myChar.QuitSpecial);
 		numEnemiesInCollection = 0;
 		myChar.groundHeightMod = -25;

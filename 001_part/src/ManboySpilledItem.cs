@@ -39,7 +39,7 @@ public class ManboySpilledItem : BasicSimpleEntity
 	{
 		base.OnInstantiate();
 
-		pup.SetUpdate(update,"mainUpdate",UpdatePhase.mainPhase,0);
+		pup.SetUpdate(update,"mainUpdate",UpdatePhase.Update,0);
 		trans.localScale = new Vector3(1,1,1);
 		
 		sh.BlackShader();
@@ -48,7 +48,7 @@ public class ManboySpilledItem : BasicSimpleEntity
 		pup.WaitToDo(() => 
 		{
 			ColorWhite();
-		},1,null,UpdatePhase.mainPhase,0);
+		},1,null,UpdatePhase.Update,0);
 	}
 
 	void ColorWhite()
@@ -247,7 +247,7 @@ public class ManboySpilledItem : BasicSimpleEntity
 		pup.WaitToDo(()=>
 		{
 			col.enabled = true;
-		},8,null,UpdatePhase.mainPhase,0);
+		},8,null,UpdatePhase.Update,0);
 	}
 
 }

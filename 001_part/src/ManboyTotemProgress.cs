@@ -49,7 +49,7 @@ public class ManboyTotemProgress : BasicSimpleEntity
 		pup.WaitToDo(() => 
 		{
 			ColorWhite();
-		},1,null,UpdatePhase.mainPhase,0);
+		},1,null,UpdatePhase.Update,0);
 		pup.Tween("flash",spr.DOColor(new Color(1f,1f,1f,1f),.3f).SetEase(Ease.OutQuad));
 	}
 

@@ -23,7 +23,7 @@ public class NewFloorPopListener : MonoBehaviour
         PuppetMaster.WaitToDo(delegate ()
         {
             this.rays.enabled = true;
-        }, 15, null, GameState.none, 0, UpdatePhase.LateUpdate);
+        }, 15, null, GameState.None, 0, UpdatePhase.Late);
         AudioController.Play("BB3_SFX_Pinata_Celebration_Chime");
     }
 

@@ -81,19 +81,19 @@ public class NormalParticleExplosion : MonoBehaviour
         if (isGameplay)
         {
             pup.SetUpdate(update, "update");
-            pup.SetUpdate(fixUpdate, "fixupdate", UpdatePhase.LateUpdate);
+            pup.SetUpdate(fixUpdate, "fixupdate", UpdatePhase.Fixed);
         }
         else
         {
             pup.SetUpdate(updateNoTime, "update");
-            pup.SetUpdate(fixUpdateNoTime, "fixupdate", UpdatePhase.LateUpdate);
+            pup.SetUpdate(fixUpdateNoTime, "fixupdate", UpdatePhase.Fixed);
         }
         // Reset so a reused pooled instance cannot clear immediately.
         beginClear = false;
         pup.WaitToDo(() =>
         {
             beginClear = true;
-        }, normalExplosionTime, updatePhase: UpdatePhase.LateUpdate );
+        }, normalExplosionTime, updatePhase: UpdatePhase.Fixed );
     }
 
     void fixUpdateNoTime()

@@ -20,11 +20,11 @@ public class SilicoOpponent : BasicRingOpponent {
         hideTiming = isFake ? 70 : 140;
         showTiming = isFake ? 140 : 70;
 
-        pup.WaitToDo(Hide, hideTiming, "Hide", UpdatePhase.Post);
+        pup.WaitToDo(Hide, hideTiming, "Hide", UpdatePhase.Late);
         if (isFake) {
             // Glitch is rescheduled every 60 or 90 ticks, because the int overload of Random.Range
             // excludes the upper bound.
-            pup.WaitToDo(Glitch, 30*Random.Range(2,4), "Glitch", UpdatePhase.Post);
+            pup.WaitToDo(Glitch, 30*Random.Range(2,4), "Glitch", UpdatePhase.Late);
             // While the decoy is up, the real opponent is marked open.
             realSilico.curStance = "open";
         }
@@ -86,7 +86,7 @@ public class SilicoOpponent : BasicRingOpponent {
 
             realSilico.curStance = "open";
 
-            pup.WaitToDo(Glitch, (int)Random.Range(18,21), "Glitch", UpdatePhase.Normal);
+            pup.WaitToDo(Glitch, (int)Random.Range(18,21), "Glitch", UpdatePhase.Update);
             if((int)SaveObject.Get<Progress>().paparazziPepper > 0 && Tacorazzi.ready) {
                 clip.gotoAndPlay("paparazziLoop");
 
@@ -141,6 +141,6 @@ public class SilicoOpponent : BasicRingOpponent {
     void Glitch() {
         clip.gotoAndPlay("glitch");
         pup.WaitToDo(Idle, 3);
-        pup.WaitToDo(Glitch, 30*Random.Range(2,4), "Glitch", UpdatePhase.Post);
+        pup.WaitToDo(Glitch, 30*Random.Range(2,4), "Glitch", UpdatePhase.Late);
     }
 }

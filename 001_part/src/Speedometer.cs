@@ -53,7 +53,7 @@ public class Speedometer : MonoBehaviour {
 			if (overflowScale > 0) {
 				MissionMaster2.Set("speedOver", 0);
 				curSpdT.color = Color.white;
-				PuppetMaster.Tween("scaleOverflowSpeed", DOTween.To(() => overflowScale, x => overflowScale = x, 0f, 0.275f), GameState.Playing).SetEase(Ease.OutSine).OnUpdate(UpdateSpdScale);
+				PuppetMaster.Tween("scaleOverflowSpeed", DOTween.To(() => overflowScale, x => overflowScale = x, 0f, 0.275f), GameState.Play).SetEase(Ease.OutSine).OnUpdate(UpdateSpdScale);
 			}
 		}
 
@@ -62,7 +62,7 @@ public class Speedometer : MonoBehaviour {
 		if (speed - prevSpeed > 0 && !MainChar.instance.isLaunching) {
 			// A gain of 25 or more gives the full 1.5 boost; a gain of 10 gives 0.6.
 			bigBoostScale = Mathf.Clamp((speed - prevSpeed) / 25 * 1.5f, 0, 1.5f);
-			PuppetMaster.Tween("scaleSpeedoSpeed", DOTween.To(() => bigBoostScale, x => bigBoostScale = x, 0f, 0.275f), GameState.Playing).SetEase(Ease.InBack).OnUpdate(UpdateSpdScale);
+			PuppetMaster.Tween("scaleSpeedoSpeed", DOTween.To(() => bigBoostScale, x => bigBoostScale = x, 0f, 0.275f), GameState.Play).SetEase(Ease.InBack).OnUpdate(UpdateSpdScale);
 		}
 			
 		curSpdT.text = ((int)speed).ToString();

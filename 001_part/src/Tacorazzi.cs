@@ -49,7 +49,7 @@ public class Tacorazzi : Fairy
 		{
 			time.FinishTimeScale();
 			AudioController.GetCurrentMusic().FadeOut(0.2f);
-			PuppetMaster.gameState = GameState.SLOWDOWN_CAM;
+			PuppetMaster.gameState = GameState.PlayAlternative;
 			pup.CancelEverything();
 			AudioController.Play("PPG_Chiruo_Ronron");
 			// Spends one paparazzi charge each time the attack starts.
@@ -79,7 +79,7 @@ public class Tacorazzi : Fairy
 	{
 		AudioController.Play("BB3_SFX_Bomb_Squash");
 		Puppet.instantiate("MainCharEffects/ExplosionTaco", transform.position - new Vector3(0f, 0f, 40f)).transform.parent = GameHelper.instance.levelContainer;
-		PuppetMaster.gameState = GameState.PLAYING;
+		PuppetMaster.gameState = GameState.Play;
 		GameMaster.caller.Call("DestroyConcentrique");
 		// Immediate destruction, so nothing can run on this object later in the same frame.
 		Object.DestroyImmediate(gameObject);

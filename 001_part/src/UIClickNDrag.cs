@@ -8,7 +8,7 @@ public class UIClickNDrag : UIButton
 	protected virtual void OnSelect(bool instant)
 	{
 		// Mouse-up on BUTTON_10 ends the drag; SelectedUpdate runs each frame until then.
-		Inputs.RegisterControl(InputPhase.Last, ControllerButton.BUTTON_10, 0, new Action(UnSelectOnMouseUp), 15, 10);
+		Inputs.RegisterControl(InputPhase.ButtonUp, ControllerButton.MOUSE, 0, new Action(UnSelectOnMouseUp), 15, 10);
 		PuppetMaster.SetUpdate(new Action(SelectedUpdate), "selectedScrollUpdate");
 	}
 
@@ -21,7 +21,7 @@ public class UIClickNDrag : UIButton
 		UnSelect(instant: false);
 		// Unregistering passes a new delegate to the same method; it is equal to the registered
 		// one by target and method.
-		Inputs.UnRegisterControl(InputPhase.Last, ControllerButton.BUTTON_10, 0, new Action(UnSelectOnMouseUp));
+		Inputs.UnRegisterControl(InputPhase.ButtonUp, ControllerButton.MOUSE, 0, new Action(UnSelectOnMouseUp));
 		PuppetMaster.SetUpdate(null, "selectedScrollUpdate");
 	}
 

@@ -44,7 +44,7 @@ public class koScreen : MonoBehaviour
 		whiteFlash.DOLocalMoveX(-5000, 0.08f).SetEase(Ease.Linear).SetDelay(0.18f);
 		koWhite.DOClipRight(0, 0.06f).SetDelay(0.2f);
 		// Hide is queued 8 updates later on the late phase of the all-plays puppet.
-		GameMaster.allPlaysPuppet.WaitToDo(Hide, 8, null, UpdatePhase.LATE);
+		GameMaster.allPlaysPuppet.WaitToDo(Hide, 8, null, UpdatePhase.Late);
 		
 		Vector3 colorScale = colorbg.scale;
 		colorScale.x = colorScale.y = 1.6f;
