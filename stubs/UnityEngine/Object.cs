@@ -58,7 +58,7 @@ namespace UnityEngine
                 if (go.destroyed || !go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) found.Add(go);
                 foreach (var c in go.components)
-                    if (type.IsInstanceOfType(c) && !c.destroyed && (!(c is Behaviour b) || b.enabled)) found.Add(c);
+                    if (type.IsInstanceOfType(c) && !c.destroyed) found.Add(c);
             }
             return found.ToArray();
         }
