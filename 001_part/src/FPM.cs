@@ -4,8 +4,6 @@ using UnityEngine;
 using SM.P.P;
 using CI.QuickSave.Core.Serialisers;
 using UnityEngine.Assertions;
-using UnityEngine.SocialPlatforms;
-using GameAnalyticsSDK;
 using RootMotion.Demos;
 using SM.P.Audio;
 

@@ -1,13 +1,6 @@
 using UnityEngine;
 using System;
-using Stores;
-using DG.Tweening;
 using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.Storage;
-using TMPro;
-using Vectrosity;
-using KongregateAPI;
-using gtm;
 
 public static class GameMaster {
 	public static SessionStats sessionStats;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using System.Collections.Generic;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public class KongCustom : Kong
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using Com.LuisPedroFonseca.ProCamera2D;
 using DG.Tweening;
 using tk2dRuntime.TileMap;
-using GameAnalyticsSDK;
 using Prime31;
 public class MainCharStateBianca : MainCharState {
 	bool canClick;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using UnityEngine.Purchasing;
 using CodeStage.AntiCheat;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
