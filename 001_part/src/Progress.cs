@@ -1,12 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
-using UnityEngine.Purchasing;
-using CodeStage.AntiCheat;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
-using UnityEngine.Events;
 
 using CodeStage.AntiCheat.ObscuredTypes;
 //Probably the most important script. This has player's stats for their gameplay

@@ -5,10 +5,6 @@ using UnityEngine;
 using System;
 using System.Collections.Concurrent;
 
-using SimpleJSON;
-
-using SaveData;
-
 public static class SaveObjectCustomSerializations
 {
     /// <summary>
