@@ -1,6 +1,5 @@
 #pragma warning disable
 using UnityEngine;
-using PowerTools;
 
 public class TransitionGAF : Transition
 {

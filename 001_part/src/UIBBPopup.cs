@@ -1,11 +1,8 @@
 #pragma warning disable
-using BF;
 using I2.Loc;
 using TMPro;
-using PowerTools;
 using System;
 using UnityEngine;
-using cowsins;
 
 public class UIBBPopup : UIPage
 {

@@ -1,6 +1,5 @@
 #pragma warning disable
 using UnityEngine;
-using cowsins;
 
 /// <summary>
 /// Forwards mouse events from this collider to another button, so a larger or separate area can

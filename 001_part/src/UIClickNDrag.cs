@@ -1,5 +1,4 @@
 #pragma warning disable
-using BF;
 using System;
 using UnityEngine;
 

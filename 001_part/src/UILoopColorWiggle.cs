@@ -29,8 +29,8 @@ public class UILoopColorWiggle : MonoBehaviour {
     		twe = DOTween.Sequence();
 
     		spr.color = color1;
-    		twe.Append(spr.DOSpriteColor(color2, wiggleTime1).SetEase(wiggleEase1));
-    		twe.Append(spr.DOSpriteColor(color1, wiggleTime2).SetEase(wiggleEase2));
+    		twe.Append(spr.DOColor(color2, wiggleTime1).SetEase(wiggleEase1));
+    		twe.Append(spr.DOColor(color1, wiggleTime2).SetEase(wiggleEase2));
 
     		twe.SetLoops(-1);
         });

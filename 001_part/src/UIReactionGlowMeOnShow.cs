@@ -30,7 +30,7 @@ public class UIReactionGlowMeOnShow : UIReaction {
 	    }
         // Glow is required. When its fade ends, the page on this object is hidden.
         glow.color = new Color(1,1,1,1);
-        glow.DOSpriteColor(new Color(1,1,1,0), 0.3f).SetEase(Ease.InQuad).OnComplete(delegate{            
+        glow.DOColor(new Color(1,1,1,0), 0.3f).SetEase(Ease.InQuad).OnComplete(delegate{            
             GetComponent<UIPage>().Hide(true);
         });
     }

@@ -81,7 +81,7 @@ public class UIReactionShowLauncha : UIReaction
 	{
 		if (!shown)
 			return;
-		whiteFlash.DOSpriteColor(new Color(1, 1, 1, 1), 0.25f).OnComplete(Finish2).SetEase(Ease.OutQuad);
+		whiteFlash.DOColor(new Color(1, 1, 1, 1), 0.25f).OnComplete(Finish2).SetEase(Ease.OutQuad);
 	}
 	
 	private void Finish2()

@@ -4,6 +4,7 @@
 /// </summary>
 public enum ControllerButton
 {
+	A = 0,
 	LB = 4,
 	RB = 5,
 	MOUSE = 323,

@@ -76,7 +76,7 @@ public class UIPack : MonoBehaviour
 			Puppet component = GetComponent<Puppet>();
 			if (component != null)
 			{
-				PuppetMaster.WaitToDo(component.UpdateBehaviours);
+				PuppetMaster.WaitToDo(component.UpdateBehaviours, 0);
 			}
 			// Restores the serialized local position, which reparenting would otherwise change.
 			base.transform.localPosition = localPosition;

@@ -7,7 +7,8 @@ namespace UnityEngine
 {
     public class Component : Object
     {
-        public GameObject gameObject { get; internal set; }
+        internal GameObject owner;
+        public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }

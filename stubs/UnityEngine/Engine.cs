@@ -131,6 +131,7 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 var all = Hierarchy(go).ToArray();
+                foreach (var g in all) g.placeholder = false;
                 foreach (var g in all)
                     foreach (var c in g.components.ToArray())
                         if (c is MonoBehaviour mb && IsLive(mb)) { mb.onEnableCalled = false; Call(mb, "OnDisable"); }
@@ -237,6 +238,7 @@ namespace UnityEngine
         {
             Time.BeginFrame();
             Input.BeginFrame();
+            MouseEvents.Send();
             SceneManagement.SceneManager.LoadPending();
             RunStarts();
             while (Time.TakeFixedStep())

@@ -26,7 +26,7 @@ namespace UnityEngine
         internal GameObject(string name, bool register)
         {
             this.name = name;
-            transform = new Transform { gameObject = this };
+            transform = new Transform { owner = this };
             components.Add(transform);
             if (register) Engine.Register(this);
         }
@@ -74,7 +74,8 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
-            c.gameObject = this;
+            c.owner = this;
+            if (c is Transform t) { t.TakeOver(transform); components[components.IndexOf(transform)] = t; transform = t; return t; }
             components.Add(c);
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })

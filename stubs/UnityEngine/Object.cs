@@ -100,6 +100,7 @@ namespace UnityEngine
         static GameObject CloneHierarchy(GameObject source, Dictionary<Object, Object> map)
         {
             var go = new GameObject(source.name, false);
+            if (source.transform is RectTransform) go.AddComponent<RectTransform>();
             go.placeholder = source.placeholder;
             go.tag = source.tag;
             go.layer = source.layer;
@@ -113,7 +114,7 @@ namespace UnityEngine
             {
                 if (c is Transform || c.destroyed) continue;
                 var copy = (Component)Activator.CreateInstance(c.GetType(), true);
-                copy.gameObject = go;
+                copy.owner = go;
                 go.components.Add(copy);
                 if (c is Behaviour b) ((Behaviour)copy).enabledValue = b.enabled;
                 map[c] = copy;

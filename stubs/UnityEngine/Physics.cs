@@ -8,20 +8,29 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+        public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
 
-    public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; public Vector3 center { get; set; } }
+    public class BoxCollider : Collider
+    {
+        public Vector3 size { get; set; } = Vector3.one;
+        public Vector3 center { get; set; }
+        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); } }
+    }
 
     public class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+        public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
     }
 
-    public class BoxCollider2D : Collider2D { public Vector2 size { get; set; } = Vector2.one; }
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size { get; set; } = Vector2.one;
+        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(offset), Vector3.Scale(size, transform.lossyScale)); } }
+    }
     public class CircleCollider2D : Collider2D { public float radius { get; set; } = 0.5f; }
 
     public class Rigidbody2D : Component

@@ -150,6 +150,15 @@ namespace UnityEngine
 
         public Transform FindChild(string n) { return Find(n); }
 
+        /// <summary>A RectTransform added to an object takes its Transform's place, as in the engine.</summary>
+        internal void TakeOver(Transform old)
+        {
+            localPosition = old.localPosition; localRotation = old.localRotation; localScale = old.localScale;
+            parentValue = old.parentValue;
+            if (parentValue != null) parentValue.children[parentValue.children.IndexOf(old)] = this;
+            foreach (var child in old.children) { child.parentValue = this; children.Add(child); }
+        }
+
         internal Transform FindOrMake(string n)
         {
             return children.FirstOrDefault(c => c.gameObject.name == n && !c.destroyed) ?? MakeChild(n);

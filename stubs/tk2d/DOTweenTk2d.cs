@@ -1,0 +1,11 @@
+// Stand-in for DOTween's 2D Toolkit shortcuts: tweens of a tk2d sprite's colour.
+using UnityEngine;
+
+namespace DG.Tweening
+{
+    public static class DOTweenTk2dExtensions
+    {
+        public static Tweener DOColor(this tk2dBaseSprite target, Color endValue, float duration)
+        { var t = DOTween.To(() => target.color, x => target.color = x, endValue, duration); t.target = target; return t; }
+    }
+}

@@ -1,0 +1,46 @@
+// Stand-in for 2D Toolkit (tk2d): sprites. They draw nothing; they keep the sprite shown and the
+// colour, scale, size and clipping that the code sets and reads.
+using UnityEngine;
+
+public class tk2dSpriteDefinition
+{
+    public string name;
+}
+
+[RequireComponent(typeof(MeshRenderer))]
+public class tk2dBaseSprite : MonoBehaviour
+{
+    public enum Anchor { LowerLeft, LowerCenter, LowerRight, MiddleLeft, MiddleCenter, MiddleRight, UpperLeft, UpperCenter, UpperRight }
+
+    public Color color { get; set; } = Color.white;
+    public Vector3 scale { get; set; } = Vector3.one;
+    public tk2dSpriteDefinition CurrentSprite { get; private set; } = new tk2dSpriteDefinition { name = "" };
+
+    public bool SetSprite(string spriteName)
+    {
+        CurrentSprite = new tk2dSpriteDefinition { name = spriteName };
+        return true;
+    }
+
+    public tk2dSpriteDefinition GetCurrentSpriteDef() { return CurrentSprite; }
+}
+
+public class tk2dSprite : tk2dBaseSprite { }
+
+public class tk2dSlicedSprite : tk2dBaseSprite
+{
+    public Vector2 dimensions { get; set; } = new Vector2(50f, 50f);
+}
+
+/// <summary>Shows the part of the sprite between its clip corners, 0 to 1 on each axis.</summary>
+public class tk2dClippedSprite : tk2dBaseSprite
+{
+    public Vector2 clipBottomLeft { get; set; } = Vector2.zero;
+    public Vector2 clipTopRight { get; set; } = Vector2.one;
+}
+
+public class tk2dTextMesh : MonoBehaviour
+{
+    public string text { get; set; } = "";
+    public Color color { get; set; } = Color.white;
+}
