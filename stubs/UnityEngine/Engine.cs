@@ -251,6 +251,9 @@ namespace UnityEngine
             RunInvokes();
             ResumeCoroutines(Coroutine.Wait.Frame);
             RunPhase("LateUpdate");
+            GUI.BeginPass();
+            RunPhase("OnGUI");
+            GUI.EndPass();
             ResumeCoroutines(Coroutine.Wait.EndOfFrame);
             RunDestroys();
         }

@@ -58,6 +58,7 @@ namespace UnityEngine
         {
             Engine.Clear(false);
             Input.Clear();
+            GUI.Clear();
             errors.Clear();
             quitRequested = false;
             Time.timeScale = 1f;

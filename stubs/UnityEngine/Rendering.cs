@@ -69,7 +69,11 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public Texture2D() { }
+        Color[] pixels;
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public void SetPixel(int x, int y, Color color) { (pixels ?? (pixels = new Color[width * height]))[y * width + x] = color; }
+        /// <summary>Would send the pixels to the graphics card; nothing draws here.</summary>
+        public void Apply() { }
     }
 
     public class Sprite : Object

@@ -1,0 +1,84 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class SaveInspectorTests : EngineTest
+{
+	/// <summary>A loaded save with 5 golds, and the inspector on an object of the scene.</summary>
+	public SaveInspectorTests()
+	{
+		SaveObjectCustomSerializations.Setup();
+		SaveObject.Initialize("_test_", "1");
+		SaveObject.Get<Progress>();
+		SaveObject.Get<Settings>();
+		SaveObject.Delete("copy");
+		SaveObject.Load("inspected");
+		SaveObject.Get<Progress>().golds = 5;
+		new GameObject("inspector").AddComponent<SaveObjectIngameInspector>();
+		Host.Step(1);
+	}
+
+	/// <summary>The control drawn right after a label: the field that edits what the label names.</summary>
+	static GUI.Control After(string label)
+	{
+		return GUI.controls.SkipWhile(c => c.kind != "Label" || c.text != label).ElementAt(1);
+	}
+
+	static GUI.Control Button(string text)
+	{
+		return GUI.controls.First(c => c.kind == "Button" && c.text == text);
+	}
+
+	static string[] Labels()
+	{
+		return GUI.controls.Where(c => c.kind == "Label").Select(c => c.text).ToArray();
+	}
+
+	static long golds { get { return SaveObject.Get<Progress>().golds; } }
+
+	[Fact]
+	public void ListsTheSaveFieldsMatchingTheSearchAndAnEditReachesTheLiveSaveOnReturn()
+	{
+		Assert.Contains("launchPower", Labels());
+		GUI.Press(After("Search"));
+		Host.Step(1);
+		GUI.Type("GOLD");
+		Host.Step(2);
+		Assert.Contains("Progress", Labels());
+		Assert.Contains("golds", Labels());
+		Assert.DoesNotContain("launchPower", Labels());
+		Assert.DoesNotContain("Settings", Labels());
+		Assert.Equal("5", After("golds").text);
+
+		// The inspector takes typing into a field once the focus has held for two passes.
+		GUI.Press(After("golds"));
+		Host.Step(3);
+		GUI.Type("70");
+		Host.Step(1);
+		Assert.Equal("70", After("golds").text);
+		Assert.Equal(5, golds);
+		Host.PressKey(KeyCode.Return);
+		Host.Step(1);
+		Assert.Equal(70, golds);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void SavesToTheTypedFileAndDeletingTheActiveFileResetsTheLiveSave()
+	{
+		GUI.Press(After("Selected File:"));
+		Host.Step(1);
+		GUI.Type("copy");
+		Host.Step(1);
+		GUI.Press(Button("Save to Selected File"));
+		Host.Step(1);
+		GUI.Type("");
+		Host.Step(2);
+		Assert.Equal("inspected", After("Selected File:").text);
+		GUI.Press(Button("Delete Selected File"));
+		Host.Step(1);
+		Assert.Equal(0, golds);
+		SaveObject.Load("copy");
+		Assert.Equal(5, golds);
+	}
+}
