@@ -572,6 +572,7 @@ public abstract class Kong : MonoBehaviour, IStoreListener
         GetKongKeys();
         appKey = appKeyAndroid;
         gameId = gameIdMobile;
+        apiKey = apiKeyMobile;
         kongAnalyticsID = kongAnalyticsIDProduction;
         deltaEnvironmentKey = deltaEnvironmentKeyProduction;
         KongregateAPI.Settings.AdjustEnvironment = "production";

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using GAF.Core;
-using GAFInternal.Core;
 using UnityEngine;
 using UnityEngine.Video;
 
@@ -159,8 +158,7 @@ public class Stub : MonoBehaviour
 
 	private void OnFinish()
 	{
-		// The black page is shown without hiding the current one, so the screen stays dark while
-		// Master initialises.
+		// The black page keeps the screen dark while Master initialises.
 		Object.Destroy(CNFakeAd);
 		Object.Destroy(gameObject);
 		Kong.AddEvent("loading_ends", new Dictionary<string, object>
@@ -175,7 +173,7 @@ public class Stub : MonoBehaviour
 			}
 		});
 		Master.MandatoryInitialize();
-		UI.GetPage("black", true).Show(hideCurrent: false, addToHistory: false);
+		UI.GetPage("black", true).Show(false, false);
 	}
 
 	/// <summary>

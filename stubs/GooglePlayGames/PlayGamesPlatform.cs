@@ -1,7 +1,9 @@
 // Stand-in for Google Play Games (GooglePlayGames): the platform signs the player in as the
 // engine's local platform does, keeps the configuration it is handed, and becomes Social.Active.
+// Its saved games are in SavedGame.cs.
 using System.Collections.Generic;
 using GooglePlayGames.BasicApi;
+using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
@@ -13,6 +15,9 @@ namespace GooglePlayGames
         public static PlayGamesPlatform Instance { get; private set; }
 
         internal PlayGamesClientConfiguration configuration;
+        ISavedGameClient savedGame;
+
+        public ISavedGameClient SavedGame { get { return savedGame ?? (savedGame = new SavedGameClient(this)); } }
 
         public static void InitializeInstance(PlayGamesClientConfiguration configuration)
         {

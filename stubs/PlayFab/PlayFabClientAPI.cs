@@ -1,5 +1,5 @@
-// Stand-in for the PlayFab client SDK (PlayFab, PlayFab.ClientModels): keeps the player's
-// inventory; a Google Play receipt whose signature checks (the Unity IAP stand-in signs with the
+// Stand-in for the PlayFab client SDK (PlayFab, PlayFab.ClientModels): signs a device in to its
+// account (made on the first login that asks for it) and keeps the player's inventory; a Google Play receipt whose signature checks (the Unity IAP stand-in signs with the
 // SHA-256 of the receipt json) grants its product. Answers through the callbacks passed, on the
 // next frame.
 using System;
@@ -21,6 +21,21 @@ namespace PlayFab
     public static class PlayFabClientAPI
     {
         static readonly List<ItemInstance> inventory = new List<ItemInstance>();
+        static readonly Dictionary<string, string> accounts = new Dictionary<string, string>();
+
+        public static void LoginWithAndroidDeviceID(LoginWithAndroidDeviceIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+        {
+            string device = request.AndroidDeviceId ?? "";
+            bool created = !accounts.ContainsKey(device) && request.CreateAccount == true;
+            if (created) accounts[device] = (accounts.Count + 1).ToString("X16");
+            if (!accounts.TryGetValue(device, out string id))
+            {
+                var error = new PlayFabError { ErrorMessage = "User not found" };
+                Answers.NextFrame(() => errorCallback?.Invoke(error));
+                return;
+            }
+            Answers.NextFrame(() => resultCallback?.Invoke(new LoginResult { PlayFabId = id, NewlyCreated = created }));
+        }
 
         public static void GetUserInventory(GetUserInventoryRequest request, Action<GetUserInventoryResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
         {
@@ -57,6 +72,18 @@ namespace PlayFab.ClientModels
     public class ItemInstance
     {
         public string ItemId;
+    }
+
+    public class LoginWithAndroidDeviceIDRequest
+    {
+        public string AndroidDeviceId;
+        public bool? CreateAccount;
+    }
+
+    public class LoginResult
+    {
+        public string PlayFabId;
+        public bool NewlyCreated;
     }
 
     public class GetUserInventoryRequest

@@ -7,5 +7,8 @@ namespace UnityEngine
     {
         /// <summary>The machine's memory in megabytes.</summary>
         public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20); } }
+
+        /// <summary>The machine's name stands for the device's id.</summary>
+        public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
     }
 }

@@ -1,0 +1,96 @@
+// The host's part of a launch, what the engine does when the game starts: the load methods
+// around the first scene, and what each scene holds that the code reads from it. The tests
+// launch the game through it too.
+using System;
+using System.Collections.Generic;
+using GAF.Core;
+using GAFInternal.Core;
+using UnityEngine;
+
+public static class Launch
+{
+	public const string firstScene = "Splash";
+
+	/// <summary>The splash of the first scene, and its close button where the scene holds it.</summary>
+	public static Stub splash;
+	static Transform closer;
+	static float closerRestY;
+
+	/// <summary>
+	/// Scene name to what it holds; a scene that isn't listed holds nothing the code reads. Each
+	/// object is a placeholder: no layout or art is written.
+	/// </summary>
+	static readonly Dictionary<string, Action<Transform>> scenes = new Dictionary<string, Action<Transform>>
+	{
+		// The splash with its logo, its bumper (an animation of 3 s that plays once), its video and
+		// promo screen (hidden), its close button, and the camera.
+		{ firstScene, root =>
+		{
+			root.Find("Main Camera").GetComponent<Camera>();
+			splash = root.Find("Stub").GetComponent<Stub>();
+			splash.GetComponent<SpriteRenderer>();
+			splash.CNIntro.gameObject.SetActive(false);
+			splash.CNFakeAd.SetActive(false);
+			GAFMovieClip bumper = splash.JBKongIntro.GetComponent<GAFMovieClip>();
+			bumper.setAnimationWrapMode(GAFWrapMode.Once);
+			bumper.frameCount = 90;
+			closer = GameObject.Find("Closer").transform;
+			closerRestY = closer.position.y;
+		} },
+	};
+
+	static void Build(string scene)
+	{
+		if (scenes.TryGetValue(scene, out Action<Transform> build))
+		{
+			build(GameObject.Find(scene).transform);
+		}
+	}
+
+	/// <summary>The engine starts the game: BeforeSceneLoad methods, the first scene, AfterSceneLoad methods.</summary>
+	public static void Start()
+	{
+		Host.sceneBuilder = Build;
+		Host.RunLoadMethods(RuntimeInitializeLoadType.BeforeSceneLoad, typeof(Stub).Assembly);
+		Build(firstScene);
+		Host.RunLoadMethods(RuntimeInitializeLoadType.AfterSceneLoad, typeof(Stub).Assembly);
+	}
+
+	/// <summary>What the splash shows: logo, bumper, video, promo, then ended.</summary>
+	public static string SplashStage()
+	{
+		if (!splash)
+		{
+			return "ended";
+		}
+		if (splash.CNFakeAd.activeSelf)
+		{
+			return "promo";
+		}
+		if (splash.CNIntro.gameObject.activeSelf)
+		{
+			return "video";
+		}
+		return splash.JBKongIntro.GetComponent<GAFMovieClip>().isPlaying() ? "bumper" : "logo";
+	}
+
+	/// <summary>The promo screen is up and its close button has landed.</summary>
+	public static bool PromoWaitsForTap()
+	{
+		return SplashStage() == "promo" && Mathf.Approximately(closer.position.y, closerRestY);
+	}
+
+	/// <summary>The pages up now, by name.</summary>
+	public static List<string> PagesShown()
+	{
+		var shown = new List<string>();
+		foreach (UIPage page in UnityEngine.Object.FindObjectsOfType<UIPage>())
+		{
+			if (page.isShown)
+			{
+				shown.Add(page.name);
+			}
+		}
+		return shown;
+	}
+}
