@@ -457,9 +457,9 @@ public abstract class Kong : MonoBehaviour, IStoreListener
 
     #region ADS (REWARDED FOR CAMPAIGN)
 
-    protected void AddItem(string ingameName, string typeForAnalytics, bool isConsumable, params string[] shopAliases)
+    protected void AddItem(string ingameName, string typeForAnalytics, bool consumable, params string[] assetPath)
     {
-        StoreInventory.AddItem(ingameName, typeForAnalytics, isConsumable, shopAliases);
+        StoreInventory.AddItem(ingameName, typeForAnalytics, consumable, assetPath);
     }
 
     public static void ShowRewardedAd(string reason, string context)

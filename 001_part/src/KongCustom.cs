@@ -43,33 +43,33 @@ public class KongCustom : Kong
 	{
 		// Consumable packs can be bought repeatedly; OnBoughtItem grants their pinatas by product
 		// id.
-		AddItem("pinatas2", "pinata pack", isConsumable: true,
-			shopAliases: new string[] { "t03_allegros2", "t02_allegros2_flash" });
+		AddItem("pinatas2", "pinata pack", consumable: true,
+			assetPath: new string[] { "t03_allegros2", "t02_allegros2_flash" });
 		
-		AddItem("pinatas3", "pinata pack", isConsumable: true,
-			shopAliases: new string[] { "t05_allegros3", "t03_allegros3_flash" });
+		AddItem("pinatas3", "pinata pack", consumable: true,
+			assetPath: new string[] { "t05_allegros3", "t03_allegros3_flash" });
 		
-		AddItem("pinatas4", "pinata pack", isConsumable: true,
-			shopAliases: new string[] { "t07_allegros4", "t04_allegros4_flash" });
+		AddItem("pinatas4", "pinata pack", consumable: true,
+			assetPath: new string[] { "t07_allegros4", "t04_allegros4_flash" });
 		
-		AddItem("pinatas5", "pinata pack", isConsumable: true,
-			shopAliases: new string[] { "t09_allegros5", "t05_allegros5_flash" });
+		AddItem("pinatas5", "pinata pack", consumable: true,
+			assetPath: new string[] { "t09_allegros5", "t05_allegros5_flash" });
 		
 		// Permanent items set a flag in KongStats, and "everything" sets all four of those flags.
-		AddItem("doublegolds", "permanent premium", isConsumable: false,
-			shopAliases: new string[] { "t10_quadmojocoins", "t05_quadmojocoins_flash" });
+		AddItem("doublegolds", "permanent premium", consumable: false,
+			assetPath: new string[] { "t10_quadmojocoins", "t05_quadmojocoins_flash" });
 		
-		AddItem("noad", "permanent premium", isConsumable: false,
-			shopAliases: new string[] { "t08_noad", "t04_noad_flash" });
+		AddItem("noad", "permanent premium", consumable: false,
+			assetPath: new string[] { "t08_noad", "t04_noad_flash" });
 		
-		AddItem("superpinatas", "permanent premium", isConsumable: false,
-			shopAliases: new string[] { "t12_partyallegros", "t06_partyallegros_flash" });
+		AddItem("superpinatas", "permanent premium", consumable: false,
+			assetPath: new string[] { "t12_partyallegros", "t06_partyallegros_flash" });
 		
-		AddItem("candycloner", "permanent premium", isConsumable: false,
-			shopAliases: new string[] { "t10_timecellcloner", "t05_timecellcloner_flash" });
+		AddItem("candycloner", "permanent premium", consumable: false,
+			assetPath: new string[] { "t10_timecellcloner", "t05_timecellcloner_flash" });
 		
-		AddItem("everything", "permanent premium", isConsumable: false,
-			shopAliases: new string[] { "t30_everything", "t15_everything_flash" });
+		AddItem("everything", "permanent premium", consumable: false,
+			assetPath: new string[] { "t30_everything", "t15_everything_flash" });
 	}
 	
 	protected override Dictionary<string, object> GetCommonPropertiesForEvents()
