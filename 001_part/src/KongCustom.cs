@@ -314,9 +314,7 @@ public class KongCustom : Kong
 
 	protected override void OnVideoInitFailed(IronSourceError obj)
 	{
-		// The null check is made on afterAdCallbackFailed0, but afterAdCallbackFailed is the one
-		// invoked.
-		if (FPI.inst.afterAdCallbackFailed0 != null)
+		if (FPI.inst.afterAdCallbackFailed != null)
         {
 			FPI.inst.afterAdCallbackFailed();
         }
