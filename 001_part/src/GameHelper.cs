@@ -7,6 +7,11 @@ public class GameHelper : MonoBehaviour
 {
 	public static GameHelper instance;
 
+	/// <summary>
+	/// The run is seen upside down: things on screen flip to match.
+	/// </summary>
+	public bool reverseScreen;
+
 	private void Awake()
 	{
 		instance = this;
