@@ -27,6 +27,25 @@ public class FPI : MonoBehaviour
 		UI.FPI = this;
 	}
 
+	/// <summary>
+	/// The device's back key: the page up that returns (UIReactionReturn) handles it.
+	/// </summary>
+	private void Update()
+	{
+		if (Input.GetKeyDown(KeyCode.Escape))
+		{
+			Master.caller.Echo("return");
+		}
+	}
+
+	/// <summary>
+	/// A page's way back (its UIReactionReturn) or its end: the page closes, leaving what is under it.
+	/// </summary>
+	public void HideMe(UIPage page)
+	{
+		page.Hide();
+	}
+
 	public void NoAdAvailable()
 	{
 		UI.GetPage("pop_noAdavailable", true).Show();

@@ -100,12 +100,19 @@ public class UI : MonoBehaviour
 	/// <summary>
 	/// A registered item; else, when loading, the item of that name in its pack, or on a scene that
 	/// isn't written the UI root's placeholder child. An object of that name holding no item
-	/// (always the case for a placeholder) is given one of the asked type.
+	/// (always the case for a placeholder) is given one of the asked type, and so is a placeholder
+	/// first asked for as a plain item, once asked for as a page or a button.
 	/// </summary>
 	private static UIItem Find(string name, bool load, Type type)
 	{
 		UIItem item;
 		items.TryGetValue(name, out item);
+		UIItem typed;
+		if (item != null && !type.IsInstanceOfType(item) && (typed = item.GetComponent(type) as UIItem) != null)
+		{
+			typed.Register();
+			item = typed;
+		}
 		if (item == null && instance != null)
 		{
 			Transform found = load ? LoadPack(name) : instance.transform.Find(name);

@@ -177,21 +177,22 @@ public class StoreTests : LaunchTest
 	}
 
 	[Fact]
-	public void ARewardedAdIsNeverAvailable_ThePlayerIsTold_OrTheUIsFailureCallbackRuns()
+	public void ARewardedAdIsNeverAvailable_TheUIsFailureCallbackRuns_OrThePlayerIsTold()
 	{
 		ToBlackPage();
+		int failed = 0;
+		FPI.inst.afterAdCallbackFailed = () => failed++;
 		Kong.ShowRewardedAd("double_cash", "debrief");
 		Host.Step();
+		Assert.Equal(1, failed);
+		Assert.DoesNotContain("pop_noAdavailable", Launch.PagesShown());
+
+		FPI.inst.afterAdCallbackFailed = null;
+		Kong.ShowRewardedAd("double_cash", "debrief");
+		Host.Step();
+		Assert.Equal(1, failed);
 		Assert.Contains("pop_noAdavailable", Launch.PagesShown());
 		Assert.Equal("ads unavailable", UI.Get<TextMeshPro>("pop_noAdavailable").text);
-
-		UI.GetPage("pop_noAdavailable").Hide(true);
-		bool failed = false;
-		FPI.inst.afterAdCallbackFailed = () => failed = true;
-		Kong.ShowRewardedAd("double_cash", "debrief");
-		Host.Step();
-		Assert.True(failed);
-		Assert.DoesNotContain("pop_noAdavailable", Launch.PagesShown());
 		Assert.Empty(Host.errors);
 	}
 
