@@ -12,6 +12,11 @@ public class GameHelper : MonoBehaviour
 	/// </summary>
 	public bool reverseScreen;
 
+	/// <summary>
+	/// How fast the world scrolls under the hero, units a 60 fps frame.
+	/// </summary>
+	public float generalSpeed;
+
 	private void Awake()
 	{
 		instance = this;

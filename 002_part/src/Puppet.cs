@@ -283,7 +283,7 @@ public class Puppet : MonoBehaviour
     }
 
 
-    public void SetUpdate(Action action, String tag, UpdatePhase phase = UpdatePhase.Update, int priority = 0)
+    public void SetUpdate(Action action, String tag = null, UpdatePhase phase = UpdatePhase.Update, int priority = 0)
     {
         // The earlier update with this tag is removed and destroyed first, so each tag has at most
         // one update.

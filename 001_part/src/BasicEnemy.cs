@@ -1,0 +1,214 @@
+using UnityEngine;
+
+/// <summary>
+/// An enemy of the run: it rides the level at vX, the world scrolling at GameHelper's
+/// generalSpeed, so on screen it drifts by vX - generalSpeed, easing back to a screen speed of
+/// targetVXInScreen. The hero lands on it (getSmashed), explodes it (getExploded) or is caught by
+/// it; then it dies and goes back to its pool. Past the left edge it is pooled too.
+/// </summary>
+public class BasicEnemy : BasicSimpleEntity
+{
+	/// <summary>The special touching it gives, set by the subclass before base.Awake().</summary>
+	public SpecialEnemyType specialEffect = SpecialEnemyType.none;
+	/// <summary>Among specials touched at once, the highest priority wins.</summary>
+	public int priority;
+	/// <summary>Cash a plain touch gives; the prefab sets its own.</summary>
+	public float cashToGive = 1;
+	/// <summary>What flies off when it is stomped.</summary>
+	public GameObject victimPrefab;
+	/// <summary>Where the hero hooks it.</summary>
+	public Transform hookMeTransform;
+	/// <summary>Screen speed (leftward) the enemy keeps, from its prefab.</summary>
+	public float speedInScreen = 10;
+	[HideInInspector]
+	public float targetVXInScreen;
+
+	public bool isGroundEnemy;
+	public bool isPolice;
+	public bool isSpecial;
+	public bool doesntGiveMoney;
+	[HideInInspector]
+	public bool isDead;
+	[HideInInspector]
+	public bool invincible;
+	[HideInInspector]
+	public bool hooked;
+	[HideInInspector]
+	public bool caught;
+	[HideInInspector]
+	public bool caught2;
+	[HideInInspector]
+	public bool hasGivenSpecial;
+	[HideInInspector]
+	public bool alreadyGiven;
+	[HideInInspector]
+	public int goodPoliceCostume;
+
+	protected override void Awake()
+	{
+		base.Awake();
+		if (hookMeTransform == null)
+		{
+			hookMeTransform = trans;
+		}
+		isSpecial = specialEffect != SpecialEnemyType.none;
+		isPolice = isPolice || specialEffect == SpecialEnemyType.police;
+	}
+
+	/// <summary>Each spawn, from the pool or new: alive, touchable, at the level's pace.</summary>
+	public override void OnInstantiate()
+	{
+		isDead = caught = caught2 = hooked = invincible = false;
+		hasGivenSpecial = alreadyGiven = false;
+		vY = 0;
+		if (col)
+		{
+			col.enabled = true;
+		}
+		targetVXInScreen = speedInScreen;
+		vX = GameHelper.instance.generalSpeed - targetVXInScreen;
+		base.OnInstantiate();
+	}
+
+	/// <summary>
+	/// Placed by a spawner: the further into the spawn pack (percentOne up to 1), the faster it
+	/// crosses the screen.
+	/// </summary>
+	public virtual void init2(float percentOne)
+	{
+		targetVXInScreen = speedInScreen * (0.5f + percentOne * 0.5f);
+		vX = GameHelper.instance.generalSpeed - targetVXInScreen;
+	}
+
+	/// <summary>A group's members share one speed.</summary>
+	public void resetSpeed(float spd)
+	{
+		vX = spd;
+		targetVXInScreen = GameHelper.instance.generalSpeed - spd;
+	}
+
+	protected float step
+	{
+		get { return Time.smoothDeltaTime / 0.016666f * (tm ? tm.timeScale : 1); }
+	}
+
+	public override void update()
+	{
+		if (isDead)
+		{
+			updateEscape();
+			return;
+		}
+		float generalSpeed = GameHelper.instance.generalSpeed;
+		vX += (generalSpeed - targetVXInScreen - vX) * 0.05f * step;
+		myTrans.position += new Vector3((vX - generalSpeed) * step, vY * step, 0);
+		if (x < -1500 || ultimateCheckIfOutInAdvance())
+		{
+			pup.Pool();
+		}
+	}
+
+	protected override void updateNT()
+	{
+		update();
+	}
+
+	/// <summary>Knocked away: it flies off at its own speed and is pooled once off screen.</summary>
+	protected virtual void updateEscape()
+	{
+		myTrans.position += new Vector3((vX - GameHelper.instance.generalSpeed) * step, vY * step, 0);
+		if (x < -1500 || x > 4000 || y < -2000)
+		{
+			pup.Pool();
+		}
+	}
+
+	/// <summary>Out of play before it reaches the left edge.</summary>
+	protected virtual bool ultimateCheckIfOutInAdvance()
+	{
+		return false;
+	}
+
+	/// <summary>The hero landed on it.</summary>
+	public virtual void getSmashed()
+	{
+		if (isDead)
+		{
+			return;
+		}
+		if (specialEffect != SpecialEnemyType.none)
+		{
+			GiveSpecial();
+		}
+		die();
+	}
+
+	/// <summary>Caught in an explosion: it pays and goes.</summary>
+	public void getExploded(bool onDoor)
+	{
+		if (isDead || invincible)
+		{
+			return;
+		}
+		explode(onDoor);
+	}
+
+	/// <summary>Knocked over by a ground stomp (Pollo, Beast).</summary>
+	public void getPollod()
+	{
+		getSmashed();
+	}
+
+	protected virtual void explode(bool OnDoor = false)
+	{
+		if (specialEffect != SpecialEnemyType.none)
+		{
+			GiveSpecial();
+		}
+		dieForNothing();
+	}
+
+	/// <summary>Its special goes to the hero; the subclass says which.</summary>
+	protected virtual void GiveSpecial()
+	{
+		isSpecial = true;
+	}
+
+	/// <summary>Killed by the hero: its victim flies off, then it is gone.</summary>
+	public virtual void die()
+	{
+		if (victimPrefab)
+		{
+			Puppet.instantiate(victimPrefab, trans.position).SendMessage("Start2", false);
+		}
+		gone();
+	}
+
+	/// <summary>Removed without a kill (a door, the end of a special).</summary>
+	public virtual void dieForNothing()
+	{
+		gone();
+	}
+
+	/// <summary>Taken off the screen where it stands (a police catch).</summary>
+	public void disappear()
+	{
+		gone();
+	}
+
+	public void StopHooked()
+	{
+		hooked = false;
+	}
+
+	void gone()
+	{
+		isDead = true;
+		hooked = false;
+		if (col)
+		{
+			col.enabled = false;
+		}
+		pup.Pool();
+	}
+}
