@@ -47,20 +47,27 @@ public class Base : MonoBehaviour
 
 	public tk2dSprite spr
 	{
-		get { return _spr ? _spr : (_spr = GetComponentInChildren<tk2dSprite>()); }
+		get { return _spr ? _spr : (_spr = inChildren<tk2dSprite>()); }
 		set { _spr = value; }
 	}
 
 	public tk2dSpriteAnimator anim
 	{
-		get { return _anim ? _anim : (_anim = GetComponentInChildren<tk2dSpriteAnimator>()); }
+		get { return _anim ? _anim : (_anim = inChildren<tk2dSpriteAnimator>()); }
 		set { _anim = value; }
 	}
 
 	public FakeCollider col
 	{
-		get { return _col ? _col : (_col = GetComponentInChildren<FakeCollider>()); }
+		get { return _col ? _col : (_col = inChildren<FakeCollider>()); }
 		set { _col = value; }
+	}
+
+	/// <summary>The child's component, or on a placeholder the one it is given.</summary>
+	T inChildren<T>() where T : Component
+	{
+		T found = GetComponentInChildren<T>();
+		return found ? found : GetComponent<T>();
 	}
 
 	public float x

@@ -59,14 +59,14 @@ using DG.Tweening;
 					numSkip = 3;
 					transform.localScale = new Vector3 (1.4f, 1.4f, 1f);
 					pup.Tween ("pop", transform.DOScale (new Vector3 (1f, 1f, 1f), .1f));
-					MainChar.instance.receiveGolds (money * 0.1f, this.transform, modifySpentGolds:false, isAddGoldAndStar : true);
+					MainChar.instance.receiveGolds (money * 0.1f, this.transform, comesFromPowerup: true);
 				}
 			}, "updateMeMoney", 15);
 			
 			// The final 60% and shrink are scheduled at the same count as the update limit, after
 			// the stepped payments.
 			pup.WaitToDo (()=>{
-				MainChar.instance.receiveGolds (money * 0.6f, this.transform, modifySpentGolds:false, isAddGoldAndStar : true);
+				MainChar.instance.receiveGolds (money * 0.6f, this.transform, comesFromPowerup: true);
 				pup.Tween ("ScaleDown", trans.DOScale (new Vector3 (0, 0, 0), .25f)
 					.SetEase (Ease.InBack,5)
 					.OnComplete (()=>{

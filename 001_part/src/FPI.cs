@@ -21,6 +21,14 @@ public class FPI : MonoBehaviour
 	/// </summary>
 	public Action CustomLoginCallback;
 
+	/// <summary>
+	/// The run's figures that the pages show: the rift's full distance, the cash held before the
+	/// run, and whether the glove's recharge tip was shown this session.
+	/// </summary>
+	public long totalDistance;
+	public long previousGold;
+	public bool firstGloveRechargeTuto;
+
 	private void Awake()
 	{
 		inst = this;

@@ -1,3 +1,4 @@
+using Chronos;
 using UnityEngine;
 
 /// <summary>
@@ -17,9 +18,192 @@ public class GameHelper : MonoBehaviour
 	/// </summary>
 	public float generalSpeed;
 
+	/// <summary>The same, eased: what the spawned crowds keep pace with.</summary>
+	public float easedSpeed;
+
+	/// <summary>The global clock's time scale, read once a frame.</summary>
+	public static float timeTimeScale = 1f;
+	/// <summary>A rift's doors stand this many times further apart, per rift level.</summary>
+	public static int riftLevelMultiplier = 2;
+	/// <summary>The speed up to which a horizontal boost helps a slow hero the most.</summary>
+	public static float targetHelpSpdBoost = 100f;
+	/// <summary>The hero's upgrades on average, which make special gummies more frequent.</summary>
+	public static float avgUpgLvlsForSpecialSpawn;
+	/// <summary>Genies the player holds (0 to 2), which make the rarest gummies more frequent.</summary>
+	public static int genieHave;
+
+	/// <summary>Seconds between two ad gummies, and between two candy wrapped gummies.</summary>
+	const float adGummyTime = 180f;
+	const float candyWrappedGummyTime = 120f;
+
+	public int riftLevel;
+	public int currentStep = -1;
+	public bool isEnding;
+	/// <summary>The round may end into the debrief (a bag counting cash holds it back).</summary>
+	public bool canFinish = true;
+	public bool sliding;
+	public bool hasAlreadyPlayedCookinator;
+
+	/// <summary>Distance flown this run, and what the spawners measure from.</summary>
+	public long distance;
+	public float distanceTotal;
+	public float spawnDistance;
+	public float specialSpawnDistance;
+
+	public Cameraman camera;
+	public Shaker shaker;
+	public GameObject groundCam;
+	public Material groundMaterial;
+	public Transform levelContainer;
+	public AudioObject portalLoop;
+	public Transform bag;
+
+	public BasicLevel currentLevel;
+	public LevelEventMonitor monitor;
+	public NormalSpawner spawnerBasic;
+
+	float fractionalDistance;
+	float lastTimeScale = 1f;
+
 	private void Awake()
 	{
 		instance = this;
+	}
+
+	/// <summary>
+	/// The level's scene is up: the session's hubs, the level, its events and the hero; he waits
+	/// in the ring for the player.
+	/// </summary>
+	private void Start()
+	{
+		GameMaster.ingame = true;
+		GameMaster.paused = false;
+		GameMaster.canControl = true;
+		GameMaster.playerStats = new PlayerStatsJB();
+		GameMaster.allPlaysPuppet = new GameObject("allPlaysPuppet").AddComponent<Puppet>();
+		GameMaster.allPlaysPuppetNoTime = new GameObject("allPlaysPuppetNoTime").AddComponent<Puppet>();
+		PuppetMaster.gameState = GameState.Play;
+
+		Progress progress = SaveObject.Get<Progress>();
+		riftLevel = progress.rift;
+		camera = Cameraman.inst;
+		shaker = camera.GetComponent<Shaker>();
+		levelContainer = GameObject.Find("LevelMover").transform;
+		GlobalClock.theClock.localTimeScale = 1f;
+		timeTimeScale = 1f;
+
+		currentLevel = new Level1();
+		GameMaster.sessionStats.currentLevelStats = currentLevel;
+		Puppet.instantiate("MainChar/" + GameMaster.sessionStats.currentChar, new Vector3(0, -570, 0)).GetComponent<MainChar>();
+		monitor = new LevelEventMonitor();
+		monitor.start(currentLevel.events);
+		spawnerBasic = new NormalSpawner();
+
+		GameMaster.allPlaysPuppet.SetUpdate(updateTime, "updateTime");
+	}
+
+	/// <summary>The global clock changed pace: everything with a timeline follows.</summary>
+	void updateTime()
+	{
+		timeTimeScale = GlobalClock.theClock.localTimeScale;
+		if (timeTimeScale != lastTimeScale)
+		{
+			lastTimeScale = timeTimeScale;
+			GameMaster.caller.Call("updateTime");
+		}
+	}
+
+	/// <summary>The level's spawn pack for step, from distance on.</summary>
+	public void BeginSpawn(int step, float distance)
+	{
+		currentStep = Mathf.Max(currentStep, step);
+		SpawnInfoVO[] infos = currentLevel.SpawnInfos;
+		spawnerBasic.beginSpawn(infos[Mathf.Clamp(step, 0, infos.Length - 1)], distance);
+	}
+
+	/// <summary>Each frame of the flight: the hero's speed moves the level on.</summary>
+	public void UpdateDistance()
+	{
+		generalSpeed = MainChar.instance.generalSpeed;
+		easedSpeed = Mathf.Lerp(easedSpeed, generalSpeed, 0.05f);
+		float step = generalSpeed * timeTimeScale * Time.smoothDeltaTime / 0.016666f;
+		fractionalDistance += step;
+		long whole = (long)fractionalDistance;
+		fractionalDistance -= whole;
+		distance += whole;
+		spawnDistance += step;
+		specialSpawnDistance += step;
+	}
+
+	/// <summary>Particles at entity, offset by x, y, z, thrown up by force; withSpeed, they ride the level.</summary>
+	public void spawnParticles(BasicSimpleEntity entity, string path, float x = 0f, float y = 0f, float z = 0f, float force = 0f, bool withSpeed = true, float rotation = 0f)
+	{
+		spawnParticles(entity.transform, path, x, y, z, force, withSpeed, rotation);
+	}
+
+	public void spawnParticles(Transform from, string path, float x = 0f, float y = 0f, float z = 0f, float force = 0f, bool withSpeed = true, float rotation = 0f)
+	{
+		GameObject particles = Puppet.instantiate(path, from.position + new Vector3(x, y, z));
+		particles.transform.rotation = Quaternion.Euler(0, 0, rotation);
+		NormalParticleExplosion explosion = particles.GetComponent<NormalParticleExplosion>();
+		explosion.withSpeed = withSpeed;
+		explosion.explosionYForce = force;
+		explosion.explode(particles.transform.position);
+	}
+
+	/// <summary>Particles that stay where they are shown, off the level's scrolling.</summary>
+	public void spawnParticlesOffWorld(Transform from, string path)
+	{
+		spawnParticles(from, path, 0f, 0f, 0f, 0f, false);
+	}
+
+	/// <summary>The ring opponent takes damage from the launch.</summary>
+	public void hurtOpponent(float damage)
+	{
+		GameMaster.caller.Call<float>("hurtOpponent", damage);
+	}
+
+	/// <summary>The hero's life bar of the last boss fight, shown from 0 to 1.</summary>
+	public void UpdateMyHealth(float health)
+	{
+		GameMaster.caller.Call<float>("updateMyHealth", health);
+	}
+
+	public void UpdateLastBossHealth(float health, bool instant = false)
+	{
+		GameMaster.caller.Call<float>("updateLastBossHealth", health);
+	}
+
+	/// <summary>The story's end is reached: no more spawns, the hud goes.</summary>
+	public void EndGamePrepare()
+	{
+		isEnding = true;
+		canFinish = true;
+		GameMaster.allPlaysPuppet.SetUpdate(null, "spawnUpdate");
+		UI.HideGroup("hud");
+	}
+
+	/// <summary>The chili bomb saved the hero in the ending: its cut scene then the debrief.</summary>
+	public void GameEndCutsceneAfterChili()
+	{
+		GameMaster.caller.Call("gameEndCutscene");
+	}
+
+	/// <summary>An ad gummy went by: the next one comes after the full wait.</summary>
+	public static void MissedAdGummySpawnTime()
+	{
+		SaveObject.Get<Times>().adTime = adGummyTime;
+	}
+
+	public static void MissedCandyWrappedGummySpawnTime()
+	{
+		SaveObject.Get<Times>().cwTime = candyWrappedGummyTime;
+	}
+
+	/// <summary>The ad gummy was taken: the next one comes after the full wait.</summary>
+	public static void SetAddGummySpawnTime()
+	{
+		SaveObject.Get<Times>().adTime = adGummyTime;
 	}
 
 	/// <summary>

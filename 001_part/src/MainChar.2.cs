@@ -505,30 +505,30 @@ public partial class MainChar : BasicSimpleEntity
 	public void FocusOnBurritoTop(float time = 1f, float slowMoStr = 0.2f)
 	{
 		// Slow-mo length scales with time: at 1 second it lasts 17 updates.
-		base.SlowMoFade(slowMoStr, (int)(17f * time), 0.5f, 0.05f);
+		this.SlowMoFade(slowMoStr, (int)(17f * time), 0.5f, 0.05f);
 		this.pup.WaitToDo(delegate
 		{
-			base.ZoomTo(1.2f, time, 0.5f, Ease.OutQuart, -1f);
+			this.ZoomTo(1.2f, time, 0.5f, Ease.OutQuart, -1f);
 		}, 3, null, UpdatePhase.Fixed, 0);
 		this.centerBurrito22(0.5f, Ease.OutQuad);
 	}
 
 	public void FocusOnBurrito(float time = 1f, float slowMoStr = 0.2f)
 	{
-		base.SlowMoFade(slowMoStr, (int)(17f * time), 0.5f, 0.05f);
+		this.SlowMoFade(slowMoStr, (int)(17f * time), 0.5f, 0.05f);
 		this.pup.WaitToDo(delegate
 		{
-			base.ZoomTo(1.3f, time, 0.5f, Ease.OutQuart, -1f);
+			this.ZoomTo(1.3f, time, 0.5f, Ease.OutQuart, -1f);
 		}, 3, null, UpdatePhase.Fixed, 0);
 		this.centerBurrito2(0.5f, Ease.OutQuad);
 	}
 
 	public void FocusOnBoulder(float time = 1f, float slowMoStr = 0.2f)
 	{
-		base.SlowMoFade(slowMoStr, (int)(35f * time), 0.5f, 0.05f);
+		this.SlowMoFade(slowMoStr, (int)(35f * time), 0.5f, 0.05f);
 		this.pup.WaitToDo(delegate
 		{
-			base.ZoomTo(1.3f, time, 0.5f, Ease.OutQuart, 0f);
+			this.ZoomTo(1.3f, time, 0.5f, Ease.OutQuart, 0f);
 		}, 3, null, UpdatePhase.Fixed, 0);
 		this.repositionCam(new Vector2(500f, 1100f), 1f, Ease.OutQuad, 1.70158f, false);
 	}
@@ -541,20 +541,20 @@ public partial class MainChar : BasicSimpleEntity
 		}
 		GameMaster.allPlaysPuppet.WaitToDo(delegate
 		{
-			base.ZoomTo2(1.2f, time, 0.5f, Ease.OutQuart, -1f);
+			this.ZoomTo2(1.2f, time, 0.5f, Ease.OutQuart, -1f);
 		}, 3, null, UpdatePhase.Fixed, 0);
 		this.centerBurrito20(time, Ease.OutQuad);
 	}
 
 	public void UnFocusOnBurrito(float amount = 1f, float time = 0.1f, float resetTime = 0f)
 	{
-		base.ZoomTo(amount, time, resetTime, Ease.OutQuad, -1f);
+		this.ZoomTo(amount, time, resetTime, Ease.OutQuad, -1f);
 		this.ResetCenterBurrito(0.3f, Ease.OutQuad);
 	}
 
 	public void UnFocusOnBurrito2(float amount = 1f, float time = 0.1f, float resetTime = 0f)
 	{
-		base.ZoomTo(amount, time, resetTime, Ease.OutQuad, -1f);
+		this.ZoomTo(amount, time, resetTime, Ease.OutQuad, -1f);
 		this.ResetCenterBurrito(0.66f, Ease.OutQuad);
 	}
 
@@ -642,7 +642,7 @@ public partial class MainChar : BasicSimpleEntity
 		this.spawnCurrency((int)cashToGive, source, true);
 	}
 
-	private void spawnStompPuck(float pts, BasicEnemy enemy = null)
+	private void spawnStompPuck(float pts = 1f, BasicEnemy enemy = null)
 	{
 		Puppet.instantiate("MainCharEffects/stompPuckShow", ((enemy == null) ? base.transform.position : enemy.transform.position) + new Vector3(0f, 0f, -1f), null).GetComponent<StompPuckShow>().giveStomp = -pts;
 	}
@@ -838,7 +838,7 @@ public partial class MainChar : BasicSimpleEntity
 		{
 			return;
 		}
-		base.SlowMoInstant(0.1f, 4, 0.1f);
+		this.SlowMoInstant(0.1f, 4, 0.1f);
 		this.pup.WaitToDo(new Action(this.exitDoor2), 30, null, UpdatePhase.Fixed, 0);
 		GameObject gameObject;
 		if (GameHelper.instance.riftLevel <= 0)

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using UnityEngine;
 using DG.Tweening;
-using LobbySpace;
 using Chronos;
 
 public partial class MainChar : BasicSimpleEntity
@@ -1041,7 +1040,7 @@ public partial class MainChar : BasicSimpleEntity
         }
     }
 
-    public void receiveCashBag(Transform enemy, float money, Vector3 diff)
+    public void receiveCashBag(Transform enemy, float money, Vector3 diff = default(Vector3))
     {
         Puppet.instantiate("MainCharEffects/CashBag", enemy.position + diff).GetComponent<CashBag>().money = money;
     }

@@ -444,9 +444,9 @@ public partial class MainChar : BasicSimpleEntity
     }
 
     public void SlowMoInstant(
-        float timeScale,
-        int timeSustain,
-        float timeFade
+        float timeScale = 0.1f,
+        int timeSustain = 4,
+        float timeFade = 0.1f
     )
     {
         // The global clock is fetched lazily. SlowMoFade and changeTimeScale use clock without
@@ -923,7 +923,8 @@ public partial class MainChar : BasicSimpleEntity
         float minBounce = 18f,
         bool isBigBoost = false,
         bool forceBoost = false,
-        float bounceAbsorb = 0f  
+        float bounceAbsorb = 0f,
+        bool isExplosive = false
     )
     {
         // A boost while dead first restores vertical updates, which stopVerticalFor(-1) does
@@ -1056,7 +1057,7 @@ public partial class MainChar : BasicSimpleEntity
             transform.position + new Vector3(7f, -85, -150));
     }
 
-    public void stopVerticalFor(int time)
+    public void stopVerticalFor(int time = 5)
     {
         // Clears both movement updates. A positive time restores them after that many frames; zero
         // or negative restores them at once and cancels any pending resume.

@@ -175,6 +175,12 @@ public class MainCharState
 
     }
 
+    /// <summary>A special lasts frames, then the hero is back to normal.</summary>
+    protected void QuitAfter(int frames)
+    {
+        pup.WaitToDo(myChar.QuitSpecial, frames, "quitSpecial");
+    }
+
     public void StopControlFor(int frames)
     {
         canControl = false;

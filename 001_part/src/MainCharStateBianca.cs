@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
-using Com.LuisPedroFonseca.ProCamera2D;
 using DG.Tweening;
-using tk2dRuntime.TileMap;
-using Prime31;
 public class MainCharStateBianca : MainCharState {
 	bool canClick;
 	bool finished;

@@ -61,7 +61,7 @@ public class MainCharStateDrill : MainCharState
         GameMaster.caller.Listen("GoldenMoleMissed", Finish);
         numDiamonds = 0;
 
-        pup.SetUpdate(OnUpdate, "currentUpdate", group: 1);
+        pup.SetUpdate(OnUpdate, "currentUpdate", priority: 1);
 
         FillUndergroundWithMoles();
         SpawnTHAMOLES();

@@ -63,7 +63,7 @@ public class MainCharStateEnding : MainCharState
         startingX = GameHelper.instance.distance;
         MainChar.instance.playAnim("finishOnGroundSlide", true);
         MainChar.instance.activateBoucaneFinishSlide();
-        pup.SetUpdate(Slide, "Slide", group: 1);
+        pup.SetUpdate(Slide, "Slide", priority: 1);
         pup.SetUpdate(myChar.speedUpdate, "SpeedUpdate", UpdatePhase.Late, 1);
         AudioController.PauseMusic(2f);
         if (!SaveObject.Get<Progress>().reachedBag)

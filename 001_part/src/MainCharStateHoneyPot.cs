@@ -288,13 +288,13 @@ public class MainCharStateHoneyPot : MainCharState
 		if (!firstTimeHitGround) {
 			aud = AudioController.Play ("BB3_SFX_HoneyPot_Rolling");
 
-			pup.WaitToDo (myChar.QuitSpecial, powerUpDuration, identity: "specialEffect");
+			pup.WaitToDo (myChar.QuitSpecial, powerUpDuration, tag: "specialEffect");
 			pup.WaitToDo (() => {
 				myChar.FocusOnBurrito(1f, 0.2f);
 				pup.WaitToDo (() => {
 					myChar.UnFocusOnBurrito(0.7f, 0.55f, 1.2f);
 				}, 17);
-			}, powerUpDuration - 3, identity: "specialEffect2");
+			}, powerUpDuration - 3, tag: "specialEffect2");
 			pup.SetUpdate (OnIncreaseSpd, "IncreaseSpd");
 			firstTimeHitGround = true;
 		}
@@ -362,7 +362,7 @@ public class MainCharStateHoneyPot : MainCharState
 
 		myChar.receiveHorizontalBoost (GummyStats.stickyBallHorizontal*0.15f, 0.25f, true);
 
-		Destroy (honeyPotParent.gameObject);
+		UnityEngine.Object.Destroy (honeyPotParent.gameObject);
 	}
 
 	void AddSpeedOverTime(int nbFrame)

@@ -39,6 +39,13 @@ public class MovieClip : MonoBehaviour
 		clip.stop();
 	}
 
+	/// <summary>Plays the clip's sequence from its start, looping or once.</summary>
+	public void gotoAndPlay(string sequence, bool loop = true)
+	{
+		clip.setAnimationWrapMode(loop ? GAFInternal.Core.GAFWrapMode.Loop : GAFInternal.Core.GAFWrapMode.Once);
+		clip.gotoAndPlay(0u);
+	}
+
 	private void OnFrameEvent(IGAFMovieClip from, string frameEvent)
 	{
 		Action action;

@@ -1,12 +1,8 @@
 #pragma warning disable
 using System;
 using System.Runtime.CompilerServices;
-using BF;
 using DG.Tweening;
-using PowerTools;
-using Thinksquirrel.Fluvio;
 using UnityEngine;
-using cowsins;
 
 /// <summary>
 /// Turns collected items into cash: every 5 counted gives one cash bag.

@@ -1,6 +1,6 @@
 // Stand-in for Chronos: the global clock that every timeline follows, and the DOTween shortcut
 // that eases its time scale.
-using DG.Tweening;
+using Chronos;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 
@@ -19,7 +19,10 @@ namespace Chronos
         public float localTimeScale = 1f;
         public float timeScale { get { return localTimeScale; } }
     }
+}
 
+namespace DG.Tweening
+{
     public static class GlobalClockTweening
     {
         public static TweenerCore<float, float, FloatOptions> DOTimeScale(this GlobalClock target, float endValue, float duration)

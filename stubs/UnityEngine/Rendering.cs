@@ -100,5 +100,32 @@ namespace UnityEngine
         public void Clear() { Clear(true); }
         public void Clear(bool withChildren) { particleCount = 0; }
         public void Emit(int count) { particleCount += count; }
+        public bool IsAlive() { return IsAlive(true); }
+        public bool IsAlive(bool withChildren) { return isPlaying || particleCount > 0; }
+        public Color startColor { get; set; } = Color.white;
+        public ForceOverLifetimeModule forceOverLifetime { get; } = new ForceOverLifetimeModule();
+        public CollisionModule collision { get; } = new CollisionModule();
+
+        /// <summary>A value of a module: a constant here.</summary>
+        public struct MinMaxCurve
+        {
+            public float constant;
+            public MinMaxCurve(float constant) { this.constant = constant; }
+        }
+
+        /// <summary>The force the particles are pushed by.</summary>
+        public class ForceOverLifetimeModule
+        {
+            public MinMaxCurve x { get; set; }
+            public MinMaxCurve y { get; set; }
+        }
+
+        /// <summary>The planes the particles bounce on.</summary>
+        public class CollisionModule
+        {
+            readonly System.Collections.Generic.Dictionary<int, Transform> planes = new System.Collections.Generic.Dictionary<int, Transform>();
+            public void SetPlane(int index, Transform transform) { planes[index] = transform; }
+            public Transform GetPlane(int index) { return planes.TryGetValue(index, out Transform t) ? t : null; }
+        }
     }
 }

@@ -87,6 +87,7 @@ namespace UnityEngine
         public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
         public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
+        public void Translate(float x, float y, float z, Transform relativeTo) { position += relativeTo ? relativeTo.TransformDirection(new Vector3(x, y, z)) : new Vector3(x, y, z); }
 
         public void Translate(Vector3 translation, Space relativeTo)
         {

@@ -13,6 +13,7 @@ public class tk2dBaseSprite : MonoBehaviour
     public enum Anchor { LowerLeft, LowerCenter, LowerRight, MiddleLeft, MiddleCenter, MiddleRight, UpperLeft, UpperCenter, UpperRight }
 
     public Color color { get; set; } = Color.white;
+    public tk2dSpriteCollectionData Collection { get; set; } = new tk2dSpriteCollectionData();
     public Vector3 scale { get; set; } = Vector3.one;
     public tk2dSpriteDefinition CurrentSprite { get; private set; } = new tk2dSpriteDefinition { name = "" };
 
@@ -26,6 +27,13 @@ public class tk2dBaseSprite : MonoBehaviour
 }
 
 public class tk2dSprite : tk2dBaseSprite { }
+
+/// <summary>The sprites' atlas; its textures are let go when asked.</summary>
+public class tk2dSpriteCollectionData
+{
+    public bool texturesLoaded = true;
+    public void UnloadTextures() { texturesLoaded = false; }
+}
 
 public class tk2dSlicedSprite : tk2dBaseSprite
 {

@@ -6,6 +6,8 @@ using UnityEngine;
 public class tk2dCamera : MonoBehaviour
 {
     public float ZoomFactor { get; set; } = 1f;
+    /// <summary>The least zoom the game lets the camera take.</summary>
+    public float minZoom { get; set; }
 }
 
 public class tk2dCameraAnchor : MonoBehaviour

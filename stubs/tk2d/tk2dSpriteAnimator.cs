@@ -34,6 +34,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
 {
     public tk2dSpriteAnimation Library;
     public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
+    public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int> AnimationEventTriggered;
 
     public tk2dSpriteAnimationClip CurrentClip { get; private set; }
     public int CurrentFrame { get; private set; }

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Barrel special: the hero rides a barrel; each barrel he touches throws him up and on.
+/// </summary>
+public class MainCharStateBarrel : MainCharState
+{
+    public override void OnStart()
+    {
+        base.OnStart();
+        myChar.playAnim("barrel", true);
+        QuitAfter(420);
+    }
+
+    public void TouchBarrel(BarrelBonus barrel)
+    {
+        myChar.receiveVerticalBoost(GummyStats.barrelVertical, 25f, true);
+        myChar.receiveHorizontalBoost(GummyStats.barrelHorizontal, 0.33f, true);
+        myChar.midExplosion();
+    }
+}

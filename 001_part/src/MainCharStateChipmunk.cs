@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Chipmunk special: crates and barrels on the way throw the hero up and on.
+/// </summary>
+public class MainCharStateChipmunk : MainCharState
+{
+    public override void OnStart()
+    {
+        base.OnStart();
+        myChar.playAnim("chipmunk", true);
+        QuitAfter(420);
+    }
+
+    public void TouchBonus(CrateForChipmunkBonus crate)
+    {
+        myChar.receiveVerticalBoost(GummyStats.barrelVertical * 0.5f, 20f);
+        myChar.receiveHorizontalBoost(GummyStats.barrelHorizontal * 0.5f, 0.33f, true);
+    }
+
+    public void TouchBarrel(ChipmunkBonus barrel)
+    {
+        myChar.receiveVerticalBoost(GummyStats.barrelVertical, 25f, true);
+        myChar.receiveHorizontalBoost(GummyStats.barrelHorizontal, 0.33f, true);
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Nyan special: the hero flies level on a rainbow at speed.
+/// </summary>
+public class MainCharStateNyan : MainCharState
+{
+    public override void OnStart()
+    {
+        base.OnStart();
+        myChar.playAnim("nyan", true);
+        myChar.receiveHorizontalBoost(GummyStats.nyanHorizontal, 0.33f, true);
+        QuitAfter(300);
+    }
+
+    public override void OnUpdate()
+    {
+        base.OnUpdate();
+        myChar.vY = Mathf.Lerp(myChar.vY, GummyStats.nyanVertical * 0.1f, 0.1f);
+    }
+}
