@@ -186,7 +186,7 @@ public class Puppet : MonoBehaviour
     }
 
 
-    public void WaitToDo(Action action, int time, string tag = null, UpdatePhase phase = UpdatePhase.Fixed, int priority = 0)
+    public void WaitToDo(Action action, int time = 0, string tag = null, UpdatePhase phase = UpdatePhase.Fixed, int priority = 0)
     {
 
         // A tag can have only one pending delay; an earlier one with the same tag is cancelled
@@ -283,7 +283,7 @@ public class Puppet : MonoBehaviour
     }
 
 
-    public void SetUpdate(Action action, String tag, UpdatePhase phase = UpdatePhase.Update, int priority = 0)
+    public void SetUpdate(Action action, String tag = null, UpdatePhase phase = UpdatePhase.Update, int priority = 0)
     {
         // The earlier update with this tag is removed and destroyed first, so each tag has at most
         // one update.
