@@ -69,4 +69,36 @@ public class FPI : MonoBehaviour
 			FlashSale.FinishSaleForReal();
 		}
 	}
+
+	/// <summary>
+	/// The time travel lever reached its bottom: the player is asked to confirm a new game.
+	/// </summary>
+	public void ShowAreYouSureNewGame()
+	{
+		UI.GetPage("pop_confirmNewGamePlus", true).Show();
+	}
+
+	/// <summary>
+	/// The confirmation's yes: a new game that keeps, besides the settings, what was bought for
+	/// the new game plus and counts one more of them; then the time travel cutscene.
+	/// </summary>
+	public void ConfirmNewGame(UIItem item)
+	{
+		Progress p = SaveObject.Get<Progress>();
+		int ngp = p.ngp + 1, overclock = p.overclockLevel, tokenMult = p.tokenMultiplierLevel, cashMult = p.cashMultFromNewGameLevel;
+		int startingCash = p.startingCashLevel, chest = p.chestLevel, candies = p.candiesTotal;
+		long dust = p.candyDust;
+		SaveObject.NewGame();
+		p = SaveObject.Get<Progress>();
+		p.ngp = ngp;
+		p.overclockLevel = overclock;
+		p.tokenMultiplierLevel = tokenMult;
+		p.cashMultFromNewGameLevel = cashMult;
+		p.startingCashLevel = startingCash;
+		p.chestLevel = chest;
+		p.candiesTotal = candies;
+		p.candyDust = dust;
+		SaveObject.Save();
+		TimeTravelCutscene.Cutscene();
+	}
 }

@@ -12,6 +12,19 @@ public class GameHelper : MonoBehaviour
 	/// </summary>
 	public bool reverseScreen;
 
+	/// <summary>
+	/// How far the run scrolls each frame; what it leaves behind moves left by as much.
+	/// </summary>
+	public float generalSpeed;
+
+	/// <summary>
+	/// The game's time scale, for moves counted in frames.
+	/// </summary>
+	public static float timeTimeScale
+	{
+		get { return Time.timeScale; }
+	}
+
 	private void Awake()
 	{
 		instance = this;

@@ -39,6 +39,16 @@ public class MovieClip : MonoBehaviour
 		clip.stop();
 	}
 
+	public uint currentFrame
+	{
+		get { return clip.getCurrentFrameNumber(); }
+	}
+
+	public void gotoAndPlay(uint frame)
+	{
+		clip.gotoAndPlay(frame);
+	}
+
 	private void OnFrameEvent(IGAFMovieClip from, string frameEvent)
 	{
 		Action action;

@@ -93,7 +93,7 @@ public class NormalParticleExplosion : MonoBehaviour
         pup.WaitToDo(() =>
         {
             beginClear = true;
-        }, normalExplosionTime, updatePhase: UpdatePhase.Fixed );
+        }, normalExplosionTime, phase: UpdatePhase.Fixed );
     }
 
     void fixUpdateNoTime()

@@ -1,12 +1,7 @@
 #pragma warning disable
 using System;
-using I2.Loc;
 using UnityEngine;
-using BF;
 using DG.Tweening;
-using PowerTools;
-using Midgard;
-using cowsins;
 
 /// <summary>
 /// Static cutscene driver; the heart objects and vignette renderers are cached across runs, so a

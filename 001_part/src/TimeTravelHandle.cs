@@ -1,9 +1,6 @@
 #pragma warning disable
 using DG.Tweening;
-using Midgard;
-using PowerTools;
 using UnityEngine;
-using cowsins;
 
 /// <summary>
 /// Lever that rotates the shaft between 216 and 330 degrees; a pull down to 216 asks to confirm a

@@ -12,6 +12,8 @@ namespace UnityEngine
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
         public float aspect { get { return (float)pixelWidth / pixelHeight; } }
+        /// <summary>Where the camera would draw instead of the screen.</summary>
+        public RenderTexture targetTexture { get; set; }
 
         /// <summary>Half the view's height at a distance along the forward axis.</summary>
         float HalfHeight(float distance) { return orthographic ? orthographicSize : distance * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }

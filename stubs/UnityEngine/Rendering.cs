@@ -76,6 +76,22 @@ namespace UnityEngine
         public void Apply() { }
     }
 
+    public enum RenderTextureFormat { ARGB32, Depth, ARGBHalf, Default }
+
+    /// <summary>A texture a camera draws into; nothing is drawn here, it keeps its size and format.</summary>
+    public class RenderTexture : Texture
+    {
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
+        {
+            this.width = width;
+            this.height = height;
+            this.depth = depth;
+            this.format = format;
+        }
+        public int depth { get; set; }
+        public RenderTextureFormat format { get; set; }
+    }
+
     public class Sprite : Object
     {
         public Texture2D texture { get; set; } = new Texture2D();
@@ -100,5 +116,65 @@ namespace UnityEngine
         public void Clear() { Clear(true); }
         public void Clear(bool withChildren) { particleCount = 0; }
         public void Emit(int count) { particleCount += count; }
+
+        // The modules, as in the engine, are handles on the system: a copy held in a variable
+        // still sets the system's own state.
+        readonly List<Transform> planes = new List<Transform>();
+        bool emissionEnabled = true;
+        MinMaxCurve forceX;
+        public Color startColor { get; set; } = Color.white;
+        public MainModule main { get { return new MainModule(this); } }
+        public EmissionModule emission { get { return new EmissionModule(this); } }
+        public CollisionModule collision { get { return new CollisionModule(this); } }
+        public ForceOverLifetimeModule forceOverLifetime { get { return new ForceOverLifetimeModule(this); } }
+
+        public struct MinMaxCurve
+        {
+            public float constant;
+            public MinMaxCurve(float constant) { this.constant = constant; }
+            public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
+        }
+
+        public struct MinMaxGradient
+        {
+            public Color color;
+            public MinMaxGradient(Color color) { this.color = color; }
+            public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
+        }
+
+        public struct MainModule
+        {
+            readonly ParticleSystem system;
+            internal MainModule(ParticleSystem system) { this.system = system; }
+            public MinMaxGradient startColor { get { return system.startColor; } set { system.startColor = value.color; } }
+        }
+
+        public struct EmissionModule
+        {
+            readonly ParticleSystem system;
+            internal EmissionModule(ParticleSystem system) { this.system = system; }
+            public bool enabled { get { return system.emissionEnabled; } set { system.emissionEnabled = value; } }
+        }
+
+        /// <summary>The planes the particles bounce off, by slot.</summary>
+        public struct CollisionModule
+        {
+            readonly ParticleSystem system;
+            internal CollisionModule(ParticleSystem system) { this.system = system; }
+            public int planeCount { get { return system.planes.Count; } }
+            public void SetPlane(int index, Transform transform)
+            {
+                while (system.planes.Count <= index) system.planes.Add(null);
+                system.planes[index] = transform;
+            }
+            public Transform GetPlane(int index) { return index < system.planes.Count ? system.planes[index] : null; }
+        }
+
+        public struct ForceOverLifetimeModule
+        {
+            readonly ParticleSystem system;
+            internal ForceOverLifetimeModule(ParticleSystem system) { this.system = system; }
+            public MinMaxCurve x { get { return system.forceX; } set { system.forceX = value; } }
+        }
     }
 }

@@ -93,6 +93,13 @@ namespace UnityEngine
             position += relativeTo == Space.World ? translation : TransformDirection(translation);
         }
 
+        /// <summary>Along that transform's axes; with none, in world space.</summary>
+        public void Translate(float x, float y, float z, Transform relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
+        public void Translate(Vector3 translation, Transform relativeTo)
+        {
+            position += relativeTo ? relativeTo.TransformDirection(translation) : translation;
+        }
+
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
             Quaternion q = Quaternion.Euler(eulers);

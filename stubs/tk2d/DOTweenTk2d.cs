@@ -1,5 +1,5 @@
 // Stand-in for DOTween's 2D Toolkit shortcuts: tweens of a tk2d sprite's colour (under both
-// names the code calls it by).
+// names the code calls it by) and of its scale.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -10,5 +10,13 @@ namespace DG.Tweening
         { var t = DOTween.To(() => target.color, x => target.color = x, endValue, duration); t.target = target; return t; }
 
         public static Tweener DOSpriteColor(this tk2dBaseSprite target, Color endValue, float duration) { return target.DOColor(endValue, duration); }
+
+        /// <summary>The sprite's x and y scale; z stays.</summary>
+        public static Tweener DOSpriteScale(this tk2dBaseSprite target, Vector2 endValue, float duration)
+        {
+            var t = DOTween.To(() => (Vector2)target.scale, x => target.scale = new Vector3(x.x, x.y, target.scale.z), endValue, duration);
+            t.target = target;
+            return t;
+        }
     }
 }
