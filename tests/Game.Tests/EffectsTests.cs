@@ -1,0 +1,93 @@
+using System.Linq;
+using GAF.Core;
+using UnityEngine;
+using Xunit;
+
+public class TimeTravelTests : LaunchTest
+{
+	TimeTravelHandle lever;
+	Transform shaft;
+
+	/// <summary>The new game plus shop, with its lever, in a launched game.</summary>
+	void ToShop()
+	{
+		ToBlackPage();
+		// The UI camera as its scene sets it: orthographic, a unit a pixel.
+		UI.camera.orthographic = true;
+		UI.camera.orthographicSize = Screen.height / 2;
+		UI.camera.transform.position = new Vector3(0, 0, -10);
+		// The menus run in the generic state, as their pages' reactions set it.
+		PuppetMaster.gameState = GameState.Generic;
+		UIPage shop = UI.GetPage("sc_newGamePlusShop", true);
+		shop.Show(true);
+		lever = shop.transform.Find("timeTravelHandle").gameObject.AddComponent<TimeTravelHandle>();
+		shaft = lever.transform.Find("shaft");
+	}
+
+	/// <summary>The finger on the lever's side, at that angle of the shaft; the lever's button holds it.</summary>
+	void Drag(float angle, int frames)
+	{
+		Vector3 world = shaft.position + Quaternion.Euler(0, 0, angle) * Vector3.up * 200f;
+		Vector3 v = UI.camera.WorldToViewportPoint(world);
+		Host.Touch(new Vector2(v.x * Screen.width, v.y * Screen.height));
+		Host.Step(frames);
+	}
+
+	[Fact]
+	public void PullingTheLeverDownAsksToConfirm_ConfirmingStartsANewGamePlusAndPlaysTheCutsceneToItsEnd()
+	{
+		ToShop();
+		Progress p = SaveObject.Get<Progress>();
+		p.golds = 5000;
+		p.candyDust = 40;
+		p.overclockLevel = 2;
+		Assert.Equal(330f, shaft.eulerAngles.z, 1);
+
+		Drag(330, 1);
+		lever.BeginHandle();
+		Drag(200, 40);
+		Assert.Equal(216f, shaft.eulerAngles.z, 1);
+		Assert.Contains("pop_confirmNewGamePlus", Launch.PagesShown());
+
+		// The cutscene's page as its art has it: the spinning heart, and the clip in which the
+		// travel begins, then the machine shuts down.
+		Transform cutscene = UI.GetPage("TimeTravelCutscene", true).transform;
+		HeartTextureQuad heart = cutscene.Find("heart").GetComponent<HeartTextureQuad>();
+		Rotate spin = cutscene.Find("heart").GetComponent<Rotate>();
+		var clip = cutscene.Find("heartClip").GetComponent<GAFMovieClip>();
+		cutscene.Find("heartClip").GetComponent<MovieClip>();
+		cutscene.Find("heartClip/light").GetComponent<tk2dSprite>();
+		clip.frameCount = 300;
+		clip.frameEvents.Add(new GAFFrameEvent { frame = 30, name = "beginTravel" });
+		clip.frameEvents.Add(new GAFFrameEvent { frame = 290, name = "shutdown" });
+		FPI.inst.ConfirmNewGame(null);
+		Host.Step(60);
+		Assert.Contains("TimeTravelCutscene", Launch.PagesShown());
+		Assert.DoesNotContain("pop_confirmNewGamePlus", Launch.PagesShown());
+		Assert.True(Host.StepUntil(() => Launch.PagesShown().Contains("comicStrip_begin2"), 60 * 12));
+		Assert.DoesNotContain("TimeTravelCutscene", Launch.PagesShown());
+
+		p = SaveObject.Get<Progress>();
+		Assert.Equal(0, (long)p.golds);
+		Assert.Equal(1, p.ngp);
+		Assert.Equal(40, (long)p.candyDust);
+		Assert.Equal(2, (int)p.overclockLevel);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ReleasedAboveItsTippingPointTheLeverSpringsBackToTheTop()
+	{
+		ToShop();
+		Drag(330, 1);
+		lever.BeginHandle();
+		Drag(265, 20);
+		Assert.InRange(shaft.eulerAngles.z, 255f, 275f);
+		lever.EndHandle();
+		Host.Release();
+		Host.Step(90);
+		Assert.Equal(330f, shaft.eulerAngles.z, 1);
+		Assert.DoesNotContain("pop_confirmNewGamePlus", Launch.PagesShown());
+		Assert.Empty(Host.errors);
+	}
+}
