@@ -1,4 +1,5 @@
 using System.Linq;
+using Chronos;
 using GAF.Core;
 using UnityEngine;
 using Xunit;
@@ -72,6 +73,8 @@ public class TimeTravelTests : LaunchTest
 		Assert.Equal(1, p.ngp);
 		Assert.Equal(40, (long)p.candyDust);
 		Assert.Equal(2, (int)p.overclockLevel);
+		Assert.Equal(-30f, heart.scrollSpeed);
+		Assert.Equal(1f, spin.rotateSpeed);
 		Assert.Empty(Host.errors);
 	}
 
@@ -89,5 +92,58 @@ public class TimeTravelTests : LaunchTest
 		Assert.Equal(330f, shaft.eulerAngles.z, 1);
 		Assert.DoesNotContain("pop_confirmNewGamePlus", Launch.PagesShown());
 		Assert.Empty(Host.errors);
+	}
+}
+
+public class ParticleBurstTests : EngineTest
+{
+	static T Part<T>(string name, Transform parent, float x, float y) where T : BaseParticle
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.localPosition = new Vector3(x, y, 0);
+		return go.AddComponent<T>();
+	}
+
+	[Fact]
+	public void AnExplosionTiltsItsFeathersBouncesItsPiecesOffTheGroundAndPoolsItselfOnceAllAreOut()
+	{
+		Random.InitState(3);
+		new GameObject("level").AddComponent<GameHelper>().generalSpeed = 20;
+		Transform ground = new GameObject("ground").transform;
+		ground.position = new Vector3(0, -100, 0);
+		UnityParticleExplosion.allColliders.Add(ground);
+
+		// The burst's prefab: a feather and a piece around its centre.
+		var prefab = new GameObject("burst");
+		prefab.AddComponent<Timeline>();
+		prefab.AddComponent<Puppet>();
+		Part<FeatherParticle>("feather", prefab.transform, -10, 10);
+		Part<PhysicalParticle>("piece", prefab.transform, 10, 10);
+		var model = prefab.AddComponent<NormalParticleExplosion>();
+		model.explosionStrengthMin = 20;
+		model.explosionStrengthMax = 30;
+
+		var burst = Puppet.instantiate(prefab).GetComponent<NormalParticleExplosion>();
+		burst.explode(Vector3.zero);
+		var feather = burst.GetComponentInChildren<FeatherParticle>();
+		var piece = burst.GetComponentInChildren<PhysicalParticle>();
+		float lowest = 0, tilt = 0, bounce = 0;
+		for (int i = 0; i < 40; i++)
+		{
+			Host.Step();
+			lowest = Mathf.Min(lowest, piece.transform.position.y);
+			tilt = Mathf.Max(tilt, Vector3.Angle(feather.transform.up, Vector3.up));
+			bounce = Mathf.Max(bounce, piece.transform.position.y < -50 ? piece.vY : 0);
+		}
+		Assert.True(tilt > 45);
+		Assert.True(feather.transform.position.y < -100);
+		Assert.Equal(-100 + piece.size, lowest, 1);
+		Assert.True(bounce > 10);
+
+		Assert.True(Host.StepUntil(() => burst.transform.parent == Puppet.pooledGOs, 120));
+		Assert.True(feather.isOut && piece.isOut);
+		Assert.Empty(Host.errors);
+		UnityParticleExplosion.allColliders.Clear();
 	}
 }
