@@ -99,6 +99,7 @@ public class FPI : MonoBehaviour
 		p.candiesTotal = candies;
 		p.candyDust = dust;
 		SaveObject.Save();
+		SaveObject.Refresh();
 		TimeTravelCutscene.Cutscene();
 	}
 }
