@@ -1,15 +1,11 @@
 using DG.Tweening;
-using UnityEngine;
 
 /// <summary>
-/// Slides the item from begin to end, in its parent's space.
+/// Slides the item from begin to end in its parent's space: the relative slide's settings, taken
+/// as places rather than offsets from where the item stood.
 /// </summary>
-public class UIReactionSlide : UIReaction
+public class UIReactionSlide : UIReactionRelativeSlide
 {
-	public float time = 0.2f;
-	public Ease easing = Ease.Linear;
-	public Vector3 begin = new Vector3(0,0,0);
-	public Vector3 end = new Vector3(0,0,0);
 	protected override void OnCalled(bool instant, bool onlyFetchTweens=false)
 	{
 		myItem.transform.localPosition = begin;
