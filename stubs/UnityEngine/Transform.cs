@@ -87,11 +87,17 @@ namespace UnityEngine
         public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
         public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-        public void Translate(float x, float y, float z, Transform relativeTo) { position += relativeTo ? relativeTo.TransformDirection(new Vector3(x, y, z)) : new Vector3(x, y, z); }
 
         public void Translate(Vector3 translation, Space relativeTo)
         {
             position += relativeTo == Space.World ? translation : TransformDirection(translation);
+        }
+
+        /// <summary>Along that transform's axes; with none, in world space.</summary>
+        public void Translate(float x, float y, float z, Transform relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
+        public void Translate(Vector3 translation, Transform relativeTo)
+        {
+            position += relativeTo ? relativeTo.TransformDirection(translation) : translation;
         }
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
