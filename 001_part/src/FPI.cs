@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using DG.Tweening;
 
 /// <summary>
 /// The front end: UI buttons and reactions call its methods by name (through UI.FPI), and the
@@ -21,11 +22,105 @@ public class FPI : MonoBehaviour
 	/// </summary>
 	public Action CustomLoginCallback;
 
+	/// <summary>
+	/// The run's distance as a rift counts it; the golds the save held as the run ended.
+	/// </summary>
+	public long totalDistance;
+	public long previousGold;
+
 	private void Awake()
 	{
 		inst = this;
 		UI.FPI = this;
+		Master.caller.Listen("SaveUpdated", OnSaveRefresh);
 	}
+
+	/// <summary>
+	/// The missions take their state from the save.
+	/// </summary>
+	public void OnSaveRefresh()
+	{
+		MissionMaster2.OnSaveRefresh();
+	}
+
+	#region Debrief
+
+	public void DecideNextDebriefScreen()
+	{
+		Debrief.inst.DecideNextDebriefScreen();
+	}
+
+	public void HideMe(UIPage page)
+	{
+		page.Hide();
+	}
+
+	public void PopNextRift2()
+	{
+		Debrief.inst.PopNextRift();
+	}
+
+	/// <summary>
+	/// Turns a card over: edge-on it shows its face ("FlipTransition"), face up it tells so
+	/// ("FlipFinished").
+	/// </summary>
+	public void CardFlip(MonoBehaviour card)
+	{
+		card.transform.DORotate(new Vector3(0, 90, 0), 0.15f).SetEase(Ease.InQuad).OnComplete(() =>
+		{
+			card.SendMessage("FlipTransition", SendMessageOptions.DontRequireReceiver);
+			card.transform.DORotate(new Vector3(0, 0, 0), 0.15f).SetEase(Ease.OutQuad).OnComplete(() =>
+			{
+				card.SendMessage("FlipFinished", SendMessageOptions.DontRequireReceiver);
+			});
+		});
+	}
+
+	/// <summary>
+	/// A collected mission's reward card, one of total, opens where its strip shows it: each is a
+	/// pinata to open, a super pinata when the lottery says so. The last one opened ends the
+	/// collection.
+	/// </summary>
+	public void OpenCard(Vector3 position, int index, int total)
+	{
+		GameObject card = Puppet.instantiate("ui/missionRewardCard", position + new Vector3(0, 0, -100));
+		card.transform.localScale = Vector3.zero;
+		card.transform.DOScale(1f, 0.3f).SetEase(Ease.OutBack);
+		GetXPinatas(Loto.isSuper ? 0 : 1, Loto.isSuper ? 1 : 0);
+		PuppetMaster.WaitToDo(() =>
+		{
+			card.GetComponent<Puppet>().Pool();
+			if (index == total)
+			{
+				Master.caller.Call("missionFinished0");
+			}
+		}, 40);
+	}
+
+	/// <summary>
+	/// A mission's candy reached the candy gauge: one more candy dust; the gauge is done once no
+	/// candy came for a while.
+	/// </summary>
+	public static void AddDustInMissionPage()
+	{
+		Progress progress = SaveObject.Get<Progress>();
+		progress.candyDust = (long)progress.candyDust + 1;
+		PuppetMaster.WaitToDo(() => Master.caller.Call("finishUpdateDustGauge"), 20, "finishUpdateDustGauge");
+	}
+
+	/// <summary>
+	/// A strip brought back is placed again among those its parent centres.
+	/// </summary>
+	public void RegisterToCenter2(Transform strip)
+	{
+		AlignMe align = strip.GetComponentInParent<AlignMe>();
+		if (align != null)
+		{
+			align.GetRends();
+		}
+	}
+
+	#endregion
 
 	public void NoAdAvailable()
 	{

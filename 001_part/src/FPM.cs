@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using SM.P.P;
-using CI.QuickSave.Core.Serialisers;
-using UnityEngine.Assertions;
-using RootMotion.Demos;
-using SM.P.Audio;
 
 
 /// <summary>

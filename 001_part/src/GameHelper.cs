@@ -12,6 +12,16 @@ public class GameHelper : MonoBehaviour
 	/// </summary>
 	public bool reverseScreen;
 
+	/// <summary>
+	/// The run's camera, its speed, the rift floor it is on, the time scale of its clock, and
+	/// whether it may end (no bag still paying).
+	/// </summary>
+	public Camera camera;
+	public float generalSpeed;
+	public int riftLevel;
+	public static float timeTimeScale = 1f;
+	public bool canFinish = true;
+
 	private void Awake()
 	{
 		instance = this;

@@ -37,9 +37,10 @@ public static class Master
 	}
 
 	/// <summary>
-	/// Runs once. The front end (FPI) and the input reader wake before the UI, so buttons find FPI
-	/// as they wake; they and the UI outlive the scenes that runs load. Purchases the store
-	/// delivered meanwhile are granted last, once all of it is there.
+	/// Runs once. The front end (FPI), the debrief and the input reader wake before the UI, so
+	/// buttons find FPI as they wake; they and the UI outlive the scenes that runs load. The
+	/// missions are made once all of it is there, and purchases the store delivered meanwhile are
+	/// granted last.
 	/// </summary>
 	public static void MandatoryInitialize()
 	{
@@ -52,11 +53,13 @@ public static class Master
 		Object.DontDestroyOnLoad(master);
 		master.AddComponent<Inputs>();
 		master.AddComponent<FPI>();
+		master.AddComponent<Debrief>();
 		GameObject ui = (GameObject)Object.Instantiate(Resources.Load("UI"));
 		Object.DontDestroyOnLoad(ui);
 		// The root sets itself up as it wakes; a placeholder prefab holds none until asked.
 		ui.GetComponent<UI>();
 		GameMaster.Initialize();
+		FPM.StartMissions();
 		Kong.GameIsReadyForIAP();
 	}
 }

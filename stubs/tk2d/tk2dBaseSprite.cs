@@ -22,6 +22,11 @@ public class tk2dBaseSprite : MonoBehaviour
         return true;
     }
 
+    public bool SetSprite(tk2dSpriteCollectionData collection, string spriteName)
+    {
+        return SetSprite(spriteName);
+    }
+
     public tk2dSpriteDefinition GetCurrentSpriteDef() { return CurrentSprite; }
 }
 
@@ -43,4 +48,9 @@ public class tk2dTextMesh : MonoBehaviour
 {
     public string text { get; set; } = "";
     public Color color { get; set; } = Color.white;
+}
+
+/// <summary>A sprite collection: the sprites a sprite can be set to from it.</summary>
+public class tk2dSpriteCollectionData : Object
+{
 }
