@@ -920,6 +920,7 @@ public class FPM
         {"achiev_01_title", "PLAY_GAMES_ACHIEVEMENT_ID_01"},
         {"achiev_02_title", "PLAY_GAMES_ACHIEVEMENT_ID_02"},
         {"achiev_03_title", "PLAY_GAMES_ACHIEVEMENT_ID_03"},
+        {"achiev_04_title", "PLAY_GAMES_ACHIEVEMENT_ID_04"},
         {"achiev_05_title", "PLAY_GAMES_ACHIEVEMENT_ID_05" },
         {"achiev_06_title", "PLAY_GAMES_ACHIEVEMENT_ID_06"},
         {"achiev_07_title", "PLAY_GAMES_ACHIEVEMENT_ID_07"},

@@ -144,7 +144,8 @@ public static class MissionMaster2
 		MissionPicker2.Pick();
 		Master.caller.CancelListen("missionFinished", MissionPicker2.OnMissionFinished);
 		Master.caller.Listen("missionFinished", MissionPicker2.OnMissionFinished);
-		PuppetMaster.SetUpdate(UpdateMissions, "missions");
+		// They count in the runs as in the menus.
+		PuppetMaster.SetUpdate(UpdateMissions, "missions", GameState.None);
 	}
 
 	static void UpdateMissions()

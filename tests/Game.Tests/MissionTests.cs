@@ -1,0 +1,255 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using Xunit;
+
+/// <summary>A signed-in player's platform that keeps every report it is handed.</summary>
+class ReportsDouble : ISocialPlatform, ILocalUser
+{
+	public readonly List<KeyValuePair<string, double>> reports = new List<KeyValuePair<string, double>>();
+	public ILocalUser localUser { get { return this; } }
+	public bool authenticated { get { return true; } }
+	public void Authenticate(Action<bool> callback) { callback(true); }
+	public void ReportProgress(string id, double progress, Action<bool> callback) { reports.Add(new KeyValuePair<string, double>(id, progress)); callback(true); }
+	public void LoadAchievements(Action<IAchievement[]> callback) { }
+}
+
+public class MissionTests : LaunchTest
+{
+	static T Get<T>(string id) where T : Mission2 { return (T)MissionMaster2.Get(id); }
+
+	/// <summary>The game up on a new save, its achievements' queue as a new process finds it.</summary>
+	static void Up()
+	{
+		typeof(FPM).GetField("coolingDownAchievement", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+		((System.Collections.IList)typeof(FPM).GetField("achievementSubmissionsL", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+		ToBlackPage();
+	}
+
+	/// <summary>A save that holds this mission in slot 0, as the game loads it.</summary>
+	static void Slot0(string id)
+	{
+		SaveObject.Get<MissionSave>().activeMissions.Add(new Mission2Data { id = id, slot = 0 });
+		SaveObject.Refresh();
+	}
+
+	[Fact]
+	public void TheGamesCallsMoveTheMissionsOnAndTheSaveKeepsThem()
+	{
+		Up();
+		Assert.False(MissionPicker2.hasMission);
+		MissionMaster2.Unlock("tutoMission");
+		Assert.Equal(new[] { "initialMission1", "initialMission2", "initialMission3" }, Enumerable.Range(0, 3).Select(i => MissionPicker2.GetSlot(i).mission.id));
+
+		MissionMaster2.Call("inPuncheus");
+		// Jelly rogers count only during a stomp.
+		MissionMaster2.Increment("jellyRogerKilled", 4);
+		MissionMaster2.Call("startStomp");
+		MissionMaster2.Increment("jellyRogerKilled", 4);
+		Assert.Equal(4, MissionMaster2.Get("initialMission1").progress);
+		MissionMaster2.Call("jellyRogerFlyingKilled");
+		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("initialMission1").state);
+		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("initialMission2").state);
+		Assert.Equal(2, MissionMaster2.Get("achiev_15_title").progress);
+		SaveObject.Save();
+
+		Relaunch();
+		Up();
+		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("initialMission1").state);
+		Assert.Equal(Mission2State.accomplished, MissionPicker2.GetSlot(1).mission.state);
+		Assert.Equal(Mission2State.inProgress, MissionPicker2.GetSlot(2).mission.state);
+		Assert.Equal(2, MissionMaster2.Get("achiev_15_title").progress);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ATimedMissionCountsOnlyInsideItsTimeLimit()
+	{
+		Up();
+		Slot0("timeTrial0");
+		TimedMission2 trial = Get<TimedMission2>("timeTrial0");
+		MissionMaster2.Call("launch");
+		Host.Step(2);
+		MissionMaster2.Increment("distanceCovered", 6000);
+		// The limit is nearly spent.
+		trial.currentTime = 0.001f;
+		Thread.Sleep(20);
+		Host.Step(2);
+		MissionMaster2.Increment("distanceCovered", 9000);
+		Assert.Equal(6000, trial.progress);
+
+		// The run ends, the next starts with the whole limit.
+		MissionMaster2.Call("runEndResetTrigger");
+		MissionMaster2.Call("launch");
+		Host.Step(2);
+		MissionMaster2.Increment("distanceCovered", 12750);
+		Assert.Equal(Mission2State.accomplished, trial.state);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AMultipleGoalsMissionIsDoneOnlyOnceEveryGoalIsMet()
+	{
+		Up();
+		Slot0("robber2");
+		MissionMaster2.Call("robbearGroundKilled");
+		MissionMaster2.Call("robbearGroundKilled");
+		Assert.Equal(Mission2State.inProgress, MissionMaster2.Get("robber2").state);
+		MissionMaster2.Call("robbearFlyingKilled");
+		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("robber2").state);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AFinishedAchievementIsSubmittedOnce()
+	{
+		Up();
+		var platform = new ReportsDouble();
+		Social.Active = platform;
+		// Reports go out in the menus.
+		PuppetMaster.gameState = GameState.Generic;
+		Func<string, double[]> reports = id => platform.reports.Where(r => r.Key == id).Select(r => r.Value).ToArray();
+		try
+		{
+			MissionMaster2.Call("numLaunchador");
+			Assert.True(Host.StepUntil(() => reports("PLAY_GAMES_ACHIEVEMENT_ID_02").Length > 0, 300));
+			MissionMaster2.Call("numLaunchador");
+			Assert.True(Host.StepUntil(() => reports("PLAY_GAMES_ACHIEVEMENT_ID_03").Contains(100.0), 300));
+		}
+		finally
+		{
+			Social.Active = null;
+		}
+		Assert.Equal(new[] { 100.0 }, reports("PLAY_GAMES_ACHIEVEMENT_ID_02"));
+		Assert.Contains("achiev_02_title", SaveObject.Get<MissionSave>().finishedIds);
+		Assert.Empty(Host.errors);
+	}
+}
+
+public class DebriefTests : LaunchTest
+{
+	/// <summary>The debrief's missions page with a strip a slot, each with its tier, candies and progress.</summary>
+	static MissionStrip2[] Strips()
+	{
+		Transform page = UI.GetPage("debriefMissions", true).transform;
+		page.GetComponent<MissionPageForDebrief>();
+		var strips = new MissionStrip2[3];
+		for (int i = 0; i < 3; i++)
+		{
+			Transform strip = page.Find("strip" + i);
+			strip.Find("content/tier").GetComponent<MissionTier>();
+			strip.Find("content/rewardCandies").GetComponent<MissionCandies>();
+			strip.Find("content/progress").GetComponent<MissionDisplayPart2>();
+			strips[i] = strip.GetComponent<MissionStrip2>();
+			typeof(MissionStrip2).GetField("slot", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(strips[i], i);
+		}
+		return strips;
+	}
+
+	/// <summary>What a run leaves for its debrief: its hero, helper and cash.</summary>
+	static void RunEnded(long cash, float multiplier)
+	{
+		new GameObject("hero").AddComponent<MainChar>();
+		new GameObject("helper").AddComponent<GameHelper>().camera = new GameObject("camera").AddComponent<Camera>();
+		GameMaster.playerStats = new PlayerStatsJB();
+		GameMaster.playerStats.killMoney = cash;
+		GameMaster.multiplier = multiplier;
+		Debrief.debriefStep = 0;
+		// The run's end froze it and left the game to the menus' state.
+		PuppetMaster.gameState = GameState.Generic;
+	}
+
+	[Fact]
+	public void TheCardsPayTheRunThenTheStripsCollectTheAccomplishedMission()
+	{
+		ToBlackPage();
+		MissionMaster2.Unlock("tutoMission");
+		MissionMaster2.Unlock("newGamePlus");
+		MissionMaster2.Call("startStomp");
+		MissionMaster2.Increment("jellyRogerKilled", 2);
+		MissionMaster2.Call("doorExit");
+		MissionStrip2[] strips = Strips();
+		RunEnded(1000, 1.5f);
+
+		Debrief.inst.ShowDebrief();
+		Assert.True(Host.StepUntil(() => Launch.PagesShown().Contains("debriefButtons"), 300));
+		Assert.Equal(1500, (long)SaveObject.Get<Progress>().golds);
+		Assert.Equal("1.5", UI.Get<TextMeshPro>("fieldTotalMultiplier").text);
+
+		FPI.inst.DecideNextDebriefScreen();
+		Assert.Contains("debriefMissions", Launch.PagesShown());
+		Assert.Equal("2/5", strips[0].transform.Find("content/progress").GetComponent<TextMeshPro>().text);
+		Renderer cleared = strips[2].transform.Find("content/cleared").GetComponent<Renderer>();
+		Assert.True(Host.StepUntil(() => cleared.enabled, 100));
+
+		TextMeshPro tier = strips[2].transform.Find("content/tier").GetComponent<TextMeshPro>();
+		var tiers = new List<string> { tier.text };
+		Assert.True(Host.StepUntil(() =>
+		{
+			if (tiers.Last() != tier.text) tiers.Add(tier.text);
+			return Launch.PagesShown().Contains("debriefEnd");
+		}, 1200));
+		Assert.Equal(new[] { "3", "2", "1", "0" }, tiers.Take(4));
+		Assert.Equal(Mission2State.finished, MissionMaster2.Get("initialMission3").state);
+		Assert.Equal(3, (int)SaveObject.Get<KongStats>().nP);
+		Assert.Equal(3, (long)SaveObject.Get<Progress>().candyDust);
+		Assert.Equal("basicGummies0", MissionPicker2.GetSlot(2).mission.id);
+		Assert.True(strips[2].gameObject.activeSelf);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheLauncherPageEndingHidesItAndTheDebriefShowsItsNextScreen()
+	{
+		ToBlackPage();
+		MissionMaster2.Unlock("tutoMission");
+		RunEnded(0, 1);
+		UIPage page = UI.GetPage("unlockLauncher", true);
+		var reaction = page.GetComponent<UIReactionShowLauncha>();
+		reaction.trigger = ReactionTrigger.Show;
+		// The page holds a button and is the reaction's item, as its prefab has it.
+		page.transform.Find("continue").GetComponent<UIButton>();
+		reaction.SetMyItem(page.gameObject);
+		page.Show();
+		Host.Step(200);
+		reaction.OnClick();
+		Host.Step(30);
+		Assert.False(page.isShown);
+		Assert.Contains("debriefMissions", Launch.PagesShown());
+		Assert.Equal(2, Debrief.debriefStep);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ARewardStarPopsFliesIntoTheTrayAndWaitsUntilCalledAway()
+	{
+		ToBlackPage();
+		// In a run.
+		new GameObject("helper").AddComponent<GameHelper>().camera = new GameObject("camera").AddComponent<Camera>();
+		new GameObject("cameraman").AddComponent<Camera>().gameObject.AddComponent<Cameraman>();
+		GameMaster.allPlaysPuppet = PuppetMaster.GetStaticPuppet(GameState.Play);
+		Transform tray = UI.Get("starTray").transform;
+
+		NotificationStar star = Puppet.instantiate("ui/notificationStar", Vector3.zero).GetComponent<NotificationStar>();
+		star.isCandy = true;
+		int slot = NotificationStar.numStars;
+		Assert.True(Host.StepUntil(() => star.transform.parent == tray, 300));
+		Assert.Equal(tray.position.x + 70 * slot, star.transform.position.x, 3);
+		Host.Step(120);
+		Assert.Same(tray, star.transform.parent);
+
+		bool arrived = false;
+		Assert.Same(star, GameMaster.caller.Echo<NotificationStar>("callCandy").Single());
+		star.gotoTarget(() => arrived = true, Vector3.zero);
+		Assert.True(Host.StepUntil(() => arrived, 60));
+		// Back in its pool.
+		Assert.NotSame(tray, star.transform.parent);
+		Assert.False(star.GetComponent<Puppet>().enabled);
+		Assert.Empty(Host.errors);
+	}
+}
