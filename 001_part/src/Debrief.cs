@@ -46,7 +46,7 @@ public class Debrief : MonoBehaviour
 		floorsToPop = stats.specialEvents.Contains(SpecialEvent.NewRift) || stats.specialEvents.Contains(SpecialEvent.NewRiftFloor) ? 1 : 0;
 		shownAmount = targetAmount = (long)SaveObject.Get<Progress>().golds;
 		UI.GetPage("debrief", true).Show();
-		UI.Get("bestDistance", true).gameObject.SetActive(willShowBestDist);
+		UI.Get("bestDistance").gameObject.SetActive(willShowBestDist);
 		PuppetMaster.SetUpdate(CountUp, "debriefCount");
 
 		float multiplier = Mathf.Max(1f, GameMaster.multiplier);
@@ -90,7 +90,7 @@ public class Debrief : MonoBehaviour
 			Progress progress = SaveObject.Get<Progress>();
 			progress.golds = (long)progress.golds + amount;
 			SaveObject.Save();
-			UI.Get<UIDebriefCard>(card, true).Show(amount, (long)progress.golds, multiplier);
+			UI.Get<UIDebriefCard>(card).Show(amount, (long)progress.golds, multiplier);
 		}, delay, card);
 	}
 
@@ -102,7 +102,7 @@ public class Debrief : MonoBehaviour
 		}
 		shownAmount += (long)Mathf.Max(1, (targetAmount - shownAmount) * 0.1f);
 		shownAmount = System.Math.Min(shownAmount, targetAmount);
-		UI.Get<TextMeshPro>("debriefGolds", true).text = UI.spacify(shownAmount);
+		UI.Get<TextMeshPro>("debriefGolds").text = UI.spacify(shownAmount);
 	}
 
 	/// <summary>
