@@ -146,6 +146,8 @@ public class Debrief : MonoBehaviour
 			}
 			debriefStep++;
 		}
+		// The save keeps the missions collected.
+		SaveObject.Save();
 		UI.GetPage("debriefMissions", true).Hide();
 		UI.GetPage("debrief", true).Hide();
 		UI.GetPage("debriefEnd", true).Show();

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// The missions' hub. The game reports what happens by trigger name (Call, Increment); the active
-/// missions listen on caller: a trigger adds one, trigger + "ISUFFIX" adds a value. Achievements
-/// report their progress through UpdateAchievementCallback.
+/// The missions' hub. The game reports what happens by trigger name (Call, Increment, Set); the
+/// active missions listen on caller: a trigger adds one, trigger + "ISUFFIX" adds a value, trigger
+/// + "SSUFFIX" sets one. Achievements report their progress through UpdateAchievementCallback.
 /// </summary>
 public static class MissionMaster2
 {
@@ -13,7 +13,7 @@ public static class MissionMaster2
 	public static Action<Mission2Data> UpdateAchievementCallback;
 
 	/// <summary>
-	/// The achievements, filled as the missions are made.
+	/// The achievements, filled as the missions take their state from the save.
 	/// </summary>
 	public static readonly List<Mission2Data> achievements = new List<Mission2Data>();
 

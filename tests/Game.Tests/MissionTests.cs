@@ -201,6 +201,13 @@ public class DebriefTests : LaunchTest
 		Assert.Equal("basicGummies0", MissionPicker2.GetSlot(2).mission.id);
 		Assert.True(strips[2].gameObject.activeSelf);
 		Assert.Empty(Host.errors);
+
+		Host.Step(5);
+		Relaunch();
+		ToBlackPage();
+		Assert.Equal(Mission2State.finished, MissionMaster2.Get("initialMission3").state);
+		Assert.Equal("basicGummies0", MissionPicker2.GetSlot(2).mission.id);
+		Assert.Equal(1500, (long)SaveObject.Get<Progress>().golds);
 	}
 
 	[Fact]
