@@ -1,4 +1,6 @@
 using System;
+using DG.Tweening;
+using TMPro;
 using UnityEngine;
 
 /// <summary>
@@ -68,5 +70,344 @@ public class FPI : MonoBehaviour
 		{
 			FlashSale.FinishSaleForReal();
 		}
+	}
+
+	// The shop (upgrades, chest, glitch mods, pinata cards, money shop and its flash sales)
+
+	/// <summary>
+	/// The length of a flash sale once the player has seen it, in seconds.
+	/// </summary>
+	public const float saleLength = 3600f;
+
+	/// <summary>
+	/// Set when the save changed in a way that must be kept: it is written at the end of the frame.
+	/// </summary>
+	public static bool saveMe;
+
+	/// <summary>
+	/// The section of the shop that its cards (ShopButtonProxy) show: the object holding that
+	/// section's ShopItems (mainShop, opponentShop, enemyShop, consumableShop).
+	/// </summary>
+	public static Transform currentSection;
+
+	/// <summary>
+	/// While the first opponent's tutorial runs, only that opponent can be bought.
+	/// </summary>
+	public bool firstOpponentTuto;
+
+	/// <summary>
+	/// The shop's panel that details the item picked.
+	/// </summary>
+	public static ShopItemExtension shopItemExtension
+	{
+		get { return FindObjectOfType<ShopItemExtension>(); }
+	}
+
+	/// <summary>
+	/// The tutorials' pointer, on the UI.
+	/// </summary>
+	public static GameObject pointer
+	{
+		get { return UI.instance.transform.Find("pointer").gameObject; }
+	}
+
+	/// <summary>
+	/// Cash cards from chests are worth more in new games.
+	/// </summary>
+	public static float moneyMultWithNewGame
+	{
+		get { return ShopStats.newGameGoldMult(SaveObject.Get<Progress>().cashMultFromNewGameLevel); }
+	}
+
+	/// <summary>
+	/// Every permanent item of the money shop is owned.
+	/// </summary>
+	public static bool boughtAll()
+	{
+		KongStats stats = SaveObject.Get<KongStats>();
+		return stats.na && stats.bg && stats.sp && stats.dc;
+	}
+
+	private void LateUpdate()
+	{
+		if (!SaveObject.isAvailable)
+		{
+			return;
+		}
+		Times times = SaveObject.Get<Times>();
+		if (times.saleFinish > 0f)
+		{
+			times.saleFinish -= Time.unscaledDeltaTime;
+			if (times.saleFinish <= 0f)
+			{
+				times.saleFinish = 0f;
+				FlashSale.FinishSaleForReal();
+				Master.caller.Call("NoMoreSale");
+				saveMe = true;
+			}
+		}
+		if (saveMe)
+		{
+			saveMe = false;
+			SaveObject.Save();
+		}
+	}
+
+	/// <summary>
+	/// The shop's page, on the section that the button is named after.
+	/// </summary>
+	public void ShowShopSection(UIItem button)
+	{
+		UIPage shop = UI.GetPage("shop", true);
+		shop.Show();
+		currentSection = shop.transform.Find(button.name);
+		Master.caller.Call("changedShopSectionImmediate");
+	}
+
+	/// <summary>
+	/// The money shop. Without a sale on, one is picked as the page is prepared; the sale starts
+	/// counting down once the player sees it.
+	/// </summary>
+	public void ShowMoneyShop(UIItem button)
+	{
+		if (string.IsNullOrEmpty(SaveObject.Get<Progress>().currentSale))
+		{
+			FlashSale.DecideForADiscount();
+		}
+		PuppetMaster.WaitToDo(StartSale, 3);
+	}
+
+	private void StartSale()
+	{
+		Progress prog = SaveObject.Get<Progress>();
+		if (!string.IsNullOrEmpty(prog.currentSale) && !prog.wasInSale)
+		{
+			prog.wasInSale = true;
+			SaveObject.Get<Times>().saleFinish = saleLength;
+			saveMe = true;
+		}
+		UI.GetPage("sc_BuyWithMoney", true).Show();
+	}
+
+	/// <summary>
+	/// The glitch shop: the first time it shows, a card (ModEntry) is laid out for each mod, four
+	/// to a row.
+	/// </summary>
+	public void ShowGlitchShop(UIItem button)
+	{
+		UIPage page = UI.GetPage("sc_glitchShop", true);
+		page.Show();
+		Transform grid = page.transform.Find("mods");
+		if (grid.GetComponentsInChildren<ModEntry>(true).Length == 0)
+		{
+			for (int i = 0; i < Mod.mods.Count; i++)
+			{
+				GameObject card = (GameObject)Instantiate(Resources.Load("ui/modEntry"), grid);
+				card.name = Mod.mods[i].id;
+				card.transform.localPosition = new Vector3(i % 4 * 220f - 330f, i / 4 * -300f, 0f);
+				card.GetComponent<ModEntry>().Setup(Mod.mods[i]);
+				// Shown again, the card shows the state of its mod.
+				card.SetActive(false);
+				card.SetActive(true);
+			}
+		}
+		UpdateRecipeNumber();
+	}
+
+	public void UpdateRecipeNumber()
+	{
+		UI.Get<TextMeshPro>("recipeNumber").text = SaveObject.Get<Progress>().recipePieces.ToString();
+	}
+
+	public void UpdatePopTarts()
+	{
+		UI.Get<TextMeshPro>("popTartsNumber").text = SaveObject.Get<Progress>().popTarts.ToString();
+	}
+
+	/// <summary>
+	/// Consumables are paid with pop tarts.
+	/// </summary>
+	public static void UpdateConsumableDisplay()
+	{
+		inst.UpdatePopTarts();
+	}
+
+	/// <summary>
+	/// A pressed button pops.
+	/// </summary>
+	public void ButtonReaction2(Transform button)
+	{
+		button.localScale = Vector3.one;
+		button.DOPunchScale(new Vector3(0.2f, 0.2f, 0f), 0.25f);
+	}
+
+	/// <summary>
+	/// A card turns over: edge-on, it is told to change its face (FlipTransition), then it turns
+	/// back. The big card of the shop's panel turns slower.
+	/// </summary>
+	public void CardFlip(Component card)
+	{
+		CardFlip2(card, false);
+	}
+
+	public void CardFlip2(Component card, bool big)
+	{
+		float half = big ? 0.15f : 0.1f;
+		Transform t = card.transform;
+		t.localRotation = Quaternion.identity;
+		t.DOLocalRotate(new Vector3(0f, 90f, 0f), half).SetEase(Ease.InQuad).OnComplete(() =>
+		{
+			if (card == null)
+			{
+				return;
+			}
+			card.SendMessage("FlipTransition", SendMessageOptions.DontRequireReceiver);
+			t.localRotation = Quaternion.Euler(0f, -90f, 0f);
+			t.DOLocalRotate(Vector3.zero, half).SetEase(Ease.OutQuad);
+		});
+	}
+
+	/// <summary>
+	/// Keys come with each upgrade bought: one flies from the button to the chest's gauge.
+	/// </summary>
+	public void SpawnKey(Vector3 position)
+	{
+		GameObject key = Puppet.instantiate("ui/key", position);
+		key.transform.DOMove(((Component)UI.Get("chestGauge")).transform.position, 0.6f).SetEase(Ease.InQuad).OnComplete(() =>
+		{
+			Destroy(key);
+			UpdateChestGauge();
+			Master.caller.Call("updateUpgradeChest");
+		});
+	}
+
+	/// <summary>
+	/// The keys toward the next chest level, out of those it needs.
+	/// </summary>
+	public void UpdateChestGauge()
+	{
+		Progress prog = SaveObject.Get<Progress>();
+		int level = Mathf.Min(prog.chestLevel + 1, ShopStats.keysForChest.Length - 1);
+		int from = ShopStats.keysForChest[level - 1];
+		int needed = Mathf.Max(1, ShopStats.keysForChest[level] - from);
+		LevelGauge gauge = UI.Get<LevelGauge>("chestGauge");
+		gauge.SetMaxValue(needed);
+		gauge.SetCurrentValue(Mathf.Clamp(prog.numKeys - from, 0, needed));
+	}
+
+	/// <summary>
+	/// The keys gathered reach those of the next chest level.
+	/// </summary>
+	public bool ChestCanBeUpgraded()
+	{
+		Progress prog = SaveObject.Get<Progress>();
+		int next = prog.chestLevel + 1;
+		return next < ShopStats.keysForChest.Length && prog.numKeys >= ShopStats.keysForChest[next];
+	}
+
+	/// <summary>
+	/// The chest's button: with the keys it needs, the chest goes up a level and opens, three cash
+	/// cards from its table, the third the big one.
+	/// </summary>
+	public void UpgradeChest(UIItem button)
+	{
+		if (!ChestCanBeUpgraded())
+		{
+			return;
+		}
+		SaveObject.Get<Progress>().chestLevel++;
+		Master.caller.Call("updateUpgradeChest");
+		UpdateChestGauge();
+		ShowCards();
+		for (int p = 1; p <= 3; p++)
+		{
+			MakeCard(p, false).ShowGetMoney(p);
+		}
+		saveMe = true;
+	}
+
+	/// <summary>
+	/// Opens a pinata waiting (won in a run, or bought): three cards that Loto draws. Super
+	/// pinatas go first, and the others are super too for a player who owns super pinatas.
+	/// </summary>
+	public void OpenPinata(UIItem button)
+	{
+		KongStats stats = SaveObject.Get<KongStats>();
+		if (stats.nSP > 0)
+		{
+			stats.nSP--;
+			Loto.isSuper = true;
+		}
+		else if (stats.nP > 0)
+		{
+			stats.nP--;
+			Loto.isSuper = stats.sp;
+		}
+		else
+		{
+			return;
+		}
+		Loto.bigBunch = false;
+		ShowCards();
+		for (int i = 1; i <= 3; i++)
+		{
+			Loto.Draw(MakeCard(i, false));
+		}
+		saveMe = true;
+	}
+
+	/// <summary>
+	/// A mission's reward card, the ii-th of total, pops where the reward was.
+	/// </summary>
+	public void OpenCard(Vector3 position, int ii, int total)
+	{
+		PinataCard card = MakeCard(ii, true);
+		card.transform.position = position;
+		card.transform.DOLocalMove(new Vector3((ii - (total + 1) / 2f) * 250f, 0f, 0f), 0.3f).SetEase(Ease.OutQuad);
+		Loto.Draw(card);
+		saveMe = true;
+	}
+
+	private void ShowCards()
+	{
+		UI.GetPage("pinataCards", true).Show();
+		UI.GetButton("pinataContinue").gameObject.SetActive(false);
+	}
+
+	/// <summary>
+	/// A card from the "ui/pinataCard" prefab, third i of a row on the cards' page.
+	/// </summary>
+	private PinataCard MakeCard(int i, bool missionReward)
+	{
+		GameObject go = (GameObject)Instantiate(Resources.Load("ui/pinataCard"), UI.GetPage("pinataCards", true).transform);
+		go.SetActive(false);
+		go.transform.localPosition = new Vector3((i - 2) * 250f, 0f, -10f * i);
+		PinataCard card = go.GetComponent<PinataCard>();
+		card.isMissionReward = missionReward;
+		go.SetActive(true);
+		return card;
+	}
+
+	/// <summary>
+	/// Candy shards won count in the run's and in the save's total.
+	/// </summary>
+	public void addDustThisGame(int amount)
+	{
+		Progress prog = SaveObject.Get<Progress>();
+		prog.candyDustThisGame += amount;
+		prog.candyDust = (long)prog.candyDust + amount;
+	}
+
+	public void updateDustVisualInMissions()
+	{
+		UI.Get<TextMeshPro>("dustInMissions").text = UI.spacify(SaveObject.Get<Progress>().candyDust);
+	}
+
+	/// <summary>
+	/// The dust that the next candy needs, on the missions' page.
+	/// </summary>
+	public void UpdateAllDustsectionInMission()
+	{
+		UI.Get<TextMeshPro>("dustNeededInMissions").text = UI.spacify(ShopStats.dustNeeded);
 	}
 }

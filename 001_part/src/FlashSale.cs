@@ -15,8 +15,8 @@ public class FlashSale : MonoBehaviour {
 
     public static void checkSale(){
         // Marks the everything offer as sold so it is never picked as a flash sale.
-        if (!SaveObject.Get<Times>().flashSold.Contains("t30_everything")){
-            SaveObject.Get<Times>().flashSold.Add("t30_everything");
+        if (!SaveObject.Get<Times>().flashSold.Contains("everything")){
+            SaveObject.Get<Times>().flashSold.Add("everything");
         }
         allSales.Clear();
         allSales = new List<string>(Master.caller.Echo<string>("EchoMoneyBuyAvailable"));
@@ -24,7 +24,7 @@ public class FlashSale : MonoBehaviour {
         // sales rotate.
         if (allSales.Count == 0){
             SaveObject.Get<Times>().flashSold.Clear();
-            SaveObject.Get<Times>().flashSold.Add("t30_everything");
+            SaveObject.Get<Times>().flashSold.Add("everything");
             allSales = new List<string>(Master.caller.Echo<string>("EchoMoneyBuyAvailable"));
         }
         // Still nothing available: clears any current sale.

@@ -2,7 +2,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using I2.Loc;
 using System;
 using TMPro;
-using tk2dRuntime.TileMap;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
-using UnityEngine.Events;
-using CodeStage.AntiCheat.ObscuredTypes;
 public class StopWiggleIfNotInHoliday : MonoBehaviour {
 
 

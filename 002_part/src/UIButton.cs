@@ -63,10 +63,18 @@ public class UIButton : UIGrouped
 		{
 			return false;
 		}
+		CleanSelect(instant);
+		return true;
+	}
+
+	/// <summary>
+	/// The selection itself, once Select found the button selectable.
+	/// </summary>
+	protected virtual void CleanSelect(bool instant)
+	{
 		GroupSelectMe(instant);
 		SendMessage("OnSelect", instant, SendMessageOptions.DontRequireReceiver);
 		Invoke();
-		return true;
 	}
 
 	public virtual void UnSelect(bool instant = false)

@@ -89,12 +89,14 @@ namespace DG.Tweening
             t.onPlay?.Invoke();
         }
 
-        public static void Goto(this Tween t, float to, bool andPlay = false)
+        /// <summary>Gives the tween back, as the code chains a call on it.</summary>
+        public static T Goto<T>(this T t, float to, bool andPlay = false) where T : Tween
         {
-            if (!t.active) return;
+            if (!t.active) return t;
             t.elapsedDelay = t.delay;
             t.GotoFull(to);
             t.playing = andPlay && t.active;
+            return t;
         }
 
         public static void TogglePause(this Tween t) { if (t.playing) t.Pause(); else t.Play(); }

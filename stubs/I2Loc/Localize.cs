@@ -13,13 +13,15 @@ namespace I2.Loc
     /// <summary>Shows a term's translation on the text of its object.</summary>
     public class Localize : MonoBehaviour
     {
-        public void SetTerm(string primary)
+        /// <summary>Tells whether the term has a translation; with no language source, none has.</summary>
+        public bool SetTerm(string primary, string secondary = null)
         {
             string shown = LocalizationManager.GetTermTranslation(primary);
             TextMeshPro tmp = GetComponent<TextMeshPro>();
-            if (tmp != null) { tmp.text = shown; return; }
             TextMesh mesh = GetComponent<TextMesh>();
-            if (mesh != null) mesh.text = shown;
+            if (tmp != null) tmp.text = shown;
+            else if (mesh != null) mesh.text = shown;
+            return false;
         }
     }
 }

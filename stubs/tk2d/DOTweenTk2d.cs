@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public static class DOTweenTk2dExtensions
+    public static class DOTweenExtensions
     {
         public static Tweener DOColor(this tk2dBaseSprite target, Color endValue, float duration)
         { var t = DOTween.To(() => target.color, x => target.color = x, endValue, duration); t.target = target; return t; }

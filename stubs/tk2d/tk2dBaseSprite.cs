@@ -23,6 +23,14 @@ public class tk2dBaseSprite : MonoBehaviour
     }
 
     public tk2dSpriteDefinition GetCurrentSpriteDef() { return CurrentSprite; }
+
+    public tk2dSpriteCollectionData Collection { get; } = new tk2dSpriteCollectionData();
+}
+
+/// <summary>A sprite collection: no art is loaded, so it holds no sprite.</summary>
+public class tk2dSpriteCollectionData
+{
+    public int GetSpriteIdByName(string name) { return -1; }
 }
 
 public class tk2dSprite : tk2dBaseSprite { }
