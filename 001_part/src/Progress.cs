@@ -237,8 +237,8 @@ public class Progress : MonoBehaviour
 	public ObscuredInt overclockPrice;
 	public ObscuredInt popTarts;
 	public bool showNyan = false;
-	public List<string> unlockedMods;
-	public List<string> activeMods;
+	public List<string> unlockedMods = new List<string>();
+	public List<string> activeMods = new List<string>();
 	public bool clickedMissions = false; // to show notification under boss messages
 
 	public bool glitchUnlocked = false;

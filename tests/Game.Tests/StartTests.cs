@@ -33,6 +33,7 @@ public abstract class LaunchTest : EngineTest
 		Host.Reset();
 		DOTween.KillAll();
 		Fresh(typeof(Kong));
+		Fresh(typeof(Caller));
 		typeof(Master).GetField("initialized", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 		SaveObject.OnSave = null;
 	}

@@ -1,0 +1,178 @@
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The shop from a launch: its pages come from their prefabs, which the tests fill with what the
+/// prefab holds (the items' data, buttons and their colliders); the program does the rest, and the
+/// player taps.
+/// </summary>
+public class ShopTests : LaunchTest
+{
+	public ShopTests()
+	{
+		// The UI's chest gauge, as the UI prefab holds it.
+		Resources.Load<GameObject>("UI").transform.Find("chestGauge/bar").gameObject.AddComponent<tk2dClippedSprite>();
+		ToBlackPage();
+		UI.camera.orthographic = true;
+		UI.camera.orthographicSize = Screen.height / 2;
+		UI.camera.transform.position = new Vector3(0, 0, -100);
+	}
+
+	/// <summary>
+	/// A component of the prefab; the references it gets as the game runs are left empty (a
+	/// placeholder fills every reference).
+	/// </summary>
+	static T Part<T>(GameObject prefab, string path, float x = 0, float y = 0) where T : Component
+	{
+		Transform t = prefab.transform.Find(path);
+		t.localPosition = new Vector3(x, y, 0);
+		T part = t.gameObject.AddComponent<T>();
+		foreach (string runtime in new[] { "item", "myProxy", "myProxy2" })
+		{
+			var field = typeof(T).GetField(runtime);
+			if (field != null && field.GetValue(part) is Component filled && filled.gameObject != t.gameObject)
+			{
+				Object.DestroyImmediate(filled.gameObject);
+				field.SetValue(part, null);
+			}
+		}
+		return part;
+	}
+
+	static T Button<T>(GameObject prefab, string path, float x, float y) where T : UIButton
+	{
+		T button = Part<T>(prefab, path, x, y);
+		button.GetComponent<BoxCollider>().size = new Vector3(100, 100, 1);
+		return button;
+	}
+
+	static void TapOn(Component c)
+	{
+		Vector3 v = UI.camera.WorldToViewportPoint(c.transform.position);
+		Host.Tap(new Vector2(v.x * Screen.width, v.y * Screen.height));
+		Host.Step(2);
+	}
+
+	/// <summary>
+	/// The shop's page: the main section with launch power in slot 1, the card for slot 1, and the
+	/// panel detailing the item picked (price, level, buy button).
+	/// </summary>
+	static void ShopPrefab()
+	{
+		GameObject shop = Resources.Load<GameObject>("shop");
+		shop.AddComponent<UIPage>();
+		ShopItem item = Part<ShopItem>(shop, "mainShop/launchPower");
+		item.stat = "launchPower";
+		item.costLookup = "pricesMCTier1";
+		item.shopSlot = 1;
+		item.gameObject.AddComponent<ShopItemPartButton>();
+		item.gameObject.AddComponent<ShopItemPartButtonScript>();
+		Button<ShopButtonProxy>(shop, "cards/card1", -200, 0).shopSlot = 1;
+		Part<ShopItemExtension>(shop, "panel", 200, 0);
+		Part<ShopItemPartPrice>(shop, "panel/prices/full/price");
+		Part<ShopItemPartShowLevel>(shop, "panel/level");
+		Button<ShopItemBuyButton>(shop, "panel/buyButton", 0, -150);
+		Part<ShopItemBuyButtonScript>(shop, "panel/buyButton", 0, -150);
+		Button<UIButton>(shop, "panel/chest", 0, 150).function = "UpgradeChest";
+		Part<ShowUpgradeChest>(shop, "panel");
+	}
+
+	static void OpenShop()
+	{
+		ShopPrefab();
+		var tab = new GameObject("mainShop").AddComponent<UIButton>();
+		FPI.inst.ShowShopSection(tab);
+		Host.Step(2);
+	}
+
+	static ShopItemBuyButton buyButton
+	{
+		get { return Object.FindObjectOfType<ShopItemBuyButton>(); }
+	}
+
+	static string Text<T>() where T : Component
+	{
+		Component part = Object.FindObjectOfType<T>();
+		TextMeshPro tmp;
+		return part.TryGetComponent(out tmp) ? tmp.text : part.GetComponent<tk2dTextMesh>().text;
+	}
+
+	[Fact]
+	public void AnUpgradeShowsItsLevelAndPrice_IsBoughtWithEnoughCash_AndNotPastItsLastLevel()
+	{
+		SaveObject.Get<Progress>().golds = 1000;
+		OpenShop();
+		TapOn(Object.FindObjectOfType<ShopButtonProxy>());
+		Assert.Equal("1 500", Text<ShopItemPartPrice>());
+		Assert.Equal("0", Text<ShopItemPartShowLevel>());
+
+		TapOn(buyButton);
+		Assert.Equal(0, (int)SaveObject.Get<Progress>().launchPower);
+		Assert.Equal(1000, (long)SaveObject.Get<Progress>().golds);
+
+		SaveObject.Get<Progress>().golds = 2000;
+		TapOn(buyButton);
+		Assert.Equal(1, (int)SaveObject.Get<Progress>().launchPower);
+		Assert.Equal(500, (long)SaveObject.Get<Progress>().golds);
+		Assert.Equal(1500, (long)SaveObject.Get<KongStats>().spent);
+		Assert.Equal("12 750", Text<ShopItemPartPrice>());
+		Assert.Equal("1", Text<ShopItemPartShowLevel>());
+		Assert.Contains("\"launchPower\"", PlayerPrefs.GetString("_save_"));
+
+		SaveObject.Get<Progress>().golds = 2000000000;
+		for (int i = 0; i < 9; i++)
+		{
+			TapOn(buyButton);
+		}
+		Assert.Equal(9, (int)SaveObject.Get<Progress>().launchPower);
+		Assert.Equal(2000000000 - ShopStats.pricesMCTier1.Skip(1).Sum(), (long)SaveObject.Get<Progress>().golds);
+		Assert.Equal("max level", Text<ShopItemPartPrice>());
+		Assert.Equal("MAX", Text<ShopItemPartShowLevel>());
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AGlitchModIsBoughtWithEnoughRecipePieces_ThenSwitchesOnAndOff_AndALockedOneIgnoresTaps()
+	{
+		GameObject prefab = Resources.Load<GameObject>("ui/modEntry");
+		prefab.AddComponent<UIButton>();
+		prefab.GetComponent<BoxCollider>().size = new Vector3(200, 280, 1);
+		prefab.transform.Find("buyButton/price").gameObject.AddComponent<TextMeshPro>();
+		SaveObject.Get<Progress>().recipePieces = 5;
+		Mod.mods[0].lockedVerif = () => true;
+		FPI.inst.ShowGlitchShop(null);
+		Host.Step();
+		ModEntry[] cards = Object.FindObjectsOfType<ModEntry>();
+		Assert.Equal(Mod.mods.Select(m => m.id).OrderBy(id => id), cards.Select(c => c.name).OrderBy(id => id));
+		ModEntry disco = cards.Single(c => c.name == "rainbowGummies");
+		Progress prog = SaveObject.Get<Progress>();
+
+		TapOn(disco);
+		Assert.Equal(5, (int)prog.recipePieces);
+		Assert.Empty(prog.unlockedMods);
+
+		prog.recipePieces = 7;
+		TapOn(disco);
+		Assert.Equal(1, (int)prog.recipePieces);
+		Assert.Equal(new[] { "rainbowGummies" }, prog.unlockedMods);
+		Assert.Equal(new[] { "rainbowGummies" }, prog.activeMods);
+		Assert.True(disco.enabledGO.activeSelf);
+		Assert.Equal("1", UI.Get<TextMeshPro>("recipeNumber").text);
+		Assert.Contains("rainbowGummies", PlayerPrefs.GetString("_save_"));
+
+		TapOn(disco);
+		Assert.Empty(prog.activeMods);
+		Assert.True(disco.disabledGO.activeSelf);
+		TapOn(disco);
+		Assert.Equal(new[] { "rainbowGummies" }, prog.activeMods);
+
+		prog.recipePieces = 100;
+		TapOn(cards.Single(c => c.name == Mod.mods[0].id));
+		Assert.Equal(100, (int)prog.recipePieces);
+		Assert.Single(prog.unlockedMods);
+		Mod.mods[0].lockedVerif = null;
+		Assert.Empty(Host.errors);
+	}
+}
