@@ -165,16 +165,17 @@ public class FPI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The money shop. Without a sale on, one is picked as the page is prepared; the sale starts
-	/// counting down once the player sees it.
+	/// The money shop. Without a sale on, one is picked among its buttons once the page is up; the
+	/// sale starts counting down as the player sees it, and the page shows it.
 	/// </summary>
 	public void ShowMoneyShop(UIItem button)
 	{
+		UI.GetPage("sc_BuyWithMoney", true).Show();
 		if (string.IsNullOrEmpty(SaveObject.Get<Progress>().currentSale))
 		{
 			FlashSale.DecideForADiscount();
+			PuppetMaster.WaitToDo(StartSale, 3);
 		}
-		PuppetMaster.WaitToDo(StartSale, 3);
 	}
 
 	private void StartSale()
@@ -185,8 +186,10 @@ public class FPI : MonoBehaviour
 			prog.wasInSale = true;
 			SaveObject.Get<Times>().saleFinish = saleLength;
 			saveMe = true;
+			UIPage page = UI.GetPage("sc_BuyWithMoney");
+			page.Hide(true, true);
+			page.Show(true);
 		}
-		UI.GetPage("sc_BuyWithMoney", true).Show();
 	}
 
 	/// <summary>

@@ -15,6 +15,8 @@ public class ShopTests : LaunchTest
 		// The UI's chest gauge, as the UI prefab holds it.
 		Resources.Load<GameObject>("UI").transform.Find("chestGauge/bar").gameObject.AddComponent<tk2dClippedSprite>();
 		ToBlackPage();
+		// The menus' state.
+		PuppetMaster.gameState = GameState.Generic;
 		UI.camera.orthographic = true;
 		UI.camera.orthographicSize = Screen.height / 2;
 		UI.camera.transform.position = new Vector3(0, 0, -100);
@@ -27,6 +29,19 @@ public class ShopTests : LaunchTest
 	static T Part<T>(GameObject prefab, string path, float x = 0, float y = 0) where T : Component
 	{
 		Transform t = prefab.transform.Find(path);
+		if (t == null)
+		{
+			// Under a page that isn't a placeholder, a placeholder part of the prefab.
+			int slash = path.IndexOf('/');
+			string first = slash < 0 ? path : path.Substring(0, slash);
+			t = prefab.transform.Find(first);
+			if (t == null)
+			{
+				t = Resources.Load<GameObject>("parts/" + prefab.name + "/" + first).transform;
+				t.SetParent(prefab.transform, false);
+			}
+			t = slash < 0 ? t : t.Find(path.Substring(slash + 1));
+		}
 		t.localPosition = new Vector3(x, y, 0);
 		T part = t.gameObject.AddComponent<T>();
 		foreach (string runtime in new[] { "item", "myProxy", "myProxy2" })
@@ -39,6 +54,19 @@ public class ShopTests : LaunchTest
 			}
 		}
 		return part;
+	}
+
+	/// <summary>
+	/// The pack of a page: its prefab, holding the page of that name.
+	/// </summary>
+	static GameObject Page(string name)
+	{
+		GameObject pack = Resources.Load<GameObject>(name);
+		pack.AddComponent<UIPack>();
+		// Not a placeholder, which would make the puppet that a page asks for as it shows.
+		var page = new GameObject(name);
+		page.transform.SetParent(pack.transform, false);
+		return page.AddComponent<UIPage>().gameObject;
 	}
 
 	static T Button<T>(GameObject prefab, string path, float x, float y) where T : UIButton
@@ -61,8 +89,7 @@ public class ShopTests : LaunchTest
 	/// </summary>
 	static void ShopPrefab()
 	{
-		GameObject shop = Resources.Load<GameObject>("shop");
-		shop.AddComponent<UIPage>();
+		GameObject shop = Page("shop");
 		ShopItem item = Part<ShopItem>(shop, "mainShop/launchPower");
 		item.stat = "launchPower";
 		item.costLookup = "pricesMCTier1";
@@ -173,6 +200,45 @@ public class ShopTests : LaunchTest
 		Assert.Equal(100, (int)prog.recipePieces);
 		Assert.Single(prog.unlockedMods);
 		Mod.mods[0].lockedVerif = null;
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AFlashSaleIsPickedAsTheMoneyShopIsPrepared_ShowsOnItsButtonAndCountsDown_AndEndsWhenItsTimeIsUp()
+	{
+		GameObject money = Page("sc_BuyWithMoney");
+		foreach (string product in new[] { "noad", "superpinatas" })
+		{
+			Part<BuyWithMoneyButton>(money, product).myBuy = product;
+			ShowCostOf cost = Part<ShowCostOf>(money, product);
+			cost.item = product;
+			cost.discountText.transform.Find("item").gameObject.AddComponent<tk2dSprite>();
+			cost.fullPriceText.gameObject.AddComponent<AlignMe>();
+		}
+		Part<TextMeshPro>(money, "saleTime");
+		Part<FlashSaleUpdateTextWithTime>(money, "saleTime");
+		Part<ShowOnlyIfFlash>(money, "flash").transform.Find("mark");
+
+		FPI.inst.ShowMoneyShop(null);
+		Host.Step(5);
+		string sale = SaveObject.Get<Progress>().currentSale;
+		Assert.Contains(sale, new[] { "noad", "superpinatas" });
+		Assert.Contains(sale, SaveObject.Get<Times>().flashSold);
+		Assert.Contains("59:59", Object.FindObjectOfType<FlashSaleUpdateTextWithTime>().GetComponent<TextMeshPro>().text);
+		Host.Step(60);
+		Assert.Contains("59:58", Object.FindObjectOfType<FlashSaleUpdateTextWithTime>().GetComponent<TextMeshPro>().text);
+		GameObject mark = Object.FindObjectOfType<ShowOnlyIfFlash>().transform.GetChild(0).gameObject;
+		Assert.True(mark.activeSelf);
+		foreach (ShowCostOf cost in Object.FindObjectsOfType<ShowCostOf>())
+		{
+			Assert.Equal(cost.item == sale, cost.discountSymb.activeSelf);
+		}
+
+		SaveObject.Get<Times>().saleFinish = 0.5f;
+		Host.Step(40);
+		Assert.Null(SaveObject.Get<Progress>().currentSale);
+		Assert.False(mark.activeSelf);
+		Assert.Equal("0:00", Object.FindObjectOfType<FlashSaleUpdateTextWithTime>().GetComponent<TextMeshPro>().text);
 		Assert.Empty(Host.errors);
 	}
 }
