@@ -94,6 +94,8 @@ namespace DG.Tweening
         {
             if (!t.active) return t;
             t.elapsedDelay = t.delay;
+            // As DOTween's Goto, it fires no completion and doesn't kill the tween at its end.
+            if (to >= t.FullDuration) t.completed = true;
             t.GotoFull(to);
             t.playing = andPlay && t.active;
             return t;

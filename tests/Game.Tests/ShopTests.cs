@@ -17,9 +17,12 @@ public class ShopTests : LaunchTest
 		ToBlackPage();
 		// The menus' state.
 		PuppetMaster.gameState = GameState.Generic;
+		// The UI's camera, as the UI prefab holds it.
+		UI.camera = UI.instance.transform.Find("camera").GetComponent<Camera>();
 		UI.camera.orthographic = true;
 		UI.camera.orthographicSize = Screen.height / 2;
-		UI.camera.transform.position = new Vector3(0, 0, -100);
+		UI.camera.depth = 10;
+		UI.camera.transform.position = new Vector3(0, 0, -1000);
 	}
 
 	/// <summary>
@@ -94,6 +97,10 @@ public class ShopTests : LaunchTest
 		item.stat = "launchPower";
 		item.costLookup = "pricesMCTier1";
 		item.shopSlot = 1;
+		foreach (string text in new[] { "title", "description" })
+		{
+			typeof(ShopItem).GetField(text, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(item, new[] { "launch power " + text });
+		}
 		item.gameObject.AddComponent<ShopItemPartButton>();
 		item.gameObject.AddComponent<ShopItemPartButtonScript>();
 		Button<ShopButtonProxy>(shop, "cards/card1", -200, 0).shopSlot = 1;
@@ -102,8 +109,8 @@ public class ShopTests : LaunchTest
 		Part<ShopItemPartShowLevel>(shop, "panel/level");
 		Button<ShopItemBuyButton>(shop, "panel/buyButton", 0, -150);
 		Part<ShopItemBuyButtonScript>(shop, "panel/buyButton", 0, -150);
-		Button<UIButton>(shop, "panel/chest", 0, 150).function = "UpgradeChest";
-		Part<ShowUpgradeChest>(shop, "panel");
+		Button<UIButton>(shop, "chestBox/chest", 0, 200).function = "UpgradeChest";
+		Part<ShowUpgradeChest>(shop, "chestBox");
 	}
 
 	static void OpenShop()
@@ -239,6 +246,58 @@ public class ShopTests : LaunchTest
 		Assert.Null(SaveObject.Get<Progress>().currentSale);
 		Assert.False(mark.activeSelf);
 		Assert.Equal("0:00", Object.FindObjectOfType<FlashSaleUpdateTextWithTime>().GetComponent<TextMeshPro>().text);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void KeysFromUpgradesOpenTheChestAtItsNextLevel_AndCardsGiveTheirRewards_SuperOnlyWhenOwned()
+	{
+		GameObject card = Resources.Load<GameObject>("ui/pinataCard");
+		PinataCard prefab = card.AddComponent<PinataCard>();
+		prefab.discountText = card.transform.Find("discountLabel/text").gameObject.AddComponent<TextMeshPro>();
+		foreach (Transform aligned in new[] { prefab.cashCore.transform.Find("discountSpr"), prefab.candyShardsCore.transform.Find("discountSpr"), prefab.discountCore.transform.Find("Rebates/rebateParent") })
+		{
+			aligned.gameObject.AddComponent<AlignMe>();
+		}
+		Progress prog = SaveObject.Get<Progress>();
+		prog.chestLevel = 1;
+		prog.numKeys = 13;
+		prog.golds = 2000;
+		OpenShop();
+		UIButton chest = Object.FindObjectOfType<ShowUpgradeChest>().GetComponentInChildren<UIButton>();
+		Assert.False(chest.available);
+
+		TapOn(Object.FindObjectOfType<ShopButtonProxy>());
+		TapOn(buyButton);
+		Host.Step(40);
+		Assert.Equal(14, prog.numKeys);
+		Assert.True(chest.available);
+		TapOn(chest);
+		Assert.Equal(2, (int)prog.chestLevel);
+		Assert.Equal(500 + ShopStats.chestCash[2].Sum(), (long)prog.golds);
+		PinataCard[] cards = Object.FindObjectsOfType<PinataCard>();
+		Assert.Equal(3, cards.Length);
+		Host.Step(40);
+		foreach (PinataCard c in cards)
+		{
+			TapOn(c);
+		}
+		Host.Step(90);
+		Assert.True(UI.GetButton("pinataContinue").gameObject.activeSelf);
+		Assert.All(cards, c => Assert.Equal(0f, c.transform.eulerAngles.y, 1));
+
+		// Nothing left to discount: the cards give cash or shards.
+		prog.launchPower = 9;
+		Master.caller.Call("shopUpdated");
+		foreach (bool owned in new[] { false, true })
+		{
+			SaveObject.Get<KongStats>().sp = owned;
+			FPI.inst.GetXPinatas(1, 0);
+			FPI.inst.OpenPinata(null);
+			Assert.Equal(0, (int)SaveObject.Get<KongStats>().nP);
+			Assert.Equal(owned, Loto.isSuper);
+		}
+		Assert.Equal(9, Object.FindObjectsOfType<PinataCard>().Length);
 		Assert.Empty(Host.errors);
 	}
 }
