@@ -113,12 +113,30 @@ public class ShopTests : LaunchTest
 		Part<ShowUpgradeChest>(shop, "chestBox");
 	}
 
+	/// <summary>
+	/// Taps the menu's button that calls the front end's function (a section's tab is named after
+	/// the section).
+	/// </summary>
+	static void TapMenu(string function, string name = null)
+	{
+		Transform t = UI.instance.transform.Find("menu/" + (name ?? function));
+		UIButton button;
+		if (!t.TryGetComponent(out button))
+		{
+			t.gameObject.SetActive(false);
+			button = t.gameObject.AddComponent<UIButton>();
+			button.function = function;
+			button.GetComponent<BoxCollider>().size = new Vector3(80, 80, 1);
+			t.position = new Vector3(-450 + 100 * t.GetSiblingIndex(), -350, 0);
+			t.gameObject.SetActive(true);
+		}
+		TapOn(button);
+	}
+
 	static void OpenShop()
 	{
 		ShopPrefab();
-		var tab = new GameObject("mainShop").AddComponent<UIButton>();
-		FPI.inst.ShowShopSection(tab);
-		Host.Step(2);
+		TapMenu("ShowShopSection", "mainShop");
 	}
 
 	static ShopItemBuyButton buyButton
@@ -154,6 +172,8 @@ public class ShopTests : LaunchTest
 		Assert.Equal("12 750", Text<ShopItemPartPrice>());
 		Assert.Equal("1", Text<ShopItemPartShowLevel>());
 		Assert.Contains("\"launchPower\"", PlayerPrefs.GetString("_save_"));
+		Host.Step(10);
+		Assert.Equal("upgrade_launchPower", Events.Last(e => e.Key == "economy_transactions").Value["resources_summary"]);
 
 		SaveObject.Get<Progress>().golds = 2000000000;
 		for (int i = 0; i < 9; i++)
@@ -176,8 +196,7 @@ public class ShopTests : LaunchTest
 		prefab.transform.Find("buyButton/price").gameObject.AddComponent<TextMeshPro>();
 		SaveObject.Get<Progress>().recipePieces = 5;
 		Mod.mods[0].lockedVerif = () => true;
-		FPI.inst.ShowGlitchShop(null);
-		Host.Step();
+		TapMenu("ShowGlitchShop");
 		ModEntry[] cards = Object.FindObjectsOfType<ModEntry>();
 		Assert.Equal(Mod.mods.Select(m => m.id).OrderBy(id => id), cards.Select(c => c.name).OrderBy(id => id));
 		ModEntry disco = cards.Single(c => c.name == "rainbowGummies");
@@ -226,8 +245,8 @@ public class ShopTests : LaunchTest
 		Part<FlashSaleUpdateTextWithTime>(money, "saleTime");
 		Part<ShowOnlyIfFlash>(money, "flash").transform.Find("mark");
 
-		FPI.inst.ShowMoneyShop(null);
-		Host.Step(5);
+		TapMenu("ShowMoneyShop");
+		Host.Step(3);
 		string sale = SaveObject.Get<Progress>().currentSale;
 		Assert.Contains(sale, new[] { "noad", "superpinatas" });
 		Assert.Contains(sale, SaveObject.Get<Times>().flashSold);
@@ -293,11 +312,29 @@ public class ShopTests : LaunchTest
 		{
 			SaveObject.Get<KongStats>().sp = owned;
 			FPI.inst.GetXPinatas(1, 0);
-			FPI.inst.OpenPinata(null);
+			TapMenu("OpenPinata");
 			Assert.Equal(0, (int)SaveObject.Get<KongStats>().nP);
 			Assert.Equal(owned, Loto.isSuper);
 		}
 		Assert.Equal(9, Object.FindObjectsOfType<PinataCard>().Length);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void DiscountsStackOnAnUpgradesPriceAndAreUsedUpByTheBuy()
+	{
+		SaveObject.Get<Progress>().golds = 750;
+		ShopItem.AddDiscount("launchPower", 0.3f);
+		ShopItem.AddDiscount("launchPower", 0.3f);
+		OpenShop();
+		TapOn(Object.FindObjectOfType<ShopButtonProxy>());
+		Assert.Equal("735", Text<ShopItemPartPrice>());
+
+		TapOn(buyButton);
+		Assert.Equal(1, (int)SaveObject.Get<Progress>().launchPower);
+		Assert.Equal(15, (long)SaveObject.Get<Progress>().golds);
+		Assert.False(SaveObject.Get<Progress>().discounts.ContainsKey("launchPower"));
+		Assert.Equal("12 750", Text<ShopItemPartPrice>());
 		Assert.Empty(Host.errors);
 	}
 }
