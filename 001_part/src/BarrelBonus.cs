@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using GAF.Core;
 /// <summary>
 /// Pooled bonus barrel that scrolls with the level, bounces on the ground at y -570 and spins.
 /// </summary>
@@ -153,7 +152,7 @@ public class BarrelBonus : BasicSimpleEntity
         // Any BasicEnemy hit by the barrel dies at once, before base handling.
         if (colliding is BasicEnemy)
         {
-            ((BasicEnemy)colliding).dieForNothing2();
+            ((BasicEnemy)colliding).dieForNothing();
         }
 
         base.Attack(colliding, colIdentity);

@@ -150,7 +150,7 @@ public class ChipmunkBonus : BasicSimpleEntity
 	{
 		if (colliding is BasicEnemy)
 		{
-			(colliding as BasicEnemy).dieForNothing2();
+			(colliding as BasicEnemy).dieForNothing();
 		}
 		base.Attack(colliding, colIdentity);
 	}

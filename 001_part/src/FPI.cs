@@ -49,6 +49,23 @@ public class FPI : MonoBehaviour
 		SaveObject.Get<KongStats>().nSP += superPinatas;
 	}
 
+	/// <summary>
+	/// The pinata carried through the run reached the screen: the player is asked whether to open
+	/// it, and a rewarded ad opens it; then done, when given.
+	/// </summary>
+	public void ShowPinataAsk(Action done)
+	{
+		afterAdCallback = () =>
+		{
+			GetXPinatas(1, 0);
+			if (done != null)
+			{
+				done();
+			}
+		};
+		UI.GetPage("pop_pinataAsk", true).Show();
+	}
+
 	public void GetCandyDoubler()
 	{
 		SaveObject.Get<KongStats>().dc = true;

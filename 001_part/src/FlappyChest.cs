@@ -353,7 +353,7 @@ public class FlappyChest : BasicEnemy
         // being pooled.
         if(lastHitSuccess)
         {
-        	MainChar.instance.receiveCashChest(this, GummyStats.flappyChestCash);
+        	MainChar.instance.receiveCashChest(this, GummyStats.flappyChestCash, Vector3.zero);
         	GameMaster.caller.Call("FinishFlappyGame");
         }
         else if(!finishing)

@@ -1,15 +1,5 @@
 using UnityEngine;
-using System;
-using DG;
 using DG.Tweening;
-using DarkTonic.MasterAudio;
-using GAF.Core;
-using GAF.Arranging;
-using GAF.Assets;
-using GAF.Animation;
-using GAF.Events;
-using GAF.Timeline;
-using Vectrosity;
 /// <summary>
 /// A totem that wobbles while tracking toFollow and holds the collected gems; the third gem
 /// triggers the reward.

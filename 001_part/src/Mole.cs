@@ -1,14 +1,5 @@
 using UnityEngine;
-using DG;
 using DG.Tweening;
-using DarkTonic.MasterAudio;
-using GAF.Core;
-using GAF.Arranging;
-using GAF.Assets;
-using GAF.Animation;
-using GAF.Events;
-using GAF.Timeline;
-using Vectrosity;
 
 /// <summary>
 /// A burrowing enemy that scrolls left with a wobbling inner body; the golden kind moves more

@@ -87,7 +87,7 @@ public class PuppetMaster : MonoBehaviour
     /// Creates the per-state puppet on first use, or again if its GameObject was destroyed (Unity's
     /// == null is true then). Needs instance set by Awake, or the parent assignment throws.
     /// </summary>
-    public static Puppet GetStaticPuppet(GameState activeState)
+    public static Puppet GetStaticPuppet(GameState activeState = GameState.Generic)
     {
         Puppet puppet;
         if ((staticPuppets.TryGetValue(activeState, out puppet) == false || puppet == null))

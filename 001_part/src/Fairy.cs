@@ -1,0 +1,69 @@
+using UnityEngine;
+
+/// <summary>
+/// A helper that trails the hero through the run: each frame ("mainUpdate") it is pulled towards
+/// a point dist units behind what it follows, with followForce and slowed by followFrict. The
+/// kinds (chili bomb, pesos pals, pinata, tacorazzi) set their own follow values in OnLaunch.
+/// </summary>
+public class Fairy : Base
+{
+	public float vX;
+
+	public float vY;
+
+	public Transform toFollow;
+
+	protected float followFrict = 0.8f;
+
+	protected float followForce = 0.04f;
+
+	protected float dist = 120;
+
+	/// <summary>
+	/// Set by a launch: the next follow step puts the helper at its place beside the hero at
+	/// once, instead of flying there.
+	/// </summary>
+	protected bool launched;
+
+	protected virtual void OnInstantiate()
+	{
+		vX = 0;
+		vY = 0;
+		toFollow = MainChar.instance.trans;
+		pup.Listen("LaunchBegin", OnLaunch);
+		pup.Listen("endGameplay", OnDestroyFairies);
+		pup.SetUpdate(FollowBurrito, "mainUpdate");
+	}
+
+	protected virtual void OnLaunch()
+	{
+		toFollow = MainChar.instance.trans;
+		launched = true;
+		pup.SetUpdate(FollowBurrito, "mainUpdate");
+	}
+
+	protected virtual void FollowBurrito()
+	{
+		if (toFollow == null)
+		{
+			return;
+		}
+		Vector3 target = toFollow.position + new Vector3(-dist, 0, 0);
+		if (launched)
+		{
+			launched = false;
+			vX = 0;
+			vY = 0;
+			trans.position = new Vector3(target.x, target.y, trans.position.z);
+			return;
+		}
+		vX = (vX + (target.x - trans.position.x) * followForce) * followFrict;
+		vY = (vY + (target.y - trans.position.y) * followForce) * followFrict;
+		trans.position += new Vector3(vX, vY, 0);
+	}
+
+	protected virtual void OnDestroyFairies()
+	{
+		pup.Pool();
+	}
+}
