@@ -1,4 +1,5 @@
 using System;
+using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
@@ -25,6 +26,29 @@ public class FPI : MonoBehaviour
 	{
 		inst = this;
 		UI.FPI = this;
+	}
+
+	/// <summary>
+	/// The last boss is met: its health bar shows, and follows the boss's health, a ratio of
+	/// full, for the rest of the run.
+	/// </summary>
+	public void ShowLastBossLifebar()
+	{
+		UI.GetPage("bossHealth", true).Show();
+		GameMaster.caller.Listen<float>("updateLastBossHealth", UpdateLastBossHealth);
+	}
+
+	private void UpdateLastBossHealth(float health)
+	{
+		UI.GetPage("bossHealth").transform.Find("bar").GetComponent<tk2dClippedSprite>().DOClipRight(Mathf.Clamp01(health), 0.3f);
+	}
+
+	/// <summary>
+	/// A white flash over the whole screen.
+	/// </summary>
+	public void Flash()
+	{
+		UI.GetPage("WhiteFlash", true).Show(false, true);
 	}
 
 	public void NoAdAvailable()

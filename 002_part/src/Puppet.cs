@@ -186,7 +186,7 @@ public class Puppet : MonoBehaviour
     }
 
 
-    public void WaitToDo(Action action, int time, string tag = null, UpdatePhase phase = UpdatePhase.Fixed, int priority = 0)
+    public void WaitToDo(Action action, int time = 0, string tag = null, UpdatePhase phase = UpdatePhase.Fixed, int priority = 0)
     {
 
         // A tag can have only one pending delay; an earlier one with the same tag is cancelled

@@ -45,7 +45,7 @@ public class PuppetMaster : MonoBehaviour
         GetStaticPuppet(activeState).CancelWaitToDo(tag);
     }
 
-    public static void WaitToDo(Action action, int time, string tag = null, GameState activeState = GameState.Generic,
+    public static void WaitToDo(Action action, int time = 0, string tag = null, GameState activeState = GameState.Generic,
         int priority = 0, UpdatePhase phase = UpdatePhase.Update)
     {
         GetStaticPuppet(activeState).WaitToDo(action, time, tag, phase, priority);

@@ -1,9 +1,12 @@
 // Stand-in for GAF (Flash animations converted for Unity): a movie clip that draws nothing. It
-// plays its frames at its target rate, looping or once (then it stops), stops, goes to a frame,
-// and raises the named events that its frames carry as it reaches them. The frames, their events
-// and the wrap mode are the asset's content; a placeholder clip has one frame, none, and loops.
+// plays its frames at its target rate, looping or once (then it stops), stops, goes to a frame or
+// to a named sequence (a run of frames it then keeps to), and raises the named events that its
+// frames carry as it reaches them. It plays by itself from its waking when set to, and its
+// time follows a Chronos timeline on its object. The frames, sequences, events and the wrap mode
+// are the asset's content; a placeholder clip has one frame, none, and loops.
 using System;
 using System.Collections.Generic;
+using Chronos;
 using GAFInternal.Core;
 using UnityEngine;
 
@@ -23,11 +26,21 @@ namespace GAF.Core
         public string name;
     }
 
+    /// <summary>A named run of frames, first to last.</summary>
+    [Serializable]
+    public class GAFSequence
+    {
+        public string name;
+        public uint startFrame;
+        public uint endFrame;
+    }
+
     [Serializable]
     public class GAFMovieClipSettings
     {
         public uint targetFPS = 30;
         public GAFWrapMode wrapMode = GAFWrapMode.Loop;
+        public bool playAutomatically = false;
     }
 
     public class GAFMovieClip : MonoBehaviour, IGAFMovieClip
@@ -35,6 +48,7 @@ namespace GAF.Core
         public GAFMovieClipSettings settings = new GAFMovieClipSettings();
         public uint frameCount = 1;
         public List<GAFFrameEvent> frameEvents = new List<GAFFrameEvent>();
+        public List<GAFSequence> sequences = new List<GAFSequence>();
 
         /// <summary>Raised with the event's name when the clip reaches a frame that carries it.</summary>
         public event Action<IGAFMovieClip, string> on_frame_event;
@@ -44,6 +58,8 @@ namespace GAF.Core
         uint frame = 1;
         bool playing;
         float elapsed;
+        /// <summary>The frames played: the current sequence, else the whole clip (0: its last frame).</summary>
+        uint first = 1, last;
 
         public uint getCurrentFrameNumber() { return frame; }
         public bool isPlaying() { return playing; }
@@ -57,24 +73,60 @@ namespace GAF.Core
             on_stop_play?.Invoke(this);
         }
 
-        /// <summary>Frames count from 1; a number out of range is brought into it.</summary>
+        /// <summary>Frames count from 1; a number out of range is brought into it. The whole clip plays.</summary>
         public void gotoAndPlay(uint frameNumber)
         {
             elapsed = 0f;
             playing = true;
+            first = 1;
+            last = 0;
             Reach((uint)Mathf.Clamp((int)frameNumber, 1, (int)frameCount));
+        }
+
+        /// <summary>
+        /// Goes to the sequence's first frame and keeps to its frames; a playing clip plays on, a
+        /// stopped one starts only when told to play at once. An unknown name changes nothing.
+        /// </summary>
+        public void setSequence(string sequenceName, bool playImmediately = false)
+        {
+            GAFSequence sequence = sequences.Find(s => s.name == sequenceName);
+            if (sequence == null) return;
+            first = sequence.startFrame;
+            last = sequence.endFrame;
+            elapsed = 0f;
+            if (playImmediately) playing = true;
+            Reach(first);
+        }
+
+        void Awake()
+        {
+            if (settings.playAutomatically) play();
         }
 
         void Update()
         {
-            if (!playing || settings.targetFPS == 0) return;
-            elapsed += Time.deltaTime;
+            if (playing) Advance(Time.deltaTime);
+        }
+
+        /// <summary>Plays on for one frame's time, as an update would.</summary>
+        public void FakeUpdate()
+        {
+            if (playing) Advance(Time.deltaTime);
+        }
+
+        void Advance(float deltaTime)
+        {
+            if (settings.targetFPS == 0) return;
+            Timeline timeline;
+            if (TryGetComponent(out timeline)) deltaTime *= timeline.timeScale;
+            elapsed += deltaTime;
             float step = 1f / settings.targetFPS;
+            uint end = last == 0 ? frameCount : last;
             while (playing && elapsed >= step)
             {
                 elapsed -= step;
-                if (frame >= frameCount && settings.wrapMode == GAFWrapMode.Once) stop();
-                else Reach(frame >= frameCount ? 1 : frame + 1);
+                if (frame >= end && settings.wrapMode == GAFWrapMode.Once) stop();
+                else Reach(frame >= end ? first : frame + 1);
             }
         }
 
