@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using TMPro;
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// The front end: UI buttons and reactions call its methods by name (through UI.FPI), and the
@@ -31,10 +30,6 @@ public class FPI : MonoBehaviour
 	public long totalDistance;
 	public long previousGold;
 	public bool firstGloveRechargeTuto;
-	/// The run's distance as a rift counts it; the golds the save held as the run ended.
-	/// </summary>
-	public long totalDistance;
-	public long previousGold;
 
 	private void Awake()
 	{
@@ -55,8 +50,6 @@ public class FPI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A page's way back (its UIReactionReturn) or its end: the page closes, leaving what is under it.
-	/// </summary>
 	/// The missions take their state from the save.
 	/// </summary>
 	public void OnSaveRefresh()
@@ -71,6 +64,9 @@ public class FPI : MonoBehaviour
 		Debrief.inst.DecideNextDebriefScreen();
 	}
 
+	/// <summary>
+	/// A page's way back (its UIReactionReturn) or its end: the page closes, leaving what is under it.
+	/// </summary>
 	public void HideMe(UIPage page)
 	{
 		page.Hide();
@@ -79,22 +75,6 @@ public class FPI : MonoBehaviour
 	public void PopNextRift2()
 	{
 		Debrief.inst.PopNextRift();
-	}
-
-	/// <summary>
-	/// Turns a card over: edge-on it shows its face ("FlipTransition"), face up it tells so
-	/// ("FlipFinished").
-	/// </summary>
-	public void CardFlip(MonoBehaviour card)
-	{
-		card.transform.DORotate(new Vector3(0, 90, 0), 0.15f).SetEase(Ease.InQuad).OnComplete(() =>
-		{
-			card.SendMessage("FlipTransition", SendMessageOptions.DontRequireReceiver);
-			card.transform.DORotate(new Vector3(0, 0, 0), 0.15f).SetEase(Ease.OutQuad).OnComplete(() =>
-			{
-				card.SendMessage("FlipFinished", SendMessageOptions.DontRequireReceiver);
-			});
-		});
 	}
 
 	/// <summary>
@@ -142,6 +122,29 @@ public class FPI : MonoBehaviour
 	}
 
 	#endregion
+
+	/// <summary>
+	/// The last boss is met: its health bar shows, and follows the boss's health, a ratio of
+	/// full, for the rest of the run.
+	/// </summary>
+	public void ShowLastBossLifebar()
+	{
+		UI.GetPage("bossHealth", true).Show();
+		GameMaster.caller.Listen<float>("updateLastBossHealth", UpdateLastBossHealth);
+	}
+
+	private void UpdateLastBossHealth(float health)
+	{
+		UI.GetPage("bossHealth").transform.Find("bar").GetComponent<tk2dClippedSprite>().DOClipRight(Mathf.Clamp01(health), 0.3f);
+	}
+
+	/// <summary>
+	/// A white flash over the whole screen.
+	/// </summary>
+	public void Flash()
+	{
+		UI.GetPage("WhiteFlash", true).Show(false, true);
+	}
 
 	public void NoAdAvailable()
 	{
@@ -408,7 +411,7 @@ public class FPI : MonoBehaviour
 
 	/// <summary>
 	/// A card turns over: edge-on, it is told to change its face (FlipTransition), then it turns
-	/// back. The big card of the shop's panel turns slower.
+	/// back and is told so (FlipFinished). The big card of the shop's panel turns slower.
 	/// </summary>
 	public void CardFlip(Component card)
 	{
@@ -428,7 +431,13 @@ public class FPI : MonoBehaviour
 			}
 			card.SendMessage("FlipTransition", SendMessageOptions.DontRequireReceiver);
 			t.localRotation = Quaternion.Euler(0f, -90f, 0f);
-			t.DOLocalRotate(Vector3.zero, half).SetEase(Ease.OutQuad);
+			t.DOLocalRotate(Vector3.zero, half).SetEase(Ease.OutQuad).OnComplete(() =>
+			{
+				if (card != null)
+				{
+					card.SendMessage("FlipFinished", SendMessageOptions.DontRequireReceiver);
+				}
+			});
 		});
 	}
 

@@ -1,5 +1,5 @@
 // Stand-in for DOTween's 2D Toolkit shortcuts: tweens of a tk2d sprite's colour (under both
-// names the code calls it by) and of its scale.
+// names the code calls it by), of its scale and of a clipped sprite's right clip edge.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -15,6 +15,13 @@ namespace DG.Tweening
         public static Tweener DOSpriteScale(this tk2dBaseSprite target, Vector2 endValue, float duration)
         {
             var t = DOTween.To(() => (Vector2)target.scale, x => target.scale = new Vector3(x.x, x.y, target.scale.z), endValue, duration);
+            t.target = target;
+            return t;
+        }
+
+        public static Tweener DOClipRight(this tk2dClippedSprite target, float endValue, float duration)
+        {
+            var t = DOTween.To(() => target.clipTopRight.x, x => target.clipTopRight = new Vector2(x, target.clipTopRight.y), endValue, duration);
             t.target = target;
             return t;
         }
