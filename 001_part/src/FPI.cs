@@ -237,6 +237,8 @@ public class FPI : MonoBehaviour
 		SaveObject.Save();
 		SaveObject.Refresh();
 		TimeTravelCutscene.Cutscene();
+	}
+
 	// The shop (upgrades, chest, glitch mods, pinata cards, money shop and its flash sales)
 
 	/// <summary>
@@ -527,18 +529,6 @@ public class FPI : MonoBehaviour
 		{
 			Loto.Draw(MakeCard(i, false));
 		}
-		saveMe = true;
-	}
-
-	/// <summary>
-	/// A mission's reward card, the ii-th of total, pops where the reward was.
-	/// </summary>
-	public void OpenCard(Vector3 position, int ii, int total)
-	{
-		PinataCard card = MakeCard(ii, true);
-		card.transform.position = position;
-		card.transform.DOLocalMove(new Vector3((ii - (total + 1) / 2f) * 250f, 0f, 0f), 0.3f).SetEase(Ease.OutQuad);
-		Loto.Draw(card);
 		saveMe = true;
 	}
 

@@ -187,14 +187,6 @@ public static class MissionMaster2
 	}
 
 	/// <summary>
-	/// A figure of the run now (money, speed): trigger + "SSUFFIX" carries the value itself.
-	/// </summary>
-	public static void Set(string trigger, float value)
-	{
-		caller.Call(trigger + "SSUFFIX", value);
-	}
-
-	/// <summary>
 	/// Reports every achievement's progress, e.g. once the player signs in.
 	/// </summary>
 	public static void SubmitAllAchievements()

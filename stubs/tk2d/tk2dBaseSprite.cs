@@ -29,24 +29,9 @@ public class tk2dBaseSprite : MonoBehaviour
     }
 
     public tk2dSpriteDefinition GetCurrentSpriteDef() { return CurrentSprite; }
-
-    public tk2dSpriteCollectionData Collection { get; } = new tk2dSpriteCollectionData();
-}
-
-/// <summary>A sprite collection: no art is loaded, so it holds no sprite.</summary>
-public class tk2dSpriteCollectionData
-{
-    public int GetSpriteIdByName(string name) { return -1; }
 }
 
 public class tk2dSprite : tk2dBaseSprite { }
-
-/// <summary>The sprites' atlas; its textures are let go when asked.</summary>
-public class tk2dSpriteCollectionData
-{
-    public bool texturesLoaded = true;
-    public void UnloadTextures() { texturesLoaded = false; }
-}
 
 public class tk2dSlicedSprite : tk2dBaseSprite
 {
@@ -66,7 +51,11 @@ public class tk2dTextMesh : MonoBehaviour
     public Color color { get; set; } = Color.white;
 }
 
-/// <summary>A sprite collection: the sprites a sprite can be set to from it.</summary>
+/// <summary>A sprite collection, the sprites' atlas: no art is loaded, so it holds no sprite;
+/// its textures are let go when asked.</summary>
 public class tk2dSpriteCollectionData : Object
 {
+    public bool texturesLoaded = true;
+    public int GetSpriteIdByName(string name) { return -1; }
+    public void UnloadTextures() { texturesLoaded = false; }
 }
