@@ -109,4 +109,39 @@ public class OpponentTests : EngineTest
 		Assert.Equal(last, fly.transform.position);
 		Assert.Empty(Host.errors);
 	}
+
+	[Fact]
+	public void TheTacorazziFocusesOnTheOpenedOpponentThenSwoopsAndExplodes()
+	{
+		new GameObject("GameHelper").AddComponent<GameHelper>();
+		MainChar.instance = new GameObject("hero").AddComponent<MainChar>();
+		SaveObject.Get<Progress>().paparazziPepper = 1;
+		AudioController.PlayMusic("gameplay1");
+		var clip = Clip(new GameObject("opponent"), 30, (25, "open"));
+		var opponent = Opponent<BunnyOpponent>(clip);
+		Host.Step();
+		var taco = new GameObject("taco");
+		var pup = taco.AddComponent<Puppet>();
+		pup.activeState = GameState.Multi;
+		pup.activeStates = new[] { GameState.Play, GameState.PlayAlternative };
+		taco.AddComponent<Timeline>();
+		taco.AddComponent<MeshRenderer>();
+		taco.AddComponent<Tacorazzi>();
+
+		Assert.True(Host.StepUntil(() => MainChar.instance.isPaparazzi, 60));
+		Host.Step(120);
+		Assert.InRange(Vector3.Distance(taco.transform.position, MainChar.instance.transform.position), 0f, 300f);
+		var rings = Object.FindObjectsOfType<Concentrique>();
+		Assert.True(rings.Length > 5);
+		Assert.All(rings, r => Assert.Same(opponent.coll.transform, r.toConcentrateOn));
+
+		GameMaster.caller.Call("paparazziPlease");
+		Assert.Equal(GameState.PlayAlternative, PuppetMaster.gameState);
+		Host.Step(60);
+		Assert.True(taco == null);
+		Assert.Equal(GameState.Play, PuppetMaster.gameState);
+		Assert.Equal(0, (int)SaveObject.Get<Progress>().paparazziPepper);
+		Assert.DoesNotContain(Object.FindObjectsOfType<Concentrique>(), r => r.pup.enabled);
+		Assert.Empty(Host.errors);
+	}
 }
