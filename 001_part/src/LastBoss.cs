@@ -223,6 +223,7 @@ public class LastBoss : Base
 		mc.gotoAndPlay("hit", false);
 
 		killed = true;
+		koScreen.inst.Show();
 
 		MainChar.instance.GetComponent<Renderer>().enabled = true;
 		MainChar.instance.PrepForLastBossHit();

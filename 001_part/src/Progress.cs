@@ -203,7 +203,7 @@ public class Progress : MonoBehaviour
 	public ObscuredInt twiceMoney;
 	public bool jemmicaHit = false;
 	public bool dupliDogsHit = false;
-	public float lastBossHealth;
+	public float lastBossHealth = LastBoss.bossHealth;
 	public bool polloPlayed = false;
 
 	//RIFT SHUFFLE

@@ -144,4 +144,62 @@ public class OpponentTests : EngineTest
 		Assert.DoesNotContain(Object.FindObjectsOfType<Concentrique>(), r => r.pup.enabled);
 		Assert.Empty(Host.errors);
 	}
+
+	[Fact]
+	public void TheLastBossTakesHitsDownItsHealthBarAndItsDefeatShowsTheKOScreen()
+	{
+		GameObject.Find("UI").AddComponent<UI>();
+		new GameObject("FPI").AddComponent<FPI>();
+		new GameObject("camera").AddComponent<Cameraman>();
+		GameMaster.allPlaysPuppet = new GameObject("allPlaysPuppet").AddComponent<Puppet>();
+		var helper = new GameObject("GameHelper").AddComponent<GameHelper>();
+		helper.shaker = helper.gameObject.AddComponent<Shaker>();
+		helper.generalSpeed = 150;
+		var hero = new GameObject("hero");
+		hero.AddComponent<Puppet>();
+		hero.AddComponent<MeshRenderer>();
+		MainChar.instance = hero.AddComponent<MainChar>();
+		var ko = GameObject.Find("koScreen");
+		ko.transform.Find("ko/white").gameObject.AddComponent<tk2dClippedSprite>();
+		ko.AddComponent<koScreen>();
+
+		var prefab = Resources.Load<GameObject>("enemies/00_opponents/lastBoss");
+		prefab.AddComponent<Puppet>();
+		var clip = Clip(prefab.transform.Find("mc").gameObject, 20);
+		clip.sequences.Add(new GAFSequence { name = "kickback", startFrame = 1, endFrame = 10 });
+		clip.sequences.Add(new GAFSequence { name = "hit", startFrame = 11, endFrame = 20 });
+		prefab.AddComponent<LastBoss>().charPosTransform = prefab.transform.Find("charPos");
+		Puppet.instantiate("enemies/00_opponents/lastBoss", hero.transform.position + new Vector3(7000, 0, -1));
+		Host.Step();
+		LastBoss boss = LastBoss.instance;
+		var bar = UI.GetPage("bossHealth").transform.Find("bar").GetComponent<tk2dClippedSprite>();
+		Assert.True(UI.GetPage("bossHealth").isShown);
+		Host.Step(20);
+		Assert.Equal(1f, bar.clipTopRight.x);
+
+		hero.transform.position = new Vector3(7000, 0, 0);
+		Host.Step(20);
+		Assert.Equal(800f, SaveObject.Get<Progress>().lastBossHealth);
+		Assert.Equal(0.8f, bar.clipTopRight.x, 3);
+		Assert.False(boss.killed);
+
+		boss.GetHurt(350);
+		Host.Step(20);
+		Assert.Equal(0.4f, bar.clipTopRight.x, 3);
+		Assert.False(ko.activeSelf);
+		boss.GetHurt(350);
+		Assert.True(boss.killed);
+		Assert.True(ko.activeSelf);
+		Assert.InRange(boss.mc.clip.getCurrentFrameNumber(), 11u, 20u);
+		Host.Step(20);
+		Assert.Equal(0f, bar.clipTopRight.x);
+		Assert.Equal(7220f, hero.transform.position.x);
+		Assert.True(Host.StepUntil(() => ko == null, 60));
+
+		// The bar goes once the game is back to its menus.
+		PuppetMaster.gameState = GameState.Generic;
+		Host.Step(12);
+		Assert.False(UI.GetPage("bossHealth").isShown);
+		Assert.Empty(Host.errors);
+	}
 }
