@@ -111,6 +111,27 @@ public class OpponentTests : EngineTest
 	}
 
 	[Fact]
+	public void TheIceCreamWizardRisesWhileFlexingAndSinksOnceRecovered()
+	{
+		MainChar.instance = new GameObject("hero").AddComponent<MainChar>();
+		var clip = Clip(new GameObject("wizard"), 50, (5, "normal"));
+		clip.sequences.Add(new GAFSequence { name = "main", startFrame = 1, endFrame = 40 });
+		clip.sequences.Add(new GAFSequence { name = "flexRecover", startFrame = 41, endFrame = 50 });
+		var wizard = Opponent<IceCreamWizardOpponent>(clip);
+		Assert.True(Host.StepUntil(() => wizard.curStance == "normal", 20));
+
+		float y = wizard.transform.position.y;
+		Host.Step(30);
+		Assert.True(wizard.transform.position.y > y + 50f);
+		Host.Step(40);
+		Assert.True(clip.getCurrentFrameNumber() > 40);
+		y = wizard.transform.position.y;
+		Host.Step(30);
+		Assert.True(wizard.transform.position.y < y - 50f);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void TheTacorazziFocusesOnTheOpenedOpponentThenSwoopsAndExplodes()
 	{
 		new GameObject("GameHelper").AddComponent<GameHelper>();
