@@ -1,9 +1,9 @@
 // Stand-in for GAF (Flash animations converted for Unity): a movie clip that draws nothing. It
 // plays its frames at its target rate, looping or once (then it stops), stops, goes to a frame or
 // to a named sequence (a run of frames it then keeps to), and raises the named events that its
-// frames carry as it reaches them. It plays by itself from its waking when set to, and its
-// time follows a Chronos timeline on its object. The frames, sequences, events and the wrap mode
-// are the asset's content; a placeholder clip has one frame, none, and loops.
+// frames carry as it reaches them. Its time follows a Chronos timeline on its object. The frames,
+// sequences, events and the wrap mode are the asset's content; a placeholder clip has one frame,
+// none, and loops.
 using System;
 using System.Collections.Generic;
 using Chronos;
@@ -40,7 +40,6 @@ namespace GAF.Core
     {
         public uint targetFPS = 30;
         public GAFWrapMode wrapMode = GAFWrapMode.Loop;
-        public bool playAutomatically = false;
     }
 
     public class GAFMovieClip : MonoBehaviour, IGAFMovieClip
@@ -98,25 +97,16 @@ namespace GAF.Core
             Reach(first);
         }
 
-        void Awake()
-        {
-            if (settings.playAutomatically) play();
-        }
-
         void Update()
         {
-            if (playing) Advance(Time.deltaTime);
+            FakeUpdate();
         }
 
-        /// <summary>Plays on for one frame's time, as an update would.</summary>
+        /// <summary>Plays on for one frame's time, as an update does.</summary>
         public void FakeUpdate()
         {
-            if (playing) Advance(Time.deltaTime);
-        }
-
-        void Advance(float deltaTime)
-        {
-            if (settings.targetFPS == 0) return;
+            if (!playing || settings.targetFPS == 0) return;
+            float deltaTime = Time.deltaTime;
             Timeline timeline;
             if (TryGetComponent(out timeline)) deltaTime *= timeline.timeScale;
             elapsed += deltaTime;
