@@ -8,6 +8,8 @@ public class ManboyLog : BasicSimpleEntity
 {
 	public static ManboyLog instance;
 
+	/// <summary>Made by the log as it comes (not a part of its prefab).</summary>
+	[System.NonSerialized]
 	public ManboyTotemProgress myTotem;
 
 	public override void OnInstantiate()

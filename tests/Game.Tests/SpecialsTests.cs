@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The specials' objects by their own rules, in a launched game with a run's level helper and hero
+/// standing (neither woken: the test sets what they hold, as a run would have them).
+/// </summary>
+public class SpecialsTests : LaunchTest
+{
+	static MainChar Run()
+	{
+		ToBlackPage();
+		PuppetMaster.gameState = GameState.Play;
+		var level = new GameObject("level");
+		level.SetActive(false);
+		GameHelper.instance = level.AddComponent<GameHelper>();
+		var hero = new GameObject("hero");
+		hero.SetActive(false);
+		MainChar.instance = hero.AddComponent<MainChar>();
+		return MainChar.instance;
+	}
+
+	/// <summary>A prefab as its art would hold it: a sprite, a collider, what the class reads, the class.</summary>
+	static T Prefab<T>(string path, params System.Type[] parts) where T : Component
+	{
+		GameObject prefab = Resources.Load<GameObject>(path);
+		prefab.AddComponent<tk2dSprite>();
+		prefab.AddComponent<FakeCollider>();
+		foreach (System.Type part in parts)
+		{
+			prefab.AddComponent(part);
+		}
+		return prefab.AddComponent<T>();
+	}
+
+	[Fact]
+	public void GemsTheHeroTakesFlyIntoTheirAnchorsOnTheLogsTotem_TheThirdLightsTheTotemUp()
+	{
+		Run().currentState = new MainCharStateManboy();
+		Prefab<ManboyLog>("enemies/ManboyLog");
+		Prefab<ManboyTotemProgress>("enemies/ManboyTotemProgress", typeof(BlackToWhiteShaderManager));
+		Prefab<ManboySpilledItem>("enemies/ManboySpilledItem", typeof(BlackToWhiteShaderManager));
+		int flashes = 0;
+		GameMaster.caller.Listen("beginFlash", () => flashes++);
+
+		ManboyLog log = Puppet.instantiate("enemies/ManboyLog", new Vector3(0, 200, 0)).GetComponent<ManboyLog>();
+		Host.Step();
+		Assert.Same(log, ManboyLog.instance);
+		var gems = new List<ManboySpilledItem>();
+		for (int i = 0; i < 3; i++)
+		{
+			var gem = Puppet.instantiate("enemies/ManboySpilledItem", new Vector3(600 + 100 * i, -300, 0)).GetComponent<ManboySpilledItem>();
+			gem.SendMessage("SetupSpill", i);
+			gems.Add(gem);
+		}
+		Host.Step(10);
+		gems[0].GetDestroyed();
+		gems[1].GetDestroyed();
+		Host.Step(40);
+		Assert.Same(log.myTotem.transform.Find("anchor0"), gems[0].transform.parent);
+		Assert.Same(log.myTotem.transform.Find("anchor1"), gems[1].transform.parent);
+		Assert.Equal(0, flashes);
+
+		gems[2].GetDestroyed();
+		Host.Step(40);
+		Assert.Same(log.myTotem.transform.Find("anchor2"), gems[2].transform.parent);
+		Assert.Equal(1, flashes);
+		Assert.Empty(Host.errors);
+	}
+}
