@@ -68,4 +68,40 @@ public class SpecialsTests : LaunchTest
 		Assert.Equal(1, flashes);
 		Assert.Empty(Host.errors);
 	}
+
+	[Fact]
+	public void TheFlappySpawnerSendsFourGates_GrabbingThemAllWinsAndSendsTheVeryLastGate()
+	{
+		Run().generalSpeed = 30;
+		GameHelper.instance.generalSpeed = 30;
+		GameHelper.instance.levelContainer = new GameObject("LevelMover").transform;
+		Prefab<FlappySpawner>("enemies/FlappySpawner");
+		// Bags: nothing flies off a grabbed one.
+		Prefab<FlappyGate>("enemies/FlappyGate").victimPrefab = null;
+		Prefab<FlappyGate>("enemies/FlappyGateLast").victimPrefab = null;
+		var heard = new List<string>();
+		GameMaster.caller.Listen("SuccessFlappyGame", () => heard.Add("success"));
+		GameMaster.caller.Listen("FailedFlappyGame", () => heard.Add("failed"));
+
+		FlappySpawner spawner = Puppet.instantiate("enemies/FlappySpawner", new Vector3(1500, 500, 0)).GetComponent<FlappySpawner>();
+		var grabbed = new List<FlappyGate>();
+		Assert.True(Host.StepUntil(() =>
+		{
+			foreach (FlappyGate gate in Object.FindObjectsOfType<FlappyGate>())
+			{
+				if (!grabbed.Contains(gate) && !gate.isDead)
+				{
+					grabbed.Add(gate);
+					gate.getSmashed();
+				}
+			}
+			return grabbed.Count == 4;
+		}, 60 * 5));
+		Assert.True(grabbed[3].isLast && !grabbed[2].isLast);
+		Assert.Equal(new[] { "success" }, heard);
+
+		Assert.True(Host.StepUntil(() => spawner.transform.parent == Puppet.pooledGOs, 30));
+		Assert.Contains(Object.FindObjectsOfType<FlappyGate>(), g => g.isVeryLast && !g.isDead);
+		Assert.Empty(Host.errors);
+	}
 }
