@@ -104,4 +104,30 @@ public class SpecialsTests : LaunchTest
 		Assert.Contains(Object.FindObjectsOfType<FlappyGate>(), g => g.isVeryLast && !g.isDead);
 		Assert.Empty(Host.errors);
 	}
+
+	[Fact]
+	public void TheChiliBombTrailsTheHero_UsedItChargesAndHomesBackIntoHimAndTheRunGoesOn()
+	{
+		MainChar hero = Run();
+		// The bomb goes on in the run's held-apart state, as its puppet is set in its art.
+		Puppet art = Prefab<ChiliBomb>("MainCharEffects/ChiliBomb", typeof(Puppet)).GetComponent<Puppet>();
+		art.activeState = GameState.Multi;
+		art.activeStates = new[] { GameState.Play, GameState.PlayAlternative };
+		ChiliBomb bomb = Puppet.instantiate("MainCharEffects/ChiliBomb", new Vector3(-600, 400, 0)).GetComponent<ChiliBomb>();
+		Host.Step();
+
+		GameMaster.caller.Call("LaunchBegin");
+		Host.Step();
+		Assert.Equal(new Vector2(-150, 0), (Vector2)bomb.transform.position);
+		hero.transform.position = new Vector3(300, 200, 0);
+		Host.Step(90);
+		Assert.True(Vector2.Distance(bomb.transform.position, new Vector2(150, 200)) < 5);
+
+		GameMaster.caller.Call("useBomb");
+		Host.Step();
+		Assert.Equal(GameState.PlayAlternative, PuppetMaster.gameState);
+		Assert.True(Host.StepUntil(() => bomb.transform.parent == Puppet.pooledGOs, 60 * 5));
+		Assert.Equal(GameState.Play, PuppetMaster.gameState);
+		Assert.Empty(Host.errors);
+	}
 }
