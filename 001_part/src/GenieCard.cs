@@ -79,4 +79,15 @@ public class GenieCard : BasicEnemy
 		pup.Tween("flip", trans.DOScale(new Vector3(1.4f, 1.4f, 1), 0.2f).SetEase(Ease.OutBack),
 			trans.DOScale(Vector3.zero, 0.25f).SetEase(Ease.InBack).SetDelay(0.6f).OnComplete(pup.Pool));
 	}
+
+	/// <summary>A turned card stays to show its symbols; its flip takes it away.</summary>
+	public override void die()
+	{
+		if (!discovered)
+		{
+			base.die();
+			return;
+		}
+		isDead = true;
+	}
 }

@@ -100,7 +100,7 @@ public class Mole : BasicEnemy
 
 	}
 
-	void OnDisabled()
+	void OnDisable()
 	{
 		if(part != null)
 		{
@@ -109,7 +109,7 @@ public class Mole : BasicEnemy
 		}
 	}
 
-	void OnEnabled()
+	void OnEnable()
 	{
 		if(!partWasPaused && part != null)
 		{
