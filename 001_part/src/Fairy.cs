@@ -29,7 +29,8 @@ public class Fairy : Base
 	{
 		vX = 0;
 		vY = 0;
-		toFollow = MainChar.instance.trans;
+		// A helper brought before the hero is in the run waits for the launch to follow him.
+		toFollow = MainChar.instance != null ? MainChar.instance.trans : null;
 		pup.Listen("LaunchBegin", OnLaunch);
 		pup.Listen("endGameplay", OnDestroyFairies);
 		pup.SetUpdate(FollowBurrito, "mainUpdate");
