@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// A helper that trails the hero through the run: each frame ("mainUpdate") it is pulled towards
-/// a point dist units behind what it follows, with followForce and slowed by followFrict. The
-/// kinds (chili bomb, pesos pals, pinata, tacorazzi) set their own follow values in OnLaunch.
+/// a point dist units behind what it follows, with followForce and slowed by followFrict, and
+/// floats up and down around it (floatMult times its usual bob). The kinds (chili bomb, pesos
+/// pals, pinata, tacorazzi) set their own follow values in OnLaunch.
 /// </summary>
 public class Fairy : Base
 {
@@ -18,6 +19,10 @@ public class Fairy : Base
 	protected float followForce = 0.04f;
 
 	protected float dist = 120;
+
+	protected float floatMult = 1;
+
+	float floatPhase;
 
 	/// <summary>
 	/// Set by a launch: the next follow step puts the helper at its place beside the hero at
@@ -49,7 +54,8 @@ public class Fairy : Base
 		{
 			return;
 		}
-		Vector3 target = toFollow.position + new Vector3(-dist, 0, 0);
+		floatPhase += 0.08f;
+		Vector3 target = toFollow.position + new Vector3(-dist, Mathf.Sin(floatPhase) * 10 * floatMult, 0);
 		if (launched)
 		{
 			launched = false;

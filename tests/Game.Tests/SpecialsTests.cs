@@ -118,10 +118,10 @@ public class SpecialsTests : LaunchTest
 
 		GameMaster.caller.Call("LaunchBegin");
 		Host.Step();
-		Assert.Equal(new Vector2(-150, 0), (Vector2)bomb.transform.position);
+		Assert.True(Vector2.Distance(bomb.transform.position, new Vector2(-150, 0)) <= 10);
 		hero.transform.position = new Vector3(300, 200, 0);
 		Host.Step(90);
-		Assert.True(Vector2.Distance(bomb.transform.position, new Vector2(150, 200)) < 5);
+		Assert.True(Vector2.Distance(bomb.transform.position, new Vector2(150, 200)) < 15);
 
 		GameMaster.caller.Call("useBomb");
 		Host.Step();
