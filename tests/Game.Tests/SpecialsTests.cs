@@ -8,6 +8,10 @@ using Xunit;
 /// </summary>
 public class SpecialsTests : LaunchTest
 {
+	/// <summary>
+	/// Until a run can be started here: the level's helper and the hero as the run's scene holds
+	/// them, with what the hero's waking sets (not woken, so they do nothing of their own).
+	/// </summary>
 	static MainChar Run()
 	{
 		ToBlackPage();
@@ -17,7 +21,8 @@ public class SpecialsTests : LaunchTest
 		GameHelper.instance = level.AddComponent<GameHelper>();
 		var hero = new GameObject("hero");
 		hero.SetActive(false);
-		MainChar.instance = hero.AddComponent<MainChar>();
+		MainChar.instance = MainCharState.myChar = hero.AddComponent<MainChar>();
+		MainCharState.pup = MainChar.instance.pup;
 		return MainChar.instance;
 	}
 
