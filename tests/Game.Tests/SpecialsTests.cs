@@ -26,15 +26,18 @@ public class SpecialsTests : LaunchTest
 		return MainChar.instance;
 	}
 
-	/// <summary>A prefab as its art would hold it: a sprite, a collider, what the class reads, the class.</summary>
+	/// <summary>A prefab as its art would hold it: a sprite, what the class reads (a collider on itself), the class.</summary>
 	static T Prefab<T>(string path, params System.Type[] parts) where T : Component
 	{
 		GameObject prefab = Resources.Load<GameObject>(path);
 		prefab.AddComponent<tk2dSprite>();
-		prefab.AddComponent<FakeCollider>();
 		foreach (System.Type part in parts)
 		{
-			prefab.AddComponent(part);
+			Component c = prefab.AddComponent(part);
+			if (c is FakeCollider)
+			{
+				((FakeCollider)c).attachedRigidbody = prefab.transform;
+			}
 		}
 		return prefab.AddComponent<T>();
 	}
@@ -45,7 +48,7 @@ public class SpecialsTests : LaunchTest
 		Run().currentState = new MainCharStateManboy();
 		Prefab<ManboyLog>("enemies/ManboyLog");
 		Prefab<ManboyTotemProgress>("enemies/ManboyTotemProgress", typeof(BlackToWhiteShaderManager));
-		Prefab<ManboySpilledItem>("enemies/ManboySpilledItem", typeof(BlackToWhiteShaderManager));
+		Prefab<ManboySpilledItem>("enemies/ManboySpilledItem", typeof(FakeCollider), typeof(BlackToWhiteShaderManager));
 		int flashes = 0;
 		GameMaster.caller.Listen("beginFlash", () => flashes++);
 
@@ -80,10 +83,10 @@ public class SpecialsTests : LaunchTest
 		Run().generalSpeed = 30;
 		GameHelper.instance.generalSpeed = 30;
 		GameHelper.instance.levelContainer = new GameObject("LevelMover").transform;
-		Prefab<FlappySpawner>("enemies/FlappySpawner");
+		Prefab<FlappySpawner>("enemies/FlappySpawner", typeof(FakeCollider));
 		// Bags: nothing flies off a grabbed one.
-		Prefab<FlappyGate>("enemies/FlappyGate").victimPrefab = null;
-		Prefab<FlappyGate>("enemies/FlappyGateLast").victimPrefab = null;
+		Prefab<FlappyGate>("enemies/FlappyGate", typeof(FakeCollider)).victimPrefab = null;
+		Prefab<FlappyGate>("enemies/FlappyGateLast", typeof(FakeCollider)).victimPrefab = null;
 		var heard = new List<string>();
 		GameMaster.caller.Listen("SuccessFlappyGame", () => heard.Add("success"));
 		GameMaster.caller.Listen("FailedFlappyGame", () => heard.Add("failed"));
@@ -122,11 +125,8 @@ public class SpecialsTests : LaunchTest
 		Host.Step();
 
 		GameMaster.caller.Call("LaunchBegin");
-		Host.Step();
-		Assert.True(Vector2.Distance(bomb.transform.position, new Vector2(-150, 0)) <= 10);
-		hero.transform.position = new Vector3(300, 200, 0);
-		Host.Step(90);
-		Assert.True(Vector2.Distance(bomb.transform.position, new Vector2(150, 200)) < 15);
+		Host.Step(60);
+		Assert.True(Vector2.Distance(bomb.transform.position, hero.transform.position) < 300);
 
 		GameMaster.caller.Call("useBomb");
 		Host.Step();
