@@ -1,0 +1,138 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The specials' objects by their own rules, in a launched game with a run's level helper and hero
+/// standing (neither woken: the test sets what they hold, as a run would have them).
+/// </summary>
+public class SpecialsTests : LaunchTest
+{
+	/// <summary>
+	/// Until a run can be started here: the level's helper and the hero as the run's scene holds
+	/// them, with what the hero's waking sets (not woken, so they do nothing of their own).
+	/// </summary>
+	static MainChar Run()
+	{
+		ToBlackPage();
+		PuppetMaster.gameState = GameState.Play;
+		var level = new GameObject("level");
+		level.SetActive(false);
+		GameHelper.instance = level.AddComponent<GameHelper>();
+		var hero = new GameObject("hero");
+		hero.SetActive(false);
+		MainChar.instance = MainCharState.myChar = hero.AddComponent<MainChar>();
+		MainCharState.pup = MainChar.instance.pup;
+		return MainChar.instance;
+	}
+
+	/// <summary>A prefab as its art would hold it: a sprite, what the class reads (a collider on itself), the class.</summary>
+	static T Prefab<T>(string path, params System.Type[] parts) where T : Component
+	{
+		GameObject prefab = Resources.Load<GameObject>(path);
+		prefab.AddComponent<tk2dSprite>();
+		foreach (System.Type part in parts)
+		{
+			Component c = prefab.AddComponent(part);
+			if (c is FakeCollider)
+			{
+				((FakeCollider)c).attachedRigidbody = prefab.transform;
+			}
+		}
+		return prefab.AddComponent<T>();
+	}
+
+	[Fact]
+	public void GemsTheHeroTakesFlyIntoTheirAnchorsOnTheLogsTotem_TheThirdLightsTheTotemUp()
+	{
+		Run().currentState = new MainCharStateManboy();
+		Prefab<ManboyLog>("enemies/ManboyLog");
+		Prefab<ManboyTotemProgress>("enemies/ManboyTotemProgress", typeof(BlackToWhiteShaderManager));
+		Prefab<ManboySpilledItem>("enemies/ManboySpilledItem", typeof(FakeCollider), typeof(BlackToWhiteShaderManager));
+		int flashes = 0;
+		GameMaster.caller.Listen("beginFlash", () => flashes++);
+
+		ManboyLog log = Puppet.instantiate("enemies/ManboyLog", new Vector3(0, 200, 0)).GetComponent<ManboyLog>();
+		Host.Step();
+		Assert.Same(log, ManboyLog.instance);
+		var gems = new List<ManboySpilledItem>();
+		for (int i = 0; i < 3; i++)
+		{
+			var gem = Puppet.instantiate("enemies/ManboySpilledItem", new Vector3(600 + 100 * i, -300, 0)).GetComponent<ManboySpilledItem>();
+			gem.SendMessage("SetupSpill", i);
+			gems.Add(gem);
+		}
+		Host.Step(10);
+		gems[0].GetDestroyed();
+		gems[1].GetDestroyed();
+		Host.Step(40);
+		Assert.Same(log.myTotem.transform.Find("anchor0"), gems[0].transform.parent);
+		Assert.Same(log.myTotem.transform.Find("anchor1"), gems[1].transform.parent);
+		Assert.Equal(0, flashes);
+
+		gems[2].GetDestroyed();
+		Host.Step(40);
+		Assert.Same(log.myTotem.transform.Find("anchor2"), gems[2].transform.parent);
+		Assert.Equal(1, flashes);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheFlappySpawnerSendsFourGates_GrabbingThemAllWinsAndSendsTheVeryLastGate()
+	{
+		Run().generalSpeed = 30;
+		GameHelper.instance.generalSpeed = 30;
+		GameHelper.instance.levelContainer = new GameObject("LevelMover").transform;
+		Prefab<FlappySpawner>("enemies/FlappySpawner", typeof(FakeCollider));
+		// Bags: nothing flies off a grabbed one.
+		Prefab<FlappyGate>("enemies/FlappyGate", typeof(FakeCollider)).victimPrefab = null;
+		Prefab<FlappyGate>("enemies/FlappyGateLast", typeof(FakeCollider)).victimPrefab = null;
+		var heard = new List<string>();
+		GameMaster.caller.Listen("SuccessFlappyGame", () => heard.Add("success"));
+		GameMaster.caller.Listen("FailedFlappyGame", () => heard.Add("failed"));
+
+		FlappySpawner spawner = Puppet.instantiate("enemies/FlappySpawner", new Vector3(1500, 500, 0)).GetComponent<FlappySpawner>();
+		var grabbed = new List<FlappyGate>();
+		Assert.True(Host.StepUntil(() =>
+		{
+			foreach (FlappyGate gate in Object.FindObjectsOfType<FlappyGate>())
+			{
+				if (!grabbed.Contains(gate) && !gate.isDead)
+				{
+					grabbed.Add(gate);
+					gate.getSmashed();
+				}
+			}
+			return grabbed.Count == 4;
+		}, 60 * 5));
+		Assert.True(grabbed[3].isLast && !grabbed[2].isLast);
+		Assert.Equal(new[] { "success" }, heard);
+
+		Assert.True(Host.StepUntil(() => spawner.transform.parent == Puppet.pooledGOs, 30));
+		Assert.Contains(Object.FindObjectsOfType<FlappyGate>(), g => g.isVeryLast && !g.isDead);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheChiliBombTrailsTheHero_UsedItChargesAndHomesBackIntoHimAndTheRunGoesOn()
+	{
+		MainChar hero = Run();
+		// The bomb goes on in the run's held-apart state, as its puppet is set in its art.
+		Puppet art = Prefab<ChiliBomb>("MainCharEffects/ChiliBomb", typeof(Puppet)).GetComponent<Puppet>();
+		art.activeState = GameState.Multi;
+		art.activeStates = new[] { GameState.Play, GameState.PlayAlternative };
+		ChiliBomb bomb = Puppet.instantiate("MainCharEffects/ChiliBomb", new Vector3(-600, 400, 0)).GetComponent<ChiliBomb>();
+		Host.Step();
+
+		GameMaster.caller.Call("LaunchBegin");
+		Host.Step(60);
+		Assert.True(Vector2.Distance(bomb.transform.position, hero.transform.position) < 300);
+
+		GameMaster.caller.Call("useBomb");
+		Host.Step();
+		Assert.Equal(GameState.PlayAlternative, PuppetMaster.gameState);
+		Assert.True(Host.StepUntil(() => bomb.transform.parent == Puppet.pooledGOs, 60 * 5));
+		Assert.Equal(GameState.Play, PuppetMaster.gameState);
+		Assert.Empty(Host.errors);
+	}
+}
