@@ -37,6 +37,18 @@ public static class Launch
 			closer = GameObject.Find("Closer").transform;
 			closerRestY = closer.position.y;
 		} },
+		// The level: its run helper, the camera that follows the hero (with its shaker), and the
+		// debrief that the end of the round shows.
+		{ "Gameplay", root =>
+		{
+			Transform camera = root.Find("Main Camera");
+			camera.GetComponent<Camera>();
+			camera.GetComponent<tk2dCamera>();
+			camera.GetComponent<Shaker>();
+			camera.GetComponent<Cameraman>();
+			root.Find("Debrief").GetComponent<Debrief>();
+			root.Find("GameHelper").GetComponent<GameHelper>();
+		} },
 	};
 
 	static void Build(string scene)
@@ -54,6 +66,16 @@ public static class Launch
 		Host.RunLoadMethods(RuntimeInitializeLoadType.BeforeSceneLoad, typeof(Stub).Assembly);
 		Build(firstScene);
 		Host.RunLoadMethods(RuntimeInitializeLoadType.AfterSceneLoad, typeof(Stub).Assembly);
+	}
+
+	/// <summary>
+	/// The menu's play button (the menu isn't written): its page holds the menus' game state, and
+	/// the button begins a session.
+	/// </summary>
+	public static void Play()
+	{
+		PuppetMaster.gameState = GameState.Generic;
+		GameMaster.BeginSession();
 	}
 
 	/// <summary>What the splash shows: logo, bumper, video, promo, then ended.</summary>

@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// An enemy of the run: it rides the level at vX, the world scrolling at GameHelper's
-/// generalSpeed, so on screen it drifts by vX - generalSpeed, easing back to a screen speed of
-/// targetVXInScreen. The hero lands on it (getSmashed), explodes it (getExploded) or is caught by
+/// An enemy of the run: it goes along the level at vX, easing back to its own pace
+/// targetVXInScreen, while the world scrolls at GameHelper's generalSpeed, so on screen it drifts
+/// by vX - generalSpeed. The hero lands on it (getSmashed), explodes it (getExploded) or is caught by
 /// it; then it dies and goes back to its pool. Past the left edge it is pooled too.
 /// </summary>
 public class BasicEnemy : BasicSimpleEntity
@@ -18,8 +18,8 @@ public class BasicEnemy : BasicSimpleEntity
 	public GameObject victimPrefab;
 	/// <summary>Where the hero hooks it.</summary>
 	public Transform hookMeTransform;
-	/// <summary>Screen speed (leftward) the enemy keeps, from its prefab.</summary>
-	public float speedInScreen = 10;
+	/// <summary>The pace the enemy keeps along the level, from its prefab.</summary>
+	public float speedInScreen = 5;
 	[HideInInspector]
 	public float targetVXInScreen;
 
@@ -65,26 +65,23 @@ public class BasicEnemy : BasicSimpleEntity
 		{
 			col.enabled = true;
 		}
-		targetVXInScreen = speedInScreen;
-		vX = GameHelper.instance.generalSpeed - targetVXInScreen;
+		vX = targetVXInScreen = speedInScreen;
 		base.OnInstantiate();
 	}
 
 	/// <summary>
 	/// Placed by a spawner: the further into the spawn pack (percentOne up to 1), the faster it
-	/// crosses the screen.
+	/// goes.
 	/// </summary>
 	public virtual void init2(float percentOne)
 	{
-		targetVXInScreen = speedInScreen * (0.5f + percentOne * 0.5f);
-		vX = GameHelper.instance.generalSpeed - targetVXInScreen;
+		vX = targetVXInScreen = speedInScreen * (0.5f + percentOne * 0.5f);
 	}
 
 	/// <summary>A group's members share one speed.</summary>
 	public void resetSpeed(float spd)
 	{
-		vX = spd;
-		targetVXInScreen = GameHelper.instance.generalSpeed - spd;
+		vX = targetVXInScreen = spd;
 	}
 
 	protected float step
@@ -100,7 +97,7 @@ public class BasicEnemy : BasicSimpleEntity
 			return;
 		}
 		float generalSpeed = GameHelper.instance.generalSpeed;
-		vX += (generalSpeed - targetVXInScreen - vX) * 0.05f * step;
+		vX += (targetVXInScreen - vX) * 0.05f * step;
 		myTrans.position += new Vector3((vX - generalSpeed) * step, vY * step, 0);
 		if (x < -1500 || ultimateCheckIfOutInAdvance())
 		{
@@ -179,7 +176,7 @@ public class BasicEnemy : BasicSimpleEntity
 	{
 		if (victimPrefab)
 		{
-			Puppet.instantiate(victimPrefab, trans.position).SendMessage("Start2", false);
+			Puppet.instantiate(victimPrefab, trans.position).GetComponent<EnemyVictim>().Start2(false);
 		}
 		gone();
 	}

@@ -1,3 +1,4 @@
+using NonSerialized = System.NonSerializedAttribute;
 using System.Collections.Generic;
 using Chronos;
 using DG.Tweening;
@@ -22,22 +23,29 @@ public partial class MainChar
     public float originalRadius;
     public float shadowScale = 1f;
     public Shadow shadow;
+    [NonSerialized]
     public DashLine dashLine;
     public StompHud stompHud;
     public float stompPoints;
+    [NonSerialized]
     public GameObject erika;
+    [NonSerialized]
     public AudioObject music;
     public GlobalClock clock;
     public ParticlePuppet pPup;
     public ParticleSystem[] arrayOfCakeParticles = new ParticleSystem[6];
     public ParticleSystem[] arrayOfCakeParticles_Inf = new ParticleSystem[6];
+    [NonSerialized]
     public AudioObject cakeLoop;
     public ParticleSystem particler;
     public Vector3 particlerPos;
+    [NonSerialized]
     public ParticleSystem boucaneAfterBurn;
+    [NonSerialized]
     public ParticleSystem boucaneFinishSlide;
     public Transform AnchorBoucaneAfterBurn;
     public Transform AnchorBoucaneFinishSlide;
+    [NonSerialized]
     public GameObject bestDistanceSymb;
     public tk2dSpriteAnimator freeFallStompAnimator;
     public GameObject biancaFlames;
@@ -48,7 +56,9 @@ public partial class MainChar
     public GameObject AnchorFlameMoto;
     public GameObject honeyHands;
     public GameObject bullRocket;
+    [NonSerialized]
     public Stack<GameObject> currencyStack;
+    [NonSerialized]
     public Signal lastEcho;
 
     public bool isBison = true;
@@ -74,7 +84,9 @@ public partial class MainChar
     public bool holdingBackStomp1;
     public bool inStompCooldownSteppedOnGummy;
     public bool hooking;
+    [NonSerialized]
     public BasicEnemy hookEnem;
+    [NonSerialized]
     public BasicEnemy touchedEnemy;
     public bool justTouchedOne;
     public bool touchedOpponent;
@@ -151,6 +163,8 @@ public partial class MainChar
         pPup = GetComponent<ParticlePuppet>();
         particler = GetComponentInChildren<ParticleSystem>();
         shadow = GetComponentInChildren<Shadow>();
+        // Found now: at the end it is let go of.
+        spr = spr;
     }
 
     /// <summary>
@@ -213,7 +227,11 @@ public partial class MainChar
         playAnim("launch" + type, true);
         GameMaster.caller.Call("launch");
         MissionMaster2.Call("launch");
-        SaveObject.Get<Progress>().hasLaunched = true;
+        if (!SaveObject.Get<Progress>().hasLaunched)
+        {
+            SaveObject.Get<Progress>().hasLaunched = true;
+            GameHelper.instance.spawnerBasic.Begin2();
+        }
         GameHelper.instance.BeginSpawn(0, GameHelper.instance.distance);
         resumeVertical();
         pup.SetUpdate(speedUpdate, "SpeedUpdate", UpdatePhase.Late);

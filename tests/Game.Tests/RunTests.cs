@@ -1,0 +1,67 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RunTests : LaunchTest
+{
+	[Fact]
+	public void ARunLaunchesTheHeroWhoFliesStompsAGummyEarnsCashAndEndsIntoTheDebrief()
+	{
+		ToBlackPage();
+		var build = Host.sceneBuilder;
+		Host.sceneBuilder = scene =>
+		{
+			build(scene);
+			Prefab("MainChar/burritoBison", 80);
+			Prefab("enemies/01_base/basic1", 60).layer = 10;
+		};
+		Launch.Play();
+		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
+		MainChar hero = MainChar.instance;
+		Host.Step(5);
+		Assert.Equal(0, hero.generalSpeed);
+
+		Tap();
+		Host.Step();
+		Assert.True(hero.generalSpeed > 0 && hero.vY > 0);
+		Host.Step(20);
+		Assert.True(GameHelper.instance.distance > 1000 && hero.y > -400);
+
+		BasicEnemy stomped = null;
+		Assert.True(Host.StepUntil(() =>
+		{
+			BasicEnemy target = Object.FindObjectsOfType<BasicEnemy>().FirstOrDefault(e => !e.isDead && e.y < hero.y && WillMeet(hero, e));
+			if (target && !hero.stomping && hero.y > -400)
+			{
+				Tap();
+				Host.Step();
+				Host.StepUntil(() => !hero.stomping, 30);
+				stomped = target.isDead ? target : null;
+			}
+			return stomped;
+		}, 600));
+		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney > 0, 60));
+
+		Assert.True(Host.StepUntil(() => hero.debriefing, 60 * 60));
+		Assert.True(hero.isDead && hero.generalSpeed == 0 && hero.y == hero.floorY);
+		Assert.Empty(Host.errors);
+	}
+
+	/// <summary>A stomp now (a dive of 40 a frame more) meets the enemy as it passes under the hero.</summary>
+	static bool WillMeet(MainChar hero, BasicEnemy enemy)
+	{
+		float frames = (hero.y - enemy.y) / (40 - Mathf.Min(hero.vY, 0));
+		float passes = (enemy.x - hero.x) / Mathf.Max(1, hero.generalSpeed - enemy.vX);
+		return Mathf.Abs(frames - passes) < 1;
+	}
+
+	/// <summary>The prefab's collider, as the content would have it.</summary>
+	static GameObject Prefab(string path, float radius)
+	{
+		GameObject prefab = Resources.Load<GameObject>(path);
+		FakeCollider collider = prefab.GetComponent<FakeCollider>();
+		collider.radius = radius;
+		collider.attachedRigidbody = prefab.transform;
+		return prefab;
+	}
+}
