@@ -1,4 +1,3 @@
-using NonSerialized = System.NonSerializedAttribute;
 using System.Collections.Generic;
 using Chronos;
 using DG.Tweening;
@@ -23,29 +22,29 @@ public partial class MainChar
     public float originalRadius;
     public float shadowScale = 1f;
     public Shadow shadow;
-    [NonSerialized]
+    [System.NonSerialized]
     public DashLine dashLine;
     public StompHud stompHud;
     public float stompPoints;
-    [NonSerialized]
+    [System.NonSerialized]
     public GameObject erika;
-    [NonSerialized]
+    [System.NonSerialized]
     public AudioObject music;
     public GlobalClock clock;
     public ParticlePuppet pPup;
     public ParticleSystem[] arrayOfCakeParticles = new ParticleSystem[6];
     public ParticleSystem[] arrayOfCakeParticles_Inf = new ParticleSystem[6];
-    [NonSerialized]
+    [System.NonSerialized]
     public AudioObject cakeLoop;
     public ParticleSystem particler;
     public Vector3 particlerPos;
-    [NonSerialized]
+    [System.NonSerialized]
     public ParticleSystem boucaneAfterBurn;
-    [NonSerialized]
+    [System.NonSerialized]
     public ParticleSystem boucaneFinishSlide;
     public Transform AnchorBoucaneAfterBurn;
     public Transform AnchorBoucaneFinishSlide;
-    [NonSerialized]
+    [System.NonSerialized]
     public GameObject bestDistanceSymb;
     public tk2dSpriteAnimator freeFallStompAnimator;
     public GameObject biancaFlames;
@@ -56,9 +55,9 @@ public partial class MainChar
     public GameObject AnchorFlameMoto;
     public GameObject honeyHands;
     public GameObject bullRocket;
-    [NonSerialized]
+    [System.NonSerialized]
     public Stack<GameObject> currencyStack;
-    [NonSerialized]
+    [System.NonSerialized]
     public Signal lastEcho;
 
     public bool isBison = true;
@@ -84,9 +83,9 @@ public partial class MainChar
     public bool holdingBackStomp1;
     public bool inStompCooldownSteppedOnGummy;
     public bool hooking;
-    [NonSerialized]
+    [System.NonSerialized]
     public BasicEnemy hookEnem;
-    [NonSerialized]
+    [System.NonSerialized]
     public BasicEnemy touchedEnemy;
     public bool justTouchedOne;
     public bool touchedOpponent;
