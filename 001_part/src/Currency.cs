@@ -3,12 +3,14 @@ using UnityEngine;
 
 /// <summary>
 /// A coin of the cash the hero earns: it bursts out of what paid it (wider when spreadWide), flies
-/// to the cash counter in the screen's corner and there credits its pts to the run.
+/// to the cash counter in the screen's corner and there credits its pts to the run. The debrief's
+/// coins (isDebrief) only show the cash the debrief already counted.
 /// </summary>
 public class Currency : MonoBehaviour
 {
 	public float pts;
 	public bool spreadWide;
+	public bool isDebrief;
 
 	/// <summary>Where the cash counter sits, from the camera.</summary>
 	static readonly Vector3 counter = new Vector3(-700, 400, 50);
@@ -33,8 +35,12 @@ public class Currency : MonoBehaviour
 
 	void arrive()
 	{
-		MainChar.instance.onCurrencyAtChar(pts);
+		if (!isDebrief)
+		{
+			MainChar.instance.onCurrencyAtChar(pts);
+		}
 		pts = 0;
+		isDebrief = false;
 		pup.Pool();
 	}
 }

@@ -20,6 +20,13 @@ public class Explosion : MonoBehaviour
 		origEnem = null;
 	}
 
+	/// <summary>A bigger blast: its look and its reach.</summary>
+	public void SetScale(float scale)
+	{
+		transform.localScale = new Vector3(scale, scale, 1);
+		radius *= scale;
+	}
+
 	public void init2(float strength = 1)
 	{
 		float reach = radius * strength;

@@ -139,6 +139,8 @@ public partial class MainChar
 
     /// <summary>Launch speed of a run without a ring opponent to hit.</summary>
     const float launchWithoutOpponent = 60f;
+    /// <summary>The push of Morbucks' rocket blast.</summary>
+    const float morbucksBlast = 30f;
     /// <summary>Speed under which a landing ends the round.</summary>
     const float stopSpeed = 10f;
 
@@ -518,5 +520,58 @@ public partial class MainChar
     {
         hurted = false;
         ChangeNormalStance();
+    }
+    /// <summary>The hero is thrown back by amount, held there, then back in place.</summary>
+    public void Kickback(float amount, float timeOut, float timeHold, float timeBack, Ease easeOut, Ease easeBack)
+    {
+        pup.Tween("kickback",
+            DOTween.To(() => myKick, k => myKick = k, amount, timeOut).SetEase(easeOut),
+            DOTween.To(() => myKick, k => myKick = k, 0f, timeBack).SetEase(easeBack).SetDelay(timeOut + timeHold));
+    }
+
+    /// <summary>A stomp puck reached the stomp gauge: its points are the hero's.</summary>
+    public void sompHudFeedback(float stomp)
+    {
+        stompPoints += stomp;
+        stompHud.val = stompPoints;
+    }
+
+    /// <summary>Morbucks' rocket blew up with the hero in its blast: thrown up and on.</summary>
+    public void ExplodedMorbucks()
+    {
+        receiveVerticalBoost(morbucksBlast, morbucksBlast, true, true);
+        receiveHorizontalBoost(morbucksBlast * 0.5f, 0.33f, true);
+        midExplosion();
+    }
+
+    /// <summary>The rocket blew up away from the hero: the blast shakes the screen only.</summary>
+    public void ExplodedMorbucksNope()
+    {
+        GameHelper.instance.shaker.Shock(0.2f, new Vector2(30f, 30f), 9, 0.1f);
+    }
+
+    /// <summary>Sent at the last boss: alive, touchable, no stomp or hurt left over.</summary>
+    public void PrepForLastBossHit()
+    {
+        isDead = false;
+        hurted = false;
+        stomping = false;
+        fallStomping = false;
+        myColl.enabled = true;
+        myTrans.rotation = default(Quaternion);
+    }
+
+    /// <summary>The last boss holds the hero: his speed no longer moves the level.</summary>
+    public void NoSpeedUpdateYet()
+    {
+        pup.SetUpdate(null, "SpeedUpdate");
+        generalSpeed = 0f;
+    }
+
+    /// <summary>The last boss hit back.</summary>
+    public void Ugh()
+    {
+        OnHurt(false);
+        Kickback(200f, 0.12f, 0.04f, 0.32f, Ease.OutCubic, Ease.InOutQuad);
     }
 }
