@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// The door (a cake wall) across the level at a door event: it rides with the level, and when the
-/// hero reaches it he breaks through if fast enough (forceToHave), losing speed and earning its
-/// money, else he slams into it and the round ends there. One door stands at a time (inst).
+/// The door across the level at a door event, a wall of cake width deep: it rides with the level.
+/// The hero breaks in if fast enough for forceToHave, carves through the cake losing speed on each
+/// block, and breaks out the far side, earning its money, if still fast enough; else he slams into
+/// it, or stops in the cake, and the round ends there. One door stands at a time (inst).
 /// </summary>
 public class Door : Base
 {
@@ -11,13 +12,15 @@ public class Door : Base
 
 	public float forceToHave;
 	public float money;
+	public float width = 600;
 
 	bool reached;
+	bool inside;
 
 	void OnEnable()
 	{
 		inst = this;
-		reached = false;
+		reached = inside = false;
 	}
 
 	void OnDisable()
@@ -39,24 +42,56 @@ public class Door : Base
 		if (!reached && hero && x <= hero.x + hero.col.radius)
 		{
 			reached = true;
-			GameMaster.caller.Call("nextDoor0");
-			GameMaster.caller.Call("nextDoor");
-			hero.beginThroughDoor(false);
-			if (hero.CanBreakDoor(forceToHave))
+			enter(hero);
+		}
+		else if (inside && !hero.isDead)
+		{
+			if (x + width <= hero.x)
 			{
-				hero.SlowDueToBreakDoor(forceToHave);
-				LevelEventMonitor.numDoors++;
-				GameMaster.caller.Call("midDoor");
-				hero.exitDoor(0, money);
+				inside = false;
+				exit(hero);
 			}
 			else
 			{
-				hero.SlamIntoDoor(false);
+				inside = hero.SlowDown(FieldStats.speedRemovedPerBlock);
 			}
 		}
-		if (x < -2000)
+		if (x + width < -2000)
 		{
 			pup.Pool();
+		}
+	}
+
+	void enter(MainChar hero)
+	{
+		GameMaster.caller.Call("nextDoor0");
+		GameMaster.caller.Call("nextDoor");
+		hero.beginThroughDoor(false);
+		if (hero.CanBreakDoor(forceToHave))
+		{
+			hero.SlowDueToBreakDoor(forceToHave);
+			inside = true;
+			return;
+		}
+		hero.SlamIntoDoor(false);
+		if (!hero.isDeadDefinitive)
+		{
+			hero.StopInCake();
+		}
+	}
+
+	void exit(MainChar hero)
+	{
+		if (hero.CanBreakDoor(forceToHave, true))
+		{
+			hero.SlowDueToBreakDoor(forceToHave, true);
+			LevelEventMonitor.numDoors++;
+			GameMaster.caller.Call("midDoor");
+			hero.exitDoor(0, money);
+		}
+		else
+		{
+			hero.SlamIntoDoor(true);
 		}
 	}
 }

@@ -14,9 +14,12 @@ public class GameHelper : MonoBehaviour
 	public bool reverseScreen;
 
 	/// <summary>
-	/// How fast the world scrolls under the hero, units a 60 fps frame.
+	/// How fast the world scrolls under the hero, units a 60 fps frame: the hero's speed.
 	/// </summary>
-	public float generalSpeed;
+	public float generalSpeed
+	{
+		get { return MainChar.instance ? MainChar.instance.generalSpeed : 0f; }
+	}
 
 	/// <summary>The same, eased: what the spawned crowds keep pace with.</summary>
 	public float easedSpeed;
@@ -102,9 +105,13 @@ public class GameHelper : MonoBehaviour
 		GameMaster.allPlaysPuppet.SetUpdate(updateTime, "updateTime");
 	}
 
-	/// <summary>The global clock changed pace: everything with a timeline follows.</summary>
+	/// <summary>
+	/// Each frame the crowds ease to the hero's pace; when the global clock changes pace,
+	/// everything with a timeline follows.
+	/// </summary>
 	void updateTime()
 	{
+		easedSpeed = Mathf.Lerp(easedSpeed, generalSpeed, 0.05f);
 		timeTimeScale = GlobalClock.theClock.localTimeScale;
 		if (timeTimeScale != lastTimeScale)
 		{
@@ -124,8 +131,6 @@ public class GameHelper : MonoBehaviour
 	/// <summary>Each frame of the flight: the hero's speed moves the level on.</summary>
 	public void UpdateDistance()
 	{
-		generalSpeed = MainChar.instance.generalSpeed;
-		easedSpeed = Mathf.Lerp(easedSpeed, generalSpeed, 0.05f);
 		float step = generalSpeed * timeTimeScale * Time.smoothDeltaTime / 0.016666f;
 		fractionalDistance += step;
 		long whole = (long)fractionalDistance;

@@ -166,6 +166,18 @@ public partial class MainChar
         shadow = GetComponentInChildren<Shadow>();
         // Found now: at the end it is let go of.
         spr = spr;
+        for (int i = 0; i < arrayOfCakeParticles.Length; i++)
+        {
+            // The six bursts of cake the hero throws while carving, under him where not given.
+            if (arrayOfCakeParticles[i] == null)
+            {
+                arrayOfCakeParticles[i] = myTrans.Find("cakeParticles" + i).GetComponent<ParticleSystem>();
+            }
+            if (arrayOfCakeParticles_Inf[i] == null)
+            {
+                arrayOfCakeParticles_Inf[i] = myTrans.Find("cakeParticlesInf" + i).GetComponent<ParticleSystem>();
+            }
+        }
     }
 
     /// <summary>

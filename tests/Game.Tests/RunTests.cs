@@ -47,6 +47,46 @@ public class RunTests : LaunchTest
 		Assert.Empty(Host.errors);
 	}
 
+	[Theory]
+	[InlineData(150f, true)]
+	[InlineData(30f, false)]
+	public void AtTheFirstDoorAFastHeroBreaksThroughForItsMoneyAndASlowOneStopsThere(float speed, bool through)
+	{
+		ToBlackPage();
+		SaveObject.Get<Progress>().chiliBomb = 0;
+		Launch.Play();
+		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
+		MainChar hero = MainChar.instance;
+		Tap();
+		Host.Step(2);
+		GameHelper.instance.distance = Level1.dLvl1 - 4000;
+		Assert.True(Host.StepUntil(() => Door.inst != null, 10));
+		Door door = Door.inst;
+
+		Assert.True(Host.StepUntil(() =>
+		{
+			if (hero.inDoor2)
+			{
+				return true;
+			}
+			hero.generalSpeed = speed;
+			hero.vY = 0;
+			return false;
+		}, 600));
+		Assert.True(Host.StepUntil(() => hero.debriefing || LevelEventMonitor.numDoors == 1, 600));
+		Assert.Equal(through, LevelEventMonitor.numDoors == 1);
+		Assert.Equal(through, !hero.isDead);
+		if (through)
+		{
+			Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney >= FieldStats.doorMoney, 120));
+		}
+		else
+		{
+			Assert.True(hero.x < door.x + door.width && hero.generalSpeed == 0 && hero.debriefing);
+		}
+		Assert.Empty(Host.errors);
+	}
+
 	/// <summary>A stomp now (a dive of 40 a frame more) meets the enemy as it passes under the hero.</summary>
 	static bool WillMeet(MainChar hero, BasicEnemy enemy)
 	{
