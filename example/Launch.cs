@@ -37,8 +37,8 @@ public static class Launch
 			closer = GameObject.Find("Closer").transform;
 			closerRestY = closer.position.y;
 		} },
-		// The level: its run helper, the camera that follows the hero (with its shaker), and the
-		// debrief that the end of the round shows.
+		// The level: its run helper, the camera that follows the hero (with its shaker and speed
+		// lines), and the debrief that the end of the round shows.
 		{ "Gameplay", root =>
 		{
 			Transform camera = root.Find("Main Camera");
@@ -46,6 +46,7 @@ public static class Launch
 			camera.GetComponent<tk2dCamera>();
 			camera.GetComponent<Shaker>();
 			camera.GetComponent<Cameraman>();
+			camera.Find("SpeedLines").GetComponent<SpeedLinesGen>();
 			root.Find("Debrief").GetComponent<Debrief>();
 			root.Find("GameHelper").GetComponent<GameHelper>();
 		} },

@@ -1,22 +1,35 @@
 using UnityEngine;
 
 /// <summary>
-/// The speed lines across the screen while the hero flies: one each few frames at high speed,
-/// from the pool, placed at a random height of the view. The hero switches it off when the run
-/// enters a rift.
+/// The speed lines across the screen: they stream while the hero flies fast (minSpeed and over)
+/// and stop when he slows down. The hero switches them off when the run enters a rift.
 /// </summary>
 public class SpeedLinesGen : MonoBehaviour
 {
 	public float minSpeed = 60;
-	int wait;
+
+	ParticleSystem lines;
+
+	void Awake()
+	{
+		lines = GetComponent<ParticleSystem>();
+	}
 
 	void Update()
 	{
-		if (GameHelper.instance == null || GameHelper.instance.generalSpeed < minSpeed || --wait > 0)
+		bool fast = GameHelper.instance != null && GameHelper.instance.generalSpeed >= minSpeed;
+		if (fast && !lines.isPlaying)
 		{
-			return;
+			lines.Play();
 		}
-		wait = 4;
-		Puppet.instantiate("MainCharEffects/speedLine", transform.position + new Vector3(1500, Random.Range(-600f, 600f), 10));
+		else if (!fast && lines.isPlaying)
+		{
+			lines.Stop();
+		}
+	}
+
+	void OnDisable()
+	{
+		lines.Stop();
 	}
 }
