@@ -30,9 +30,9 @@ public class GameHelper : MonoBehaviour
 	public static int riftLevelMultiplier = 2;
 	/// <summary>The speed up to which a horizontal boost helps a slow hero the most.</summary>
 	public static float targetHelpSpdBoost = 100f;
-	/// <summary>The hero's upgrades on average, which make special gummies more frequent.</summary>
+	/// <summary>The gummies' upgrade levels on average, which make special gummies more frequent.</summary>
 	public static float avgUpgLvlsForSpecialSpawn;
-	/// <summary>Genies the player holds (0 to 2), which make the rarest gummies more frequent.</summary>
+	/// <summary>The genie gummy's chance level: 1 with the Gumbler mod on, else it never comes.</summary>
 	public static int genieHave;
 
 	/// <summary>Seconds between two ad gummies, and between two candy wrapped gummies.</summary>
@@ -89,6 +89,9 @@ public class GameHelper : MonoBehaviour
 
 		Progress progress = SaveObject.Get<Progress>();
 		riftLevel = progress.rift;
+		genieHave = progress.activeMods != null && progress.activeMods.Contains("jellygenie") ? 1 : 0;
+		avgUpgLvlsForSpecialSpawn = ((int)progress.barrel + progress.corruptedCop + progress.drill + progress.flappy + progress.hotPepper
+			+ progress.kirbyLevel + progress.pogo + progress.stickyBall + progress.balloon + progress.cashFilled + progress.explosives) / 11f;
 		camera = Cameraman.inst;
 		shaker = camera.GetComponent<Shaker>();
 		levelContainer = GameObject.Find("LevelMover").transform;
