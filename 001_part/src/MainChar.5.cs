@@ -161,9 +161,14 @@ public partial class MainChar
         initx = myTrans.position.x;
         initZ = myTrans.position.z;
         clock = GlobalClock.theClock;
-        pPup = GetComponent<ParticlePuppet>();
-        particler = GetComponentInChildren<ParticleSystem>();
-        shadow = GetComponentInChildren<Shadow>();
+        if (pPup == null)
+        {
+            pPup = GetComponent<ParticlePuppet>();
+        }
+        if (shadow == null)
+        {
+            shadow = GetComponentInChildren<Shadow>();
+        }
         // Found now: at the end it is let go of.
         spr = spr;
         for (int i = 0; i < arrayOfCakeParticles.Length; i++)
@@ -252,7 +257,7 @@ public partial class MainChar
         BeginStompControl();
     }
 
-    /// <summary>The flight: gravity and the state's forces, then the move itself.</summary>
+    /// <summary>The flight's move (the state's update gives the forces), and the landing.</summary>
     public override void update()
     {
         myTrans.position += new Vector3(vX, vY, 0) * tm.timeScale * Time.smoothDeltaTime / 0.016666f;
