@@ -14,9 +14,12 @@ public class GameHelper : MonoBehaviour
 	public bool reverseScreen;
 
 	/// <summary>
-	/// How fast the world scrolls under the hero, units a 60 fps frame.
+	/// How fast the world scrolls under the hero, units a 60 fps frame: the hero's speed.
 	/// </summary>
-	public float generalSpeed;
+	public float generalSpeed
+	{
+		get { return MainChar.instance ? MainChar.instance.generalSpeed : 0f; }
+	}
 
 	/// <summary>The same, eased: what the spawned crowds keep pace with.</summary>
 	public float easedSpeed;
@@ -27,9 +30,9 @@ public class GameHelper : MonoBehaviour
 	public static int riftLevelMultiplier = 2;
 	/// <summary>The speed up to which a horizontal boost helps a slow hero the most.</summary>
 	public static float targetHelpSpdBoost = 100f;
-	/// <summary>The hero's upgrades on average, which make special gummies more frequent.</summary>
+	/// <summary>The gummies' upgrade levels on average, which make special gummies more frequent.</summary>
 	public static float avgUpgLvlsForSpecialSpawn;
-	/// <summary>Genies the player holds (0 to 2), which make the rarest gummies more frequent.</summary>
+	/// <summary>The genie gummy's chance level: 1 with the Gumbler mod on, else it never comes.</summary>
 	public static int genieHave;
 
 	/// <summary>Seconds between two ad gummies, and between two candy wrapped gummies.</summary>
@@ -86,6 +89,9 @@ public class GameHelper : MonoBehaviour
 
 		Progress progress = SaveObject.Get<Progress>();
 		riftLevel = progress.rift;
+		genieHave = progress.activeMods != null && progress.activeMods.Contains("jellygenie") ? 1 : 0;
+		avgUpgLvlsForSpecialSpawn = ((int)progress.barrel + progress.corruptedCop + progress.drill + progress.flappy + progress.hotPepper
+			+ progress.kirbyLevel + progress.pogo + progress.stickyBall + progress.balloon + progress.cashFilled + progress.explosives) / 11f;
 		camera = Cameraman.inst;
 		shaker = camera.GetComponent<Shaker>();
 		levelContainer = GameObject.Find("LevelMover").transform;
@@ -102,9 +108,13 @@ public class GameHelper : MonoBehaviour
 		GameMaster.allPlaysPuppet.SetUpdate(updateTime, "updateTime");
 	}
 
-	/// <summary>The global clock changed pace: everything with a timeline follows.</summary>
+	/// <summary>
+	/// Each frame the crowds ease to the hero's pace; when the global clock changes pace,
+	/// everything with a timeline follows.
+	/// </summary>
 	void updateTime()
 	{
+		easedSpeed = Mathf.Lerp(easedSpeed, generalSpeed, 0.05f);
 		timeTimeScale = GlobalClock.theClock.localTimeScale;
 		if (timeTimeScale != lastTimeScale)
 		{
@@ -124,8 +134,6 @@ public class GameHelper : MonoBehaviour
 	/// <summary>Each frame of the flight: the hero's speed moves the level on.</summary>
 	public void UpdateDistance()
 	{
-		generalSpeed = MainChar.instance.generalSpeed;
-		easedSpeed = Mathf.Lerp(easedSpeed, generalSpeed, 0.05f);
 		float step = generalSpeed * timeTimeScale * Time.smoothDeltaTime / 0.016666f;
 		fractionalDistance += step;
 		long whole = (long)fractionalDistance;
