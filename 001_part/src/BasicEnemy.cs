@@ -187,15 +187,6 @@ public class BasicEnemy : BasicSimpleEntity
 		gone();
 	}
 
-	/// <summary>Hit by a barrel the hero rolls: gone at once, paying nothing, if not already.</summary>
-	public void dieForNothing2()
-	{
-		if (!isDead)
-		{
-			dieForNothing();
-		}
-	}
-
 	/// <summary>Taken off the screen where it stands (a police catch).</summary>
 	public void disappear()
 	{

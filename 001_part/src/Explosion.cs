@@ -13,6 +13,8 @@ public class Explosion : MonoBehaviour
 	public static BasicEnemy origEnem;
 
 	public float radius = 250;
+	/// <summary>The blast of a door breaking: its enemies fly off as a door's do.</summary>
+	public bool onDoor;
 
 	public static void resetEnemsTouched()
 	{
@@ -42,7 +44,7 @@ public class Explosion : MonoBehaviour
 			BasicEnemy enem = cols[i].GetComponentInParent<BasicEnemy>();
 			if (enem && !enem.isDead && !enemsTouched.Contains(enem))
 			{
-				enem.getExploded(false);
+				enem.getExploded(onDoor);
 			}
 		}
 	}

@@ -109,7 +109,8 @@ public class ParticleBurstTests : EngineTest
 	public void AnExplosionTiltsItsFeathersBouncesItsPiecesOffTheGroundAndPoolsItselfOnceAllAreOut()
 	{
 		Random.InitState(3);
-		new GameObject("level").AddComponent<GameHelper>().generalSpeed = 20;
+		new GameObject("level").AddComponent<GameHelper>();
+		GameObject.Find("hero").AddComponent<MainChar>().generalSpeed = 20;
 		Transform ground = new GameObject("ground").transform;
 		ground.position = new Vector3(0, -100, 0);
 		UnityParticleExplosion.allColliders.Add(ground);

@@ -155,7 +155,7 @@ public class DebriefTests : LaunchTest
 	static void RunEnded(long cash, float multiplier)
 	{
 		new GameObject("hero").AddComponent<MainChar>();
-		new GameObject("helper").AddComponent<GameHelper>().camera = new GameObject("camera").AddComponent<Camera>();
+		new GameObject("helper").AddComponent<GameHelper>().camera = new GameObject("camera").AddComponent<Cameraman>();
 		GameMaster.playerStats = new PlayerStatsJB();
 		GameMaster.playerStats.killMoney = cash;
 		GameMaster.multiplier = multiplier;
@@ -237,7 +237,7 @@ public class DebriefTests : LaunchTest
 	{
 		ToBlackPage();
 		// In a run.
-		new GameObject("helper").AddComponent<GameHelper>().camera = new GameObject("camera").AddComponent<Camera>();
+		new GameObject("helper").AddComponent<GameHelper>().camera = new GameObject("camera").AddComponent<Cameraman>();
 		new GameObject("cameraman").AddComponent<Camera>().gameObject.AddComponent<Cameraman>();
 		GameMaster.allPlaysPuppet = PuppetMaster.GetStaticPuppet(GameState.Play);
 		Transform tray = UI.Get("starTray").transform;

@@ -175,11 +175,11 @@ public class OpponentTests : EngineTest
 		GameMaster.allPlaysPuppet = new GameObject("allPlaysPuppet").AddComponent<Puppet>();
 		var helper = new GameObject("GameHelper").AddComponent<GameHelper>();
 		helper.shaker = helper.gameObject.AddComponent<Shaker>();
-		helper.generalSpeed = 150;
 		var hero = new GameObject("hero");
 		hero.AddComponent<Puppet>();
 		hero.AddComponent<MeshRenderer>();
 		MainChar.instance = hero.AddComponent<MainChar>();
+		MainChar.instance.generalSpeed = 150;
 		var ko = GameObject.Find("koScreen");
 		ko.transform.Find("ko/white").gameObject.AddComponent<tk2dClippedSprite>();
 		ko.AddComponent<koScreen>();

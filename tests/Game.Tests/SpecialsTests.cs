@@ -81,7 +81,6 @@ public class SpecialsTests : LaunchTest
 	public void TheFlappySpawnerSendsFourGates_GrabbingThemAllWinsAndSendsTheVeryLastGate()
 	{
 		Run().generalSpeed = 30;
-		GameHelper.instance.generalSpeed = 30;
 		GameHelper.instance.levelContainer = new GameObject("LevelMover").transform;
 		Prefab<FlappySpawner>("enemies/FlappySpawner", typeof(FakeCollider));
 		// Bags: nothing flies off a grabbed one.
