@@ -109,8 +109,12 @@ public class ParticleBurstTests : EngineTest
 	public void AnExplosionTiltsItsFeathersBouncesItsPiecesOffTheGroundAndPoolsItselfOnceAllAreOut()
 	{
 		Random.InitState(3);
-		new GameObject("level").AddComponent<GameHelper>();
-		GameObject.Find("hero").AddComponent<MainChar>().generalSpeed = 20;
+		// The scroll speed the helper reads from the hero (both asleep here: no run around them).
+		var hero = new GameObject("hero");
+		hero.SetActive(false);
+		GameHelper.instance = hero.AddComponent<GameHelper>();
+		MainChar.instance = hero.AddComponent<MainChar>();
+		MainChar.instance.generalSpeed = 20;
 		Transform ground = new GameObject("ground").transform;
 		ground.position = new Vector3(0, -100, 0);
 		UnityParticleExplosion.allColliders.Add(ground);
