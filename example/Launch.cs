@@ -37,8 +37,8 @@ public static class Launch
 			closer = GameObject.Find("Closer").transform;
 			closerRestY = closer.position.y;
 		} },
-		// The level: its run helper, the camera that follows the hero (with its shaker and speed
-		// lines), and the debrief that the end of the round shows.
+		// The level: its run helper and the camera that follows the hero (with its shaker and speed
+		// lines). The debrief that the end of the round shows is Master's.
 		{ "Gameplay", root =>
 		{
 			Transform camera = root.Find("Main Camera");
@@ -47,7 +47,6 @@ public static class Launch
 			camera.GetComponent<Shaker>();
 			camera.GetComponent<Cameraman>();
 			camera.Find("SpeedLines").GetComponent<SpeedLinesGen>();
-			root.Find("Debrief").GetComponent<Debrief>();
 			root.Find("GameHelper").GetComponent<GameHelper>();
 		} },
 	};
