@@ -492,6 +492,7 @@ public class FPI : MonoBehaviour
 			return;
 		}
 		SaveObject.Get<Progress>().chestLevel++;
+		MissionMaster2.Unlock("ChestLvl" + SaveObject.Get<Progress>().chestLevel);
 		Master.caller.Call("updateUpgradeChest");
 		UpdateChestGauge();
 		ShowCards();

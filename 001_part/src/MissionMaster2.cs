@@ -108,6 +108,15 @@ public static class MissionMaster2
 			saved[data.id] = data;
 		}
 		save.activeMissions.Clear();
+		// The story's keys as the save has them: the first game's tutorial missions, the new games'
+		// missions, and those of each chest level reached (the chest outlives a new game).
+		Progress progress = SaveObject.Get<Progress>();
+		List<string> keys = new List<string> { progress.ngp > 0 ? "newGamePlus" : "tutoMission" };
+		for (int level = 1; level <= progress.chestLevel; level++)
+		{
+			keys.Add("ChestLvl" + level);
+		}
+		save.unlocks.AddRange(keys.FindAll(k => !save.unlocks.Contains(k)));
 		achievements.Clear();
 		MissionPicker2.Clear();
 		for (int i = 0; i < all.Count; i++)

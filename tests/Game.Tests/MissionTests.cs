@@ -42,8 +42,6 @@ public class MissionTests : LaunchTest
 	public void TheGamesCallsMoveTheMissionsOnAndTheSaveKeepsThem()
 	{
 		Up();
-		Assert.False(MissionPicker2.hasMission);
-		MissionMaster2.Unlock("tutoMission");
 		Assert.Equal(new[] { "initialMission1", "initialMission2", "initialMission3" }, Enumerable.Range(0, 3).Select(i => MissionPicker2.GetSlot(i).mission.id));
 
 		MissionMaster2.Call("inPuncheus");
@@ -151,35 +149,42 @@ public class DebriefTests : LaunchTest
 		return strips;
 	}
 
-	/// <summary>What a run leaves for its debrief: its hero, helper and cash.</summary>
-	static void RunEnded(long cash, float multiplier)
+	/// <summary>
+	/// A run from the menu's play button, the debrief's page holding the menus' game state as its
+	/// prefab has it: the hero launched collects that cash, then flies until the run ends into the
+	/// debrief.
+	/// </summary>
+	static void RunToTheDebrief(float cash)
 	{
-		new GameObject("hero").AddComponent<MainChar>();
-		new GameObject("helper").AddComponent<GameHelper>().camera = new GameObject("camera").AddComponent<Cameraman>();
-		GameMaster.playerStats = new PlayerStatsJB();
-		GameMaster.playerStats.killMoney = cash;
-		GameMaster.multiplier = multiplier;
-		Debrief.debriefStep = 0;
-		// The run's end froze it and left the game to the menus' state.
-		PuppetMaster.gameState = GameState.Generic;
+		var state = UI.GetPage("debrief", true).gameObject.AddComponent<UIReactionGameState>();
+		state.trigger = ReactionTrigger.ShowHide;
+		state.state = GameState.Generic;
+		Launch.Play();
+		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
+		Host.Step(5);
+		Tap();
+		MainChar.instance.onCurrencyAtChar(cash);
+		Assert.True(Host.StepUntil(() => MainChar.instance.debriefing, 60 * 60));
 	}
 
 	[Fact]
 	public void TheCardsPayTheRunThenTheStripsCollectTheAccomplishedMission()
 	{
 		ToBlackPage();
-		MissionMaster2.Unlock("tutoMission");
 		MissionMaster2.Unlock("newGamePlus");
 		MissionMaster2.Call("startStomp");
 		MissionMaster2.Increment("jellyRogerKilled", 2);
 		MissionMaster2.Call("doorExit");
 		MissionStrip2[] strips = Strips();
-		RunEnded(1000, 1.5f);
+		long golds = (long)SaveObject.Get<Progress>().golds;
+		// The multiplier bought for the run (BoughtMultiplier's).
+		GameMaster.multiplier = 4f;
 
-		Debrief.inst.ShowDebrief();
+		RunToTheDebrief(1000);
 		Assert.True(Host.StepUntil(() => Launch.PagesShown().Contains("debriefButtons"), 300));
-		Assert.Equal(1500, (long)SaveObject.Get<Progress>().golds);
-		Assert.Equal("1.5", UI.Get<TextMeshPro>("fieldTotalMultiplier").text);
+		golds += 4000;
+		Assert.Equal(golds, (long)SaveObject.Get<Progress>().golds);
+		Assert.Equal("4", UI.Get<TextMeshPro>("fieldTotalMultiplier").text);
 
 		FPI.inst.DecideNextDebriefScreen();
 		Assert.Contains("debriefMissions", Launch.PagesShown());
@@ -207,15 +212,14 @@ public class DebriefTests : LaunchTest
 		ToBlackPage();
 		Assert.Equal(Mission2State.finished, MissionMaster2.Get("initialMission3").state);
 		Assert.Equal("basicGummies0", MissionPicker2.GetSlot(2).mission.id);
-		Assert.Equal(1500, (long)SaveObject.Get<Progress>().golds);
+		Assert.Equal(golds, (long)SaveObject.Get<Progress>().golds);
 	}
 
 	[Fact]
 	public void TheLauncherPageEndingHidesItAndTheDebriefShowsItsNextScreen()
 	{
 		ToBlackPage();
-		MissionMaster2.Unlock("tutoMission");
-		RunEnded(0, 1);
+		RunToTheDebrief(0);
 		UIPage page = UI.GetPage("unlockLauncher", true);
 		var reaction = page.GetComponent<UIReactionShowLauncha>();
 		reaction.trigger = ReactionTrigger.Show;
