@@ -234,6 +234,8 @@ public class FPI : MonoBehaviour
 		p.chestLevel = chest;
 		p.candiesTotal = candies;
 		p.candyDust = dust;
+		// The new save's missions were picked before it knew it was a new game plus: picked again.
+		SaveObject.Get<MissionSave>().activeMissions.Clear();
 		SaveObject.Save();
 		SaveObject.Refresh();
 		TimeTravelCutscene.Cutscene();

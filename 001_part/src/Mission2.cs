@@ -121,14 +121,14 @@ public class Mission2
 	}
 
 	/// <summary>
-	/// Open when it has no lock, or one of its keys is unlocked.
+	/// Open when it has no lock, or one of its keys is unlocked or opened by the story.
 	/// </summary>
 	public bool unlocked
 	{
 		get
 		{
 			MissionSave save = SaveObject.Get<MissionSave>();
-			return lockKeys.Count == 0 || save.unlockAll || lockKeys.Exists(save.unlocks.Contains);
+			return lockKeys.Count == 0 || save.unlockAll || lockKeys.Exists(k => save.unlocks.Contains(k) || MissionMaster2.IsStoryKeyOpen(k));
 		}
 	}
 

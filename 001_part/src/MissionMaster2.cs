@@ -96,6 +96,18 @@ public static class MissionMaster2
 	}
 
 	/// <summary>
+	/// The story's keys follow the save: the first game opens the tutorial missions, a new game the
+	/// new games' missions, and each chest level reached its own (the chest outlives a new game).
+	/// </summary>
+	public static bool IsStoryKeyOpen(string key)
+	{
+		Progress progress = SaveObject.Get<Progress>();
+		int level;
+		return key == (progress.ngp > 0 ? "newGamePlus" : "tutoMission")
+			|| key.StartsWith("ChestLvl") && int.TryParse(key.Substring(8), out level) && level <= progress.chestLevel;
+	}
+
+	/// <summary>
 	/// Takes the missions' state from the save (at the start and whenever the save changes): the
 	/// achievements count from the start, the missions from their slot, and free slots are filled.
 	/// </summary>
@@ -108,15 +120,6 @@ public static class MissionMaster2
 			saved[data.id] = data;
 		}
 		save.activeMissions.Clear();
-		// The story's keys as the save has them: the first game's tutorial missions, the new games'
-		// missions, and those of each chest level reached (the chest outlives a new game).
-		Progress progress = SaveObject.Get<Progress>();
-		List<string> keys = new List<string> { progress.ngp > 0 ? "newGamePlus" : "tutoMission" };
-		for (int level = 1; level <= progress.chestLevel; level++)
-		{
-			keys.Add("ChestLvl" + level);
-		}
-		save.unlocks.AddRange(keys.FindAll(k => !save.unlocks.Contains(k)));
 		achievements.Clear();
 		MissionPicker2.Clear();
 		for (int i = 0; i < all.Count; i++)

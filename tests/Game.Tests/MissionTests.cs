@@ -66,6 +66,20 @@ public class MissionTests : LaunchTest
 	}
 
 	[Fact]
+	public void ANewGameTakesTheNewGamesMissionsNotTheTutorials()
+	{
+		Up();
+		// The time travel's page holds its heart and clip, as its art has it.
+		Transform cutscene = UI.GetPage("TimeTravelCutscene", true).transform;
+		cutscene.Find("heart").GetComponent<HeartTextureQuad>();
+		cutscene.Find("heartClip").GetComponent<MovieClip>();
+		cutscene.Find("heartClip/light").GetComponent<tk2dSprite>();
+		FPI.inst.ConfirmNewGame(null);
+		Assert.Equal(new[] { 0, 0, 0 }, Enumerable.Range(0, 3).Select(i => MissionPicker2.GetSlot(i).mission.level));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void ATimedMissionCountsOnlyInsideItsTimeLimit()
 	{
 		Up();
