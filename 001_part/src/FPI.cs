@@ -78,24 +78,20 @@ public class FPI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A collected mission's reward card, one of total, opens where its strip shows it: each is a
-	/// pinata to open, a super pinata when the lottery says so. The last one opened ends the
-	/// collection.
+	/// A collected mission's reward card, one of total, opens where its strip shows it: a pinata
+	/// card that the lottery draws (super for the top tiers), opening by itself and then gone. The
+	/// last one opened ends the collection.
 	/// </summary>
 	public void OpenCard(Vector3 position, int index, int total)
 	{
-		GameObject card = Puppet.instantiate("ui/missionRewardCard", position + new Vector3(0, 0, -100));
-		card.transform.localScale = Vector3.zero;
-		card.transform.DOScale(1f, 0.3f).SetEase(Ease.OutBack);
-		GetXPinatas(Loto.isSuper ? 0 : 1, Loto.isSuper ? 1 : 0);
-		PuppetMaster.WaitToDo(() =>
+		PinataCard card = Puppet.instantiate("ui/pinataCard", position + new Vector3(0, 0, -100)).GetComponent<PinataCard>();
+		card.isMissionReward = true;
+		Loto.Draw(card);
+		card.BeginOverride();
+		if (index == total)
 		{
-			card.GetComponent<Puppet>().Pool();
-			if (index == total)
-			{
-				Master.caller.Call("missionFinished0");
-			}
-		}, 40);
+			PuppetMaster.WaitToDo(() => Master.caller.Call("missionFinished0"), 40);
+		}
 	}
 
 	/// <summary>

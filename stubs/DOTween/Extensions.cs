@@ -39,7 +39,8 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        public static void Kill(this Tween t, bool complete = false) { t.Kill(complete); }
+        // DOTween lets a null tween be killed: there is nothing to kill.
+        public static void Kill(this Tween t, bool complete = false) { t?.Kill(complete); }
 
         public static void Complete(this Tween t)
         {

@@ -200,6 +200,12 @@ public class DebriefTests : LaunchTest
 		Assert.Equal(golds, (long)SaveObject.Get<Progress>().golds);
 		Assert.Equal("4", UI.Get<TextMeshPro>("fieldTotalMultiplier").text);
 
+		// The reward cards' prefab, as the shop's pinata cards have it.
+		PinataCard card = Resources.Load<GameObject>("ui/pinataCard").AddComponent<PinataCard>();
+		card.discountText = card.transform.Find("discountLabel/text").gameObject.AddComponent<TextMeshPro>();
+		card.cashCore.transform.Find("discountSpr").gameObject.AddComponent<AlignMe>();
+		card.candyShardsCore.transform.Find("discountSpr").gameObject.AddComponent<AlignMe>();
+
 		FPI.inst.DecideNextDebriefScreen();
 		Assert.Contains("debriefMissions", Launch.PagesShown());
 		Assert.Equal("2/5", strips[0].transform.Find("content/progress").GetComponent<TextMeshPro>().text);
@@ -215,8 +221,10 @@ public class DebriefTests : LaunchTest
 		}, 1200));
 		Assert.Equal(new[] { "3", "2", "1", "0" }, tiers.Take(4));
 		Assert.Equal(Mission2State.finished, MissionMaster2.Get("initialMission3").state);
-		Assert.Equal(3, (int)SaveObject.Get<KongStats>().nP);
-		Assert.Equal(3, (long)SaveObject.Get<Progress>().candyDust);
+		// Each of the three cards drew cash or 25 candy shards, beside the mission's 3 candies.
+		long shards = (long)SaveObject.Get<Progress>().candyDust - 3;
+		Assert.True(shards % 25 == 0 && (shards == 75 || (long)SaveObject.Get<Progress>().golds > golds));
+		golds = (long)SaveObject.Get<Progress>().golds;
 		Assert.Equal("basicGummies0", MissionPicker2.GetSlot(2).mission.id);
 		Assert.True(strips[2].gameObject.activeSelf);
 		Assert.Empty(Host.errors);
