@@ -263,9 +263,8 @@ public class DebriefTests : LaunchTest
 	{
 		ToBlackPage();
 		// In a run.
-		new GameObject("helper").AddComponent<GameHelper>().camera = new GameObject("camera").AddComponent<Cameraman>();
-		new GameObject("cameraman").AddComponent<Camera>().gameObject.AddComponent<Cameraman>();
-		GameMaster.allPlaysPuppet = PuppetMaster.GetStaticPuppet(GameState.Play);
+		Launch.Play();
+		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
 		Transform tray = UI.Get("starTray").transform;
 
 		NotificationStar star = Puppet.instantiate("ui/notificationStar", Vector3.zero).GetComponent<NotificationStar>();
