@@ -96,6 +96,18 @@ public static class MissionMaster2
 	}
 
 	/// <summary>
+	/// The story's keys follow the save: the first game opens the tutorial missions, a new game the
+	/// new games' missions, and each chest level reached its own (the chest outlives a new game).
+	/// </summary>
+	public static bool IsStoryKeyOpen(string key)
+	{
+		Progress progress = SaveObject.Get<Progress>();
+		int level;
+		return key == (progress.ngp > 0 ? "newGamePlus" : "tutoMission")
+			|| key.StartsWith("ChestLvl") && int.TryParse(key.Substring(8), out level) && level <= progress.chestLevel;
+	}
+
+	/// <summary>
 	/// Takes the missions' state from the save (at the start and whenever the save changes): the
 	/// achievements count from the start, the missions from their slot, and free slots are filled.
 	/// </summary>

@@ -42,8 +42,6 @@ public class MissionTests : LaunchTest
 	public void TheGamesCallsMoveTheMissionsOnAndTheSaveKeepsThem()
 	{
 		Up();
-		Assert.False(MissionPicker2.hasMission);
-		MissionMaster2.Unlock("tutoMission");
 		Assert.Equal(new[] { "initialMission1", "initialMission2", "initialMission3" }, Enumerable.Range(0, 3).Select(i => MissionPicker2.GetSlot(i).mission.id));
 
 		MissionMaster2.Call("inPuncheus");
@@ -64,6 +62,20 @@ public class MissionTests : LaunchTest
 		Assert.Equal(Mission2State.accomplished, MissionPicker2.GetSlot(1).mission.state);
 		Assert.Equal(Mission2State.inProgress, MissionPicker2.GetSlot(2).mission.state);
 		Assert.Equal(2, MissionMaster2.Get("achiev_15_title").progress);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ANewGameTakesTheNewGamesMissionsNotTheTutorials()
+	{
+		Up();
+		// The time travel's page holds its heart and clip, as its art has it.
+		Transform cutscene = UI.GetPage("TimeTravelCutscene", true).transform;
+		cutscene.Find("heart").GetComponent<HeartTextureQuad>();
+		cutscene.Find("heartClip").GetComponent<MovieClip>();
+		cutscene.Find("heartClip/light").GetComponent<tk2dSprite>();
+		FPI.inst.ConfirmNewGame(null);
+		Assert.Equal(new[] { 0, 0, 0 }, Enumerable.Range(0, 3).Select(i => MissionPicker2.GetSlot(i).mission.level));
 		Assert.Empty(Host.errors);
 	}
 
@@ -151,35 +163,48 @@ public class DebriefTests : LaunchTest
 		return strips;
 	}
 
-	/// <summary>What a run leaves for its debrief: its hero, helper and cash.</summary>
-	static void RunEnded(long cash, float multiplier)
+	/// <summary>
+	/// A run from the menu's play button, the debrief's page holding the menus' game state as its
+	/// prefab has it: the hero launched collects that cash, then flies until the run ends into the
+	/// debrief.
+	/// </summary>
+	static void RunToTheDebrief(float cash)
 	{
-		new GameObject("hero").AddComponent<MainChar>();
-		new GameObject("helper").AddComponent<GameHelper>().camera = new GameObject("camera").AddComponent<Cameraman>();
-		GameMaster.playerStats = new PlayerStatsJB();
-		GameMaster.playerStats.killMoney = cash;
-		GameMaster.multiplier = multiplier;
-		Debrief.debriefStep = 0;
-		// The run's end froze it and left the game to the menus' state.
-		PuppetMaster.gameState = GameState.Generic;
+		var state = UI.GetPage("debrief", true).gameObject.AddComponent<UIReactionGameState>();
+		state.trigger = ReactionTrigger.ShowHide;
+		state.state = GameState.Generic;
+		Launch.Play();
+		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
+		Host.Step(5);
+		Tap();
+		MainChar.instance.onCurrencyAtChar(cash);
+		Assert.True(Host.StepUntil(() => MainChar.instance.debriefing, 60 * 60));
 	}
 
 	[Fact]
 	public void TheCardsPayTheRunThenTheStripsCollectTheAccomplishedMission()
 	{
 		ToBlackPage();
-		MissionMaster2.Unlock("tutoMission");
 		MissionMaster2.Unlock("newGamePlus");
 		MissionMaster2.Call("startStomp");
 		MissionMaster2.Increment("jellyRogerKilled", 2);
 		MissionMaster2.Call("doorExit");
 		MissionStrip2[] strips = Strips();
-		RunEnded(1000, 1.5f);
+		long golds = (long)SaveObject.Get<Progress>().golds;
+		// The multiplier bought for the run (BoughtMultiplier's).
+		GameMaster.multiplier = 4f;
 
-		Debrief.inst.ShowDebrief();
+		RunToTheDebrief(1000);
 		Assert.True(Host.StepUntil(() => Launch.PagesShown().Contains("debriefButtons"), 300));
-		Assert.Equal(1500, (long)SaveObject.Get<Progress>().golds);
-		Assert.Equal("1.5", UI.Get<TextMeshPro>("fieldTotalMultiplier").text);
+		golds += 4000;
+		Assert.Equal(golds, (long)SaveObject.Get<Progress>().golds);
+		Assert.Equal("4", UI.Get<TextMeshPro>("fieldTotalMultiplier").text);
+
+		// The reward cards' prefab, as the shop's pinata cards have it.
+		PinataCard card = Resources.Load<GameObject>("ui/pinataCard").AddComponent<PinataCard>();
+		card.discountText = card.transform.Find("discountLabel/text").gameObject.AddComponent<TextMeshPro>();
+		card.cashCore.transform.Find("discountSpr").gameObject.AddComponent<AlignMe>();
+		card.candyShardsCore.transform.Find("discountSpr").gameObject.AddComponent<AlignMe>();
 
 		FPI.inst.DecideNextDebriefScreen();
 		Assert.Contains("debriefMissions", Launch.PagesShown());
@@ -196,8 +221,10 @@ public class DebriefTests : LaunchTest
 		}, 1200));
 		Assert.Equal(new[] { "3", "2", "1", "0" }, tiers.Take(4));
 		Assert.Equal(Mission2State.finished, MissionMaster2.Get("initialMission3").state);
-		Assert.Equal(3, (int)SaveObject.Get<KongStats>().nP);
-		Assert.Equal(3, (long)SaveObject.Get<Progress>().candyDust);
+		// Each of the three cards drew cash or 25 candy shards, beside the mission's 3 candies.
+		long shards = (long)SaveObject.Get<Progress>().candyDust - 3;
+		Assert.True(shards % 25 == 0 && (shards == 75 || (long)SaveObject.Get<Progress>().golds > golds));
+		golds = (long)SaveObject.Get<Progress>().golds;
 		Assert.Equal("basicGummies0", MissionPicker2.GetSlot(2).mission.id);
 		Assert.True(strips[2].gameObject.activeSelf);
 		Assert.Empty(Host.errors);
@@ -207,15 +234,14 @@ public class DebriefTests : LaunchTest
 		ToBlackPage();
 		Assert.Equal(Mission2State.finished, MissionMaster2.Get("initialMission3").state);
 		Assert.Equal("basicGummies0", MissionPicker2.GetSlot(2).mission.id);
-		Assert.Equal(1500, (long)SaveObject.Get<Progress>().golds);
+		Assert.Equal(golds, (long)SaveObject.Get<Progress>().golds);
 	}
 
 	[Fact]
 	public void TheLauncherPageEndingHidesItAndTheDebriefShowsItsNextScreen()
 	{
 		ToBlackPage();
-		MissionMaster2.Unlock("tutoMission");
-		RunEnded(0, 1);
+		RunToTheDebrief(0);
 		UIPage page = UI.GetPage("unlockLauncher", true);
 		var reaction = page.GetComponent<UIReactionShowLauncha>();
 		reaction.trigger = ReactionTrigger.Show;
@@ -237,9 +263,8 @@ public class DebriefTests : LaunchTest
 	{
 		ToBlackPage();
 		// In a run.
-		new GameObject("helper").AddComponent<GameHelper>().camera = new GameObject("camera").AddComponent<Cameraman>();
-		new GameObject("cameraman").AddComponent<Camera>().gameObject.AddComponent<Cameraman>();
-		GameMaster.allPlaysPuppet = PuppetMaster.GetStaticPuppet(GameState.Play);
+		Launch.Play();
+		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
 		Transform tray = UI.Get("starTray").transform;
 
 		NotificationStar star = Puppet.instantiate("ui/notificationStar", Vector3.zero).GetComponent<NotificationStar>();
