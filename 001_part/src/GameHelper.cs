@@ -74,8 +74,8 @@ public class GameHelper : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The level's scene is up: the session's hubs, the level, its events and the hero; he waits
-	/// in the ring for the player.
+	/// The level's scene is up: the session's hubs, the level, its events, the hero and the session's
+	/// opponent; he waits in the ring for the player.
 	/// </summary>
 	private void Start()
 	{
@@ -101,6 +101,7 @@ public class GameHelper : MonoBehaviour
 		currentLevel = new Level1();
 		GameMaster.sessionStats.currentLevelStats = currentLevel;
 		Puppet.instantiate("MainChar/" + GameMaster.sessionStats.currentChar, new Vector3(0, -570, 0)).GetComponent<MainChar>();
+		Puppet.instantiate("enemies/00_opponents/" + GameMaster.sessionStats.currentOpponent, new Vector3(400, -570, 0));
 		monitor = new LevelEventMonitor();
 		monitor.start(currentLevel.events);
 		spawnerBasic = new NormalSpawner();

@@ -228,8 +228,10 @@ public partial class MainChar
         }
         else
         {
+            // He runs at the opponent along the ring's floor: the flight (and its landing) begins
+            // with the launch the opponent's touch gives.
             vX = launchWithoutOpponent;
-            pup.SetUpdate(update, "mainUpdate");
+            pup.SetUpdate(() => x += vX * tm.timeScale, "mainUpdate");
             pup.SetUpdate(BaseUpdate, "baseUpdate", UpdatePhase.Late);
         }
     }

@@ -2,8 +2,8 @@
 // plays its frames at its target rate, looping or once (then it stops), stops, goes to a frame or
 // to a named sequence (a run of frames it then keeps to), and raises the named events that its
 // frames carry as it reaches them. Its time follows a Chronos timeline on its object. The frames,
-// sequences, events and the wrap mode are the asset's content; a placeholder clip has one frame,
-// none, and loops.
+// sequences, events, the wrap mode and whether it plays on its own from the start are the asset's
+// content; a placeholder clip has one frame, none, loops and waits to be played.
 using System;
 using System.Collections.Generic;
 using Chronos;
@@ -40,6 +40,7 @@ namespace GAF.Core
     {
         public uint targetFPS = 30;
         public GAFWrapMode wrapMode = GAFWrapMode.Loop;
+        public bool playAutomatically;
     }
 
     public class GAFMovieClip : MonoBehaviour, IGAFMovieClip
@@ -95,6 +96,11 @@ namespace GAF.Core
             elapsed = 0f;
             if (playImmediately) playing = true;
             Reach(first);
+        }
+
+        void Start()
+        {
+            if (settings.playAutomatically) play();
         }
 
         void Update()
