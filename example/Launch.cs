@@ -38,7 +38,7 @@ public static class Launch
 			closerRestY = closer.position.y;
 		} },
 		// The level: its run helper, the camera that follows the hero (with its shaker and speed
-		// lines), and the debrief that the end of the round shows.
+		// lines), the debrief that the end of the round shows, and the KO screen of the last boss.
 		{ "Gameplay", root =>
 		{
 			Transform camera = root.Find("Main Camera");
@@ -48,6 +48,8 @@ public static class Launch
 			camera.GetComponent<Cameraman>();
 			camera.Find("SpeedLines").GetComponent<SpeedLinesGen>();
 			root.Find("Debrief").GetComponent<Debrief>();
+			root.Find("koScreen/ko/white").GetComponent<tk2dClippedSprite>();
+			root.Find("koScreen").GetComponent<koScreen>();
 			root.Find("GameHelper").GetComponent<GameHelper>();
 		} },
 	};

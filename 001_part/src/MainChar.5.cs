@@ -222,6 +222,8 @@ public partial class MainChar
     {
         ropePhase1 = false;
         GameMaster.caller.Call("LaunchBegin");
+        // The tacorazzi, called back by the launch, swoops in on the opponent.
+        GameMaster.caller.Call("paparazziPlease");
         if (BasicRingOpponent.inst == null)
         {
             OnLaunch(launchWithoutOpponent, "normal");

@@ -1,4 +1,3 @@
-using System.Linq;
 using GAF.Core;
 using UnityEngine;
 using Xunit;
@@ -8,9 +7,10 @@ public class RingTests : LaunchTest
 {
 	/// <summary>The current opponent's prefab: a GAF clip playing on its own (2 engine frames a
 	/// clip frame) with its events, a hit box on the hero's layer.</summary>
-	static GAFMovieClip OpponentPrefab<T>(uint frames, params (uint frame, string name)[] events) where T : BasicRingOpponent
+	static GAFMovieClip OpponentPrefab<T>(string name, uint frames, params (uint frame, string name)[] events) where T : BasicRingOpponent
 	{
-		GameObject prefab = Resources.Load<GameObject>("enemies/00_opponents/" + GameMaster.sessionStats.currentOpponent);
+		GameMaster.sessionStats.currentOpponent = name;
+		GameObject prefab = Resources.Load<GameObject>("enemies/00_opponents/" + name);
 		var clip = prefab.AddComponent<GAFMovieClip>();
 		clip.frameCount = frames;
 		foreach (var e in events) clip.frameEvents.Add(new GAFFrameEvent { frame = e.frame, name = e.name });
@@ -22,6 +22,11 @@ public class RingTests : LaunchTest
 		box.gameObject.layer = 10;
 		prefab.AddComponent<T>();
 		return clip;
+	}
+
+	static void Sequence(GAFMovieClip clip, string name, uint start, uint end)
+	{
+		clip.sequences.Add(new GAFSequence { name = name, startFrame = start, endFrame = end });
 	}
 
 	/// <summary>The launcher's black page, then the run's scene with the hero's collider and the opponent.</summary>
@@ -48,7 +53,7 @@ public class RingTests : LaunchTest
 	[InlineData("defend", "launchdefend")]
 	public void TheHeroLeavesTheRopesAtTheTapAndTheOpponentsStanceThenMakesTheLaunch(string stance, string launch)
 	{
-		MainChar hero = Run(() => OpponentPrefab<BunnyOpponent>(60, (5, "normal"), (25, "defend"), (45, "open")));
+		MainChar hero = Run(() => OpponentPrefab<BunnyOpponent>("Bunny", 60, (5, "normal"), (25, "defend"), (45, "open")));
 		Assert.True(Host.StepUntil(() => BasicRingOpponent.inst != null, 10));
 		BasicRingOpponent opponent = BasicRingOpponent.inst;
 		Assert.True(Host.StepUntil(() => opponent.curStance == stance, 150));
@@ -61,6 +66,126 @@ public class RingTests : LaunchTest
 		Assert.Equal(speed, hero.generalSpeed);
 		Assert.Equal(launch, hero.currentAnim);
 		Assert.Equal(stance == "open", hero.perfectLaunch);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheIceCreamWizardRisesWhileFlexingAndSinksOnceRecovered()
+	{
+		Run(() =>
+		{
+			GAFMovieClip clip = OpponentPrefab<IceCreamWizardOpponent>("IceCreamWizard", 50, (5, "normal"));
+			Sequence(clip, "main", 1, 40);
+			Sequence(clip, "flexRecover", 41, 50);
+		});
+		Assert.True(Host.StepUntil(() => BasicRingOpponent.inst != null, 10));
+		BasicRingOpponent wizard = BasicRingOpponent.inst;
+		Assert.True(Host.StepUntil(() => wizard.curStance == "normal", 20));
+
+		float y = wizard.y;
+		Host.Step(30);
+		Assert.True(wizard.y > y + 50f);
+		Host.Step(40);
+		Assert.True(wizard.clip.currentFrame > 40);
+		y = wizard.y;
+		Host.Step(30);
+		Assert.True(wizard.y < y - 50f);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheTacorazziFocusesOnTheOpenedOpponentThenSwoopsInAtTheLaunchAndExplodes()
+	{
+		MainChar hero = Run(() =>
+		{
+			Sequence(OpponentPrefab<BunnyOpponent>("Bunny", 30, (25, "open")), "paparazziLoop", 26, 30);
+			GameObject taco = Resources.Load<GameObject>("MainCharEffects/Tacorazzi");
+			taco.AddComponent<MeshRenderer>();
+			Puppet pup = taco.GetComponent<Puppet>();
+			pup.activeState = GameState.Multi;
+			pup.activeStates = new[] { GameState.Play, GameState.PlayAlternative };
+			taco.AddComponent<Tacorazzi>();
+		});
+		SaveObject.Get<Progress>().paparazziPepper = 1;
+		Assert.True(Host.StepUntil(() => BasicRingOpponent.inst != null, 10));
+		BasicRingOpponent opponent = BasicRingOpponent.inst;
+		// The session's fight music waits on the menus' state, which the run's scene left: it plays here.
+		AudioController.PlayMusic("fight");
+		GameObject taco = Puppet.instantiate("MainCharEffects/Tacorazzi", hero.transform.position + new Vector3(-120, 0, 0));
+
+		Assert.True(Host.StepUntil(() => hero.isPaparazzi, 70));
+		Host.Step(120);
+		Assert.InRange(Vector3.Distance(taco.transform.position, hero.transform.position), 0f, 600f);
+		var rings = Object.FindObjectsOfType<Concentrique>();
+		Assert.True(rings.Length > 5);
+		Assert.All(rings, r => Assert.Same(opponent.coll.transform, r.toConcentrateOn));
+
+		Tap();
+		Host.Step();
+		Assert.Equal(GameState.PlayAlternative, PuppetMaster.gameState);
+		Assert.True(Host.StepUntil(() => taco == null, 60));
+		Assert.Equal(GameState.Play, PuppetMaster.gameState);
+		Assert.Equal(0, (int)SaveObject.Get<Progress>().paparazziPepper);
+		Assert.DoesNotContain(Object.FindObjectsOfType<Concentrique>(), r => r.pup.enabled);
+		Assert.True(Host.StepUntil(() => hero.touchedOpponent, 10));
+		Assert.True(hero.perfectLaunch);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void InTheEndingTheLastBossAppearsTakesHitsDownItsHealthBarAndItsDefeatShowsTheKOScreen()
+	{
+		MainChar hero = Run(() =>
+		{
+			if (koScreen.inst)
+			{
+				koScreen.inst.colors = new Color[4];
+			}
+			GameObject prefab = Resources.Load<GameObject>("enemies/00_opponents/lastBoss");
+			prefab.AddComponent<Puppet>();
+			GAFMovieClip clip = prefab.transform.Find("mc").GetComponent<GAFMovieClip>();
+			clip.frameCount = 20;
+			Sequence(clip, "kickback", 1, 10);
+			Sequence(clip, "hit", 11, 20);
+			clip.gameObject.AddComponent<MovieClip>();
+			prefab.AddComponent<LastBoss>().charPosTransform = prefab.transform.Find("charPos");
+		});
+		SaveObject.Get<Progress>().chiliBomb = 0;
+		koScreen ko = koScreen.inst;
+		Assert.False(ko.gameObject.activeSelf);
+		Tap();
+		Host.Step(5);
+
+		hero.currentState = new MainCharStateEnding();
+		Assert.True(Host.StepUntil(() => LastBoss.instance != null, 5));
+		LastBoss boss = LastBoss.instance;
+		Assert.True(boss.x > hero.x + 6000);
+		UIPage page = UI.GetPage("bossHealth");
+		var bar = page.transform.Find("bar").GetComponent<tk2dClippedSprite>();
+		Assert.True(page.isShown);
+		Host.Step(20);
+		Assert.Equal(1f, bar.clipTopRight.x);
+
+		// The hero reaches the boss's marker: the boss stops him and takes the hit of his speed.
+		hero.generalSpeed = 150;
+		hero.x = boss.charPosTransform.position.x;
+		Host.Step(20);
+		Assert.Equal(800f, SaveObject.Get<Progress>().lastBossHealth);
+		Assert.Equal(0.8f, bar.clipTopRight.x, 3);
+		Assert.True(hero.onLastBoss && !boss.killed);
+
+		boss.GetHurt(350);
+		Host.Step(20);
+		Assert.Equal(0.4f, bar.clipTopRight.x, 3);
+		Assert.False(ko.gameObject.activeSelf);
+		boss.GetHurt(350);
+		Assert.True(boss.killed);
+		Assert.True(ko.gameObject.activeSelf);
+		Assert.InRange(boss.mc.currentFrame, 11u, 20u);
+		Host.Step(20);
+		Assert.Equal(0f, bar.clipTopRight.x);
+		Assert.False(hero.onLastBoss);
+		Assert.True(Host.StepUntil(() => ko == null, 60));
 		Assert.Empty(Host.errors);
 	}
 }
