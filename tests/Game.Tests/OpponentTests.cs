@@ -58,25 +58,6 @@ public class OpponentTests : EngineTest
 	}
 
 	[Fact]
-	public void TheRubberBanditShootsOnItsEventsAndOpensAfterSeventeenRightShots()
-	{
-		var clip = Clip(new GameObject("bandit"), 6, (2, "Shoot_Elastics_Left"), (4, "Shoot_Elastics_Right"));
-		clip.sequences.Add(new GAFSequence { name = "main", startFrame = 1, endFrame = 4 });
-		clip.sequences.Add(new GAFSequence { name = "paparazziLoop", startFrame = 5, endFrame = 6 });
-		clip.setSequence("main", true);
-		var bandit = Opponent<RubberbanditOpponent>(clip);
-
-		Assert.True(Host.StepUntil(() => bandit.GetComponentsInChildren<RubberBand>().Length == 2, 20));
-		Assert.Null(bandit.curStance);
-		Assert.True(Host.StepUntil(() => bandit.curStance == "open", 8 * 17));
-		Assert.True(clip.getCurrentFrameNumber() >= 5);
-		int shots = Object.FindObjectsOfType<RubberBand>().Length;
-		Host.Step(16);
-		Assert.Equal(shots, Object.FindObjectsOfType<RubberBand>().Length);
-		Assert.Empty(Host.errors);
-	}
-
-	[Fact]
 	public void TheFlyingOpponentRoamsNearItsSpawnUntilHitThenFliesOff()
 	{
 		var go = new GameObject("fly");

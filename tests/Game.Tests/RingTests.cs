@@ -66,6 +66,25 @@ public class RingTests : LaunchTest
 		Assert.Equal(speed, hero.generalSpeed);
 		Assert.Equal(launch, hero.currentAnim);
 		Assert.Equal(stance == "open", hero.perfectLaunch);
+		Assert.True(Host.StepUntil(() => Chronos.GlobalClock.theClock.localTimeScale == 1f, 30));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheSessionsRubberBanditShootsOnItsEventsAndOpensAfterSeventeenRightShots()
+	{
+		Run(() => Sequence(OpponentPrefab<RubberbanditOpponent>("RubberBandit", 6, (2, "Shoot_Elastics_Left"), (4, "Shoot_Elastics_Right")), "paparazziLoop", 5, 6));
+		Assert.True(Host.StepUntil(() => BasicRingOpponent.inst != null, 10));
+		BasicRingOpponent bandit = BasicRingOpponent.inst;
+		Assert.IsType<RubberbanditOpponent>(bandit);
+
+		Assert.True(Host.StepUntil(() => bandit.GetComponentsInChildren<RubberBand>().Length == 2, 20));
+		Assert.NotEqual("open", bandit.curStance);
+		Assert.True(Host.StepUntil(() => bandit.curStance == "open", 12 * 17));
+		Assert.True(bandit.clip.currentFrame >= 5);
+		int shots = Object.FindObjectsOfType<RubberBand>().Length;
+		Host.Step(24);
+		Assert.Equal(shots, Object.FindObjectsOfType<RubberBand>().Length);
 		Assert.Empty(Host.errors);
 	}
 
@@ -129,6 +148,8 @@ public class RingTests : LaunchTest
 		Assert.DoesNotContain(Object.FindObjectsOfType<Concentrique>(), r => r.pup.enabled);
 		Assert.True(Host.StepUntil(() => hero.touchedOpponent, 10));
 		Assert.True(hero.perfectLaunch);
+		// The perfect launch's slow motion passes.
+		Assert.True(Host.StepUntil(() => Chronos.GlobalClock.theClock.localTimeScale == 1f, 30));
 		Assert.Empty(Host.errors);
 	}
 
