@@ -222,14 +222,18 @@ public partial class MainChar
     {
         ropePhase1 = false;
         GameMaster.caller.Call("LaunchBegin");
+        // The tacorazzi, called back by the launch, swoops in on the opponent.
+        GameMaster.caller.Call("paparazziPlease");
         if (BasicRingOpponent.inst == null)
         {
             OnLaunch(launchWithoutOpponent, "normal");
         }
         else
         {
+            // He runs at the opponent along the ring's floor: the flight (and its landing) begins
+            // with the launch the opponent's touch gives.
             vX = launchWithoutOpponent;
-            pup.SetUpdate(update, "mainUpdate");
+            pup.SetUpdate(() => x += vX * tm.timeScale, "mainUpdate");
             pup.SetUpdate(BaseUpdate, "baseUpdate", UpdatePhase.Late);
         }
     }
