@@ -265,7 +265,7 @@ public partial class MainChar
         {
             isLaunching = false;
         }
-        if (y <= floorY + groundHeightMod && vY <= 0f)
+        if (!canGoUnder && y <= floorY + groundHeightMod && vY <= 0f)
         {
             y = floorY + groundHeightMod;
             currentState.OnLand();

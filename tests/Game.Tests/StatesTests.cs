@@ -1,0 +1,117 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The hero's special states, each in a run started as RunTests starts it: the special enemy that
+/// gives the state comes from its prefab and is touched, the state runs its rule and hands back.
+/// </summary>
+public class StatesTests : LaunchTest, System.IDisposable
+{
+	readonly List<string> heard = new List<string>();
+
+	public StatesTests()
+	{
+		MainCharState.lastState = null;
+	}
+
+	/// <summary>The state the hero was left in goes with the process.</summary>
+	public new void Dispose()
+	{
+		MainCharState.lastState = null;
+		base.Dispose();
+	}
+
+	/// <summary>A run as RunTests starts it (launched, played, the tap that launches the hero), the missions heard.</summary>
+	MainChar Run(params string[] missionCalls)
+	{
+		ToBlackPage();
+		var build = Host.sceneBuilder;
+		Host.sceneBuilder = scene =>
+		{
+			build(scene);
+			Prefab("MainChar/burritoBison", 80);
+			Prefab("enemies/01_base/basic1", 60).layer = 10;
+		};
+		foreach (string call in missionCalls.Concat(new[] { "touchAnySpecial", "specialFinished", "noMoreSpecial" }))
+		{
+			MissionMaster2.caller.Listen(call, () => heard.Add(call));
+		}
+		Launch.Play();
+		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
+		Host.Step(5);
+		Tap();
+		Host.Step(20);
+		// The sparkle the wizard states hold up is a pooled particler.
+		Resources.Load<GameObject>("enemies/99_misc/sparkleWizardParticler").AddComponent<Puppet>();
+		return MainChar.instance;
+	}
+
+	/// <summary>The special enemy from its prefab (its class, special and collider as the prefab holds them), met by the hero.</summary>
+	static T Touch<T>(string path, SpecialEnemyType effect, int priority = 5) where T : BasicEnemy
+	{
+		T enemy = Prefab(path, 80).AddComponent<T>();
+		enemy.specialEffect = effect;
+		enemy.priority = priority;
+		MainChar hero = MainChar.instance;
+		T made = Puppet.instantiate(path, hero.transform.position).GetComponent<T>();
+		hero.EnterSpecial(made);
+		return made;
+	}
+
+	/// <summary>The prefab's collider, as the content would have it.</summary>
+	static GameObject Prefab(string path, float radius)
+	{
+		GameObject prefab = Resources.Load<GameObject>(path);
+		FakeCollider collider = prefab.GetComponent<FakeCollider>();
+		collider.radius = radius;
+		collider.attachedRigidbody = prefab.transform;
+		prefab.layer = 10;
+		return prefab;
+	}
+
+	/// <summary>Steps until the hero is back in the normal state.</summary>
+	static void BackToNormal(MainChar hero, int frames)
+	{
+		Assert.True(Host.StepUntil(() => hero.currentState is MainCharStateNormal, frames));
+		Host.Step(3);
+		Assert.True(hero.inNormalState);
+	}
+
+	void AssertHeard(params string[] calls)
+	{
+		foreach (string call in calls)
+		{
+			Assert.Contains(call, heard);
+		}
+	}
+
+	[Fact]
+	public void TheDrillRidesTheWormUnderground_EatsMolesForSpeedAndSurfacesBackToNormal()
+	{
+		MainChar hero = Run("inWormageddon", "belowGround", "outWormageddon");
+		Prefab("enemies/DrillMole", 60).AddComponent<Mole>().specialEffect = SpecialEnemyType.mole;
+		Prefab("enemies/DrillGoldenMole", 60).AddComponent<Mole>().specialEffect = SpecialEnemyType.goldenMole;
+		Touch<EnemyDrill>("enemies/Drill", SpecialEnemyType.drill);
+		Assert.IsType<MainCharStateDrill>(hero.currentState);
+		Worm worm = Object.FindObjectsOfType<Worm>().Single();
+		Assert.Same(hero.transform, worm.toFollow);
+
+		var eaten = new List<Mole>();
+		float speed = 0;
+		Assert.True(Host.StepUntil(() =>
+		{
+			Mole next = Object.FindObjectsOfType<Mole>().Where(m => !m.isDead && m.x > hero.x).OrderBy(m => m.x).FirstOrDefault();
+			if (next && hero.y > next.y) Host.Touch(new Vector2(Screen.width / 2, Screen.height / 2)); else Host.Release();
+			speed = hero.generalSpeed;
+			eaten.AddRange(Object.FindObjectsOfType<Mole>().Where(m => m.isDead && !eaten.Contains(m)));
+			return eaten.Count > 0;
+		}, 400));
+		Host.Release();
+		Assert.True(hero.generalSpeed >= speed);
+		BackToNormal(hero, 600);
+		AssertHeard("touchAnySpecial", "inWormageddon", "belowGround", "outWormageddon", "specialFinished", "noMoreSpecial");
+		Assert.Empty(Host.errors);
+	}
+}
