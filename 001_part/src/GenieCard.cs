@@ -27,6 +27,8 @@ public class GenieCard : BasicEnemy
 		doesntGiveMoney = false;
 		trans.localScale = Vector3.one;
 		trans.rotation = new Quaternion();
+		// Face down and untouchable until placed (a new card wakes after Begin).
+		col.enabled = false;
 	}
 
 	public void Begin(int index, int symbol1, int symbol2, int symbol3)

@@ -114,4 +114,98 @@ public class StatesTests : LaunchTest, System.IDisposable
 		AssertHeard("touchAnySpecial", "inWormageddon", "belowGround", "outWormageddon", "specialFinished", "noMoreSpecial");
 		Assert.Empty(Host.errors);
 	}
+
+	[Fact]
+	public void TheDupliDogSpawnsADogOnEachLandingAndSpeedsUp_ThenHandsBack()
+	{
+		MainChar hero = Run("inHunnyPotter", "duplicatedDog");
+		Prefab("enemies/DupliDogDog", 60).AddComponent<DupliDogDog>();
+		Touch<BasicEnemy>("enemies/DupliDog", SpecialEnemyType.dupliDog);
+		Assert.IsType<MainCharStateDupliDog>(hero.currentState);
+		float speed = hero.generalSpeed;
+
+		Assert.True(Host.StepUntil(() => Object.FindObjectsOfType<DupliDogDog>().Length > 0, 300));
+		Assert.True(hero.generalSpeed > speed);
+		BackToNormal(hero, GummyStats.dupliDogTime + 600);
+		AssertHeard("touchAnySpecial", "inHunnyPotter", "duplicatedDog", "specialFinished", "noMoreSpecial");
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheFlappyWizardFlapsOnEachTapWithItsChestAndLandsBackToNormal()
+	{
+		MainChar hero = Run("inGumdalf", "outGumdalf");
+		Prefab("enemies/FlappyChest", 80).AddComponent<FlappyChest>();
+		Touch<EnemyFlappy>("enemies/Flappy", SpecialEnemyType.flappy);
+		Assert.IsType<MainCharStateFlappy>(hero.currentState);
+		Assert.Single(Object.FindObjectsOfType<FlappyChest>());
+
+		Assert.True(Host.StepUntil(() => MainCharState.canControl && hero.vY < 20, 120));
+		Tap();
+		Host.Step();
+		Assert.True(hero.vY > 20);
+		BackToNormal(hero, 600);
+		AssertHeard("touchAnySpecial", "inGumdalf", "outGumdalf", "specialFinished", "noMoreSpecial");
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheGenieDealsThreeCardsAndFliesWhileHeld_ACardTouchedPaysAndHandsBack()
+	{
+		MainChar hero = Run();
+		Prefab("enemies/GenieCard", 80).AddComponent<GenieCard>();
+		Touch<BasicEnemy>("enemies/Genie", SpecialEnemyType.genie);
+		Assert.IsType<MainCharStateGenie>(hero.currentState);
+		GenieCard[] cards = Object.FindObjectsOfType<GenieCard>();
+		Assert.Equal(3, cards.Length);
+
+		Host.Step(15);
+		float vY = hero.vY;
+		Host.Touch(new Vector2(Screen.width / 2, Screen.height / 2));
+		Host.Step(10);
+		Host.Release();
+		Assert.True(hero.vY > vY);
+		long money = GameMaster.playerStats.killMoney;
+		hero.EnterSpecial(cards[0]);
+		Assert.IsType<MainCharStateNormal>(hero.currentState);
+		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney > money, 60));
+		AssertHeard("touchAnySpecial", "noMoreSpecial");
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheHoneyPotRollsUpTheGummiesItMeetsForTheirCash_ThenHandsBack()
+	{
+		MainChar hero = Run("inHunnyPotter", "outHunnyPotter");
+		Touch<BasicEnemy>("enemies/HoneyPot", SpecialEnemyType.honeyPot);
+		Assert.IsType<MainCharStateHoneyPot>(hero.currentState);
+		Host.Step(2);
+		long money = GameMaster.playerStats.killMoney;
+		Resources.Load<GameObject>("enemies/01_base/basic1").GetComponent<BasicEnemy>().cashToGive = 10;
+		BasicEnemy gummy = Puppet.instantiate("enemies/01_base/basic1", hero.transform.position).GetComponent<BasicEnemy>();
+
+		Assert.True(Host.StepUntil(() => gummy.isDead, 10));
+		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney > money, 60));
+		Assert.Contains(Object.FindObjectsOfType<EnemyVictim>(), v => v.transform.IsChildOf(hero.transform.parent));
+		BackToNormal(hero, 60 * 30);
+		AssertHeard("touchAnySpecial", "inHunnyPotter", "outHunnyPotter", "specialFinished", "noMoreSpecial");
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheFireworkClimbsOnItsThrustThenBurstsForABoostBackToNormal()
+	{
+		MainChar hero = Run("inFlare");
+		Touch<BasicEnemy>("enemies/01_base/jetpacker", SpecialEnemyType.balloon);
+		Assert.IsType<MainCharStateFirework>(hero.currentState);
+		float y = hero.y;
+		float speed = hero.generalSpeed;
+
+		BackToNormal(hero, 120);
+		Assert.True(hero.y > y + 300);
+		Assert.True(hero.generalSpeed > speed && hero.vY > 0);
+		Assert.Single(Object.FindObjectsOfType<Explosion>());
+		AssertHeard("touchAnySpecial", "inFlare", "noMoreSpecial");
+		Assert.Empty(Host.errors);
+	}
 }
