@@ -208,4 +208,79 @@ public class StatesTests : LaunchTest, System.IDisposable
 		AssertHeard("touchAnySpecial", "inFlare", "noMoreSpecial");
 		Assert.Empty(Host.errors);
 	}
+
+	[Fact]
+	public void BiancaFlapsAfterTheCartForItsKisses_CaughtSheGivesTheCartsBoostThenHandsBack()
+	{
+		MainChar hero = Run("inGumdalf", "gumdalfSuccess", "outGumdalf");
+		Prefab("enemies/BiancaChased", 80).AddComponent<BiancaChased>();
+		Prefab("enemies/BiancaFirstKiss", 30).AddComponent<BiancaFirstKiss>();
+		Prefab("enemies/BiancaKiss", 30).AddComponent<BiancaKiss>();
+		Touch<EnemyBianca>("enemies/Bianca", SpecialEnemyType.bianca);
+		Assert.IsType<MainCharStateBianca>(hero.currentState);
+		Host.Step();
+		BiancaChased bianca = BiancaChased.instance;
+		Assert.NotNull(bianca);
+
+		Assert.True(Host.StepUntil(() =>
+		{
+			// Flaps after her, but not into a kiss: the other move is taken if it passes clear.
+			BiancaKiss[] kisses = Object.FindObjectsOfType<BiancaKiss>().Where(k => !k.isDead).ToArray();
+			bool flap = hero.vY < 0 && hero.y < bianca.y;
+			if (Nearest(hero, kisses, flap ? 0 : -1) < 120)
+			{
+				// Else the flap (now, later or none) that passes the kisses widest.
+				flap = Enumerable.Range(-1, 20).OrderByDescending(at => Nearest(hero, kisses, at)).First() == 0;
+			}
+			if (flap)
+			{
+				Tap();
+			}
+			return heard.Contains("gumdalfSuccess") || !(hero.currentState is MainCharStateBianca);
+		}, 60 * 8));
+		Assert.NotEmpty(Object.FindObjectsOfType<BiancaFirstKiss>());
+		Assert.Contains("gumdalfSuccess", heard);
+		float speed = hero.generalSpeed;
+		BackToNormal(hero, 200);
+		Assert.True(hero.generalSpeed > speed);
+		AssertHeard("touchAnySpecial", "inGumdalf", "outGumdalf", "specialFinished", "noMoreSpecial");
+		Assert.Empty(Host.errors);
+	}
+
+	/// <summary>How near the kisses come to the hero flying with Bianca (his gravity, hers, her drag), flapping at a frame (-1: not), in the next frames.</summary>
+	static float Nearest(MainChar hero, BasicEnemy[] kisses, int flapAt)
+	{
+		float y = hero.y, vY = hero.vY, near = float.MaxValue;
+		for (int i = 0; i < 30; i++)
+		{
+			foreach (BasicEnemy kiss in kisses)
+			{
+				near = Mathf.Min(near, new Vector2(kiss.x - hero.x - (GameHelper.instance.generalSpeed - kiss.vX) * i, kiss.y - y).magnitude);
+			}
+			vY = i == flapAt ? 21 : (vY - hero.gravity - 0.18f) * 0.98f;
+			y += vY;
+		}
+		return near;
+	}
+
+	[Fact]
+	public void TheCookinatorCatchesTheLogThrownAtItOnATap_ThenHandsBack()
+	{
+		MainChar hero = Run("baybeeLogCutForMission", "baybeeFinish");
+		Prefab("enemies/KirbyToCatch", 30).AddComponent<KirbyToCatch>();
+		Touch<BasicEnemy>("enemies/Kirby", SpecialEnemyType.kirby);
+		Assert.IsType<MainCharStateKirby>(hero.currentState);
+		Host.Step(45);
+
+		// A log from the thrower behind the hero.
+		KirbyToCatch log = Puppet.instantiate("enemies/KirbyToCatch", hero.transform.position + new Vector3(-400, 0, 0)).GetComponent<KirbyToCatch>();
+		Assert.True(Host.StepUntil(() => log.x > hero.x - 60, 60));
+		Tap();
+		Host.Step();
+		Assert.Contains("baybeeLogCutForMission", heard);
+		Assert.Same(Puppet.pooledGOs, log.transform.parent);
+		BackToNormal(hero, 60 * 30);
+		AssertHeard("touchAnySpecial", "baybeeFinish", "noMoreSpecial");
+		Assert.Empty(Host.errors);
+	}
 }
