@@ -182,13 +182,14 @@ public class GameHelper : MonoBehaviour
 		GameMaster.caller.Call<float>("updateLastBossHealth", health);
 	}
 
-	/// <summary>The story's end is reached: no more spawns, the hud goes.</summary>
+	/// <summary>The story's end is reached: no more spawns, the hud goes, the allies come in.</summary>
 	public void EndGamePrepare()
 	{
 		isEnding = true;
 		canFinish = true;
 		GameMaster.allPlaysPuppet.SetUpdate(null, "spawnUpdate");
 		UI.HideGroup("hud");
+		MainChar.instance.SpawnMyAllies();
 	}
 
 	/// <summary>The chili bomb saved the hero in the ending: its cut scene then the debrief.</summary>

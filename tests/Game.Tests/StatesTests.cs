@@ -13,7 +13,9 @@ public class StatesTests : LaunchTest, System.IDisposable
 
 	public StatesTests()
 	{
+		// As a new process finds them: no state left, no listeners of the last test's objects.
 		MainCharState.lastState = null;
+		PuppetMaster.gameCaller.Destroy();
 	}
 
 	/// <summary>The state the hero was left in goes with the process.</summary>
@@ -212,6 +214,8 @@ public class StatesTests : LaunchTest, System.IDisposable
 	[Fact]
 	public void BiancaFlapsAfterTheCartForItsKisses_CaughtSheGivesTheCartsBoostThenHandsBack()
 	{
+		// Her kisses fly at random: a seeded run the flaps below get through.
+		Random.InitState(1);
 		MainChar hero = Run("inGumdalf", "gumdalfSuccess", "outGumdalf");
 		Prefab("enemies/BiancaChased", 80).AddComponent<BiancaChased>();
 		Prefab("enemies/BiancaFirstKiss", 30).AddComponent<BiancaFirstKiss>();
@@ -281,6 +285,30 @@ public class StatesTests : LaunchTest, System.IDisposable
 		Assert.Same(Puppet.pooledGOs, log.transform.parent);
 		BackToNormal(hero, 60 * 30);
 		AssertHeard("touchAnySpecial", "baybeeFinish", "noMoreSpecial");
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheEndingBouncesUpLandsAndSlidesToThePedestal_ItsClosingSceneEndsTheStory()
+	{
+		MainChar hero = Run();
+		// The pedestal holds the bag's clip and its burst.
+		Transform pedestal = Resources.Load<GameObject>("Backgrounds/Environment6Pedestal").transform;
+		pedestal.Find("bag").gameObject.AddComponent<MovieClip>();
+		pedestal.Find("boom").gameObject.AddComponent<ParticleSystem>();
+		GameHelper.instance.isEnding = true;
+		hero.currentState = new MainCharStateEnding();
+		Assert.True(hero.vY >= 60);
+
+		Assert.True(Host.StepUntil(() => hero.generalSpeed == 0, 60 * 60));
+		Assert.True(GameHelper.instance.bag.position.x > hero.transform.position.x);
+		Assert.True(Host.StepUntil(() => SaveObject.Get<Progress>().reachedBag, 120));
+		Host.Step(60);
+		CharForEnding[] allies = Object.FindObjectsOfType<CharForEnding>();
+		Assert.Equal(2, allies.Length);
+		Assert.All(allies, ally => Assert.True(ally.transform.position.x > hero.transform.position.x));
+		Assert.True(Host.StepUntil(() => hero.debriefing, 60 * 5));
+		Assert.Contains(SpecialEvent.FinishedGame, GameMaster.playerStats.specialEvents);
 		Assert.Empty(Host.errors);
 	}
 }
