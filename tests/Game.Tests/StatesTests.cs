@@ -134,19 +134,32 @@ public class StatesTests : LaunchTest, System.IDisposable
 	}
 
 	[Fact]
-	public void TheFlappyWizardFlapsOnEachTapWithItsChestAndLandsBackToNormal()
+	public void TheFlappyWizardFlapsOnEachTapAfterItsChest_ThreeHitsOpenItForItsCashThenHandsBack()
 	{
-		MainChar hero = Run("inGumdalf", "outGumdalf");
+		MainChar hero = Run("inGumdalf", "gumdalfSuccess", "outGumdalf");
 		Prefab("enemies/FlappyChest", 80).AddComponent<FlappyChest>();
 		Touch<EnemyFlappy>("enemies/Flappy", SpecialEnemyType.flappy);
 		Assert.IsType<MainCharStateFlappy>(hero.currentState);
-		Assert.Single(Object.FindObjectsOfType<FlappyChest>());
+		FlappyChest chest = Object.FindObjectsOfType<FlappyChest>().Single();
 
 		Assert.True(Host.StepUntil(() => MainCharState.canControl && hero.vY < 20, 120));
 		Tap();
 		Host.Step();
 		Assert.True(hero.vY > 20);
-		BackToNormal(hero, 600);
+		long money = GameMaster.playerStats.killMoney;
+		Assert.True(Host.StepUntil(() =>
+		{
+			// The flap (now, later or none) that meets it nearest.
+			BasicEnemy[] target = { chest };
+			if (Enumerable.Range(-1, 20).OrderBy(at => Nearest(hero, target, c => c.vX, at, 28, 0.4f, 1)).First() == 0)
+			{
+				Tap();
+			}
+			return heard.Contains("gumdalfSuccess") || !(hero.currentState is MainCharStateFlappy);
+		}, 60 * 20));
+		Assert.Contains("gumdalfSuccess", heard);
+		BackToNormal(hero, 120);
+		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney > money, 120));
 		AssertHeard("touchAnySpecial", "inGumdalf", "outGumdalf", "specialFinished", "noMoreSpecial");
 		Assert.Empty(Host.errors);
 	}
@@ -231,10 +244,11 @@ public class StatesTests : LaunchTest, System.IDisposable
 			// Flaps after her, but not into a kiss: the other move is taken if it passes clear.
 			BiancaKiss[] kisses = Object.FindObjectsOfType<BiancaKiss>().Where(k => !k.isDead).ToArray();
 			bool flap = hero.vY < 0 && hero.y < bianca.y;
-			if (Nearest(hero, kisses, flap ? 0 : -1) < 120)
+			System.Func<BasicEnemy, float> pace = k => k.vX - GameHelper.instance.generalSpeed;
+			if (Nearest(hero, kisses, pace, flap ? 0 : -1, 21, 0.18f, 0.98f) < 120)
 			{
 				// Else the flap (now, later or none) that passes the kisses widest.
-				flap = Enumerable.Range(-1, 20).OrderByDescending(at => Nearest(hero, kisses, at)).First() == 0;
+				flap = Enumerable.Range(-1, 20).OrderByDescending(at => Nearest(hero, kisses, pace, at, 21, 0.18f, 0.98f)).First() == 0;
 			}
 			if (flap)
 			{
@@ -251,17 +265,20 @@ public class StatesTests : LaunchTest, System.IDisposable
 		Assert.Empty(Host.errors);
 	}
 
-	/// <summary>How near the kisses come to the hero flying with Bianca (his gravity, hers, her drag), flapping at a frame (-1: not), in the next frames.</summary>
-	static float Nearest(MainChar hero, BasicEnemy[] kisses, int flapAt)
+	/// <summary>
+	/// How near others (at their pace on screen) come to the hero in the next frames, flapping at a frame (-1: not) up to
+	/// a speed, under his gravity, the state's pull and its drag.
+	/// </summary>
+	static float Nearest(MainChar hero, BasicEnemy[] others, System.Func<BasicEnemy, float> pace, int flapAt, float flap, float pull, float drag)
 	{
 		float y = hero.y, vY = hero.vY, near = float.MaxValue;
 		for (int i = 0; i < 30; i++)
 		{
-			foreach (BasicEnemy kiss in kisses)
+			foreach (BasicEnemy other in others)
 			{
-				near = Mathf.Min(near, new Vector2(kiss.x - hero.x - (GameHelper.instance.generalSpeed - kiss.vX) * i, kiss.y - y).magnitude);
+				near = Mathf.Min(near, new Vector2(other.x + pace(other) * i - hero.x, other.y - y).magnitude);
 			}
-			vY = i == flapAt ? 21 : (vY - hero.gravity - 0.18f) * 0.98f;
+			vY = i == flapAt ? flap : (vY - hero.gravity - pull) * drag;
 			y += vY;
 		}
 		return near;
