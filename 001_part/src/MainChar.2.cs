@@ -75,7 +75,7 @@ public partial class MainChar : BasicSimpleEntity
 		}
 		SaveObject.Get<Progress>().chiliBomb--;
 		this.rekindle(false);
-		if (this.finished)
+		if (this.finished2)
 		{
 			this.generalSpeed = 80f;
 			// After finishing, the rebound point is set 40 units left of the camera's right edge.
@@ -98,7 +98,7 @@ public partial class MainChar : BasicSimpleEntity
 		{
 			this.vY = CharacterStats.chiliBoomVertical * 0.5f;
 		}
-		if (this.finished)
+		if (this.finished2)
 		{
 			this.vY = 30f;
 		}
@@ -110,7 +110,7 @@ public partial class MainChar : BasicSimpleEntity
 			CakePartManager.currentManager.touchChar = false;
 			CakePartManager.currentManager.VerifyDistanceSections(this.transform.position, CharacterStats.chiliBoomExplosRadius, 1f);
 		}
-		if (this.finished)
+		if (this.finished2)
 		{
 			this.currentState = new MainCharStateEnding();
 		}

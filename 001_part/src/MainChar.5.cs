@@ -70,7 +70,6 @@ public partial class MainChar
     public bool isDeadToMe;
     public bool isDeadDefinitive;
     public bool debriefing;
-    public bool finished;
     public bool finished3;
     public bool called;
     public bool hurted;

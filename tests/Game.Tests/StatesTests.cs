@@ -302,6 +302,9 @@ public class StatesTests : LaunchTest, System.IDisposable
 		Assert.Same(Puppet.pooledGOs, log.transform.parent);
 		BackToNormal(hero, 60 * 30);
 		AssertHeard("touchAnySpecial", "baybeeFinish", "noMoreSpecial");
+		// Its debrief counts the logs caught.
+		Assert.True(Host.StepUntil(() => UI.Get<TMPro.TextMeshPro>("youPlaceScore").text == "SCORE: 1", 60 * 5));
+		Assert.Contains("sc_BaybeeDebrief", Launch.PagesShown());
 		Assert.Empty(Host.errors);
 	}
 
