@@ -106,12 +106,16 @@ public class StatesTests : LaunchTest, System.IDisposable
 		{
 			Mole next = Object.FindObjectsOfType<Mole>().Where(m => !m.isDead && m.x > hero.x).OrderBy(m => m.x).FirstOrDefault();
 			if (next && hero.y > next.y) Host.Touch(new Vector2(Screen.width / 2, Screen.height / 2)); else Host.Release();
-			speed = hero.generalSpeed;
 			eaten.AddRange(Object.FindObjectsOfType<Mole>().Where(m => m.isDead && !eaten.Contains(m)));
-			return eaten.Count > 0;
+			if (eaten.Count > 0)
+			{
+				return true;
+			}
+			speed = hero.generalSpeed;
+			return false;
 		}, 400));
 		Host.Release();
-		Assert.True(hero.generalSpeed >= speed);
+		Assert.True(hero.generalSpeed > speed);
 		BackToNormal(hero, 600);
 		AssertHeard("touchAnySpecial", "inWormageddon", "belowGround", "outWormageddon", "specialFinished", "noMoreSpecial");
 		Assert.Empty(Host.errors);
