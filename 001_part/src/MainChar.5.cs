@@ -70,7 +70,6 @@ public partial class MainChar
     public bool isDeadToMe;
     public bool isDeadDefinitive;
     public bool debriefing;
-    public bool finished;
     public bool finished3;
     public bool called;
     public bool hurted;
@@ -269,7 +268,7 @@ public partial class MainChar
         {
             isLaunching = false;
         }
-        if (y <= floorY + groundHeightMod && vY <= 0f)
+        if (!canGoUnder && y <= floorY + groundHeightMod && vY <= 0f)
         {
             y = floorY + groundHeightMod;
             currentState.OnLand();
