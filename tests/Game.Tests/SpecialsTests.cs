@@ -8,22 +8,57 @@ using Xunit;
 /// </summary>
 public class SpecialsTests : LaunchTest
 {
-	/// <summary>
-	/// Until a run can be started here: the level's helper and the hero as the run's scene holds
-	/// them, with what the hero's waking sets (not woken, so they do nothing of their own).
-	/// </summary>
+	/// <summary>A run as the game starts one: the launch, Launch.Play() and the tap; the hero's prefab holds its collider.</summary>
 	static MainChar Run()
 	{
 		ToBlackPage();
-		PuppetMaster.gameState = GameState.Play;
-		var level = new GameObject("level");
-		level.SetActive(false);
-		GameHelper.instance = level.AddComponent<GameHelper>();
-		var hero = new GameObject("hero");
-		hero.SetActive(false);
-		MainChar.instance = MainCharState.myChar = hero.AddComponent<MainChar>();
-		MainCharState.pup = MainChar.instance.pup;
+		var build = Host.sceneBuilder;
+		Host.sceneBuilder = scene =>
+		{
+			build(scene);
+			FakeCollider collider = Resources.Load<GameObject>("MainChar/burritoBison").GetComponent<FakeCollider>();
+			collider.radius = 80;
+			collider.attachedRigidbody = collider.transform;
+		};
+		Launch.Play();
+		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
+		Host.Step(5);
+		Tap();
+		Host.Step(10);
 		return MainChar.instance;
+	}
+
+	/// <summary>
+	/// A special enemy of the run comes at the hero (its prefab: a player-layer collider, its
+	/// special and priority) and the hero touches it; the state it gives is back.
+	/// </summary>
+	static S Touch<S, E>(string path, SpecialEnemyType effect, int priority = 1) where S : MainCharState where E : BasicEnemy
+	{
+		MainChar hero = MainChar.instance;
+		E prefab = Prefab<E>(path, typeof(FakeCollider));
+		prefab.gameObject.layer = 10;
+		prefab.GetComponent<FakeCollider>().radius = 60;
+		prefab.specialEffect = effect;
+		prefab.priority = priority;
+		foreach (string call in new[] { "touchAnySpecial", "inSpecialBegin", "noMoreSpecial" })
+		{
+			MissionMaster2.caller.Listen(call, () => missions.Add(call));
+		}
+		Assert.True(Host.StepUntil(() => hero.vY < 0 && hero.y > 100, 300));
+		Puppet.instantiate(path, hero.transform.position);
+		Assert.True(Host.StepUntil(() => hero.currentState is S, 5));
+		Assert.Equal(new[] { "touchAnySpecial", "inSpecialBegin" }, missions);
+		return (S)hero.currentState;
+	}
+	static readonly List<string> missions = new List<string>();
+
+	/// <summary>The state hands back to the normal one within frames, and the missions hear it.</summary>
+	static void BackToNormal(int frames)
+	{
+		Assert.True(Host.StepUntil(() => MainChar.instance.currentState is MainCharStateNormal, frames));
+		Host.Step(3);
+		Assert.Equal("noMoreSpecial", missions[missions.Count - 1]);
+		Assert.Empty(Host.errors);
 	}
 
 	/// <summary>A prefab as its art would hold it: a sprite, what the class reads (a collider on itself), the class.</summary>
@@ -40,6 +75,17 @@ public class SpecialsTests : LaunchTest
 			}
 		}
 		return prefab.AddComponent<T>();
+	}
+
+	[Fact]
+	public void APogoTouchedBouncesTheHeroHighOffTheGroundUntilItEnds()
+	{
+		MainChar hero = Run();
+		missions.Clear();
+		MainCharState pogo = Touch<MainCharStatePogo, EnemyPogo>("enemies/Pogo", SpecialEnemyType.pogo);
+		Assert.True(Host.StepUntil(() => hero.y < 0 && hero.vY >= GummyStats.pogoVertical * 2, 300));
+		Assert.Same(pogo, hero.currentState);
+		BackToNormal(300);
 	}
 
 	[Fact]
