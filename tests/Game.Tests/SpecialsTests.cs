@@ -40,9 +40,10 @@ public class SpecialsTests : LaunchTest
 		prefab.GetComponent<FakeCollider>().radius = 60;
 		prefab.specialEffect = effect;
 		prefab.priority = priority;
+		List<string> heard = missions = new List<string>();
 		foreach (string call in new[] { "touchAnySpecial", "inSpecialBegin", "noMoreSpecial" })
 		{
-			MissionMaster2.caller.Listen(call, () => missions.Add(call));
+			MissionMaster2.caller.Listen(call, () => heard.Add(call));
 		}
 		Assert.True(Host.StepUntil(() => hero.vY < 0 && hero.y > 100, 300));
 		Puppet.instantiate(path, hero.transform.position);
@@ -50,7 +51,8 @@ public class SpecialsTests : LaunchTest
 		Assert.Equal(new[] { "touchAnySpecial", "inSpecialBegin" }, missions);
 		return (S)hero.currentState;
 	}
-	static readonly List<string> missions = new List<string>();
+	/// <summary>What the missions heard since the touch.</summary>
+	static List<string> missions;
 
 	/// <summary>The state hands back to the normal one within frames, and the missions hear it.</summary>
 	static void BackToNormal(int frames)
@@ -81,11 +83,71 @@ public class SpecialsTests : LaunchTest
 	public void APogoTouchedBouncesTheHeroHighOffTheGroundUntilItEnds()
 	{
 		MainChar hero = Run();
-		missions.Clear();
 		MainCharState pogo = Touch<MainCharStatePogo, EnemyPogo>("enemies/Pogo", SpecialEnemyType.pogo);
 		Assert.True(Host.StepUntil(() => hero.y < 0 && hero.vY >= GummyStats.pogoVertical * 2, 300));
 		Assert.Same(pogo, hero.currentState);
 		BackToNormal(300);
+	}
+
+	[Fact]
+	public void MorbucksTouchedCarriesTheHeroOnNeverFallingAndEverFaster()
+	{
+		MainChar hero = Run();
+		Touch<MainCharStateMorbucks, EnemyMorbucks>("enemies/Morbucks", SpecialEnemyType.morbucks);
+		float speed = hero.generalSpeed;
+		for (int i = 0; i < 60; i++)
+		{
+			Host.Step();
+			Assert.True(hero.vY >= 2);
+		}
+		Assert.True(hero.generalSpeed > speed);
+		BackToNormal(240);
+	}
+
+	[Fact]
+	public void ANyanTouchedSendsTheHeroOnFasterAndLevelsHisFlight()
+	{
+		MainChar hero = Run();
+		float speed = hero.generalSpeed;
+		Touch<MainCharStateNyan, EnemyPogo>("enemies/NyanNormal", SpecialEnemyType.nyan);
+		Assert.True(hero.generalSpeed > speed + GummyStats.nyanHorizontal * 0.5f);
+		Host.Step(50);
+		float vY = hero.vY;
+		Host.Step(10);
+		Assert.True(Mathf.Abs(hero.vY - vY) < 0.5f);
+		BackToNormal(300);
+	}
+
+	[Fact]
+	public void APinataTouchedTurnsTheHeroIntoOne_EachLandingPaysCash()
+	{
+		MainChar hero = Run();
+		Touch<MainCharStatePinata, EnemyPinata>("enemies/Pinata", SpecialEnemyType.advertisement);
+		Assert.True(Host.StepUntil(() => hero.y <= hero.floorY + 1, 300));
+		long cash = GameMaster.playerStats.killMoney;
+		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney >= cash + (long)(GummyStats.cashGummy * 0.25f), 60));
+		BackToNormal(300);
+	}
+
+	[Fact]
+	public void AnInfiniteStompTouched_SixStompsToTheGroundWinIt()
+	{
+		MainChar hero = Run();
+		Touch<MainCharStateInfiniteStomp, EnemyPogo>("enemies/InfiniteStomp", SpecialEnemyType.infiniteStomp);
+		var heard = new List<string>();
+		GameMaster.caller.Listen("lastStomp", () => heard.Add("last"));
+		GameMaster.caller.Listen("SucceedStomp", () => heard.Add("won"));
+		Assert.True(Host.StepUntil(() =>
+		{
+			if (!hero.stomping && MainCharState.canControl)
+			{
+				Tap();
+			}
+			return hero.currentState is MainCharStateNormal;
+		}, 600));
+		Assert.Equal(6, MainCharStateInfiniteStomp.curNumStomp);
+		Assert.Equal(new[] { "last", "won" }, heard);
+		BackToNormal(1);
 	}
 
 	[Fact]
