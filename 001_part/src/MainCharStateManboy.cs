@@ -6,11 +6,13 @@ using UnityEngine;
 public class MainCharStateManboy : MainCharState
 {
     int totemPieces;
+    bool succeeded;
 
     public override void OnStart()
     {
         base.OnStart();
         totemPieces = 0;
+        succeeded = false;
         myChar.maybeTooMuchCurrency = true;
         QuitAfter(600);
     }
@@ -18,30 +20,38 @@ public class MainCharStateManboy : MainCharState
     public void ReceiveGolds(float cash)
     {
         myChar.receiveGolds(cash, null, true, true);
+        if (succeeded)
+            ManboyLog.instance.myTotem.OnCollection();
     }
 
     public void AcquireTotemPiece(ManboySpilledItem piece)
     {
         totemPieces++;
         GameMaster.caller.Call("totemPiece");
+        piece.GetDestroyed();
     }
 
-    /// <summary>The manboy spins off as a log the hero rides.</summary>
+    /// <summary>The manboy spins off as a log the hero rides, spilling the totem's three gems.</summary>
     public void InstantiateLog(Transform rotationClip, float vR)
     {
         GameObject log = Puppet.instantiate("MainCharEffects/ManboyLog", myChar.transform.position);
         log.transform.rotation = rotationClip ? rotationClip.rotation : Quaternion.identity;
+        for (int i = 0; i < 3; i++)
+            Puppet.instantiate("enemies/ManboySpilledItem", myChar.transform.position).GetComponent<ManboySpilledItem>().SetupSpill(i);
     }
 
+    /// <summary>The totem is full: the diamonds taken from now on flash it, until the special ends.</summary>
     public void OnSucceed()
     {
         Success();
-        myChar.QuitSpecial();
+        succeeded = true;
     }
 
     public override void OnFinish()
     {
         myChar.maybeTooMuchCurrency = false;
+        if (succeeded)
+            ManboyLog.instance.myTotem.OnFinishSucceed();
         base.OnFinish();
     }
 }

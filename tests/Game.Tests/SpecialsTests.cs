@@ -151,38 +151,37 @@ public class SpecialsTests : LaunchTest
 	}
 
 	[Fact]
-	public void GemsTheHeroTakesFlyIntoTheirAnchorsOnTheLogsTotem_TheThirdLightsTheTotemUp()
+	public void AManboyTouchedSpillsTheTotemsGems_TheHeroTakesThemToTheTotemAndTheThirdLightsItUp()
 	{
-		Run().currentState = new MainCharStateManboy();
-		Prefab<ManboyLog>("enemies/ManboyLog");
+		MainChar hero = Run();
+		Prefab<ManboyLog>("MainCharEffects/ManboyLog");
 		Prefab<ManboyTotemProgress>("enemies/ManboyTotemProgress", typeof(BlackToWhiteShaderManager));
-		Prefab<ManboySpilledItem>("enemies/ManboySpilledItem", typeof(FakeCollider), typeof(BlackToWhiteShaderManager));
-		int flashes = 0;
-		GameMaster.caller.Listen("beginFlash", () => flashes++);
+		ManboySpilledItem gemArt = Prefab<ManboySpilledItem>("enemies/ManboySpilledItem", typeof(FakeCollider), typeof(BlackToWhiteShaderManager));
+		gemArt.colIdentity = "manboyTotem";
+		gemArt.gameObject.layer = 10;
+		gemArt.GetComponent<FakeCollider>().radius = 40;
+		var heard = new List<string>();
+		GameMaster.caller.Listen("beginFlash", () => heard.Add("begin"));
+		GameMaster.caller.Listen("finishFlash", () => heard.Add("finish"));
 
-		ManboyLog log = Puppet.instantiate("enemies/ManboyLog", new Vector3(0, 200, 0)).GetComponent<ManboyLog>();
-		Host.Step();
-		Assert.Same(log, ManboyLog.instance);
-		var gems = new List<ManboySpilledItem>();
+		Touch<MainCharStateManboy, EnemyManboy>("enemies/Manboy", SpecialEnemyType.manboy);
+		ManboySpilledItem[] gems = Object.FindObjectsOfType<ManboySpilledItem>();
+		Assert.Equal(3, gems.Length);
+		foreach (ManboySpilledItem gem in gems)
+		{
+			// The hero reaches each gem once it can be taken.
+			Assert.True(Host.StepUntil(() => gem.col.enabled, 10));
+			gem.transform.position = hero.transform.position;
+			Host.Step(40);
+		}
 		for (int i = 0; i < 3; i++)
 		{
-			var gem = Puppet.instantiate("enemies/ManboySpilledItem", new Vector3(600 + 100 * i, -300, 0)).GetComponent<ManboySpilledItem>();
-			gem.SendMessage("SetupSpill", i);
-			gems.Add(gem);
+			Assert.Single(gems, g => g.transform.parent == ManboyLog.instance.myTotem.transform.Find("anchor" + i));
 		}
-		Host.Step(10);
-		gems[0].GetDestroyed();
-		gems[1].GetDestroyed();
-		Host.Step(40);
-		Assert.Same(log.myTotem.transform.Find("anchor0"), gems[0].transform.parent);
-		Assert.Same(log.myTotem.transform.Find("anchor1"), gems[1].transform.parent);
-		Assert.Equal(0, flashes);
+		Assert.Equal(new[] { "begin" }, heard);
 
-		gems[2].GetDestroyed();
-		Host.Step(40);
-		Assert.Same(log.myTotem.transform.Find("anchor2"), gems[2].transform.parent);
-		Assert.Equal(1, flashes);
-		Assert.Empty(Host.errors);
+		BackToNormal(600);
+		Assert.Equal(new[] { "begin", "finish" }, heard);
 	}
 
 	[Fact]
