@@ -43,11 +43,11 @@ public class BasicSimpleEntity : Base {
             pup.Listen("updateTime", updateTimeScale);
             updateTimeScale();
             lTimeScale = tm.timeScale = GlobalClock.theClock.localTimeScale;
-            pup.SetUpdate(update);
+            pup.SetUpdate(update, "mainUpdate");
         }
         else
         {
-            pup.SetUpdate(updateNT);
+            pup.SetUpdate(updateNT, "mainUpdate");
         }       
     }
 

@@ -192,7 +192,7 @@ public partial class MainChar
     public override void OnInstantiate()
     {
         base.OnInstantiate();
-        pup.SetUpdate(null);
+        pup.SetUpdate(null, "mainUpdate");
         GameMaster.caller.Listen("nextDoor", enterDoorState);
         Cameraman.inst.toFollow = myTrans;
         Cameraman.inst.wantedPosition = defaultCamPos;

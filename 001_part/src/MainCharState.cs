@@ -181,6 +181,13 @@ public class MainCharState
         pup.WaitToDo(myChar.QuitSpecial, frames, "quitSpecial");
     }
 
+    /// <summary>Launched from a barrel: the barrels hold their height while the hero leaves them.</summary>
+    protected void LaunchFromBarrel()
+    {
+        GameMaster.caller.Call("LaunchFromBarrel");
+        pup.WaitToDo(() => { GameMaster.caller.Call("UnfreezeBarrelY"); }, 10, "unfreezeBarrelY");
+    }
+
     public void StopControlFor(int frames)
     {
         canControl = false;

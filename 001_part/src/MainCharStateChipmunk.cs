@@ -22,5 +22,19 @@ public class MainCharStateChipmunk : MainCharState
     {
         myChar.receiveVerticalBoost(GummyStats.barrelVertical, 25f, true);
         myChar.receiveHorizontalBoost(GummyStats.barrelHorizontal, 0.33f, true);
+        LaunchFromBarrel();
+    }
+
+    public override void Success()
+    {
+        GameMaster.caller.Call("ChipmunkSuccess");
+    }
+
+    /// <summary>The barrels fall away; the crates' rockets not yet sent to success fall too.</summary>
+    public override void OnFinish()
+    {
+        GameMaster.caller.Call("UnBarrel");
+        GameMaster.caller.Call("ChipmunkFinished");
+        base.OnFinish();
     }
 }

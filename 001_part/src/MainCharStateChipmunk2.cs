@@ -17,5 +17,12 @@ public class MainCharStateChipmunk2 : MainCharState
         myChar.receiveVerticalBoost(GummyStats.barrelVertical, 25f, true);
         myChar.receiveHorizontalBoost(GummyStats.barrelHorizontal, 0.33f, true);
         myChar.midExplosion();
+        LaunchFromBarrel();
+    }
+
+    public override void OnFinish()
+    {
+        GameMaster.caller.Call("UnBarrel");
+        base.OnFinish();
     }
 }

@@ -31,7 +31,7 @@ public class MorbucksRocket : BasicSimpleEntity {
     {
         base.OnInstantiate(); 
 
-        pup.SetUpdate(null);
+        pup.SetUpdate(null, "mainUpdate");
         vX = 0f;
         vY = 0f;
         t = 0f;
@@ -131,7 +131,7 @@ public class MorbucksRocket : BasicSimpleEntity {
     {
         parts.enabled = true;
         transform.parent = null;
-        pup.SetUpdate(update); 
+        pup.SetUpdate(update, "mainUpdate");
         vY = -10f;
         pup.Tween("accelDown", DOTween.To(() => vY, x => vY = x, -50f, 0.15f).SetEase(Ease.InSine));
     }

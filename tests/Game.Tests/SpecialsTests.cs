@@ -151,6 +151,45 @@ public class SpecialsTests : LaunchTest
 	}
 
 	[Fact]
+	public void ABarrelGummyTouched_EachBarrelTheHeroReachesLaunchesHimUpAndOn() =>
+		BarrelsLaunchTheHero<MainCharStateBarrel, BasicEnemy>("enemies/Barrel", SpecialEnemyType.barrel);
+
+	[Fact]
+	public void AChipmunkBarrelTouched_EachBarrelTheHeroReachesLaunchesHimUpAndOn() =>
+		BarrelsLaunchTheHero<MainCharStateChipmunk2, EnemyBarrel>("enemies/EnemyBarrel", SpecialEnemyType.barrel2);
+
+	/// <summary>
+	/// The barrel holds its height while the hero leaves it, then falls; when the special ends,
+	/// the barrels drop away.
+	/// </summary>
+	static void BarrelsLaunchTheHero<S, E>(string path, SpecialEnemyType effect) where S : MainCharState where E : BasicEnemy
+	{
+		MainChar hero = Run();
+		BarrelBonus art = Prefab<BarrelBonus>("MainCharEffects/BarrelBonus", typeof(FakeCollider));
+		art.colIdentity = "barrel";
+		art.gameObject.layer = 10;
+		art.GetComponent<FakeCollider>().radius = 60;
+		var heard = new List<string>();
+		GameMaster.caller.Listen("UnBarrel", () => heard.Add("unBarrel"));
+
+		Touch<S, E>(path, effect);
+		BarrelBonus barrel = Puppet.instantiate("MainCharEffects/BarrelBonus", hero.transform.position).GetComponent<BarrelBonus>();
+		Host.Step(16);
+		barrel.transform.position = hero.transform.position;
+		Host.Step();
+		Assert.True(hero.vY >= 25 + GummyStats.barrelVertical * 0.9f);
+		Host.Step();
+		float height = barrel.y;
+		Host.Step(5);
+		Assert.Equal(height, barrel.y);
+		Host.Step(7);
+		Assert.True(barrel.y < height);
+
+		BackToNormal(420);
+		Assert.Equal(new[] { "unBarrel" }, heard);
+	}
+
+	[Fact]
 	public void AManboyTouchedSpillsTheTotemsGems_TheHeroTakesThemToTheTotemAndTheThirdLightsItUp()
 	{
 		MainChar hero = Run();
