@@ -5,10 +5,13 @@ using UnityEngine;
 /// </summary>
 public class MainCharStateChipmunk : MainCharState
 {
+    int cratesGot;
+
     public override void OnStart()
     {
         base.OnStart();
         myChar.playAnim("chipmunk", true);
+        cratesGot = 0;
         QuitAfter(420);
     }
 
@@ -16,6 +19,8 @@ public class MainCharStateChipmunk : MainCharState
     {
         myChar.receiveVerticalBoost(GummyStats.barrelVertical * 0.5f, 20f);
         myChar.receiveHorizontalBoost(GummyStats.barrelHorizontal * 0.5f, 0.33f, true);
+        // The crate got becomes a rocket escorting the hero, in the order they were got.
+        Puppet.instantiate("MainCharEffects/ChipmunkCrateGot", crate.transform.position).GetComponent<ChipmunkCrateGot>().order = cratesGot++;
     }
 
     public void TouchBarrel(ChipmunkBonus barrel)

@@ -190,6 +190,30 @@ public class SpecialsTests : LaunchTest
 	}
 
 	[Fact]
+	public void AChipmunkTouched_ACrateTheHeroReachesThrowsHimUpAndEscortsHimAsARocketThatFallsWhenTheSpecialEnds()
+	{
+		MainChar hero = Run();
+		Prefab<CrateForChipmunkBonus>("MainCharEffects/CrateForChipmunkBonus", typeof(FakeCollider)).gameObject.layer = 10;
+		Prefab<ChipmunkCrateGot>("MainCharEffects/ChipmunkCrateGot", typeof(FakeCollider));
+		var heard = new List<string>();
+		GameMaster.caller.Listen("ChipmunkFinished", () => heard.Add("finished"));
+
+		Touch<MainCharStateChipmunk, EnemyChipmunk>("enemies/Chipmunk", SpecialEnemyType.chipmunk);
+		CrateForChipmunkBonus crate = Puppet.instantiate("MainCharEffects/CrateForChipmunkBonus", hero.transform.position).GetComponent<CrateForChipmunkBonus>();
+		Host.Step();
+		Assert.True(hero.vY >= 20 && crate.transform.parent == Puppet.pooledGOs);
+		ChipmunkCrateGot rocket = Object.FindObjectOfType<ChipmunkCrateGot>();
+		Assert.Equal(0, rocket.order);
+		// It falls in behind the hero.
+		Assert.True(Host.StepUntil(() => Mathf.Abs(rocket.transform.position.x - hero.transform.position.x + 130) < 30, 200));
+
+		BackToNormal(420);
+		Assert.Equal(new[] { "finished" }, heard);
+		Assert.True(Host.StepUntil(() => rocket.transform.parent == Puppet.pooledGOs, 120));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void AManboyTouchedSpillsTheTotemsGems_TheHeroTakesThemToTheTotemAndTheThirdLightsItUp()
 	{
 		MainChar hero = Run();
