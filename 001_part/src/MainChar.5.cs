@@ -214,6 +214,9 @@ public partial class MainChar
         playAnim("rope", true);
         GameMaster.canControl = true;
         MainCharState.canControl = true;
+        // The chili bomb owned waits beside the hero in the ring, to save him once in the run.
+        if (SaveObject.Get<Progress>().chiliBomb > 0)
+            Puppet.instantiate("MainCharEffects/ChiliBomb", transform.position);
         GameMaster.caller.Call("BeginGame");
     }
 

@@ -9,13 +9,15 @@ using Xunit;
 public class SpecialsTests : LaunchTest
 {
 	/// <summary>A run as the game starts one: the launch, Launch.Play() and the tap; the hero's prefab holds its collider.</summary>
-	static MainChar Run()
+	static MainChar Run(int chiliBombs = 0, System.Action prefabs = null)
 	{
 		ToBlackPage();
+		SaveObject.Get<Progress>().chiliBomb = chiliBombs;
 		var build = Host.sceneBuilder;
 		Host.sceneBuilder = scene =>
 		{
 			build(scene);
+			prefabs?.Invoke();
 			FakeCollider collider = Resources.Load<GameObject>("MainChar/burritoBison").GetComponent<FakeCollider>();
 			collider.radius = 80;
 			collider.attachedRigidbody = collider.transform;
@@ -283,25 +285,29 @@ public class SpecialsTests : LaunchTest
 	}
 
 	[Fact]
-	public void TheChiliBombTrailsTheHero_UsedItChargesAndHomesBackIntoHimAndTheRunGoesOn()
+	public void AChiliBombSavesTheHeroOnce_ItHomesIntoHimAndTheRunGoesOnTillHeStopsAgain()
 	{
-		MainChar hero = Run();
-		// The bomb goes on in the run's held-apart state, as its puppet is set in its art.
-		Puppet art = Prefab<ChiliBomb>("MainCharEffects/ChiliBomb", typeof(Puppet)).GetComponent<Puppet>();
-		art.activeState = GameState.Multi;
-		art.activeStates = new[] { GameState.Play, GameState.PlayAlternative };
-		ChiliBomb bomb = Puppet.instantiate("MainCharEffects/ChiliBomb", new Vector3(-600, 400, 0)).GetComponent<ChiliBomb>();
-		Host.Step();
-
-		GameMaster.caller.Call("LaunchBegin");
+		MainChar hero = Run(1, () =>
+		{
+			// The bomb goes on in the run's held-apart state, as its puppet is set in its art.
+			Puppet art = Prefab<ChiliBomb>("MainCharEffects/ChiliBomb", typeof(Puppet)).GetComponent<Puppet>();
+			art.activeState = GameState.Multi;
+			art.activeStates = new[] { GameState.Play, GameState.PlayAlternative };
+		});
+		ChiliBomb bomb = Object.FindObjectOfType<ChiliBomb>();
 		Host.Step(60);
 		Assert.True(Vector2.Distance(bomb.transform.position, hero.transform.position) < 300);
 
-		GameMaster.caller.Call("useBomb");
-		Host.Step();
-		Assert.Equal(GameState.PlayAlternative, PuppetMaster.gameState);
+		hero.generalSpeed = 5;
+		Assert.True(Host.StepUntil(() => PuppetMaster.gameState == GameState.PlayAlternative, 600));
 		Assert.True(Host.StepUntil(() => bomb.transform.parent == Puppet.pooledGOs, 60 * 5));
 		Assert.Equal(GameState.Play, PuppetMaster.gameState);
+		Assert.Equal(0, (int)SaveObject.Get<Progress>().chiliBomb);
+		Host.Step(30);
+		Assert.True(hero.generalSpeed > 10 && !hero.debriefing);
+
+		hero.generalSpeed = 5;
+		Assert.True(Host.StepUntil(() => hero.debriefing, 60 * 20));
 		Assert.Empty(Host.errors);
 	}
 }
