@@ -13,6 +13,8 @@ public class MainCharStateInfiniteStomp : MainCharState
         base.OnStart();
         curNumStomp = 0;
         myChar.infiniteStomp = true;
+        // The goal runs ahead; each stomp brings it nearer, the last one within reach.
+        Puppet.instantiate("enemies/StompGoal", myChar.transform.position + new Vector3(300, 0, 0));
         QuitAfter(600);
     }
 

@@ -132,10 +132,15 @@ public class SpecialsTests : LaunchTest
 	}
 
 	[Fact]
-	public void AnInfiniteStompTouched_SixStompsToTheGroundWinIt()
+	public void AnInfiniteStompTouched_SixStompsToTheGroundWinItAndCatchTheGoalRunningAhead()
 	{
 		MainChar hero = Run();
+		EnemyStompGoal goal = Prefab<EnemyStompGoal>("enemies/StompGoal", typeof(FakeCollider));
+		goal.gameObject.layer = 10;
+		goal.GetComponent<FakeCollider>().radius = 60;
+		goal.specialEffect = SpecialEnemyType.stompGoal;
 		Touch<MainCharStateInfiniteStomp, EnemyPogo>("enemies/InfiniteStomp", SpecialEnemyType.infiniteStomp);
+		goal = Object.FindObjectOfType<EnemyStompGoal>();
 		var heard = new List<string>();
 		GameMaster.caller.Listen("lastStomp", () => heard.Add("last"));
 		GameMaster.caller.Listen("SucceedStomp", () => heard.Add("won"));
@@ -149,6 +154,7 @@ public class SpecialsTests : LaunchTest
 		}, 600));
 		Assert.Equal(6, MainCharStateInfiniteStomp.curNumStomp);
 		Assert.Equal(new[] { "last", "won" }, heard);
+		Assert.True(goal.isDead);
 		BackToNormal(1);
 	}
 
