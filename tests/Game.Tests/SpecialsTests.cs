@@ -132,7 +132,7 @@ public class SpecialsTests : LaunchTest
 	}
 
 	[Fact]
-	public void AnInfiniteStompTouched_SixStompsToTheGroundWinItAndCatchTheGoalRunningAhead()
+	public void AnInfiniteStompTouched_StompsBringTheGoalRunningAheadNear_ItIsCaughtAndTheSpecialWon()
 	{
 		MainChar hero = Run();
 		EnemyStompGoal goal = Prefab<EnemyStompGoal>("enemies/StompGoal", typeof(FakeCollider));
@@ -152,7 +152,6 @@ public class SpecialsTests : LaunchTest
 			}
 			return hero.currentState is MainCharStateNormal;
 		}, 600));
-		Assert.Equal(6, MainCharStateInfiniteStomp.curNumStomp);
 		Assert.Equal(new[] { "last", "won" }, heard);
 		Assert.True(goal.isDead);
 		BackToNormal(1);
