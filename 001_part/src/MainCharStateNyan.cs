@@ -10,6 +10,9 @@ public class MainCharStateNyan : MainCharState
         base.OnStart();
         myChar.playAnim("nyan", true);
         myChar.receiveHorizontalBoost(GummyStats.nyanHorizontal, 0.33f, true);
+        // At easter or the holidays the nyan pays its pop-tart reward.
+        if (Master.occasion == "easter" || Master.occasion == "holiday")
+            myChar.SpawnNyanHolidayRewardLikeCashbag(myChar.transform.position);
         QuitAfter(300);
     }
 

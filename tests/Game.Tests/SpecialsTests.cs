@@ -107,12 +107,17 @@ public class SpecialsTests : LaunchTest
 	}
 
 	[Fact]
-	public void ANyanTouchedSendsTheHeroOnFasterAndLevelsHisFlight()
+	public void AHolidayNyanTouchedPaysAPopTartSendsTheHeroOnFasterAndSteadiesHisFlight()
 	{
 		MainChar hero = Run();
+		Prefab<NyanHolidayLikeCashbag>("MainCharEffects/NyanHolidayLikeCashbag");
+		Master.occasion = "holiday";
 		float speed = hero.generalSpeed;
-		Touch<MainCharStateNyan, EnemyPogo>("enemies/NyanNormal", SpecialEnemyType.nyan);
+		Touch<MainCharStateNyan, EnemyPogo>("enemies/NyanHoliday", SpecialEnemyType.nyan);
+		Master.occasion = "";
 		Assert.True(hero.generalSpeed > speed + GummyStats.nyanHorizontal * 0.5f);
+		Assert.Equal(1, (int)SaveObject.Get<Progress>().popTarts);
+		Assert.NotNull(Object.FindObjectOfType<NyanHolidayLikeCashbag>());
 		Host.Step(50);
 		float vY = hero.vY;
 		Host.Step(10);
