@@ -5,11 +5,34 @@ using UnityEngine;
 /// </summary>
 public class MainCharStateMorbucks : MainCharState
 {
+    MorbucksRocket rocket;
+
     public override void OnStart()
     {
         base.OnStart();
         myChar.playAnim("morbucks", true);
         QuitAfter(240);
+        rocket = Carry();
+    }
+
+    /// <summary>A rocket rides under the hero until a tap drops it; its blast throws him up if near.</summary>
+    MorbucksRocket Carry()
+    {
+        MorbucksRocket carried = Puppet.instantiate("MainCharEffects/MorbucksRocket", myChar.transform.position).GetComponent<MorbucksRocket>();
+        carried.transform.parent = myChar.transform;
+        return carried;
+    }
+
+    public override void OnClick()
+    {
+        rocket.Ignite();
+        rocket = Carry();
+    }
+
+    public override void OnFinish()
+    {
+        rocket.Dud();
+        base.OnFinish();
     }
 
     public override void OnUpdate()

@@ -92,9 +92,11 @@ public class SpecialsTests : LaunchTest
 	}
 
 	[Fact]
-	public void MorbucksTouchedCarriesTheHeroOnNeverFallingAndEverFaster()
+	public void MorbucksTouchedCarriesTheHeroOnNeverFallingAndEverFaster_ARocketDroppedNearThrowsHimUp()
 	{
 		MainChar hero = Run();
+		Prefab<MorbucksRocket>("MainCharEffects/MorbucksRocket", typeof(FakeCollider), typeof(ParticleSystem)).GetComponent<FakeCollider>().radius = 30;
+		Prefab<BasicEnemy>("enemies/01_base/basic1", typeof(FakeCollider)).GetComponent<FakeCollider>().radius = 60;
 		Touch<MainCharStateMorbucks, EnemyMorbucks>("enemies/Morbucks", SpecialEnemyType.morbucks);
 		float speed = hero.generalSpeed;
 		for (int i = 0; i < 60; i++)
@@ -103,6 +105,13 @@ public class SpecialsTests : LaunchTest
 			Assert.True(hero.vY >= 2);
 		}
 		Assert.True(hero.generalSpeed > speed);
+
+		// A tap drops the rocket on a gummy just below: the blast throws the hero up.
+		MorbucksRocket rocket = hero.GetComponentInChildren<MorbucksRocket>();
+		Puppet.instantiate("enemies/01_base/basic1", hero.transform.position + new Vector3(60, -100, 0));
+		Tap();
+		Host.Step();
+		Assert.True(rocket.transform.parent == Puppet.pooledGOs && hero.vY >= 30);
 		BackToNormal(240);
 	}
 
