@@ -854,6 +854,7 @@ public partial class MainChar : BasicSimpleEntity
 		component.explosionXForce = this.generalSpeed;
 		component.explosionYForce = this.vY * 0.25f;
 		component.explode(base.transform.position);
+		GameMaster.caller.Call("doorExplosion");
 		Vector3 v = Cameraman.inst.positionFromCam(this.myTrans);
 		v.y = Cameraman.inst.wantedPosition.y;
 		Cameraman.inst.wantedPosition = v;

@@ -235,7 +235,7 @@ public class SpecialsTests : LaunchTest
 	}
 
 	[Fact]
-	public void AManboyTouchedSpillsTheTotemsGems_TheHeroTakesThemToTheTotemAndTheThirdLightsItUp()
+	public void AManboyTouchedSpillsTheTotemsGems_TheHeroTakesThemToTheTotemTheThirdLightsItUpAndTheNextDoorBlowsThemAway()
 	{
 		MainChar hero = Run();
 		Prefab<ManboyLog>("MainCharEffects/ManboyLog");
@@ -263,6 +263,16 @@ public class SpecialsTests : LaunchTest
 			Assert.Single(gems, g => g.transform.parent == ManboyLog.instance.myTotem.transform.Find("anchor" + i));
 		}
 		Assert.Equal(new[] { "begin" }, heard);
+
+		// The gems stay on the totem till the next door blows up.
+		GameHelper.instance.distance = Level1.dLvl1 - 4000;
+		Assert.True(Host.StepUntil(() =>
+		{
+			hero.generalSpeed = 150;
+			hero.vY = 0;
+			return LevelEventMonitor.numDoors == 1;
+		}, 600));
+		Assert.All(gems, g => Assert.Same(Puppet.pooledGOs, g.transform.parent));
 
 		BackToNormal(600);
 		Assert.Equal(new[] { "begin", "finish" }, heard);
