@@ -3,8 +3,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The specials' objects by their own rules, in a launched game with a run's level helper and hero
-/// standing (neither woken: the test sets what they hold, as a run would have them).
+/// The specials in a run started as the game starts one: a special enemy touched, or an item used,
+/// switches the hero into its state, which runs its rule with its objects and hands back to the
+/// normal state. Prefabs hold, from the test, only what their art would.
 /// </summary>
 public class SpecialsTests : LaunchTest
 {
@@ -32,16 +33,17 @@ public class SpecialsTests : LaunchTest
 
 	/// <summary>
 	/// A special enemy of the run comes at the hero (its prefab: a player-layer collider, its
-	/// special and priority) and the hero touches it; the state it gives is back.
+	/// special and a priority over the normal state's) and the hero touches it as he comes down;
+	/// the state it gives is returned, the missions told.
 	/// </summary>
-	static S Touch<S, E>(string path, SpecialEnemyType effect, int priority = 1) where S : MainCharState where E : BasicEnemy
+	static S Touch<S, E>(string path, SpecialEnemyType effect) where S : MainCharState where E : BasicEnemy
 	{
 		MainChar hero = MainChar.instance;
 		E prefab = Prefab<E>(path, typeof(FakeCollider));
 		prefab.gameObject.layer = 10;
 		prefab.GetComponent<FakeCollider>().radius = 60;
 		prefab.specialEffect = effect;
-		prefab.priority = priority;
+		prefab.priority = 1;
 		List<string> heard = missions = new List<string>();
 		foreach (string call in new[] { "touchAnySpecial", "inSpecialBegin", "noMoreSpecial" })
 		{
@@ -282,7 +284,6 @@ public class SpecialsTests : LaunchTest
 	public void TheFlappySpawnerSendsFourGates_GrabbingThemAllWinsAndSendsTheVeryLastGate()
 	{
 		Run().generalSpeed = 30;
-		GameHelper.instance.levelContainer = new GameObject("LevelMover").transform;
 		Prefab<FlappySpawner>("enemies/FlappySpawner", typeof(FakeCollider));
 		// Bags: nothing flies off a grabbed one.
 		Prefab<FlappyGate>("enemies/FlappyGate", typeof(FakeCollider)).victimPrefab = null;
