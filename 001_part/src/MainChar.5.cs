@@ -191,7 +191,7 @@ public partial class MainChar
     public override void OnInstantiate()
     {
         base.OnInstantiate();
-        pup.SetUpdate(null);
+        pup.SetUpdate(null, "mainUpdate");
         GameMaster.caller.Listen("nextDoor", enterDoorState);
         Cameraman.inst.toFollow = myTrans;
         Cameraman.inst.wantedPosition = defaultCamPos;
@@ -213,6 +213,9 @@ public partial class MainChar
         playAnim("rope", true);
         GameMaster.canControl = true;
         MainCharState.canControl = true;
+        // The chili bomb owned waits beside the hero in the ring, to save him once in the run.
+        if (SaveObject.Get<Progress>().chiliBomb > 0)
+            Puppet.instantiate("MainCharEffects/ChiliBomb", transform.position);
         GameMaster.caller.Call("BeginGame");
     }
 

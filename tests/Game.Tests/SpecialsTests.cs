@@ -3,27 +3,68 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The specials' objects by their own rules, in a launched game with a run's level helper and hero
-/// standing (neither woken: the test sets what they hold, as a run would have them).
+/// The specials in a run started as the game starts one: a special enemy touched, or an item used,
+/// switches the hero into its state, which runs its rule with its objects and hands back to the
+/// normal state. Prefabs hold, from the test, only what their art would.
 /// </summary>
 public class SpecialsTests : LaunchTest
 {
-	/// <summary>
-	/// Until a run can be started here: the level's helper and the hero as the run's scene holds
-	/// them, with what the hero's waking sets (not woken, so they do nothing of their own).
-	/// </summary>
-	static MainChar Run()
+	/// <summary>A run as the game starts one: the launch, Launch.Play() and the tap; the hero's prefab holds its collider.</summary>
+	static MainChar Run(int chiliBombs = 0, System.Action prefabs = null)
 	{
 		ToBlackPage();
-		PuppetMaster.gameState = GameState.Play;
-		var level = new GameObject("level");
-		level.SetActive(false);
-		GameHelper.instance = level.AddComponent<GameHelper>();
-		var hero = new GameObject("hero");
-		hero.SetActive(false);
-		MainChar.instance = MainCharState.myChar = hero.AddComponent<MainChar>();
-		MainCharState.pup = MainChar.instance.pup;
+		SaveObject.Get<Progress>().chiliBomb = chiliBombs;
+		var build = Host.sceneBuilder;
+		Host.sceneBuilder = scene =>
+		{
+			build(scene);
+			prefabs?.Invoke();
+			FakeCollider collider = Resources.Load<GameObject>("MainChar/burritoBison").GetComponent<FakeCollider>();
+			collider.radius = 80;
+			collider.attachedRigidbody = collider.transform;
+		};
+		Launch.Play();
+		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
+		Host.Step(5);
+		Tap();
+		Host.Step(10);
 		return MainChar.instance;
+	}
+
+	/// <summary>
+	/// A special enemy of the run comes at the hero (its prefab: a player-layer collider, its
+	/// special and a priority over the normal state's) and the hero touches it as he comes down;
+	/// the state it gives is returned, the missions told.
+	/// </summary>
+	static S Touch<S, E>(string path, SpecialEnemyType effect) where S : MainCharState where E : BasicEnemy
+	{
+		MainChar hero = MainChar.instance;
+		E prefab = Prefab<E>(path, typeof(FakeCollider));
+		prefab.gameObject.layer = 10;
+		prefab.GetComponent<FakeCollider>().radius = 60;
+		prefab.specialEffect = effect;
+		prefab.priority = 1;
+		List<string> heard = missions = new List<string>();
+		foreach (string call in new[] { "touchAnySpecial", "inSpecialBegin", "noMoreSpecial" })
+		{
+			MissionMaster2.caller.Listen(call, () => heard.Add(call));
+		}
+		Assert.True(Host.StepUntil(() => hero.vY < 0 && hero.y > 100, 300));
+		Puppet.instantiate(path, hero.transform.position);
+		Assert.True(Host.StepUntil(() => hero.currentState is S, 5));
+		Assert.Equal(new[] { "touchAnySpecial", "inSpecialBegin" }, missions);
+		return (S)hero.currentState;
+	}
+	/// <summary>What the missions heard since the touch.</summary>
+	static List<string> missions;
+
+	/// <summary>The state hands back to the normal one within frames, and the missions hear it.</summary>
+	static void BackToNormal(int frames)
+	{
+		Assert.True(Host.StepUntil(() => MainChar.instance.currentState is MainCharStateNormal, frames));
+		Host.Step(3);
+		Assert.Equal("noMoreSpecial", missions[missions.Count - 1]);
+		Assert.Empty(Host.errors);
 	}
 
 	/// <summary>A prefab as its art would hold it: a sprite, what the class reads (a collider on itself), the class.</summary>
@@ -43,45 +84,206 @@ public class SpecialsTests : LaunchTest
 	}
 
 	[Fact]
-	public void GemsTheHeroTakesFlyIntoTheirAnchorsOnTheLogsTotem_TheThirdLightsTheTotemUp()
+	public void APogoTouchedBouncesTheHeroHighOffTheGroundUntilItEnds()
 	{
-		Run().currentState = new MainCharStateManboy();
-		Prefab<ManboyLog>("enemies/ManboyLog");
-		Prefab<ManboyTotemProgress>("enemies/ManboyTotemProgress", typeof(BlackToWhiteShaderManager));
-		Prefab<ManboySpilledItem>("enemies/ManboySpilledItem", typeof(FakeCollider), typeof(BlackToWhiteShaderManager));
-		int flashes = 0;
-		GameMaster.caller.Listen("beginFlash", () => flashes++);
+		MainChar hero = Run();
+		MainCharState pogo = Touch<MainCharStatePogo, EnemyPogo>("enemies/Pogo", SpecialEnemyType.pogo);
+		Assert.True(Host.StepUntil(() => hero.y < 0 && hero.vY >= GummyStats.pogoVertical * 2, 300));
+		Assert.Same(pogo, hero.currentState);
+		BackToNormal(300);
+	}
 
-		ManboyLog log = Puppet.instantiate("enemies/ManboyLog", new Vector3(0, 200, 0)).GetComponent<ManboyLog>();
+	[Fact]
+	public void MorbucksTouchedCarriesTheHeroOnNeverFallingAndEverFaster_ARocketDroppedNearThrowsHimUp()
+	{
+		MainChar hero = Run();
+		Prefab<MorbucksRocket>("MainCharEffects/MorbucksRocket", typeof(FakeCollider), typeof(ParticleSystem)).GetComponent<FakeCollider>().radius = 30;
+		Prefab<BasicEnemy>("enemies/01_base/basic1", typeof(FakeCollider)).GetComponent<FakeCollider>().radius = 60;
+		Touch<MainCharStateMorbucks, EnemyMorbucks>("enemies/Morbucks", SpecialEnemyType.morbucks);
+		float speed = hero.generalSpeed;
+		for (int i = 0; i < 60; i++)
+		{
+			Host.Step();
+			Assert.True(hero.vY >= 2);
+		}
+		Assert.True(hero.generalSpeed > speed);
+
+		// A tap drops the rocket on a gummy just below: the blast throws the hero up.
+		MorbucksRocket rocket = hero.GetComponentInChildren<MorbucksRocket>();
+		Puppet.instantiate("enemies/01_base/basic1", hero.transform.position + new Vector3(60, -100, 0));
+		Tap();
 		Host.Step();
-		Assert.Same(log, ManboyLog.instance);
-		var gems = new List<ManboySpilledItem>();
+		Assert.True(rocket.transform.parent == Puppet.pooledGOs && hero.vY >= 30);
+		BackToNormal(240);
+	}
+
+	[Fact]
+	public void AHolidayNyanTouchedPaysAPopTartSendsTheHeroOnFasterAndSteadiesHisFlight()
+	{
+		MainChar hero = Run();
+		Prefab<NyanHolidayLikeCashbag>("MainCharEffects/NyanHolidayLikeCashbag");
+		Master.occasion = "holiday";
+		float speed = hero.generalSpeed;
+		Touch<MainCharStateNyan, EnemyPogo>("enemies/NyanHoliday", SpecialEnemyType.nyan);
+		Master.occasion = "";
+		Assert.True(hero.generalSpeed > speed + GummyStats.nyanHorizontal * 0.5f);
+		Assert.Equal(1, (int)SaveObject.Get<Progress>().popTarts);
+		Assert.NotNull(Object.FindObjectOfType<NyanHolidayLikeCashbag>());
+		Host.Step(50);
+		float vY = hero.vY;
+		Host.Step(10);
+		Assert.True(Mathf.Abs(hero.vY - vY) < 0.5f);
+		BackToNormal(300);
+	}
+
+	[Fact]
+	public void APinataTouchedTurnsTheHeroIntoOne_EachLandingPaysCash()
+	{
+		MainChar hero = Run();
+		Touch<MainCharStatePinata, EnemyPinata>("enemies/Pinata", SpecialEnemyType.advertisement);
+		Assert.True(Host.StepUntil(() => hero.y <= hero.floorY + 1, 300));
+		long cash = GameMaster.playerStats.killMoney;
+		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney >= cash + (long)(GummyStats.cashGummy * 0.25f), 60));
+		BackToNormal(300);
+	}
+
+	[Fact]
+	public void AnInfiniteStompTouched_StompsBringTheGoalRunningAheadNear_ItIsCaughtAndTheSpecialWon()
+	{
+		MainChar hero = Run();
+		EnemyStompGoal goal = Prefab<EnemyStompGoal>("enemies/StompGoal", typeof(FakeCollider));
+		goal.gameObject.layer = 10;
+		goal.GetComponent<FakeCollider>().radius = 60;
+		goal.specialEffect = SpecialEnemyType.stompGoal;
+		Touch<MainCharStateInfiniteStomp, EnemyPogo>("enemies/InfiniteStomp", SpecialEnemyType.infiniteStomp);
+		goal = Object.FindObjectOfType<EnemyStompGoal>();
+		var heard = new List<string>();
+		GameMaster.caller.Listen("lastStomp", () => heard.Add("last"));
+		GameMaster.caller.Listen("SucceedStomp", () => heard.Add("won"));
+		Assert.True(Host.StepUntil(() =>
+		{
+			if (!hero.stomping && MainCharState.canControl)
+			{
+				Tap();
+			}
+			return hero.currentState is MainCharStateNormal;
+		}, 600));
+		Assert.Equal(new[] { "last", "won" }, heard);
+		Assert.True(goal.isDead);
+		BackToNormal(1);
+	}
+
+	[Fact]
+	public void ABarrelGummyTouched_EachBarrelTheHeroReachesLaunchesHimUpAndOn() =>
+		BarrelsLaunchTheHero<MainCharStateBarrel, BasicEnemy>("enemies/Barrel", SpecialEnemyType.barrel);
+
+	[Fact]
+	public void AChipmunkBarrelTouched_EachBarrelTheHeroReachesLaunchesHimUpAndOn() =>
+		BarrelsLaunchTheHero<MainCharStateChipmunk2, EnemyBarrel>("enemies/EnemyBarrel", SpecialEnemyType.barrel2);
+
+	/// <summary>
+	/// The barrel holds its height while the hero leaves it, then falls; when the special ends,
+	/// the barrels drop away.
+	/// </summary>
+	static void BarrelsLaunchTheHero<S, E>(string path, SpecialEnemyType effect) where S : MainCharState where E : BasicEnemy
+	{
+		MainChar hero = Run();
+		BarrelBonus art = Prefab<BarrelBonus>("MainCharEffects/BarrelBonus", typeof(FakeCollider));
+		art.colIdentity = "barrel";
+		art.gameObject.layer = 10;
+		art.GetComponent<FakeCollider>().radius = 60;
+		var heard = new List<string>();
+		GameMaster.caller.Listen("UnBarrel", () => heard.Add("unBarrel"));
+
+		Touch<S, E>(path, effect);
+		BarrelBonus barrel = Puppet.instantiate("MainCharEffects/BarrelBonus", hero.transform.position).GetComponent<BarrelBonus>();
+		Host.Step(16);
+		barrel.transform.position = hero.transform.position;
+		Host.Step();
+		Assert.True(hero.vY >= 25 + GummyStats.barrelVertical * 0.9f);
+		Host.Step();
+		float height = barrel.y;
+		Host.Step(5);
+		Assert.Equal(height, barrel.y);
+		Host.Step(7);
+		Assert.True(barrel.y < height);
+
+		BackToNormal(420);
+		Assert.Equal(new[] { "unBarrel" }, heard);
+	}
+
+	[Fact]
+	public void AChipmunkTouched_ACrateTheHeroReachesThrowsHimUpAndEscortsHimAsARocketThatFallsWhenTheSpecialEnds()
+	{
+		MainChar hero = Run();
+		Prefab<CrateForChipmunkBonus>("MainCharEffects/CrateForChipmunkBonus", typeof(FakeCollider)).gameObject.layer = 10;
+		Prefab<ChipmunkCrateGot>("MainCharEffects/ChipmunkCrateGot", typeof(FakeCollider));
+		var heard = new List<string>();
+		GameMaster.caller.Listen("ChipmunkFinished", () => heard.Add("finished"));
+
+		Touch<MainCharStateChipmunk, EnemyChipmunk>("enemies/Chipmunk", SpecialEnemyType.chipmunk);
+		CrateForChipmunkBonus crate = Puppet.instantiate("MainCharEffects/CrateForChipmunkBonus", hero.transform.position).GetComponent<CrateForChipmunkBonus>();
+		Host.Step();
+		Assert.True(hero.vY >= 20 && crate.transform.parent == Puppet.pooledGOs);
+		ChipmunkCrateGot rocket = Object.FindObjectOfType<ChipmunkCrateGot>();
+		Assert.Equal(0, rocket.order);
+		// It falls in behind the hero.
+		Assert.True(Host.StepUntil(() => Mathf.Abs(rocket.transform.position.x - hero.transform.position.x + 130) < 30, 200));
+
+		BackToNormal(420);
+		Assert.Equal(new[] { "finished" }, heard);
+		Assert.True(Host.StepUntil(() => rocket.transform.parent == Puppet.pooledGOs, 120));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AManboyTouchedSpillsTheTotemsGems_TheHeroTakesThemToTheTotemTheThirdLightsItUpAndTheNextDoorBlowsThemAway()
+	{
+		MainChar hero = Run();
+		Prefab<ManboyLog>("MainCharEffects/ManboyLog");
+		Prefab<ManboyTotemProgress>("enemies/ManboyTotemProgress", typeof(BlackToWhiteShaderManager));
+		ManboySpilledItem gemArt = Prefab<ManboySpilledItem>("enemies/ManboySpilledItem", typeof(FakeCollider), typeof(BlackToWhiteShaderManager));
+		gemArt.colIdentity = "manboyTotem";
+		gemArt.gameObject.layer = 10;
+		gemArt.GetComponent<FakeCollider>().radius = 40;
+		var heard = new List<string>();
+		GameMaster.caller.Listen("beginFlash", () => heard.Add("begin"));
+		GameMaster.caller.Listen("finishFlash", () => heard.Add("finish"));
+
+		Touch<MainCharStateManboy, EnemyManboy>("enemies/Manboy", SpecialEnemyType.manboy);
+		ManboySpilledItem[] gems = Object.FindObjectsOfType<ManboySpilledItem>();
+		Assert.Equal(3, gems.Length);
+		foreach (ManboySpilledItem gem in gems)
+		{
+			// The hero reaches each gem once it can be taken.
+			Assert.True(Host.StepUntil(() => gem.col.enabled, 10));
+			gem.transform.position = hero.transform.position;
+			Host.Step(40);
+		}
 		for (int i = 0; i < 3; i++)
 		{
-			var gem = Puppet.instantiate("enemies/ManboySpilledItem", new Vector3(600 + 100 * i, -300, 0)).GetComponent<ManboySpilledItem>();
-			gem.SendMessage("SetupSpill", i);
-			gems.Add(gem);
+			Assert.Single(gems, g => g.transform.parent == ManboyLog.instance.myTotem.transform.Find("anchor" + i));
 		}
-		Host.Step(10);
-		gems[0].GetDestroyed();
-		gems[1].GetDestroyed();
-		Host.Step(40);
-		Assert.Same(log.myTotem.transform.Find("anchor0"), gems[0].transform.parent);
-		Assert.Same(log.myTotem.transform.Find("anchor1"), gems[1].transform.parent);
-		Assert.Equal(0, flashes);
+		Assert.Equal(new[] { "begin" }, heard);
 
-		gems[2].GetDestroyed();
-		Host.Step(40);
-		Assert.Same(log.myTotem.transform.Find("anchor2"), gems[2].transform.parent);
-		Assert.Equal(1, flashes);
-		Assert.Empty(Host.errors);
+		// The gems stay on the totem till the next door blows up.
+		GameHelper.instance.distance = Level1.dLvl1 - 4000;
+		Assert.True(Host.StepUntil(() =>
+		{
+			hero.generalSpeed = 150;
+			hero.vY = 0;
+			return LevelEventMonitor.numDoors == 1;
+		}, 600));
+		Assert.All(gems, g => Assert.Same(Puppet.pooledGOs, g.transform.parent));
+
+		BackToNormal(600);
+		Assert.Equal(new[] { "begin", "finish" }, heard);
 	}
 
 	[Fact]
 	public void TheFlappySpawnerSendsFourGates_GrabbingThemAllWinsAndSendsTheVeryLastGate()
 	{
 		Run().generalSpeed = 30;
-		GameHelper.instance.levelContainer = new GameObject("LevelMover").transform;
 		Prefab<FlappySpawner>("enemies/FlappySpawner", typeof(FakeCollider));
 		// Bags: nothing flies off a grabbed one.
 		Prefab<FlappyGate>("enemies/FlappyGate", typeof(FakeCollider)).victimPrefab = null;
@@ -113,25 +315,29 @@ public class SpecialsTests : LaunchTest
 	}
 
 	[Fact]
-	public void TheChiliBombTrailsTheHero_UsedItChargesAndHomesBackIntoHimAndTheRunGoesOn()
+	public void AChiliBombSavesTheHeroOnce_ItHomesIntoHimAndTheRunGoesOnTillHeStopsAgain()
 	{
-		MainChar hero = Run();
-		// The bomb goes on in the run's held-apart state, as its puppet is set in its art.
-		Puppet art = Prefab<ChiliBomb>("MainCharEffects/ChiliBomb", typeof(Puppet)).GetComponent<Puppet>();
-		art.activeState = GameState.Multi;
-		art.activeStates = new[] { GameState.Play, GameState.PlayAlternative };
-		ChiliBomb bomb = Puppet.instantiate("MainCharEffects/ChiliBomb", new Vector3(-600, 400, 0)).GetComponent<ChiliBomb>();
-		Host.Step();
-
-		GameMaster.caller.Call("LaunchBegin");
+		MainChar hero = Run(1, () =>
+		{
+			// The bomb goes on in the run's held-apart state, as its puppet is set in its art.
+			Puppet art = Prefab<ChiliBomb>("MainCharEffects/ChiliBomb", typeof(Puppet)).GetComponent<Puppet>();
+			art.activeState = GameState.Multi;
+			art.activeStates = new[] { GameState.Play, GameState.PlayAlternative };
+		});
+		ChiliBomb bomb = Object.FindObjectOfType<ChiliBomb>();
 		Host.Step(60);
 		Assert.True(Vector2.Distance(bomb.transform.position, hero.transform.position) < 300);
 
-		GameMaster.caller.Call("useBomb");
-		Host.Step();
-		Assert.Equal(GameState.PlayAlternative, PuppetMaster.gameState);
+		hero.generalSpeed = 5;
+		Assert.True(Host.StepUntil(() => PuppetMaster.gameState == GameState.PlayAlternative, 600));
 		Assert.True(Host.StepUntil(() => bomb.transform.parent == Puppet.pooledGOs, 60 * 5));
 		Assert.Equal(GameState.Play, PuppetMaster.gameState);
+		Assert.Equal(0, (int)SaveObject.Get<Progress>().chiliBomb);
+		Host.Step(30);
+		Assert.True(hero.generalSpeed > 10 && !hero.debriefing);
+
+		hero.generalSpeed = 5;
+		Assert.True(Host.StepUntil(() => hero.debriefing, 60 * 20));
 		Assert.Empty(Host.errors);
 	}
 }
