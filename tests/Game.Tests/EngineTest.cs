@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,6 +13,31 @@ public abstract class EngineTest : IDisposable
 	{
 		Host.Reset();
 		PuppetMaster.gameState = GameState.Play;
+		// The messages and the counts that a process keeps start empty, as in a new one.
+		Fresh(typeof(Caller));
+		Fresh(typeof(NotificationStar));
+	}
+
+	/// <summary>Collections emptied, other fields at their type's default (which each of these starts with).</summary>
+	protected static void Fresh(Type type)
+	{
+		foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+		{
+			object value = f.GetValue(null);
+			if (value is IDictionary || value is IList && !(value is Array))
+			{
+				(value as IDictionary)?.Clear();
+				(value as IList)?.Clear();
+			}
+			else if (!f.IsLiteral && !f.IsInitOnly)
+			{
+				f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			}
+		}
+		foreach (Type nested in type.GetNestedTypes(BindingFlags.NonPublic))
+		{
+			Fresh(nested);
+		}
 	}
 
 	public void Dispose()

@@ -38,28 +38,6 @@ public abstract class LaunchTest : EngineTest
 		SaveObject.OnSave = null;
 	}
 
-	/// <summary>Collections emptied, other fields at their type's default (which each of these starts with).</summary>
-	static void Fresh(Type type)
-	{
-		foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-		{
-			object value = f.GetValue(null);
-			if (value is IDictionary || value is IList && !(value is Array))
-			{
-				(value as IDictionary)?.Clear();
-				(value as IList)?.Clear();
-			}
-			else if (!f.IsLiteral && !f.IsInitOnly)
-			{
-				f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-			}
-		}
-		foreach (Type nested in type.GetNestedTypes(BindingFlags.NonPublic))
-		{
-			Fresh(nested);
-		}
-	}
-
 	protected static void ToPromo()
 	{
 		Launch.Start();
