@@ -181,9 +181,11 @@ public class MainCharState
         pup.WaitToDo(myChar.QuitSpecial, frames, "quitSpecial");
     }
 
-    /// <summary>Launched from a barrel: the barrels hold their height while the hero leaves them.</summary>
+    /// <summary>Launched from a barrel, thrown up and on: the barrels hold their height while the hero leaves them.</summary>
     protected void LaunchFromBarrel()
     {
+        myChar.receiveVerticalBoost(GummyStats.barrelVertical, 25f, true);
+        myChar.receiveHorizontalBoost(GummyStats.barrelHorizontal, 0.33f, true);
         GameMaster.caller.Call("LaunchFromBarrel");
         pup.WaitToDo(() => { GameMaster.caller.Call("UnfreezeBarrelY"); }, 10, "unfreezeBarrelY");
     }

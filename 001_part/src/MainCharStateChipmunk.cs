@@ -25,8 +25,6 @@ public class MainCharStateChipmunk : MainCharState
 
     public void TouchBarrel(ChipmunkBonus barrel)
     {
-        myChar.receiveVerticalBoost(GummyStats.barrelVertical, 25f, true);
-        myChar.receiveHorizontalBoost(GummyStats.barrelHorizontal, 0.33f, true);
         LaunchFromBarrel();
     }
 

@@ -14,10 +14,8 @@ public class MainCharStateChipmunk2 : MainCharState
 
     public void TouchBarrel(BarrelBonus barrel)
     {
-        myChar.receiveVerticalBoost(GummyStats.barrelVertical, 25f, true);
-        myChar.receiveHorizontalBoost(GummyStats.barrelHorizontal, 0.33f, true);
-        myChar.midExplosion();
         LaunchFromBarrel();
+        myChar.midExplosion();
     }
 
     public override void OnFinish()
