@@ -13,7 +13,9 @@ public abstract class EngineTest : IDisposable
 	{
 		Host.Reset();
 		PuppetMaster.gameState = GameState.Play;
-		// The messages and the counts that a process keeps start empty, as in a new one.
+		// The messages and the counts that a process keeps start empty, as in a new one, and the
+		// random numbers start from the same seed whatever ran before.
+		UnityEngine.Random.InitState(12345);
 		Fresh(typeof(Caller));
 		Fresh(typeof(NotificationStar));
 	}
