@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// An enemy of the run: it goes along the level at vX, easing back to its own pace
 /// targetVXInScreen, while the world scrolls at GameHelper's generalSpeed, so on screen it drifts
-/// by vX - generalSpeed. The hero lands on it (getSmashed), explodes it (getExploded) or is caught by
-/// it; then it dies and goes back to its pool. Past the left edge it is pooled too.
+/// by vX - generalSpeed (under the level's container, which scrolls itself, by vX). The hero lands
+/// on it (getSmashed), explodes it (getExploded) or is caught by it; then it dies and goes back to its pool. Past the left edge it is pooled too.
 /// </summary>
 public class BasicEnemy : BasicSimpleEntity
 {
@@ -96,7 +96,7 @@ public class BasicEnemy : BasicSimpleEntity
 			updateEscape();
 			return;
 		}
-		float generalSpeed = GameHelper.instance.generalSpeed;
+		float generalSpeed = myTrans.parent == GameHelper.instance.levelContainer ? 0f : GameHelper.instance.generalSpeed;
 		vX += (targetVXInScreen - vX) * 0.05f * step;
 		myTrans.position += new Vector3((vX - generalSpeed) * step, vY * step, 0);
 		if (x < -1500 || ultimateCheckIfOutInAdvance())

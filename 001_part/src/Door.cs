@@ -37,7 +37,6 @@ public class Door : Base
 		{
 			return;
 		}
-		x -= GameHelper.instance.generalSpeed * GameHelper.timeTimeScale * Time.smoothDeltaTime / 0.016666f;
 		MainChar hero = MainChar.instance;
 		if (!reached && hero && x <= hero.x + hero.col.radius)
 		{

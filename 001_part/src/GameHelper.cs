@@ -132,10 +132,11 @@ public class GameHelper : MonoBehaviour
 		spawnerBasic.beginSpawn(infos[Mathf.Clamp(step, 0, infos.Length - 1)], distance);
 	}
 
-	/// <summary>Each frame of the flight: the hero's speed moves the level on.</summary>
+	/// <summary>Each frame of the flight: the hero's speed moves the level on (LevelMover scrolls left).</summary>
 	public void UpdateDistance()
 	{
 		float step = generalSpeed * timeTimeScale * Time.smoothDeltaTime / 0.016666f;
+		levelContainer.position -= new Vector3(step, 0f, 0f);
 		fractionalDistance += step;
 		long whole = (long)fractionalDistance;
 		fractionalDistance -= whole;

@@ -187,9 +187,9 @@ public class RingTests : LaunchTest
 		Host.Step(20);
 		Assert.Equal(1f, bar.clipTopRight.x);
 
-		// The hero reaches the boss's marker: the boss stops him and takes the hit of his speed.
+		// The level brings the boss's marker to the hero: the boss stops him and takes the hit of his speed.
 		hero.generalSpeed = 150;
-		hero.x = boss.charPosTransform.position.x;
+		Assert.True(Host.StepUntil(() => hero.onLastBoss, 120));
 		Host.Step(20);
 		Assert.Equal(800f, SaveObject.Get<Progress>().lastBossHealth);
 		Assert.Equal(0.8f, bar.clipTopRight.x, 3);
