@@ -87,6 +87,31 @@ public class RunTests : LaunchTest
 		Assert.Empty(Host.errors);
 	}
 
+	[Fact]
+	public void APausedRunHoldsTheHeroWhereHeIsAndResumingItCarriesOn()
+	{
+		ToBlackPage();
+		Launch.Play();
+		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
+		MainChar hero = MainChar.instance;
+		Tap();
+		Host.Step(10);
+
+		GameMaster.Pause();
+		long distance = GameHelper.instance.distance;
+		float y = hero.y;
+		Host.Step(30);
+		Assert.Equal(GameState.Paused, PuppetMaster.gameState);
+		Assert.Equal(distance, GameHelper.instance.distance);
+		Assert.Equal(y, hero.y);
+
+		GameMaster.Resume();
+		Host.Step(10);
+		Assert.Equal(GameState.Play, PuppetMaster.gameState);
+		Assert.True(GameHelper.instance.distance > distance);
+		Assert.Empty(Host.errors);
+	}
+
 	/// <summary>A stomp now (a dive of 40 a frame more) meets the enemy as it passes under the hero.</summary>
 	static bool WillMeet(MainChar hero, BasicEnemy enemy)
 	{
