@@ -33,18 +33,7 @@ public class RingTests : LaunchTest
 	static MainChar Run(System.Action prefabs)
 	{
 		ToBlackPage();
-		var build = Host.sceneBuilder;
-		Host.sceneBuilder = scene =>
-		{
-			build(scene);
-			FakeCollider hero = Resources.Load<GameObject>("MainChar/burritoBison").GetComponent<FakeCollider>();
-			hero.radius = 80;
-			hero.attachedRigidbody = hero.transform;
-			prefabs();
-		};
-		Launch.Play();
-		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
-		return MainChar.instance;
+		return Play(prefabs);
 	}
 
 	[Theory]

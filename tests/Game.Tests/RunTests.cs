@@ -8,16 +8,7 @@ public class RunTests : LaunchTest
 	public void ARunLaunchesTheHeroWhoFliesStompsAGummyEarnsCashAndEndsIntoTheDebrief()
 	{
 		ToBlackPage();
-		var build = Host.sceneBuilder;
-		Host.sceneBuilder = scene =>
-		{
-			build(scene);
-			Prefab("MainChar/burritoBison", 80);
-			Prefab("enemies/01_base/basic1", 60).layer = 10;
-		};
-		Launch.Play();
-		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
-		MainChar hero = MainChar.instance;
+		MainChar hero = Play(() => Collider("enemies/01_base/basic1", 60).layer = 10);
 		Host.Step(5);
 		Assert.Equal(0, hero.generalSpeed);
 
@@ -120,13 +111,4 @@ public class RunTests : LaunchTest
 		return Mathf.Abs(frames - passes) < 1;
 	}
 
-	/// <summary>The prefab's collider, as the content would have it.</summary>
-	static GameObject Prefab(string path, float radius)
-	{
-		GameObject prefab = Resources.Load<GameObject>(path);
-		FakeCollider collider = prefab.GetComponent<FakeCollider>();
-		collider.radius = radius;
-		collider.attachedRigidbody = prefab.transform;
-		return prefab;
-	}
 }

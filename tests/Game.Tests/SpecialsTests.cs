@@ -14,17 +14,7 @@ public class SpecialsTests : LaunchTest
 	{
 		ToBlackPage();
 		SaveObject.Get<Progress>().chiliBomb = chiliBombs;
-		var build = Host.sceneBuilder;
-		Host.sceneBuilder = scene =>
-		{
-			build(scene);
-			prefabs?.Invoke();
-			FakeCollider collider = Resources.Load<GameObject>("MainChar/burritoBison").GetComponent<FakeCollider>();
-			collider.radius = 80;
-			collider.attachedRigidbody = collider.transform;
-		};
-		Launch.Play();
-		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
+		Play(prefabs);
 		Host.Step(5);
 		Tap();
 		Host.Step(10);

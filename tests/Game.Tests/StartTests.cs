@@ -60,6 +60,34 @@ public abstract class LaunchTest : EngineTest
 		Host.Tap(center);
 	}
 
+	/// <summary>The prefab's collider, as the content would have it (a placeholder's has no size).</summary>
+	protected static GameObject Collider(string path, float radius)
+	{
+		GameObject prefab = Resources.Load<GameObject>(path);
+		FakeCollider collider = prefab.GetComponent<FakeCollider>();
+		collider.radius = radius;
+		collider.attachedRigidbody = prefab.transform;
+		return prefab;
+	}
+
+	/// <summary>
+	/// The menu's play button: the run's scene as the host builds it, with the hero's collider and
+	/// the prefab content that the test gives; the hero, once there.
+	/// </summary>
+	protected static MainChar Play(Action prefabs = null)
+	{
+		var build = Host.sceneBuilder;
+		Host.sceneBuilder = scene =>
+		{
+			build(scene);
+			Collider("MainChar/burritoBison", 80);
+			prefabs?.Invoke();
+		};
+		Launch.Play();
+		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
+		return MainChar.instance;
+	}
+
 	protected static List<KeyValuePair<string, Dictionary<string, object>>> Events
 	{
 		get { return KongregateAPI.GetAPI().Analytics.events; }

@@ -29,19 +29,15 @@ public class StatesTests : LaunchTest, System.IDisposable
 	MainChar Run(params string[] missionCalls)
 	{
 		ToBlackPage();
-		var build = Host.sceneBuilder;
-		Host.sceneBuilder = scene =>
-		{
-			build(scene);
-			Prefab("MainChar/burritoBison", 80);
-			Prefab("enemies/01_base/basic1", 60).layer = 10;
-		};
 		foreach (string call in missionCalls.Concat(new[] { "touchAnySpecial", "specialFinished", "noMoreSpecial" }))
 		{
 			MissionMaster2.caller.Listen(call, () => heard.Add(call));
 		}
-		Launch.Play();
-		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
+		Play(() =>
+		{
+			Prefab("MainChar/burritoBison", 80);
+			Prefab("enemies/01_base/basic1", 60);
+		});
 		Host.Step(5);
 		Tap();
 		Host.Step(20);
@@ -62,13 +58,10 @@ public class StatesTests : LaunchTest, System.IDisposable
 		return made;
 	}
 
-	/// <summary>The prefab's collider, as the content would have it.</summary>
+	/// <summary>The prefab's collider, as the content would have it, on the enemies' layer.</summary>
 	static GameObject Prefab(string path, float radius)
 	{
-		GameObject prefab = Resources.Load<GameObject>(path);
-		FakeCollider collider = prefab.GetComponent<FakeCollider>();
-		collider.radius = radius;
-		collider.attachedRigidbody = prefab.transform;
+		GameObject prefab = Collider(path, radius);
 		prefab.layer = 10;
 		return prefab;
 	}
