@@ -43,12 +43,12 @@ public static class GameMaster {
 		// load, so menus are hidden first.
 		PuppetMaster.WaitToDo(() => {
 			UnityEngine.SceneManagement.SceneManager.LoadScene(sessionStats.currentLevel);
-		},4);
+		},4, null, GameState.None);
 
 		PuppetMaster.WaitToDo(() => {
 			AudioController.PlayMusic("fight", 1f, 0f, 0f);
 			AudioController.SetCategoryVolume("BGM", 1f);
-		}, 20);
+		}, 20, null, GameState.None);
 	}
 
 	static void ResetStats() {
@@ -74,7 +74,7 @@ public static class GameMaster {
 			// that window is still refused.
 			PuppetMaster.WaitToDo(() => {
 				paused = false;
-			}, 2);
+			}, 2, null, GameState.None);
 
 			Master.caller.Call("ResumeGame");
 			PuppetMaster.gameState = lastState;

@@ -20,7 +20,7 @@ public class koScreen : MonoBehaviour
 		koWhite = GetComponentInChildren<tk2dClippedSprite>();
 		// Start is deferred by 3 updates so the Cameraman exists before parenting. The object is
 		// then deactivated at once until Show.
-		PuppetMaster.WaitToDo(Start, 3);
+		PuppetMaster.WaitToDo(Start, 3, null, GameState.Play);
 
 		gameObject.SetActive(false);
 	}

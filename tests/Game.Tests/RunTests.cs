@@ -100,6 +100,39 @@ public class RunTests : LaunchTest
 		Host.Step(10);
 		Assert.Equal(GameState.Play, PuppetMaster.gameState);
 		Assert.True(GameHelper.instance.distance > distance);
+
+		// Later in the same run, a second pause holds him too.
+		Host.Step(80);
+		GameMaster.Pause();
+		distance = GameHelper.instance.distance;
+		y = hero.y;
+		Host.Step(30);
+		Assert.Equal(distance, GameHelper.instance.distance);
+		Assert.Equal(y, hero.y);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void RestartFromAPausedRunEndsItAndANewRunWaitsInTheRing()
+	{
+		ToBlackPage();
+		MainChar hero = Play();
+		Tap();
+		Host.Step(10);
+		GameMaster.Pause();
+		bool ended = false;
+		MissionMaster2.caller.Listen("runEndResetTrigger", () => ended = true);
+
+		GameMaster.Restart();
+		Assert.True(ended);
+		Assert.True(Host.StepUntil(() => MainChar.instance != null && MainChar.instance != hero, 60));
+		Host.Step(30);
+		Assert.Equal(GameState.Play, PuppetMaster.gameState);
+		Assert.Equal(0, MainChar.instance.generalSpeed);
+
+		GameMaster.EndSession();
+		Play();
+		Host.Step(30);
 		Assert.Empty(Host.errors);
 	}
 
