@@ -246,7 +246,7 @@ public class LastBoss : Base
 		
 		MainChar.instance.onLastBoss2 = false;
 
-		PuppetMaster.WaitToDo(() => UI.GetPage("bossHealth").Hide(), 10);
+		PuppetMaster.WaitToDo(() => UI.GetPage("bossHealth").Hide(), 10, null, GameState.None);
 
 		pup.SetUpdate(null, "displayUpdate");
 		
@@ -262,7 +262,7 @@ public class LastBoss : Base
 			MainChar.instance.generalSpeed = 100;
 			MainChar.instance.vY = 30;
 			MainChar.instance.PrepForLastBossHit();
-		});
+		}, 0, null, GameState.Play);
 	}
 
 	void UpdateMyPlaceFallBehind()

@@ -117,8 +117,10 @@ public class RingTests : LaunchTest
 		SaveObject.Get<Progress>().paparazziPepper = 1;
 		Assert.True(Host.StepUntil(() => BasicRingOpponent.inst != null, 10));
 		BasicRingOpponent opponent = BasicRingOpponent.inst;
-		// The session's fight music waits on the menus' state, which the run's scene left: it plays here.
-		AudioController.PlayMusic("fight");
+		// Thirty frames into the run the session's fight music plays.
+		Host.Step(20);
+		AudioObject music = AudioController.GetCurrentMusic();
+		Assert.Equal("fight", music?.name);
 		GameObject taco = Puppet.instantiate("MainCharEffects/Tacorazzi", hero.transform.position + new Vector3(-120, 0, 0));
 
 		Assert.True(Host.StepUntil(() => hero.isPaparazzi, 70));
@@ -132,6 +134,7 @@ public class RingTests : LaunchTest
 		Host.Step();
 		Assert.Equal(GameState.PlayAlternative, PuppetMaster.gameState);
 		Assert.True(Host.StepUntil(() => taco == null, 60));
+		Assert.True(music == null);
 		Assert.Equal(GameState.Play, PuppetMaster.gameState);
 		Assert.Equal(0, (int)SaveObject.Get<Progress>().paparazziPepper);
 		Assert.DoesNotContain(Object.FindObjectsOfType<Concentrique>(), r => r.pup.enabled);
@@ -191,11 +194,23 @@ public class RingTests : LaunchTest
 		boss.GetHurt(350);
 		Assert.True(boss.killed);
 		Assert.True(ko.gameObject.activeSelf);
+		Assert.Same(Cameraman.inst.transform, ko.transform.parent);
+		Assert.Equal(new Vector3(0, 0, 1011), ko.transform.localPosition);
 		Assert.InRange(boss.mc.currentFrame, 11u, 20u);
+		// The hero is sent on at 100.
+		Assert.True(Host.StepUntil(() => hero.generalSpeed == 100 && hero.vY == 30, 3));
 		Host.Step(20);
 		Assert.Equal(0f, bar.clipTopRight.x);
+		Assert.False(page.isShown);
 		Assert.False(hero.onLastBoss);
 		Assert.True(Host.StepUntil(() => ko == null, 60));
+
+		// The next run shows no boss bar.
+		GameMaster.EndSession();
+		Launch.Play();
+		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
+		Host.Step(10);
+		Assert.False(page.isShown);
 		Assert.Empty(Host.errors);
 	}
 }
