@@ -102,6 +102,11 @@ public class GameHelper : MonoBehaviour
 		GameMaster.sessionStats.currentLevelStats = currentLevel;
 		Puppet.instantiate("MainChar/" + GameMaster.sessionStats.currentChar, new Vector3(0, -570, 0)).GetComponent<MainChar>();
 		Puppet.instantiate("enemies/00_opponents/" + GameMaster.sessionStats.currentOpponent, new Vector3(400, -570, 0));
+		// The run's ground, where the hero stands: the plane its bursts bounce off (up its normal).
+		Transform ground = new GameObject("ground").transform;
+		ground.position = new Vector3(0, -570, 0);
+		UnityParticleExplosion.allColliders.Clear();
+		UnityParticleExplosion.allColliders.Add(ground);
 		monitor = new LevelEventMonitor();
 		monitor.start(currentLevel.events);
 		spawnerBasic = new NormalSpawner();

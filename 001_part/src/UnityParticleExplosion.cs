@@ -9,7 +9,7 @@ public class UnityParticleExplosion : UnityParticleController
 {
     /// <summary>
     /// Each plane is a transform whose up is the surface's normal; a pooled one is parked left of
-    /// x -1000. The run clears the list as it ends.
+    /// x -1000. A run begins with its ground alone in the list; a rift's end clears it.
     /// </summary>
     public static List<Transform> allColliders = new List<Transform>();
 }

@@ -95,7 +95,7 @@ public class TimeTravelTests : LaunchTest
 	}
 }
 
-public class ParticleBurstTests : EngineTest
+public class ParticleBurstTests : LaunchTest
 {
 	static T Part<T>(string name, Transform parent, float x, float y) where T : BaseParticle
 	{
@@ -150,5 +150,30 @@ public class ParticleBurstTests : EngineTest
 		Assert.True(feather.isOut && piece.isOut);
 		Assert.Empty(Host.errors);
 		UnityParticleExplosion.allColliders.Clear();
+	}
+
+	[Fact]
+	public void ABurstInARunBouncesItsPiecesOffTheRunsGround()
+	{
+		ToBlackPage();
+		MainChar hero = Play(() =>
+		{
+			GameObject prefab = Resources.Load<GameObject>("enemies/02_particles/cashWalkerPart");
+			prefab.AddComponent<Puppet>();
+			Part<PhysicalParticle>("coin", prefab.transform, 10, 10);
+			prefab.AddComponent<NormalParticleExplosion>().explosionStrengthMax = 20;
+		});
+		GameHelper.instance.spawnParticles(hero.transform, "enemies/02_particles/cashWalkerPart", 0, 30, 0, 4, false);
+		var coin = Object.FindObjectOfType<PhysicalParticle>();
+		float lowest = 0, bounce = 0;
+		for (int i = 0; i < 60; i++)
+		{
+			Host.Step();
+			lowest = Mathf.Min(lowest, coin.transform.position.y);
+			bounce = Mathf.Max(bounce, coin.transform.position.y < hero.floorY + 100 ? coin.vY : 0);
+		}
+		Assert.Equal(hero.floorY + coin.size, lowest, 1);
+		Assert.True(bounce > 5);
+		Assert.Empty(Host.errors);
 	}
 }
