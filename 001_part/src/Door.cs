@@ -70,6 +70,7 @@ public class Door : Base
 		{
 			hero.SlowDueToBreakDoor(forceToHave);
 			inside = true;
+			GameMaster.caller.Call("doorOpened");
 			return;
 		}
 		hero.SlamIntoDoor(false);
@@ -81,6 +82,7 @@ public class Door : Base
 
 	void exit(MainChar hero)
 	{
+		GameMaster.caller.Call("doorClosed");
 		if (hero.CanBreakDoor(forceToHave, true))
 		{
 			hero.SlowDueToBreakDoor(forceToHave, true);

@@ -176,4 +176,40 @@ public class ParticleBurstTests : LaunchTest
 		Assert.True(bounce > 5);
 		Assert.Empty(Host.errors);
 	}
+
+	[Fact]
+	public void ADoorBrokenLightsItsLampsWhileTheHeroIsInsideThenTheyGoOut()
+	{
+		ToBlackPage();
+		SaveObject.Get<Progress>().chiliBomb = 0;
+		MainChar hero = Play(() =>
+		{
+			GameObject door = Resources.Load<GameObject>("Doors/Door1");
+			door.AddComponent<Puppet>();
+			GameObject lamp = Resources.Load<GameObject>("Doors/lamp");
+			lamp.AddComponent<tk2dSprite>();
+			lamp.AddComponent<Puppet>();
+			lamp.AddComponent<LightFlicker>();
+			door.transform.Find("lamps").gameObject.AddComponent<SpawnLightFlickers>().toSpawn = lamp;
+		});
+		Tap();
+		Host.Step(2);
+		GameHelper.instance.distance = Level1.dLvl1 - 4000;
+		Assert.True(Host.StepUntil(() => Door.inst != null, 10));
+		Transform lamps = Door.inst.transform.Find("lamps");
+		int lit = 0;
+		Assert.True(Host.StepUntil(() =>
+		{
+			hero.generalSpeed = hero.inDoor2 ? hero.generalSpeed : 150;
+			hero.vY = 0;
+			lit = Mathf.Max(lit, lamps.GetComponentsInChildren<LightFlicker>().Length);
+			return LevelEventMonitor.numDoors == 1;
+		}, 600));
+		Assert.True(lit > 0);
+		Host.Step(20);
+		Assert.True(lamps.gameObject.activeInHierarchy);
+		Assert.Empty(lamps.GetComponentsInChildren<LightFlicker>());
+		Assert.Equal(0f, lamps.Find("overallLight").GetComponent<tk2dSprite>().color.a);
+		Assert.Empty(Host.errors);
+	}
 }
