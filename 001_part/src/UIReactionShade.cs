@@ -14,6 +14,9 @@ public class UIReactionShade : UIReaction {
 	}
 
 	protected override void OnCalled(bool instant, bool onlyFetchTweens = false){
+		if(onlyFetchTweens){
+			return;
+		}
 		if(shade == null){
 			shade = Puppet.instantiate(shadingPage.gameObject).GetComponent<UIPage>();
 		}

@@ -212,4 +212,30 @@ public class ParticleBurstTests : LaunchTest
 		Assert.Equal(0f, lamps.Find("overallLight").GetComponent<tk2dSprite>().color.a);
 		Assert.Empty(Host.errors);
 	}
+
+	[Fact]
+	public void APageWithAShadeLiftedHidesWithoutShowingTheShadeAgain()
+	{
+		ToBlackPage();
+		UIPage page = UI.GetPage("pop_newFloor", true);
+		var reaction = page.gameObject.AddComponent<UIReactionShade>();
+		reaction.trigger = ReactionTrigger.ShowHide;
+		reaction.shadingPage = Resources.Load<GameObject>("UI/shade").AddComponent<UIPage>();
+		// Its item is the page, as its Awake sets it (a placeholder holds a class model).
+		reaction.SetMyItem(page.gameObject);
+		page.Show();
+		Host.Step();
+		UIPage shade = Object.FindObjectsOfType<UIPage>().Single(p => p.isShown && p.name.StartsWith("shade"));
+		Vector3 shaded = shade.transform.position;
+		reaction.HideMe(false);
+		Host.Step();
+		Assert.False(shade.isShown);
+
+		page.transform.position += new Vector3(300, 0, 0);
+		page.Hide();
+		Host.Step();
+		Assert.False(shade.gameObject.activeSelf);
+		Assert.Equal(shaded, shade.transform.position);
+		Assert.Empty(Host.errors);
+	}
 }
