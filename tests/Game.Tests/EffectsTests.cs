@@ -95,7 +95,7 @@ public class TimeTravelTests : LaunchTest
 	}
 }
 
-public class ParticleBurstTests : EngineTest
+public class ParticleBurstTests : LaunchTest
 {
 	static T Part<T>(string name, Transform parent, float x, float y) where T : BaseParticle
 	{
@@ -150,5 +150,92 @@ public class ParticleBurstTests : EngineTest
 		Assert.True(feather.isOut && piece.isOut);
 		Assert.Empty(Host.errors);
 		UnityParticleExplosion.allColliders.Clear();
+	}
+
+	[Fact]
+	public void ABurstInARunBouncesItsPiecesOffTheRunsGround()
+	{
+		ToBlackPage();
+		MainChar hero = Play(() =>
+		{
+			GameObject prefab = Resources.Load<GameObject>("enemies/02_particles/cashWalkerPart");
+			prefab.AddComponent<Puppet>();
+			Part<PhysicalParticle>("coin", prefab.transform, 10, 10);
+			prefab.AddComponent<NormalParticleExplosion>().explosionStrengthMax = 20;
+		});
+		GameHelper.instance.spawnParticles(hero.transform, "enemies/02_particles/cashWalkerPart", 0, 30, 0, 4, false);
+		var coin = Object.FindObjectOfType<PhysicalParticle>();
+		float lowest = 0, bounce = 0;
+		for (int i = 0; i < 60; i++)
+		{
+			Host.Step();
+			lowest = Mathf.Min(lowest, coin.transform.position.y);
+			bounce = Mathf.Max(bounce, coin.transform.position.y < hero.floorY + 100 ? coin.vY : 0);
+		}
+		Assert.Equal(hero.floorY + coin.size, lowest, 1);
+		Assert.True(bounce > 5);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ADoorBrokenLightsItsLampsWhileTheHeroIsInsideThenTheyGoOut()
+	{
+		ToBlackPage();
+		SaveObject.Get<Progress>().chiliBomb = 0;
+		MainChar hero = Play(() =>
+		{
+			GameObject door = Resources.Load<GameObject>("Doors/Door1");
+			door.AddComponent<Puppet>();
+			GameObject lamp = Resources.Load<GameObject>("Doors/lamp");
+			lamp.AddComponent<tk2dSprite>();
+			lamp.AddComponent<Puppet>();
+			lamp.AddComponent<LightFlicker>();
+			door.transform.Find("lamps").gameObject.AddComponent<SpawnLightFlickers>().toSpawn = lamp;
+		});
+		Tap();
+		Host.Step(2);
+		GameHelper.instance.distance = Level1.dLvl1 - 4000;
+		Assert.True(Host.StepUntil(() => Door.inst != null, 10));
+		Transform lamps = Door.inst.transform.Find("lamps");
+		int lit = 0;
+		Assert.True(Host.StepUntil(() =>
+		{
+			hero.generalSpeed = hero.inDoor2 ? hero.generalSpeed : 150;
+			hero.vY = 0;
+			lit = Mathf.Max(lit, lamps.GetComponentsInChildren<LightFlicker>().Length);
+			return LevelEventMonitor.numDoors == 1;
+		}, 600));
+		Assert.True(lit > 0);
+		Host.Step(20);
+		Assert.True(lamps.gameObject.activeInHierarchy);
+		Assert.Empty(lamps.GetComponentsInChildren<LightFlicker>());
+		Assert.Equal(0f, lamps.Find("overallLight").GetComponent<tk2dSprite>().color.a);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void APageWithAShadeLiftedHidesWithoutShowingTheShadeAgain()
+	{
+		ToBlackPage();
+		UIPage page = UI.GetPage("pop_newFloor", true);
+		var reaction = page.gameObject.AddComponent<UIReactionShade>();
+		reaction.trigger = ReactionTrigger.ShowHide;
+		reaction.shadingPage = Resources.Load<GameObject>("UI/shade").AddComponent<UIPage>();
+		// Its item is the page, as its Awake sets it (a placeholder holds a class model).
+		reaction.SetMyItem(page.gameObject);
+		page.Show();
+		Host.Step();
+		UIPage shade = Object.FindObjectsOfType<UIPage>().Single(p => p.isShown && p.name.StartsWith("shade"));
+		Vector3 shaded = shade.transform.position;
+		reaction.HideMe(false);
+		Host.Step();
+		Assert.False(shade.isShown);
+
+		page.transform.position += new Vector3(300, 0, 0);
+		page.Hide();
+		Host.Step();
+		Assert.False(shade.gameObject.activeSelf);
+		Assert.Equal(shaded, shade.transform.position);
+		Assert.Empty(Host.errors);
 	}
 }
