@@ -64,6 +64,8 @@ public class Debrief : MonoBehaviour
 		{
 			ShowButtonsInTheFuture();
 		}
+		// The pinata carried through the run, if any, flies to the screen and asks to be opened.
+		GameMaster.caller.Echo("usePinata");
 	}
 
 	/// <summary>

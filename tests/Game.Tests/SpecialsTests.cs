@@ -26,14 +26,14 @@ public class SpecialsTests : LaunchTest
 	/// special and a priority over the normal state's) and the hero touches it as he comes down;
 	/// the state it gives is returned, the missions told.
 	/// </summary>
-	static S Touch<S, E>(string path, SpecialEnemyType effect) where S : MainCharState where E : BasicEnemy
+	static S Touch<S, E>(string path, SpecialEnemyType effect, int priority = 1) where S : MainCharState where E : BasicEnemy
 	{
 		MainChar hero = MainChar.instance;
 		E prefab = Prefab<E>(path, typeof(FakeCollider));
 		prefab.gameObject.layer = 10;
 		prefab.GetComponent<FakeCollider>().radius = 60;
 		prefab.specialEffect = effect;
-		prefab.priority = 1;
+		prefab.priority = priority;
 		List<string> heard = missions = new List<string>();
 		foreach (string call in new[] { "touchAnySpecial", "inSpecialBegin", "noMoreSpecial" })
 		{
@@ -328,6 +328,33 @@ public class SpecialsTests : LaunchTest
 
 		hero.generalSpeed = 5;
 		Assert.True(Host.StepUntil(() => hero.debriefing, 60 * 20));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheAdGummyTouchedInAStrongerSpecialLeavesAPinataWithTheHero_AtTheRunsEndItAsksToBeOpenedAndTheAdGivesIt()
+	{
+		MainChar hero = Run();
+		Prefab<Pinata>("MainCharEffects/PinataLikeCashbag", typeof(Puppet));
+		Touch<MainCharStatePogo, EnemyPogo>("enemies/Pogo", SpecialEnemyType.pogo, 5);
+		// The ad gummy, met in the pogo: the pinata comes along instead.
+		EnemyPinata gummy = Prefab<EnemyPinata>("enemies/AdGummy", typeof(FakeCollider));
+		gummy.gameObject.layer = 10;
+		gummy.GetComponent<FakeCollider>().radius = 60;
+		Assert.True(Host.StepUntil(() => hero.vY < 0 && hero.y > 100, 300));
+		Puppet.instantiate("enemies/AdGummy", hero.transform.position);
+		Assert.True(Host.StepUntil(() => Object.FindObjectOfType<Pinata>() != null, 5));
+		Pinata pinata = Object.FindObjectOfType<Pinata>();
+		Assert.IsType<MainCharStatePogo>(hero.currentState);
+		Host.Step(60);
+		Assert.True(Vector2.Distance(pinata.transform.position, hero.transform.position) < 300);
+
+		hero.generalSpeed = 5;
+		Assert.True(Host.StepUntil(() => Launch.PagesShown().Contains("pop_pinataAsk"), 60 * 30));
+		Assert.Equal(5, pinata.gameObject.layer);
+		// The ask's rewarded ad, played through, gives the pinata to open.
+		FPI.inst.afterAdCallback();
+		Assert.Equal(1, (int)SaveObject.Get<KongStats>().nP);
 		Assert.Empty(Host.errors);
 	}
 }
