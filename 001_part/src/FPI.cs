@@ -78,6 +78,14 @@ public class FPI : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The continue of the cookinator's score table (tapToContinueBaybee): its debrief ends.
+	/// </summary>
+	public void EndBaybeeDebrief(UIItem button)
+	{
+		GameMaster.caller.Call("EndBaybeeDebrief");
+	}
+
+	/// <summary>
 	/// A collected mission's reward card, one of total, opens where its strip shows it: a pinata
 	/// card that the lottery draws (super for the top tiers), opening by itself and then gone. The
 	/// last one opened ends the collection.

@@ -302,6 +302,15 @@ public class StatesTests : LaunchTest, System.IDisposable
 		// Its debrief counts the logs caught.
 		Assert.True(Host.StepUntil(() => UI.Get<TMPro.TextMeshPro>("youPlaceScore").text == "SCORE: 1", 60 * 5));
 		Assert.Contains("sc_BaybeeDebrief", Launch.PagesShown());
+		// Its continue ends it: the hero, back on the game's layer, is thrown up and followed again.
+		Assert.True(Host.StepUntil(() => UI.Get("tapToContinueBaybee").gameObject.activeSelf, 60 * 5));
+		Assert.Equal(5, hero.gameObject.layer);
+		Vector3 camera = Cameraman.inst.transform.position;
+		FPI.inst.EndBaybeeDebrief(null);
+		Host.Step();
+		Assert.Equal(0, hero.gameObject.layer);
+		Assert.True(hero.vY >= 10);
+		Assert.NotEqual(camera, Cameraman.inst.transform.position);
 		Assert.Empty(Host.errors);
 	}
 
