@@ -92,14 +92,26 @@ public class FPI : MonoBehaviour
 	/// </summary>
 	public void OpenCard(Vector3 position, int index, int total)
 	{
+		// The card reads isMissionReward as it wakes, to go when the reward is received: the prefab
+		// carries it while the card is made.
+		PinataCard prefab = Resources.Load<GameObject>("ui/pinataCard").GetComponent<PinataCard>();
+		prefab.isMissionReward = true;
 		PinataCard card = Puppet.instantiate("ui/pinataCard", position + new Vector3(0, 0, -100)).GetComponent<PinataCard>();
-		card.isMissionReward = true;
+		prefab.isMissionReward = false;
 		Loto.Draw(card);
 		card.BeginOverride();
 		if (index == total)
 		{
 			PuppetMaster.WaitToDo(() => Master.caller.Call("missionFinished0"), 40);
 		}
+	}
+
+	/// <summary>
+	/// The continue of a mission's reward (missionContinue): its cards go.
+	/// </summary>
+	public void RewardReceived(UIItem button)
+	{
+		Master.caller.Call("rewardReceived");
 	}
 
 	/// <summary>

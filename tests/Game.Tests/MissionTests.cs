@@ -206,6 +206,10 @@ public class DebriefTests : LaunchTest
 		card.cashCore.transform.Find("discountSpr").gameObject.AddComponent<AlignMe>();
 		card.candyShardsCore.transform.Find("discountSpr").gameObject.AddComponent<AlignMe>();
 
+		// The reward's continue shows once its cards are open.
+		GameObject more = UI.Get("missionContinue").gameObject;
+		more.SetActive(false);
+
 		FPI.inst.DecideNextDebriefScreen();
 		Assert.Contains("debriefMissions", Launch.PagesShown());
 		Assert.Equal("2/5", strips[0].transform.Find("content/progress").GetComponent<TextMeshPro>().text);
@@ -214,11 +218,19 @@ public class DebriefTests : LaunchTest
 
 		TextMeshPro tier = strips[2].transform.Find("content/tier").GetComponent<TextMeshPro>();
 		var tiers = new List<string> { tier.text };
-		Assert.True(Host.StepUntil(() =>
+		Func<Func<bool>, Func<bool>> noting = until => () =>
 		{
 			if (tiers.Last() != tier.text) tiers.Add(tier.text);
-			return Launch.PagesShown().Contains("debriefEnd");
-		}, 1200));
+			return until();
+		};
+		// Once the cards are open, the reward's continue takes them away.
+		Assert.True(Host.StepUntil(noting(() => more.activeSelf), 600));
+		Host.Step(10);
+		Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<PinataCard>());
+		FPI.inst.RewardReceived(null);
+		Host.Step();
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<PinataCard>());
+		Assert.True(Host.StepUntil(noting(() => Launch.PagesShown().Contains("debriefEnd")), 1200));
 		Assert.Equal(new[] { "3", "2", "1", "0" }, tiers.Take(4));
 		Assert.Equal(Mission2State.finished, MissionMaster2.Get("initialMission3").state);
 		// Each of the three cards drew cash or 25 candy shards, beside the mission's 3 candies.
