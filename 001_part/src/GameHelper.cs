@@ -100,6 +100,15 @@ public class GameHelper : MonoBehaviour
 
 		currentLevel = new Level1();
 		GameMaster.sessionStats.currentLevelStats = currentLevel;
+		// The opponent chosen in the save, with the health it kept: a KO'd one comes back at full health.
+		if (progress.curOpponent < GameMaster.sessionStats.opponents.Length)
+		{
+			GameMaster.sessionStats.currentOpponent = GameMaster.sessionStats.opponents[progress.curOpponent];
+		}
+		if (progress.curOpponentHealth <= 0f)
+		{
+			progress.curOpponentHealth = CharacterStats.opponentHealth;
+		}
 		Puppet.instantiate("MainChar/" + GameMaster.sessionStats.currentChar, new Vector3(0, -570, 0)).GetComponent<MainChar>();
 		Puppet.instantiate("enemies/00_opponents/" + GameMaster.sessionStats.currentOpponent, new Vector3(400, -570, 0));
 		monitor = new LevelEventMonitor();
@@ -167,9 +176,16 @@ public class GameHelper : MonoBehaviour
 		spawnParticles(from, path, 0f, 0f, 0f, 0f, false);
 	}
 
-	/// <summary>The ring opponent takes damage from the launch.</summary>
+	/// <summary>The ring opponent takes damage from the launch, down from the health the save keeps: KO at 0.</summary>
 	public void hurtOpponent(float damage)
 	{
+		Progress progress = SaveObject.Get<Progress>();
+		progress.curOpponentHealth = Mathf.Max(0f, progress.curOpponentHealth - damage);
+		if (progress.curOpponentHealth <= 0f)
+		{
+			BasicRingOpponent.inst.isKO = true;
+			MissionMaster2.Increment("opponentsDefeated", 1);
+		}
 		GameMaster.caller.Call<float>("hurtOpponent", damage);
 	}
 

@@ -211,11 +211,16 @@ public partial class MainChar
         vY = 0f;
         y = floorY;
         playAnim("rope", true);
+        // He holds still on the ropes: the state's forces wait for the launch.
+        pup.SetUpdate(null, "currentUpdate");
         GameMaster.canControl = true;
         MainCharState.canControl = true;
         // The chili bomb owned waits beside the hero in the ring, to save him once in the run.
         if (SaveObject.Get<Progress>().chiliBomb > 0)
             Puppet.instantiate("MainCharEffects/ChiliBomb", transform.position);
+        // So does the tacorazzi with a pepper owned, once the opponent's start has cleared its ready.
+        if (SaveObject.Get<Progress>().paparazziPepper > 0)
+            pup.WaitToDo(() => Puppet.instantiate("MainCharEffects/Tacorazzi", transform.position), 1);
         GameMaster.caller.Call("BeginGame");
     }
 

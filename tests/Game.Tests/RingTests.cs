@@ -113,13 +113,15 @@ public class RingTests : LaunchTest
 			pup.activeState = GameState.Multi;
 			pup.activeStates = new[] { GameState.Play, GameState.PlayAlternative };
 			taco.AddComponent<Tacorazzi>();
+			SaveObject.Get<Progress>().paparazziPepper = 1;
 		});
-		SaveObject.Get<Progress>().paparazziPepper = 1;
 		Assert.True(Host.StepUntil(() => BasicRingOpponent.inst != null, 10));
 		BasicRingOpponent opponent = BasicRingOpponent.inst;
 		// The session's fight music waits on the menus' state, which the run's scene left: it plays here.
 		AudioController.PlayMusic("fight");
-		GameObject taco = Puppet.instantiate("MainCharEffects/Tacorazzi", hero.transform.position + new Vector3(-120, 0, 0));
+		// The pepper owned brings the tacorazzi into the ring.
+		Assert.True(Host.StepUntil(() => Object.FindObjectOfType<Tacorazzi>() != null, 5));
+		GameObject taco = Object.FindObjectOfType<Tacorazzi>().gameObject;
 
 		Assert.True(Host.StepUntil(() => hero.isPaparazzi, 70));
 		Host.Step(120);
@@ -196,6 +198,85 @@ public class RingTests : LaunchTest
 		Assert.Equal(0f, bar.clipTopRight.x);
 		Assert.False(hero.onLastBoss);
 		Assert.True(Host.StepUntil(() => ko == null, 60));
+		Assert.Empty(Host.errors);
+	}
+
+	/// <summary>The opponent of the first theory, in each run's scene.</summary>
+	static void Bunny()
+	{
+		OpponentPrefab<BunnyOpponent>("Bunny", 60, (5, "normal"), (25, "defend"), (45, "open"));
+	}
+
+	[Fact]
+	public void LaunchesAgainstTheSameOpponentTakeTheHealthItKeepsDownAndTheLastKnocksItOut()
+	{
+		MainChar hero = Run(Bunny);
+		Progress progress = SaveObject.Get<Progress>();
+		Assert.Equal(CharacterStats.opponentHealth, progress.curOpponentHealth);
+		// Earlier runs left it with two and a half normal hits.
+		float hit = hero.bodybuilding;
+		progress.curOpponentHealth = 2.5f * hit;
+		for (int run = 1; run <= 3; run++)
+		{
+			if (run > 1)
+			{
+				GameMaster.EndSession();
+				Launch.Play();
+				Assert.True(Host.StepUntil(() => MainChar.instance != null && MainChar.instance != hero, 60));
+				hero = MainChar.instance;
+				// The ended session's KO screen start wait (koScreen.cs:23, issue 18) fails on the next play.
+				Assert.All(Host.errors, e => Assert.StartsWith("NullReferenceException", e));
+				Host.errors.Clear();
+			}
+			Assert.True(Host.StepUntil(() => BasicRingOpponent.inst != null && BasicRingOpponent.inst.curStance == "normal", 150));
+			BasicRingOpponent opponent = BasicRingOpponent.inst;
+			Tap();
+			Assert.True(Host.StepUntil(() => hero.touchedOpponent, 10));
+			Assert.Equal(Mathf.Max(0f, 2.5f - run) * hit, progress.curOpponentHealth, 3);
+			Assert.Equal(run == 3, opponent.isKO);
+			// A KO'd opponent takes the hit at 30 fps, a normal one's passes at once.
+			Assert.Equal(run == 3 ? 30u : 300u, opponent.clip.clip.settings.targetFPS);
+		}
+		Assert.Equal(1f, MissionMaster2.Get("achiev_07_title").progress);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void OnTheRopesTheHeroHoldsStillUntilTheTap()
+	{
+		MainChar hero = Run(Bunny);
+		Host.Step(2);
+		Vector3 at = hero.transform.position;
+		for (int i = 0; i < 300; i++)
+		{
+			Host.Step();
+			Assert.Equal("rope", hero.currentAnim);
+			Assert.Equal(at, hero.transform.position);
+			Assert.False(hero.fallStomping);
+		}
+		Assert.True(Host.StepUntil(() => BasicRingOpponent.inst.curStance == "normal", 150));
+		Tap();
+		Assert.True(Host.StepUntil(() => hero.touchedOpponent, 10));
+		Host.Step();
+		Assert.True(hero.y > at.y && hero.generalSpeed > 0);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheOpponentChosenInTheSaveIsTheOneInTheRing()
+	{
+		ToBlackPage();
+		// The session's opponents by number, as its object holds them.
+		GameMaster.sessionStats.opponents = new[] { "RubberBandit", "IceCreamWizard", "Bunny" };
+		SaveObject.Get<Progress>().curOpponent = 1;
+		Play(() =>
+		{
+			OpponentPrefab<IceCreamWizardOpponent>("IceCreamWizard", 50, (5, "normal"));
+			OpponentPrefab<BunnyOpponent>("Bunny", 60, (5, "normal"));
+		});
+		Assert.True(Host.StepUntil(() => BasicRingOpponent.inst != null, 10));
+		Assert.IsType<IceCreamWizardOpponent>(BasicRingOpponent.inst);
+		Assert.Equal("IceCreamWizard", GameMaster.sessionStats.currentOpponent);
 		Assert.Empty(Host.errors);
 	}
 }
