@@ -73,9 +73,13 @@ public partial class MainChar : BasicSimpleEntity
 			this.ResumeSpeedUpdate();
 			return;
 		}
-		SaveObject.Get<Progress>().chiliBomb--;
+		// The last boss's KO sends the hero on without a bomb.
+		if (!this.onLastBoss2)
+		{
+			SaveObject.Get<Progress>().chiliBomb--;
+		}
 		this.rekindle(false);
-		if (this.finished2)
+		if (this.finished)
 		{
 			this.generalSpeed = 80f;
 			// After finishing, the rebound point is set 40 units left of the camera's right edge.
@@ -98,7 +102,7 @@ public partial class MainChar : BasicSimpleEntity
 		{
 			this.vY = CharacterStats.chiliBoomVertical * 0.5f;
 		}
-		if (this.finished2)
+		if (this.finished)
 		{
 			this.vY = 30f;
 		}
@@ -110,7 +114,7 @@ public partial class MainChar : BasicSimpleEntity
 			CakePartManager.currentManager.touchChar = false;
 			CakePartManager.currentManager.VerifyDistanceSections(this.transform.position, CharacterStats.chiliBoomExplosRadius, 1f);
 		}
-		if (this.finished2)
+		if (this.finished)
 		{
 			this.currentState = new MainCharStateEnding();
 		}
@@ -889,9 +893,14 @@ public partial class MainChar : BasicSimpleEntity
 		{
 			this.generalSpeed = Mathf.Max(FieldStats.speedNeededToGothroughLastDoor, this.generalSpeed);
 		}, "vX Steady", 1, UpdatePhase.Update, 0);
+		this.finished = true;
+		this.currentState = new MainCharStateEnding();
 	}
 
 	public bool savedByChili;
+
+	/// <summary>Through the last door at the story's end: the ending is under way.</summary>
+	public bool finished;
 
 	public bool finished2;
 }

@@ -18,6 +18,8 @@ public abstract class EngineTest : IDisposable
 		UnityEngine.Random.InitState(12345);
 		Fresh(typeof(Caller));
 		Fresh(typeof(NotificationStar));
+		// The game's messages, which a session's end empties, hold no listener of an earlier test's run.
+		PuppetMaster.gameCaller.Destroy();
 	}
 
 	/// <summary>Collections emptied, other fields at their type's default (which each of these starts with).</summary>

@@ -279,4 +279,81 @@ public class RingTests : LaunchTest
 		Assert.Equal("IceCreamWizard", GameMaster.sessionStats.currentOpponent);
 		Assert.Empty(Host.errors);
 	}
+
+	[Fact]
+	public void ThroughTheLastDoorAtTheStorysEndComeTheEndingTheLastBossItsKOTheCutSceneAndTheDebrief()
+	{
+		ToBlackPage();
+		// The debrief's page holds the menus' game state, as its prefab has it.
+		var state = UI.GetPage("debrief", true).gameObject.AddComponent<UIReactionGameState>();
+		state.trigger = ReactionTrigger.ShowHide;
+		state.state = GameState.Generic;
+		// Earlier runs met the mech at the last door and hit the boss.
+		Progress progress = SaveObject.Get<Progress>();
+		progress.chiliBomb = 0;
+		progress.reachedLastDoor = true;
+		progress.lastBossHealth = 100;
+		MainChar hero = Play(() =>
+		{
+			if (koScreen.inst)
+			{
+				koScreen.inst.colors = new Color[4];
+			}
+			GameObject prefab = Resources.Load<GameObject>("enemies/00_opponents/lastBoss");
+			prefab.AddComponent<Puppet>();
+			GAFMovieClip clip = prefab.transform.Find("mc").GetComponent<GAFMovieClip>();
+			clip.frameCount = 20;
+			Sequence(clip, "kickback", 1, 10);
+			Sequence(clip, "hit", 11, 20);
+			clip.gameObject.AddComponent<MovieClip>();
+			prefab.AddComponent<LastBoss>().charPosTransform = prefab.transform.Find("charPos");
+			// The pedestal at the end of the slide: the bag's clip and its burst.
+			Transform pedestal = Resources.Load<GameObject>("Backgrounds/Environment6Pedestal").transform;
+			GAFMovieClip bag = pedestal.Find("bag").gameObject.AddComponent<GAFMovieClip>();
+			bag.frameCount = 20;
+			Sequence(bag, "sliding", 1, 10);
+			Sequence(bag, "stopSliding", 11, 20);
+			bag.gameObject.AddComponent<MovieClip>();
+			pedestal.Find("burst").gameObject.AddComponent<ParticleSystem>();
+		});
+		koScreen ko = koScreen.inst;
+		Tap();
+		Host.Step(2);
+		// Four doors behind him, as a run leaves the level there: the last door ahead, the step
+		// that its break ends (the level moves to its next step as a door breaks).
+		GameHelper.instance.currentLevel.events.RemoveAll(e => e.time < Level1.dLvl5);
+		GameHelper.instance.currentStep = 4;
+		LevelEventMonitor.numDoors = 4;
+		GameMaster.caller.Listen("midDoor", () =>
+		{
+			if (GameHelper.instance.currentStep == 4)
+			{
+				GameHelper.instance.monitor.changeStep();
+			}
+		});
+		GameHelper.instance.distance = Level1.dLvl5 - 4000;
+		Assert.True(Host.StepUntil(() => Door.inst != null, 10));
+		Assert.True(Host.StepUntil(() =>
+		{
+			if (LevelEventMonitor.numDoors == 5)
+			{
+				return true;
+			}
+			hero.generalSpeed = 400;
+			hero.vY = 0;
+			return false;
+		}, 300));
+		Assert.True(GameHelper.instance.isEnding && hero.finished);
+		Assert.IsType<MainCharStateEnding>(hero.currentState);
+
+		Assert.True(Host.StepUntil(() => LastBoss.instance != null && LastBoss.instance.killed, 300));
+		Assert.True(ko.gameObject.activeSelf);
+		Assert.True(Host.StepUntil(() => hero.debriefing, 60 * 20));
+		Assert.True(progress.reachedBag);
+		Assert.Contains(SpecialEvent.FinishedGame, GameMaster.playerStats.specialEvents);
+		Assert.Equal(1f, MissionMaster2.Get("achiev_08_title").progress);
+		Assert.True(Host.StepUntil(() => Launch.PagesShown().Contains("debrief"), 10));
+		Assert.Equal(0, (int)progress.chiliBomb);
+		Assert.Empty(Host.errors);
+	}
 }
