@@ -162,6 +162,12 @@ public class Debrief : MonoBehaviour
 		{
 			floorsToPop--;
 			UI.GetPage("pop_newFloor", true).Show();
+			// The pop showed the floor left and the one reached: the save is on the new floor,
+			// its overclocks back within their caps.
+			SaveObject.Get<Progress>().rift++;
+			Master.caller.Call("ResetOnNewRift");
+			Master.caller.Call("ResetOnNewRift2");
+			SaveObject.Save();
 		}
 	}
 }

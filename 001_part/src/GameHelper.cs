@@ -113,6 +113,12 @@ public class GameHelper : MonoBehaviour
 		Puppet.instantiate("enemies/00_opponents/" + GameMaster.sessionStats.currentOpponent, new Vector3(400, -570, 0));
 		monitor = new LevelEventMonitor();
 		monitor.start(currentLevel.events);
+		// A run on a rift's floor: the rift's level, the hero in the rift from the start.
+		if (riftLevel > 0)
+		{
+			monitor.ChangeRift(riftLevel);
+			MainChar.instance.SwitchRift();
+		}
 		spawnerBasic = new NormalSpawner();
 
 		GameMaster.allPlaysPuppet.SetUpdate(updateTime, "updateTime");

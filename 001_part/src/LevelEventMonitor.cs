@@ -102,6 +102,9 @@ public class LevelEventMonitor
     void update()
     {
         checkEvents(GameHelper.instance.distance);
+        // A rift's floor places its infinite doors.
+        if (helper.riftLevel > 0)
+            checkEventInfinite(GameHelper.instance.distance);
     }
 
     /// <summary>

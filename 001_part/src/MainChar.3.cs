@@ -24,8 +24,9 @@ public partial class MainChar : BasicSimpleEntity
         }
 
         // Cancelling first keeps a single "time" tween, so an earlier one cannot end the round
-        // too.
+        // too, nor a slow motion's pending fade back replace this one.
         GameMaster.allPlaysPuppet.CancelTween("time");
+        GameMaster.allPlaysPuppet.CancelWaitToDo("time");
 
         GameMaster.allPlaysPuppet.Tween("time", clock.DOTimeScale(1f, 2f).OnComplete(delegate
         {

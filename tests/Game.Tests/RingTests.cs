@@ -357,3 +357,51 @@ public class RingTests : LaunchTest
 		Assert.Empty(Host.errors);
 	}
 }
+
+/// <summary>A run on a rift's floor, as a save past the story leaves it.</summary>
+public class RiftTests : LaunchTest
+{
+	[Fact]
+	public void ARiftRunBreaksThroughItsDoorToTheNextFloorThatTheSaveKeepsAndTheDebriefPops()
+	{
+		ToBlackPage();
+		var state = UI.GetPage("debrief", true).gameObject.AddComponent<UIReactionGameState>();
+		state.trigger = ReactionTrigger.ShowHide;
+		state.state = GameState.Generic;
+		Progress progress = SaveObject.Get<Progress>();
+		progress.rift = 1;
+		progress.chiliBomb = 0;
+		MainChar hero = Play(() => Resources.Load<GameObject>("MainChar/burritoBison").transform.Find("shadow").GetComponent<Shadow>());
+		Assert.Equal(1, GameHelper.instance.riftLevel);
+		Tap();
+		Host.Step(2);
+		// The story's first door is not on a rift's floor: its first infinite door is.
+		GameHelper.instance.distance = Level1.dLvl1 - 4000;
+		Host.Step(5);
+		Assert.Null(Door.inst);
+		GameHelper.instance.distance = 200000 - 1000;
+		Assert.True(Host.StepUntil(() => Door.inst != null, 30));
+		Door door = Door.inst;
+		Assert.Equal(FieldStats.doorStrength, door.forceToHave);
+		Assert.Equal(210f, door.forceToHave);
+		Assert.True(Host.StepUntil(() =>
+		{
+			if (LevelEventMonitor.numDoors == 1)
+			{
+				return true;
+			}
+			hero.generalSpeed = 400;
+			hero.vY = 0;
+			return false;
+		}, 300));
+		Assert.True(hero.inRift);
+
+		Assert.True(Host.StepUntil(() => Launch.PagesShown().Contains("debriefButtons"), 600));
+		Assert.Contains(SpecialEvent.NewRiftFloor, GameMaster.playerStats.specialEvents);
+		Assert.Equal(1, (int)progress.rift);
+		FPI.inst.DecideNextDebriefScreen();
+		Assert.Contains("pop_newFloor", Launch.PagesShown());
+		Assert.Equal(2, (int)progress.rift);
+		Assert.Empty(Host.errors);
+	}
+}
