@@ -113,15 +113,17 @@ public class RingTests : LaunchTest
 			pup.activeState = GameState.Multi;
 			pup.activeStates = new[] { GameState.Play, GameState.PlayAlternative };
 			taco.AddComponent<Tacorazzi>();
+			SaveObject.Get<Progress>().paparazziPepper = 1;
 		});
-		SaveObject.Get<Progress>().paparazziPepper = 1;
 		Assert.True(Host.StepUntil(() => BasicRingOpponent.inst != null, 10));
 		BasicRingOpponent opponent = BasicRingOpponent.inst;
+		// The pepper owned brings the tacorazzi into the ring.
+		Assert.True(Host.StepUntil(() => Object.FindObjectOfType<Tacorazzi>() != null, 5));
+		GameObject taco = Object.FindObjectOfType<Tacorazzi>().gameObject;
 		// Thirty frames into the run the session's fight music plays.
 		Host.Step(20);
 		AudioObject music = AudioController.GetCurrentMusic();
 		Assert.Equal("fight", music?.name);
-		GameObject taco = Puppet.instantiate("MainCharEffects/Tacorazzi", hero.transform.position + new Vector3(-120, 0, 0));
 
 		Assert.True(Host.StepUntil(() => hero.isPaparazzi, 70));
 		Host.Step(120);
@@ -211,6 +213,207 @@ public class RingTests : LaunchTest
 		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
 		Host.Step(10);
 		Assert.False(page.isShown);
+		Assert.Empty(Host.errors);
+	}
+
+	/// <summary>The opponent of the first theory, in each run's scene.</summary>
+	static void Bunny()
+	{
+		OpponentPrefab<BunnyOpponent>("Bunny", 60, (5, "normal"), (25, "defend"), (45, "open"));
+	}
+
+	[Fact]
+	public void LaunchesAgainstTheSameOpponentTakeTheHealthItKeepsDownAndTheLastKnocksItOut()
+	{
+		MainChar hero = Run(Bunny);
+		Progress progress = SaveObject.Get<Progress>();
+		Assert.Equal(CharacterStats.opponentHealth, progress.curOpponentHealth);
+		// Earlier runs left it with two and a half normal hits.
+		float hit = hero.bodybuilding;
+		progress.curOpponentHealth = 2.5f * hit;
+		for (int run = 1; run <= 3; run++)
+		{
+			if (run > 1)
+			{
+				GameMaster.EndSession();
+				Launch.Play();
+				Assert.True(Host.StepUntil(() => MainChar.instance != null && MainChar.instance != hero, 60));
+				hero = MainChar.instance;
+			}
+			Assert.True(Host.StepUntil(() => BasicRingOpponent.inst != null && BasicRingOpponent.inst.curStance == "normal", 150));
+			BasicRingOpponent opponent = BasicRingOpponent.inst;
+			Tap();
+			Assert.True(Host.StepUntil(() => hero.touchedOpponent, 10));
+			Assert.Equal(Mathf.Max(0f, 2.5f - run) * hit, progress.curOpponentHealth, 3);
+			Assert.Equal(run == 3, opponent.isKO);
+			// A KO'd opponent takes the hit at 30 fps, a normal one's passes at once.
+			Assert.Equal(run == 3 ? 30u : 300u, opponent.clip.clip.settings.targetFPS);
+		}
+		Assert.Equal(1f, MissionMaster2.Get("achiev_07_title").progress);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void OnTheRopesTheHeroHoldsStillUntilTheTap()
+	{
+		MainChar hero = Run(Bunny);
+		Host.Step(2);
+		Vector3 at = hero.transform.position;
+		for (int i = 0; i < 300; i++)
+		{
+			Host.Step();
+			Assert.Equal("rope", hero.currentAnim);
+			Assert.Equal(at, hero.transform.position);
+			Assert.False(hero.fallStomping);
+		}
+		Assert.True(Host.StepUntil(() => BasicRingOpponent.inst.curStance == "normal", 150));
+		Tap();
+		Assert.True(Host.StepUntil(() => hero.touchedOpponent, 10));
+		Host.Step();
+		Assert.True(hero.y > at.y && hero.generalSpeed > 0);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheOpponentChosenInTheSaveIsTheOneInTheRing()
+	{
+		ToBlackPage();
+		// The session's opponents by number, as its object holds them.
+		GameMaster.sessionStats.opponents = new[] { "RubberBandit", "IceCreamWizard", "Bunny" };
+		SaveObject.Get<Progress>().curOpponent = 1;
+		Play(() =>
+		{
+			OpponentPrefab<IceCreamWizardOpponent>("IceCreamWizard", 50, (5, "normal"));
+			OpponentPrefab<BunnyOpponent>("Bunny", 60, (5, "normal"));
+		});
+		Assert.True(Host.StepUntil(() => BasicRingOpponent.inst != null, 10));
+		Assert.IsType<IceCreamWizardOpponent>(BasicRingOpponent.inst);
+		Assert.Equal("IceCreamWizard", GameMaster.sessionStats.currentOpponent);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ThroughTheLastDoorAtTheStorysEndComeTheEndingTheLastBossItsKOTheCutSceneAndTheDebrief()
+	{
+		ToBlackPage();
+		// The debrief's page holds the menus' game state, as its prefab has it.
+		var state = UI.GetPage("debrief", true).gameObject.AddComponent<UIReactionGameState>();
+		state.trigger = ReactionTrigger.ShowHide;
+		state.state = GameState.Generic;
+		// Earlier runs met the mech at the last door and hit the boss.
+		Progress progress = SaveObject.Get<Progress>();
+		progress.chiliBomb = 0;
+		progress.reachedLastDoor = true;
+		progress.lastBossHealth = 100;
+		MainChar hero = Play(() =>
+		{
+			if (koScreen.inst)
+			{
+				koScreen.inst.colors = new Color[4];
+			}
+			GameObject prefab = Resources.Load<GameObject>("enemies/00_opponents/lastBoss");
+			prefab.AddComponent<Puppet>();
+			GAFMovieClip clip = prefab.transform.Find("mc").GetComponent<GAFMovieClip>();
+			clip.frameCount = 20;
+			Sequence(clip, "kickback", 1, 10);
+			Sequence(clip, "hit", 11, 20);
+			clip.gameObject.AddComponent<MovieClip>();
+			prefab.AddComponent<LastBoss>().charPosTransform = prefab.transform.Find("charPos");
+			// The pedestal at the end of the slide: the bag's clip and its burst.
+			Transform pedestal = Resources.Load<GameObject>("Backgrounds/Environment6Pedestal").transform;
+			GAFMovieClip bag = pedestal.Find("bag").gameObject.AddComponent<GAFMovieClip>();
+			bag.frameCount = 20;
+			Sequence(bag, "sliding", 1, 10);
+			Sequence(bag, "stopSliding", 11, 20);
+			bag.gameObject.AddComponent<MovieClip>();
+			pedestal.Find("burst").gameObject.AddComponent<ParticleSystem>();
+		});
+		koScreen ko = koScreen.inst;
+		Tap();
+		Host.Step(2);
+		// Four doors behind him, as a run leaves the level there: the last door ahead, the step
+		// that its break ends (the level moves to its next step as a door breaks).
+		GameHelper.instance.currentLevel.events.RemoveAll(e => e.time < Level1.dLvl5);
+		GameHelper.instance.currentStep = 4;
+		LevelEventMonitor.numDoors = 4;
+		GameMaster.caller.Listen("midDoor", () =>
+		{
+			if (GameHelper.instance.currentStep == 4)
+			{
+				GameHelper.instance.monitor.changeStep();
+			}
+		});
+		GameHelper.instance.distance = Level1.dLvl5 - 4000;
+		Assert.True(Host.StepUntil(() => Door.inst != null, 10));
+		Assert.True(Host.StepUntil(() =>
+		{
+			if (LevelEventMonitor.numDoors == 5)
+			{
+				return true;
+			}
+			hero.generalSpeed = 400;
+			hero.vY = 0;
+			return false;
+		}, 300));
+		Assert.True(GameHelper.instance.isEnding && hero.finished);
+		Assert.IsType<MainCharStateEnding>(hero.currentState);
+
+		Assert.True(Host.StepUntil(() => LastBoss.instance != null && LastBoss.instance.killed, 300));
+		Assert.True(ko.gameObject.activeSelf);
+		Assert.True(Host.StepUntil(() => hero.debriefing, 60 * 20));
+		Assert.True(progress.reachedBag);
+		Assert.Contains(SpecialEvent.FinishedGame, GameMaster.playerStats.specialEvents);
+		Assert.Equal(1f, MissionMaster2.Get("achiev_08_title").progress);
+		Assert.True(Host.StepUntil(() => Launch.PagesShown().Contains("debrief"), 10));
+		Assert.Equal(0, (int)progress.chiliBomb);
+		Assert.Empty(Host.errors);
+	}
+}
+
+/// <summary>A run on a rift's floor, as a save past the story leaves it.</summary>
+public class RiftTests : LaunchTest
+{
+	[Fact]
+	public void ARiftRunBreaksThroughItsDoorToTheNextFloorThatTheSaveKeepsAndTheDebriefPops()
+	{
+		ToBlackPage();
+		var state = UI.GetPage("debrief", true).gameObject.AddComponent<UIReactionGameState>();
+		state.trigger = ReactionTrigger.ShowHide;
+		state.state = GameState.Generic;
+		Progress progress = SaveObject.Get<Progress>();
+		progress.rift = 1;
+		progress.chiliBomb = 0;
+		MainChar hero = Play(() => Resources.Load<GameObject>("MainChar/burritoBison").transform.Find("shadow").GetComponent<Shadow>());
+		Assert.Equal(1, GameHelper.instance.riftLevel);
+		Tap();
+		Host.Step(2);
+		// The story's first door is not on a rift's floor: its first infinite door is.
+		GameHelper.instance.distance = Level1.dLvl1 - 4000;
+		Host.Step(5);
+		Assert.Null(Door.inst);
+		GameHelper.instance.distance = 200000 - 1000;
+		Assert.True(Host.StepUntil(() => Door.inst != null, 30));
+		Door door = Door.inst;
+		Assert.Equal(FieldStats.doorStrength, door.forceToHave);
+		Assert.Equal(210f, door.forceToHave);
+		Assert.True(Host.StepUntil(() =>
+		{
+			if (LevelEventMonitor.numDoors == 1)
+			{
+				return true;
+			}
+			hero.generalSpeed = 400;
+			hero.vY = 0;
+			return false;
+		}, 300));
+		Assert.True(hero.inRift);
+
+		Assert.True(Host.StepUntil(() => Launch.PagesShown().Contains("debriefButtons"), 600));
+		Assert.Contains(SpecialEvent.NewRiftFloor, GameMaster.playerStats.specialEvents);
+		Assert.Equal(1, (int)progress.rift);
+		FPI.inst.DecideNextDebriefScreen();
+		Assert.Contains("pop_newFloor", Launch.PagesShown());
+		Assert.Equal(2, (int)progress.rift);
 		Assert.Empty(Host.errors);
 	}
 }
