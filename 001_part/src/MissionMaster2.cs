@@ -13,7 +13,7 @@ public static class MissionMaster2
 	public static Action<Mission2Data> UpdateAchievementCallback;
 
 	/// <summary>
-	/// The achievements, filled as the missions take their state from the save.
+	/// The achievements, registered as they are made and again as they take their state from the save.
 	/// </summary>
 	public static readonly List<Mission2Data> achievements = new List<Mission2Data>();
 
@@ -38,9 +38,14 @@ public static class MissionMaster2
 		{
 			old.StopTracking();
 			all.Remove(old);
+			achievements.Remove(old.data);
 		}
 		missions[mission.id] = mission;
 		all.Add(mission);
+		if (mission.isAchievement)
+		{
+			achievements.Add(mission.data);
+		}
 	}
 
 	public static Mission2 Get(string id)

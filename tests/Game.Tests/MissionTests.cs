@@ -141,6 +141,23 @@ public class MissionTests : LaunchTest
 		Assert.Contains("achiev_02_title", SaveObject.Get<MissionSave>().finishedIds);
 		Assert.Empty(Host.errors);
 	}
+
+	[Fact]
+	public void SignedInAtTheLaunchTheAchievementsProgressReachesThePlatformOnce()
+	{
+		// The platform the game signs in to as it launches; reports go out in the menus.
+		Up();
+		PuppetMaster.gameState = GameState.Generic;
+		IAchievement[] held = null;
+		Assert.True(Host.StepUntil(() =>
+		{
+			Social.LoadAchievements(loaded => held = loaded);
+			return held != null && held.Length == 18;
+		}, 70 * 20));
+		Host.Step(100);
+		Assert.Empty((System.Collections.IList)typeof(FPM).GetField("achievementSubmissionsL", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
+		Assert.Empty(Host.errors);
+	}
 }
 
 public class DebriefTests : LaunchTest
