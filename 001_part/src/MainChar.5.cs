@@ -251,6 +251,8 @@ public partial class MainChar
         playAnim("launch" + type, true);
         GameMaster.caller.Call("launch");
         MissionMaster2.Call("launch");
+        ManageLaunchLimitation();
+        CheckIfNewUnlockStartLaunch();
         if (!SaveObject.Get<Progress>().hasLaunched)
         {
             SaveObject.Get<Progress>().hasLaunched = true;

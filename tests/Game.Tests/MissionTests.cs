@@ -158,6 +158,30 @@ public class MissionTests : LaunchTest
 		Assert.Empty((System.Collections.IList)typeof(FPM).GetField("achievementSubmissionsL", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
 		Assert.Empty(Host.errors);
 	}
+
+	[Fact]
+	public void ABoostedLaunchPaysTheMultiplierCardAndSpendsOneBoostedLaunch()
+	{
+		ToBlackPage();
+		SaveObject.Get<KongStats>().NL = 2;
+		SaveObject.Get<KongStats>().NLM = 3f;
+		long golds = (long)SaveObject.Get<Progress>().golds;
+		// The debrief's page holds the menus' game state, as its prefab has it.
+		var state = UI.GetPage("debrief", true).gameObject.AddComponent<UIReactionGameState>();
+		state.trigger = ReactionTrigger.ShowHide;
+		state.state = GameState.Generic;
+		MainChar hero = Play();
+		Host.Step(5);
+		Tap();
+		Assert.True(Host.StepUntil(() => hero.generalSpeed > 0f, 120));
+		// The first game's launch locates the Time Dasher.
+		Assert.Contains(SpecialEvent.TimeDasherLocated, GameMaster.playerStats.specialEvents);
+		hero.onCurrencyAtChar(1000);
+		Assert.True(Host.StepUntil(() => Launch.PagesShown().Contains("debriefButtons"), 60 * 60));
+		Assert.Equal(golds + 3000, (long)SaveObject.Get<Progress>().golds);
+		Assert.Equal(1, (int)SaveObject.Get<KongStats>().NL);
+		Assert.Empty(Host.errors);
+	}
 }
 
 public class DebriefTests : LaunchTest
@@ -208,8 +232,9 @@ public class DebriefTests : LaunchTest
 		MissionMaster2.Call("doorExit");
 		MissionStrip2[] strips = Strips();
 		long golds = (long)SaveObject.Get<Progress>().golds;
-		// The multiplier bought for the run (BoughtMultiplier's).
-		GameMaster.multiplier = 4f;
+		// A boosted launch bought, at 4 times.
+		SaveObject.Get<KongStats>().NL = 1;
+		SaveObject.Get<KongStats>().NLM = 4f;
 
 		RunToTheDebrief(1000);
 		Assert.True(Host.StepUntil(() => Launch.PagesShown().Contains("debriefButtons"), 300));
