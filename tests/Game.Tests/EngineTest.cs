@@ -17,6 +17,7 @@ public abstract class EngineTest : IDisposable
 		// random numbers start from the same seed whatever ran before.
 		UnityEngine.Random.InitState(12345);
 		Fresh(typeof(Caller));
+		PuppetMaster.gameCaller.Destroy();
 		Fresh(typeof(NotificationStar));
 	}
 
