@@ -64,8 +64,11 @@ public class GameHelper : MonoBehaviour
 	public BasicLevel currentLevel;
 	public LevelEventMonitor monitor;
 	public NormalSpawner spawnerBasic;
+	/// <summary>The hud's speedometer: the hero's speed as he flies, against his launch's.</summary>
+	public Speedometer speedometer;
 
 	float fractionalDistance;
+	float shownSpeed;
 	float lastTimeScale = 1f;
 
 	private void Awake()
@@ -105,6 +108,7 @@ public class GameHelper : MonoBehaviour
 		monitor = new LevelEventMonitor();
 		monitor.start(currentLevel.events);
 		spawnerBasic = new NormalSpawner();
+		speedometer = UI.Get<Speedometer>("speedometer");
 
 		GameMaster.allPlaysPuppet.SetUpdate(updateTime, "updateTime");
 	}
@@ -143,6 +147,8 @@ public class GameHelper : MonoBehaviour
 		distance += whole;
 		spawnDistance += step;
 		specialSpawnDistance += step;
+		speedometer.SetSpeed(generalSpeed, shownSpeed);
+		shownSpeed = generalSpeed;
 	}
 
 	/// <summary>Particles at entity, offset by x, y, z, thrown up by force; withSpeed, they ride the level.</summary>

@@ -253,6 +253,7 @@ public partial class MainChar
         MissionMaster2.Call("launch");
         ManageLaunchLimitation();
         CheckIfNewUnlockStartLaunch();
+        GameHelper.instance.speedometer.SetMaxSpeed(launchPower);
         if (!SaveObject.Get<Progress>().hasLaunched)
         {
             SaveObject.Get<Progress>().hasLaunched = true;

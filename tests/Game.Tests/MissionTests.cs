@@ -182,6 +182,23 @@ public class MissionTests : LaunchTest
 		Assert.Equal(1, (int)SaveObject.Get<KongStats>().NL);
 		Assert.Empty(Host.errors);
 	}
+
+	[Fact]
+	public void TheSpeedometerShowsTheHerosSpeedInARun()
+	{
+		ToBlackPage();
+		Slot0("speedLimit5");
+		MainChar hero = Play();
+		Host.Step(5);
+		Tap();
+		Assert.True(Host.StepUntil(() => hero.generalSpeed > 0f, 120));
+		Host.Step(30);
+		string speed = ((int)hero.generalSpeed).ToString();
+		Assert.Equal(speed, UI.Get<TextMeshPro>("speedometer").text);
+		// The mission counting the hero's speed hears it.
+		Assert.Equal(speed, ((int)MissionMaster2.Get("speedLimit5").progress).ToString());
+		Assert.Empty(Host.errors);
+	}
 }
 
 public class DebriefTests : LaunchTest
