@@ -256,6 +256,9 @@ public partial class MainChar
         playAnim("launch" + type, true);
         GameMaster.caller.Call("launch");
         MissionMaster2.Call("launch");
+        ManageLaunchLimitation();
+        CheckIfNewUnlockStartLaunch();
+        GameHelper.instance.speedometer.SetMaxSpeed(launchPower);
         if (!SaveObject.Get<Progress>().hasLaunched)
         {
             SaveObject.Get<Progress>().hasLaunched = true;

@@ -141,6 +141,64 @@ public class MissionTests : LaunchTest
 		Assert.Contains("achiev_02_title", SaveObject.Get<MissionSave>().finishedIds);
 		Assert.Empty(Host.errors);
 	}
+
+	[Fact]
+	public void SignedInAtTheLaunchTheAchievementsProgressReachesThePlatformOnce()
+	{
+		// The platform the game signs in to as it launches; reports go out in the menus.
+		Up();
+		PuppetMaster.gameState = GameState.Generic;
+		IAchievement[] held = null;
+		Assert.True(Host.StepUntil(() =>
+		{
+			Social.LoadAchievements(loaded => held = loaded);
+			return held != null && held.Length == 18;
+		}, 70 * 20));
+		Host.Step(100);
+		Assert.Empty((System.Collections.IList)typeof(FPM).GetField("achievementSubmissionsL", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ABoostedLaunchPaysTheMultiplierCardAndSpendsOneBoostedLaunch()
+	{
+		ToBlackPage();
+		SaveObject.Get<KongStats>().NL = 2;
+		SaveObject.Get<KongStats>().NLM = 3f;
+		long golds = (long)SaveObject.Get<Progress>().golds;
+		// The debrief's page holds the menus' game state, as its prefab has it.
+		var state = UI.GetPage("debrief", true).gameObject.AddComponent<UIReactionGameState>();
+		state.trigger = ReactionTrigger.ShowHide;
+		state.state = GameState.Generic;
+		MainChar hero = Play();
+		Host.Step(5);
+		Tap();
+		Assert.True(Host.StepUntil(() => hero.generalSpeed > 0f, 120));
+		// The first game's launch locates the Time Dasher.
+		Assert.Contains(SpecialEvent.TimeDasherLocated, GameMaster.playerStats.specialEvents);
+		hero.onCurrencyAtChar(1000);
+		Assert.True(Host.StepUntil(() => Launch.PagesShown().Contains("debriefButtons"), 60 * 60));
+		Assert.Equal(golds + 3000, (long)SaveObject.Get<Progress>().golds);
+		Assert.Equal(1, (int)SaveObject.Get<KongStats>().NL);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheSpeedometerShowsTheHerosSpeedInARun()
+	{
+		ToBlackPage();
+		Slot0("speedLimit5");
+		MainChar hero = Play();
+		Host.Step(5);
+		Tap();
+		Assert.True(Host.StepUntil(() => hero.generalSpeed > 0f, 120));
+		Host.Step(30);
+		string speed = ((int)hero.generalSpeed).ToString();
+		Assert.Equal(speed, UI.Get<TextMeshPro>("speedometer").text);
+		// The mission counting the hero's speed hears it.
+		Assert.Equal(speed, ((int)MissionMaster2.Get("speedLimit5").progress).ToString());
+		Assert.Empty(Host.errors);
+	}
 }
 
 public class DebriefTests : LaunchTest
@@ -191,8 +249,9 @@ public class DebriefTests : LaunchTest
 		MissionMaster2.Call("doorExit");
 		MissionStrip2[] strips = Strips();
 		long golds = (long)SaveObject.Get<Progress>().golds;
-		// The multiplier bought for the run (BoughtMultiplier's).
-		GameMaster.multiplier = 4f;
+		// A boosted launch bought, at 4 times.
+		SaveObject.Get<KongStats>().NL = 1;
+		SaveObject.Get<KongStats>().NLM = 4f;
 
 		RunToTheDebrief(1000);
 		Assert.True(Host.StepUntil(() => Launch.PagesShown().Contains("debriefButtons"), 300));
