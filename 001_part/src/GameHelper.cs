@@ -83,6 +83,8 @@ public class GameHelper : MonoBehaviour
 		GameMaster.paused = false;
 		GameMaster.canControl = true;
 		GameMaster.playerStats = new PlayerStatsJB();
+		// Double money: bought for good, or while time of it is left.
+		GameMaster.playerStats.doubleMoney = SaveObject.Get<KongStats>().bg || SaveObject.Get<Times>().doubleMoneyTimeLeft > 0f;
 		GameMaster.allPlaysPuppet = new GameObject("allPlaysPuppet").AddComponent<Puppet>();
 		GameMaster.allPlaysPuppetNoTime = new GameObject("allPlaysPuppetNoTime").AddComponent<Puppet>();
 		PuppetMaster.gameState = GameState.Play;
@@ -111,10 +113,16 @@ public class GameHelper : MonoBehaviour
 
 	/// <summary>
 	/// Each frame the crowds ease to the hero's pace; when the global clock changes pace,
-	/// everything with a timeline follows.
+	/// everything with a timeline follows. Time of double money left goes down as the run uses it.
 	/// </summary>
 	void updateTime()
 	{
+		Times times = SaveObject.Get<Times>();
+		if (times.doubleMoneyTimeLeft > 0f)
+		{
+			times.doubleMoneyTimeLeft = Mathf.Max(0f, times.doubleMoneyTimeLeft - Time.deltaTime);
+			GameMaster.playerStats.doubleMoney = SaveObject.Get<KongStats>().bg || times.doubleMoneyTimeLeft > 0f;
+		}
 		easedSpeed = Mathf.Lerp(easedSpeed, generalSpeed, 0.05f);
 		timeTimeScale = GlobalClock.theClock.localTimeScale;
 		if (timeTimeScale != lastTimeScale)

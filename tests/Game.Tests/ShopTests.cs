@@ -1,6 +1,7 @@
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
@@ -316,7 +317,7 @@ public class ShopTests : LaunchTest
 			Assert.Equal(0, (int)SaveObject.Get<KongStats>().nP);
 			Assert.Equal(owned, Loto.isSuper);
 		}
-		Assert.Equal(9, Object.FindObjectsOfType<PinataCard>().Length);
+		Assert.Equal(3, Object.FindObjectsOfType<PinataCard>().Length);
 		Assert.Empty(Host.errors);
 	}
 
@@ -335,6 +336,100 @@ public class ShopTests : LaunchTest
 		Assert.Equal(15, (long)SaveObject.Get<Progress>().golds);
 		Assert.False(SaveObject.Get<Progress>().discounts.ContainsKey("launchPower"));
 		Assert.Equal("12 750", Text<ShopItemPartPrice>());
+		Assert.Empty(Host.errors);
+	}
+
+	/// <summary>The reward cards' prefab, as the content holds it.</summary>
+	static void CardPrefab()
+	{
+		GameObject card = Resources.Load<GameObject>("ui/pinataCard");
+		PinataCard prefab = card.AddComponent<PinataCard>();
+		prefab.discountText = card.transform.Find("discountLabel/text").gameObject.AddComponent<TextMeshPro>();
+		foreach (Transform aligned in new[] { prefab.cashCore.transform.Find("discountSpr"), prefab.candyShardsCore.transform.Find("discountSpr"), prefab.discountCore.transform.Find("Rebates/rebateParent") })
+		{
+			aligned.gameObject.AddComponent<AlignMe>();
+		}
+	}
+
+	[Fact]
+	public void DoubleGoldsBoughtDoubleARunsCash_AndTimeOfDoubleMoneyShowsOnTheHudAndGoesDown()
+	{
+		// The debrief's page holds the menus' game state, as its prefab has it.
+		var state = UI.GetPage("debrief", true).gameObject.AddComponent<UIReactionGameState>();
+		state.trigger = ReactionTrigger.ShowHide;
+		state.state = GameState.Generic;
+		SaveObject.Get<KongStats>().bg = true;
+		long golds = (long)SaveObject.Get<Progress>().golds;
+		Launch.Play();
+		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
+		Host.Step(5);
+		Tap();
+		MainChar.instance.onCurrencyAtChar(1000);
+		Assert.True(Host.StepUntil(() => MainChar.instance.debriefing, 60 * 60));
+		long cash = GameMaster.playerStats.killMoney;
+		Assert.True(Host.StepUntil(() => (long)SaveObject.Get<Progress>().golds == golds + 2 * cash, 300));
+
+		// Not bought, with time of it left: the run's HUD shows the time, which goes down.
+		GameMaster.EndSession();
+		SaveObject.Get<KongStats>().bg = false;
+		SaveObject.Get<Times>().doubleMoneyTimeLeft = 125;
+		Launch.Play();
+		Assert.True(Host.StepUntil(() => GameHelper.instance != null, 60));
+		GameObject hud = new GameObject("doubleMoneyTimeLeft");
+		hud.SetActive(false);
+		TextMeshPro text = hud.AddComponent<TextMeshPro>();
+		new GameObject("icon").AddComponent<tk2dSprite>().transform.SetParent(hud.transform);
+		hud.AddComponent<ShowDoubleMoneyTimeLeft>();
+		hud.SetActive(true);
+		Host.Step(2);
+		Assert.Equal("2:04", text.text);
+		Host.Step(120);
+		Assert.Equal("2:02", text.text);
+		Assert.True(GameMaster.playerStats.doubleMoney);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ThePageOfASecondPinataHoldsItsThreeCardsOnly_EachTurningAsItIsTapped()
+	{
+		CardPrefab();
+		SaveObject.Get<KongStats>().nP = 2;
+		for (int pinata = 0; pinata < 2; pinata++)
+		{
+			TapMenu("OpenPinata");
+			PinataCard[] cards = Object.FindObjectsOfType<PinataCard>();
+			Assert.Equal(3, cards.Length);
+			Host.Step(40);
+			foreach (PinataCard card in cards)
+			{
+				TapOn(card);
+				Assert.True(Host.StepUntil(() => Mathf.Abs(Mathf.DeltaAngle(card.transform.eulerAngles.y, 0)) < 1, 90));
+				Assert.Equal(cards.Count(c => !c.available), cards.Count(c => Mathf.Abs(Mathf.DeltaAngle(c.transform.eulerAngles.y, 0)) < 1));
+			}
+			Assert.True(Host.StepUntil(() => UI.GetButton("pinataContinue").gameObject.activeSelf, 60));
+		}
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ASectionButtonOfTheShopFlipsTheCardsToItsItems()
+	{
+		ShopPrefab();
+		GameObject shop = Resources.Load<GameObject>("shop").transform.Find("shop").gameObject;
+		ShopItem opponent = Part<ShopItem>(shop, "opponentShop/opponent2");
+		opponent.stat = "opponent2";
+		opponent.costLookup = "pricesMCTier1";
+		opponent.shopSlot = 1;
+		TapMenu("ShowShopSection", "mainShop");
+		ShopButtonProxy card = Object.FindObjectOfType<ShopButtonProxy>();
+		Assert.Same(card, Object.FindObjectsOfType<ShopItem>().Single(i => i.stat == "launchPower").myProxy);
+
+		TapMenu("ShowShopSection", "opponentShop");
+		float turned = 0;
+		Host.StepUntil(() => (turned = Mathf.Max(turned, Mathf.Abs(Mathf.DeltaAngle(0, card.transform.eulerAngles.y)))) < 0, 40);
+		Assert.True(turned > 45);
+		Assert.Same(card, Object.FindObjectsOfType<ShopItem>().Single(i => i.stat == "opponent2").myProxy);
+		Assert.Equal(0f, card.transform.eulerAngles.y, 1);
 		Assert.Empty(Host.errors);
 	}
 }
