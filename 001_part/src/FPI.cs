@@ -319,14 +319,16 @@ public class FPI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The shop's page, on the section that the button is named after.
+	/// The shop's page, on the section that the button is named after: its cards show it at once
+	/// as the shop comes up, and flip to it when a section button is tapped in the shop.
 	/// </summary>
 	public void ShowShopSection(UIItem button)
 	{
 		UIPage shop = UI.GetPage("shop", true);
+		bool shown = shop.isShown;
 		shop.Show();
 		currentSection = shop.transform.Find(button.name);
-		Master.caller.Call("changedShopSectionImmediate");
+		Master.caller.Call(shown ? "changedShopSection" : "changedShopSectionImmediate");
 	}
 
 	/// <summary>
@@ -531,9 +533,17 @@ public class FPI : MonoBehaviour
 		saveMe = true;
 	}
 
+	/// <summary>
+	/// The cards' page, without the cards of the last time.
+	/// </summary>
 	private void ShowCards()
 	{
-		UI.GetPage("pinataCards", true).Show();
+		UIPage page = UI.GetPage("pinataCards", true);
+		foreach (PinataCard old in page.GetComponentsInChildren<PinataCard>(true))
+		{
+			Destroy(old.gameObject);
+		}
+		page.Show();
 		UI.GetButton("pinataContinue").gameObject.SetActive(false);
 	}
 

@@ -30,7 +30,7 @@ namespace UnityEngine
         static GameObject HitAt(Vector3 screen)
         {
             var bounds = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).Select(c => (c.gameObject, c.bounds))
-                .Concat(Object.FindObjectsOfType<Collider2D>().Select(c => (c.gameObject, c.bounds))).ToArray();
+                .Concat(Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).Select(c => (c.gameObject, c.bounds))).ToArray();
             foreach (Camera cam in Object.FindObjectsOfType<Camera>().OrderByDescending(c => c.depth))
             {
                 Vector3 p = cam.ScreenToWorldPoint(new Vector3(screen.x, screen.y, cam.nearClipPlane));
