@@ -192,13 +192,15 @@ public class FPI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// An item the player owns is no longer on sale: a flash sale of it ends.
+	/// An item the player owns is no longer on sale: a flash sale of it ends as the next run begins.
 	/// </summary>
 	public void CheckFlashSale(string item)
 	{
 		if (SaveObject.Get<Progress>().currentSale == item)
 		{
-			FlashSale.FinishSaleForReal();
+			// Once, however many buys check it before the run.
+			Master.caller.CancelListen("newGameplaySession", FlashSale.FinishSaleForReal);
+			FlashSale.FinishSale();
 		}
 	}
 

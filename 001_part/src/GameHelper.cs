@@ -109,6 +109,7 @@ public class GameHelper : MonoBehaviour
 		spawnerBasic = new NormalSpawner();
 
 		GameMaster.allPlaysPuppet.SetUpdate(updateTime, "updateTime");
+		Master.caller.Call("newGameplaySession");
 	}
 
 	/// <summary>

@@ -432,4 +432,24 @@ public class ShopTests : LaunchTest
 		Assert.Equal(0f, card.transform.eulerAngles.y, 1);
 		Assert.Empty(Host.errors);
 	}
+
+	[Fact]
+	public void TheItemOnSaleBoughtKeepsItsSaleUntilTheNextRunBegins()
+	{
+		Progress prog = SaveObject.Get<Progress>();
+		prog.currentSale = "noad";
+		prog.wasInSale = true;
+		SaveObject.Get<Times>().saleFinish = FPI.saleLength;
+		Kong.BuySomething("noad", "flash", "shop");
+		Assert.True(UnityPurchasing.CompletePendingPurchase());
+		Host.Step(3);
+		Assert.True(SaveObject.Get<KongStats>().na);
+		Assert.Equal("noad", prog.currentSale);
+
+		Launch.Play();
+		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
+		Assert.Null(prog.currentSale);
+		Assert.False(prog.wasInSale);
+		Assert.Empty(Host.errors);
+	}
 }
