@@ -213,8 +213,9 @@ public class FPI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The confirmation's yes: a new game that keeps, besides the settings, what was bought for
-	/// the new game plus and counts one more of them; then the time travel cutscene.
+	/// The confirmation's yes: a new game that keeps, besides the settings and what was bought with
+	/// money, the achievements and what was bought for the new game plus, and counts one more of
+	/// them (the time travel counts for its achievement); then the time travel cutscene.
 	/// </summary>
 	public void ConfirmNewGame(UIItem item)
 	{
@@ -222,6 +223,7 @@ public class FPI : MonoBehaviour
 		int ngp = p.ngp + 1, overclock = p.overclockLevel, tokenMult = p.tokenMultiplierLevel, cashMult = p.cashMultFromNewGameLevel;
 		int startingCash = p.startingCashLevel, chest = p.chestLevel, candies = p.candiesTotal;
 		long dust = p.candyDust;
+		var achievements = new System.Collections.Generic.List<Mission2Data>(MissionMaster2.achievements);
 		SaveObject.NewGame();
 		p = SaveObject.Get<Progress>();
 		p.ngp = ngp;
@@ -233,9 +235,24 @@ public class FPI : MonoBehaviour
 		p.candiesTotal = candies;
 		p.candyDust = dust;
 		// The new save's missions were picked before it knew it was a new game plus: picked again.
-		SaveObject.Get<MissionSave>().activeMissions.Clear();
+		// The achievements are the player's: finished or under way, they carry on.
+		MissionSave missions = SaveObject.Get<MissionSave>();
+		missions.activeMissions.Clear();
+		foreach (Mission2Data achievement in achievements)
+		{
+			if (achievement.state == Mission2State.finished)
+			{
+				missions.finishedIds.Add(achievement.id);
+			}
+			else
+			{
+				missions.activeMissions.Add(achievement);
+			}
+		}
 		SaveObject.Save();
 		SaveObject.Refresh();
+		MissionMaster2.Call("timeTravel");
+		saveMe = true;
 		TimeTravelCutscene.Cutscene();
 	}
 

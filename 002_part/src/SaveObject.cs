@@ -32,9 +32,10 @@ public class SaveObject : MonoBehaviour
 	static Dictionary<Type, Func<string, object>> deserializers = new Dictionary<Type, Func<string, object>>();
 	static JsonSerializerOptions json = new JsonSerializerOptions { IncludeFields = true, NumberHandling = System.Text.Json.Serialization.JsonNumberHandling.AllowNamedFloatingPointLiterals };
 	/// <summary>
-	/// Settings are what the user always has, regardless of progress: a new game keeps them.
+	/// Settings and what was bought with money (KongStats) are what the user always has,
+	/// regardless of progress: a new game keeps them.
 	/// </summary>
-	static string[] keptOnNewGame = { "Settings" };
+	static string[] keptOnNewGame = { "Settings", "KongStats" };
 
 	bool loaded;
 	bool debugMode;

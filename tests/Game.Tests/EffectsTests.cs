@@ -42,6 +42,11 @@ public class TimeTravelTests : LaunchTest
 		p.golds = 5000;
 		p.candyDust = 40;
 		p.overclockLevel = 2;
+		// What was bought with money, and a finished achievement, are the player's.
+		SaveObject.Get<KongStats>().dc = true;
+		SaveObject.Get<KongStats>().nP = 2;
+		MissionMaster2.Call("storyCompleted");
+		Assert.Equal(Mission2State.finished, MissionMaster2.Get("achiev_08_title").state);
 		Assert.Equal(330f, shaft.eulerAngles.z, 1);
 
 		Drag(330, 1);
@@ -73,6 +78,11 @@ public class TimeTravelTests : LaunchTest
 		Assert.Equal(1, p.ngp);
 		Assert.Equal(40, (long)p.candyDust);
 		Assert.Equal(2, (int)p.overclockLevel);
+		Assert.True(SaveObject.Get<KongStats>().dc);
+		Assert.Equal(2, (int)SaveObject.Get<KongStats>().nP);
+		Assert.Equal(Mission2State.finished, MissionMaster2.Get("achiev_08_title").state);
+		Assert.Equal(Mission2State.finished, MissionMaster2.Get("achiev_17_title").state);
+		Assert.Contains("achiev_17_title", SaveObject.Get<MissionSave>().finishedIds);
 		Assert.Equal(-30f, heart.scrollSpeed);
 		Assert.Equal(1f, spin.rotateSpeed);
 		Assert.Empty(Host.errors);
