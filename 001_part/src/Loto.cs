@@ -1,9 +1,11 @@
+using System.Reflection;
+using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 
 /// <summary>
 /// The draw of what reward cards hold (pinatas, mission rewards): cash from the chest's table, a
-/// discount on an upgrade of the shop, or candy shards. Super draws (super pinatas, the top
-/// mission tiers) give the big prizes more often.
+/// discount on an upgrade of the shop, a consumable, or candy shards. Super draws (super pinatas,
+/// the top mission tiers) give the big prizes more often.
 /// </summary>
 public static class Loto
 {
@@ -34,6 +36,20 @@ public static class Loto
 			Master.caller.Call("shopUpdated");
 			card.ShowDiscount(item, prize);
 			return;
+		}
+		// A consumable that the shop holds, one more in the save; the rare one, twiceMoney, less often.
+		if (luck < 0.6f)
+		{
+			string consumable = Random.value < (isSuper ? 0.3f : 0.1f) ? "twiceMoney" : Random.value < 0.5f ? "chiliBomb" : "paparazziPepper";
+			ShopItem[] items = Master.caller.Echo<ShopItem>(consumable);
+			if (items.Length > 0 && items[0].isAvailable)
+			{
+				FieldInfo count = typeof(Progress).GetField(consumable);
+				count.SetValue(SaveObject.Get<Progress>(), (ObscuredInt)((int)(ObscuredInt)count.GetValue(SaveObject.Get<Progress>()) + 1));
+				Master.caller.Call("shopUpdated");
+				card.ShowConsumable(consumable);
+				return;
+			}
 		}
 		// The chest's table holds two small prizes and a big one, the third.
 		float big = isSuper ? 0.5f : 0.15f;

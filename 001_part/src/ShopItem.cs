@@ -71,6 +71,11 @@ public class ShopItem : MonoBehaviour
 		Master.caller.ListenEcho("checkCanBeBought" + transform.parent.name, canBeBoughtCallback);
 		Master.caller.ListenEcho("checkCanBeBought" + transform.parent.name + "New", isNewCalback);
 		Master.caller.ListenEcho("getAvailableDiscounts", canBeDiscountedCallback);
+		if (consumable)
+		{
+			// A card that draws this consumable asks for it by name (PinataCard.ShowConsumable).
+			Master.caller.ListenEcho(stat, () => this);
+		}
 		Master.caller.ListenEcho("checkBoughtAdvancement", OnCheckBought);
 		Master.caller.Listen("ResetOnNewRift", ResetOverclocks);
 		Master.caller.ListenEcho("MustResetOverclock", MustIReset);

@@ -15,11 +15,13 @@ public class tk2dBaseSprite : MonoBehaviour
     public Color color { get; set; } = Color.white;
     public tk2dSpriteCollectionData Collection { get; set; } = new tk2dSpriteCollectionData();
     public Vector3 scale { get; set; } = Vector3.one;
-    public tk2dSpriteDefinition CurrentSprite { get; private set; } = new tk2dSpriteDefinition { name = "" };
+    /// <summary>The sprite shown, kept as the engine serializes it: a clone shows its prefab's.</summary>
+    [SerializeField] string spriteName = "";
+    public tk2dSpriteDefinition CurrentSprite { get { return new tk2dSpriteDefinition { name = spriteName }; } }
 
     public bool SetSprite(string spriteName)
     {
-        CurrentSprite = new tk2dSpriteDefinition { name = spriteName };
+        this.spriteName = spriteName;
         return true;
     }
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -366,8 +367,9 @@ public class ShopTests : LaunchTest
 		Tap();
 		MainChar.instance.onCurrencyAtChar(1000);
 		Assert.True(Host.StepUntil(() => MainChar.instance.debriefing, 60 * 60));
-		long cash = GameMaster.playerStats.killMoney;
-		Assert.True(Host.StepUntil(() => (long)SaveObject.Get<Progress>().golds == golds + 2 * cash, 300));
+		// The cash and multiplier cards pay the cash times the multiplier, the double card as much again.
+		long paid = (long)(GameMaster.playerStats.killMoney * Mathf.Max(1f, GameMaster.multiplier));
+		Assert.True(Host.StepUntil(() => (long)SaveObject.Get<Progress>().golds == golds + 2 * paid, 300));
 
 		// Not bought, with time of it left: the run's HUD shows the time, which goes down.
 		GameMaster.EndSession();
@@ -451,5 +453,45 @@ public class ShopTests : LaunchTest
 		Assert.Null(prog.currentSale);
 		Assert.False(prog.wasInSale);
 		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ACardCanDrawAConsumable_ShownOnTheCardAndCountedInTheSave()
+	{
+		CardPrefab();
+		GameObject shop = Page("shop");
+		string[] names = { "chiliBomb", "paparazziPepper", "twiceMoney" };
+		foreach (string consumable in names)
+		{
+			ShopItem item = Part<ShopItem>(shop, "consumableShop/" + consumable);
+			item.stat = consumable;
+			item.costLookup = "pricesMCTier1";
+			item.consumable = true;
+			item.transform.Find("graph").GetComponent<tk2dSprite>().SetSprite("shop_item_" + consumable);
+			foreach (string text in new[] { "title", "description" })
+			{
+				typeof(ShopItem).GetField(text, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(item, new[] { consumable + " " + text });
+			}
+		}
+		TapMenu("ShowShopSection", "consumableShop");
+		PinataCard[] drawn = new PinataCard[0];
+		for (int pinata = 0; pinata < 20 && drawn.Length == 0; pinata++)
+		{
+			FPI.inst.GetXPinatas(1, 0);
+			TapMenu("OpenPinata");
+			Host.Step(30);
+			drawn = Object.FindObjectsOfType<PinataCard>().Where(c => c.consumableCore.activeSelf).ToArray();
+		}
+		Assert.NotEmpty(drawn);
+		Transform core = drawn[0].consumableCore.transform;
+		string name = names.Single(n => core.Find("title").GetComponent<TextMeshPro>().text == n + " title");
+		Assert.Equal(name + " description", core.Find("description").GetComponent<TextMeshPro>().text);
+		Assert.Equal("ui_icon_medium_item_" + name, core.Find("item").GetComponent<tk2dSprite>().CurrentSprite.name);
+		System.Func<int> saved = () => names.Sum(n => (int)(ObscuredInt)typeof(Progress).GetField(n).GetValue(SaveObject.Get<Progress>()));
+		Assert.Equal(drawn.Length, saved());
+		Assert.Empty(Host.errors);
+		Host.Step(2);
+		var save = System.Text.Json.Nodes.JsonNode.Parse(PlayerPrefs.GetString("_save_"))["Progress"];
+		Assert.Equal(drawn.Length, names.Sum(n => int.Parse(save[n].GetValue<string>())));
 	}
 }
