@@ -212,13 +212,15 @@ public class FPI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// An item the player owns is no longer on sale: a flash sale of it ends.
+	/// An item the player owns is no longer on sale: a flash sale of it ends as the next run begins.
 	/// </summary>
 	public void CheckFlashSale(string item)
 	{
 		if (SaveObject.Get<Progress>().currentSale == item)
 		{
-			FlashSale.FinishSaleForReal();
+			// Once, however many buys check it before the run.
+			Master.caller.CancelListen("newGameplaySession", FlashSale.FinishSaleForReal);
+			FlashSale.FinishSale();
 		}
 	}
 
@@ -231,8 +233,9 @@ public class FPI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The confirmation's yes: a new game that keeps, besides the settings, what was bought for
-	/// the new game plus and counts one more of them; then the time travel cutscene.
+	/// The confirmation's yes: a new game that keeps, besides the settings and what was bought with
+	/// money, the achievements and what was bought for the new game plus, and counts one more of
+	/// them (the time travel counts for its achievement); then the time travel cutscene.
 	/// </summary>
 	public void ConfirmNewGame(UIItem item)
 	{
@@ -240,6 +243,7 @@ public class FPI : MonoBehaviour
 		int ngp = p.ngp + 1, overclock = p.overclockLevel, tokenMult = p.tokenMultiplierLevel, cashMult = p.cashMultFromNewGameLevel;
 		int startingCash = p.startingCashLevel, chest = p.chestLevel, candies = p.candiesTotal;
 		long dust = p.candyDust;
+		var achievements = new System.Collections.Generic.List<Mission2Data>(MissionMaster2.achievements);
 		SaveObject.NewGame();
 		p = SaveObject.Get<Progress>();
 		p.ngp = ngp;
@@ -251,9 +255,24 @@ public class FPI : MonoBehaviour
 		p.candiesTotal = candies;
 		p.candyDust = dust;
 		// The new save's missions were picked before it knew it was a new game plus: picked again.
-		SaveObject.Get<MissionSave>().activeMissions.Clear();
+		// The achievements are the player's: finished or under way, they carry on.
+		MissionSave missions = SaveObject.Get<MissionSave>();
+		missions.activeMissions.Clear();
+		foreach (Mission2Data achievement in achievements)
+		{
+			if (achievement.state == Mission2State.finished)
+			{
+				missions.finishedIds.Add(achievement.id);
+			}
+			else
+			{
+				missions.activeMissions.Add(achievement);
+			}
+		}
 		SaveObject.Save();
 		SaveObject.Refresh();
+		MissionMaster2.Call("timeTravel");
+		saveMe = true;
 		TimeTravelCutscene.Cutscene();
 	}
 
@@ -339,14 +358,16 @@ public class FPI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The shop's page, on the section that the button is named after.
+	/// The shop's page, on the section that the button is named after: its cards show it at once
+	/// as the shop comes up, and flip to it when a section button is tapped in the shop.
 	/// </summary>
 	public void ShowShopSection(UIItem button)
 	{
 		UIPage shop = UI.GetPage("shop", true);
+		bool shown = shop.isShown;
 		shop.Show();
 		currentSection = shop.transform.Find(button.name);
-		Master.caller.Call("changedShopSectionImmediate");
+		Master.caller.Call(shown ? "changedShopSection" : "changedShopSectionImmediate");
 	}
 
 	/// <summary>
@@ -551,9 +572,17 @@ public class FPI : MonoBehaviour
 		saveMe = true;
 	}
 
+	/// <summary>
+	/// The cards' page, without the cards of the last time.
+	/// </summary>
 	private void ShowCards()
 	{
-		UI.GetPage("pinataCards", true).Show();
+		UIPage page = UI.GetPage("pinataCards", true);
+		foreach (PinataCard old in page.GetComponentsInChildren<PinataCard>(true))
+		{
+			Destroy(old.gameObject);
+		}
+		page.Show();
 		UI.GetButton("pinataContinue").gameObject.SetActive(false);
 	}
 
