@@ -76,6 +76,19 @@ public class BasicEnemy : BasicSimpleEntity
 	public virtual void init2(float percentOne)
 	{
 		vX = targetVXInScreen = speedInScreen * (0.5f + percentOne * 0.5f);
+		if (paceOnScreen)
+		{
+			vX = GameHelper.instance.generalSpeed - targetVXInScreen;
+		}
+	}
+
+	/// <summary>
+	/// The ad gummy and the escalators keep near the hero: targetVXInScreen is how fast he passes
+	/// them, which they raise as they near his speed; they go at his speed less that.
+	/// </summary>
+	bool paceOnScreen
+	{
+		get { return this is EnemyPinata || this is EnemyEscalator || this is EnemyEscalatorIndividual; }
 	}
 
 	/// <summary>A group's members share one speed.</summary>
@@ -97,7 +110,7 @@ public class BasicEnemy : BasicSimpleEntity
 			return;
 		}
 		float generalSpeed = myTrans.parent == GameHelper.instance.levelContainer ? 0f : GameHelper.instance.generalSpeed;
-		vX += (targetVXInScreen - vX) * 0.05f * step;
+		vX += ((paceOnScreen ? GameHelper.instance.generalSpeed - targetVXInScreen : targetVXInScreen) - vX) * 0.05f * step;
 		myTrans.position += new Vector3((vX - generalSpeed) * step, vY * step, 0);
 		if (x < -1500 || ultimateCheckIfOutInAdvance())
 		{

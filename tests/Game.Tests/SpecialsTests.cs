@@ -127,10 +127,33 @@ public class SpecialsTests : LaunchTest
 	}
 
 	[Fact]
-	public void APinataTouchedTurnsTheHeroIntoOne_EachLandingPaysCash()
+	public void TheAdGummyStaysNearTheHero_ReachedItTurnsHimIntoAPinata_EachLandingPaysCash()
 	{
-		MainChar hero = Run();
-		Touch<MainCharStatePinata, EnemyPinata>("enemies/Pinata", SpecialEnemyType.advertisement);
+		MainChar hero = Run(prefabs: () =>
+		{
+			// Owned, with the ads bought off: the run's spawner sends it at once.
+			SaveObject.Get<Progress>().adGummy = true;
+			SaveObject.Get<KongStats>().na = true;
+			SaveObject.Get<Times>().adTime = 0.5f;
+			EnemyPinata art = Prefab<EnemyPinata>("enemies/AdGummy", typeof(FakeCollider));
+			art.gameObject.layer = 10;
+			art.GetComponent<FakeCollider>().radius = 60;
+			art.priority = 1;
+		});
+		Assert.True(Host.StepUntil(() => EnemyPinata.inst != null, 60));
+		BasicEnemy gummy = EnemyPinata.inst;
+		float ahead = gummy.x - hero.x;
+		Assert.True(Host.StepUntil(() =>
+		{
+			Assert.True(gummy.x - hero.x <= ahead);
+			return gummy.x - hero.x < 100;
+		}, 600));
+
+		// He meets it.
+		List<string> heard = missions = new List<string>();
+		MissionMaster2.caller.Listen("noMoreSpecial", () => heard.Add("noMoreSpecial"));
+		hero.transform.position = gummy.transform.position;
+		Assert.True(Host.StepUntil(() => hero.currentState is MainCharStatePinata, 5));
 		Assert.True(Host.StepUntil(() => hero.y <= hero.floorY + 1, 300));
 		long cash = GameMaster.playerStats.killMoney;
 		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney >= cash + (long)(GummyStats.cashGummy * 0.25f), 60));
