@@ -18,7 +18,9 @@ public class MainCharStateNyan : MainCharState
 
     public override void OnUpdate()
     {
+        // The rainbow holds him up: his climb eases toward 3 from where it was, gravity aside.
+        float vY = myChar.vY;
         base.OnUpdate();
-        myChar.vY = Mathf.Lerp(myChar.vY, GummyStats.nyanVertical * 0.1f, 0.1f);
+        myChar.vY = Mathf.Lerp(vY, GummyStats.nyanVertical * 0.1f, 0.1f);
     }
 }

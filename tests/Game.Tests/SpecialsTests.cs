@@ -119,10 +119,9 @@ public class SpecialsTests : LaunchTest
 		Assert.True(hero.generalSpeed > speed + GummyStats.nyanHorizontal * 0.5f);
 		Assert.Equal(1, (int)SaveObject.Get<Progress>().popTarts);
 		Assert.NotNull(Object.FindObjectOfType<NyanHolidayLikeCashbag>());
-		Host.Step(50);
-		float vY = hero.vY;
-		Host.Step(10);
-		Assert.True(Mathf.Abs(hero.vY - vY) < 0.5f);
+		// On the rainbow he flies level.
+		Host.Step(60);
+		Assert.True(Mathf.Abs(hero.vY - GummyStats.nyanVertical * 0.1f) < 0.5f);
 		BackToNormal(300);
 	}
 
