@@ -65,6 +65,8 @@ public class Door : Base
 	{
 		GameMaster.caller.Call("nextDoor0");
 		GameMaster.caller.Call("nextDoor");
+		// The hero's state has its door rule before he goes through.
+		hero.currentState.OnDoor();
 		hero.beginThroughDoor(false);
 		if (hero.CanBreakDoor(forceToHave))
 		{

@@ -118,14 +118,25 @@ public class StatesTests : LaunchTest, System.IDisposable
 	public void TheDupliDogSpawnsADogOnEachLandingAndSpeedsUp_ThenHandsBack()
 	{
 		MainChar hero = Run("inHunnyPotter", "duplicatedDog");
-		Prefab("enemies/DupliDogDog", 60).AddComponent<DupliDogDog>();
+		// Its art holds the colours its splurt takes.
+		Prefab("enemies/DupliDogDog", 60).AddComponent<DupliDogDog>().colors = new[] { Color.white };
 		Touch<BasicEnemy>("enemies/DupliDog", SpecialEnemyType.dupliDog);
 		Assert.IsType<MainCharStateDupliDog>(hero.currentState);
 		float speed = hero.generalSpeed;
 
 		Assert.True(Host.StepUntil(() => Object.FindObjectsOfType<DupliDogDog>().Length > 0, 300));
 		Assert.True(hero.generalSpeed > speed);
-		BackToNormal(hero, GummyStats.dupliDogTime + 600);
+
+		// A door met: the state's door rule blows the dogs there, then it hands back.
+		GameMaster.caller.Listen("finishDogsNow", () => heard.Add("finishDogsNow"));
+		GameHelper.instance.distance = Level1.dLvl1 - 4000;
+		Assert.True(Host.StepUntil(() =>
+		{
+			hero.generalSpeed = 150;
+			return hero.inDoor2;
+		}, 300));
+		Assert.Contains("finishDogsNow", heard);
+		BackToNormal(hero, 60);
 		AssertHeard("touchAnySpecial", "inHunnyPotter", "duplicatedDog", "specialFinished", "noMoreSpecial");
 		Assert.Empty(Host.errors);
 	}
