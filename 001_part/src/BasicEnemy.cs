@@ -219,6 +219,8 @@ public class BasicEnemy : BasicSimpleEntity
 		{
 			col.enabled = false;
 		}
-		pup.Pool();
+		// It stays where it was met till the hero has picked among the specials met with it
+		// (MainChar.pickSpecial, next frame).
+		pup.WaitToDo(pup.Pool, 1);
 	}
 }

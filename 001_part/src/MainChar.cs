@@ -990,14 +990,7 @@ public partial class MainChar : BasicSimpleEntity
         currentState.OnLandOnGummy(enem);
         if (!stomping && !fallStomping)
         {
-            if (enem.specialEffect != SpecialEnemyType.none)
-            {
-                EnterSpecial(enem);
-            }
-            else
-            {
-                receiveGolds(enem.cashToGive);
-            }
+            QueueSpecialEffect(enem);
         }
 
         enem.getSmashed();

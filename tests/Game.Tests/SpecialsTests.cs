@@ -28,22 +28,29 @@ public class SpecialsTests : LaunchTest
 	/// </summary>
 	static S Touch<S, E>(string path, SpecialEnemyType effect) where S : MainCharState where E : BasicEnemy
 	{
+		MainChar hero = Coming<E>(path, effect);
+		Puppet.instantiate(path, hero.transform.position);
+		Assert.True(Host.StepUntil(() => hero.currentState is S, 5));
+		Assert.Equal(new[] { "touchAnySpecial", "inSpecialBegin" }, missions);
+		return (S)hero.currentState;
+	}
+
+	/// <summary>The special enemy's prefab, the missions listened to; the hero, once he comes down.</summary>
+	static MainChar Coming<E>(string path, SpecialEnemyType effect, int priority = 1) where E : BasicEnemy
+	{
 		MainChar hero = MainChar.instance;
 		E prefab = Prefab<E>(path, typeof(FakeCollider));
 		prefab.gameObject.layer = 10;
 		prefab.GetComponent<FakeCollider>().radius = 60;
 		prefab.specialEffect = effect;
-		prefab.priority = 1;
+		prefab.priority = priority;
 		List<string> heard = missions = new List<string>();
 		foreach (string call in new[] { "touchAnySpecial", "inSpecialBegin", "noMoreSpecial" })
 		{
 			MissionMaster2.caller.Listen(call, () => heard.Add(call));
 		}
 		Assert.True(Host.StepUntil(() => hero.vY < 0 && hero.y > 100, 300));
-		Puppet.instantiate(path, hero.transform.position);
-		Assert.True(Host.StepUntil(() => hero.currentState is S, 5));
-		Assert.Equal(new[] { "touchAnySpecial", "inSpecialBegin" }, missions);
-		return (S)hero.currentState;
+		return hero;
 	}
 	/// <summary>What the missions heard since the touch.</summary>
 	static List<string> missions;
@@ -350,6 +357,22 @@ public class SpecialsTests : LaunchTest
 
 		hero.generalSpeed = 5;
 		Assert.True(Host.StepUntil(() => hero.debriefing, 60 * 20));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TwoSpecialsTouchedInOneFrame_TheHigherPriorityOneIsTheStateAndTheOnlyOneBegun()
+	{
+		Run();
+		Coming<EnemyDrill>("enemies/Drill", SpecialEnemyType.drill);
+		MainChar hero = Coming<BasicEnemy>("enemies/Barrel", SpecialEnemyType.barrel, 2);
+		// The drill, put last, is met first.
+		Puppet.instantiate("enemies/Barrel", hero.transform.position);
+		Puppet.instantiate("enemies/Drill", hero.transform.position);
+		Assert.True(Host.StepUntil(() => !(hero.currentState is MainCharStateNormal), 5));
+		Host.Step();
+		Assert.IsType<MainCharStateBarrel>(hero.currentState);
+		Assert.Equal(new[] { "touchAnySpecial", "inSpecialBegin" }, missions);
 		Assert.Empty(Host.errors);
 	}
 }
