@@ -190,6 +190,18 @@ public class MainCharState
         pup.WaitToDo(() => { GameMaster.caller.Call("UnfreezeBarrelY"); }, 10, "unfreezeBarrelY");
     }
 
+    /// <summary>The barrels a barrel special brings, one after another; the last one reached ends it.</summary>
+    protected const int barrels = 3;
+
+    /// <summary>A barrel comes from ahead at the hero's height: easing to his speed, it settles where he is.</summary>
+    protected T BarrelAhead<T>(string path) where T : BasicSimpleEntity
+    {
+        T barrel = Puppet.instantiate(path, myChar.transform.position + new Vector3(1000f, 0f, 0f)).GetComponent<T>();
+        barrel.vX = myChar.generalSpeed - 1000f / 25f;
+        barrel.vY = 0f;
+        return barrel;
+    }
+
     public void StopControlFor(int frames)
     {
         canControl = false;

@@ -6,6 +6,7 @@ using UnityEngine;
 public class MainCharStateChipmunk : MainCharState
 {
     int cratesGot;
+    int barrelsCome;
 
     public override void OnStart()
     {
@@ -13,6 +14,18 @@ public class MainCharStateChipmunk : MainCharState
         myChar.playAnim("chipmunk", true);
         cratesGot = 0;
         QuitAfter(420);
+        barrelsCome = 0;
+        NextBarrel();
+    }
+
+    /// <summary>The next barrel comes, and a crate on the way to it, up where a throw takes him.</summary>
+    void NextBarrel()
+    {
+        ChipmunkBonus barrel = BarrelAhead<ChipmunkBonus>("MainCharEffects/ChipmunkBonus");
+        // Marked once it has come (its OnInstantiate clears the mark).
+        if (++barrelsCome == barrels)
+            barrel.pup.WaitToDo(() => barrel.lastBarrel = true);
+        Puppet.instantiate("MainCharEffects/CrateForChipmunkBonus", myChar.transform.position + new Vector3(1500f, 400f, 0f));
     }
 
     public void TouchBonus(CrateForChipmunkBonus crate)
@@ -23,9 +36,15 @@ public class MainCharStateChipmunk : MainCharState
         Puppet.instantiate("MainCharEffects/ChipmunkCrateGot", crate.transform.position).GetComponent<ChipmunkCrateGot>().order = cratesGot++;
     }
 
+    /// <summary>Each barrel reached throws him once; the last one ends the special.</summary>
     public void TouchBarrel(ChipmunkBonus barrel)
     {
         LaunchFromBarrel();
+        barrel.col.enabled = false;
+        if (barrel.lastBarrel)
+            myChar.QuitSpecial();
+        else
+            NextBarrel();
     }
 
     public override void Success()

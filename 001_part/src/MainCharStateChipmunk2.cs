@@ -1,26 +1,10 @@
-using UnityEngine;
-
 /// <summary>
-/// Second chipmunk special: the barrels thrown on the way launch the hero.
+/// Second chipmunk special: the barrels thrown on the way launch the hero, as the barrel special's.
 /// </summary>
-public class MainCharStateChipmunk2 : MainCharState
+public class MainCharStateChipmunk2 : MainCharStateBarrel
 {
-    public override void OnStart()
+    protected override string anim
     {
-        base.OnStart();
-        myChar.playAnim("chipmunk", true);
-        QuitAfter(420);
-    }
-
-    public void TouchBarrel(BarrelBonus barrel)
-    {
-        LaunchFromBarrel();
-        myChar.midExplosion();
-    }
-
-    public override void OnFinish()
-    {
-        GameMaster.caller.Call("UnBarrel");
-        base.OnFinish();
+        get { return "chipmunk"; }
     }
 }

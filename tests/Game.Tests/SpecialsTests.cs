@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -215,9 +216,8 @@ public class SpecialsTests : LaunchTest
 		GameMaster.caller.Listen("UnBarrel", () => heard.Add("unBarrel"));
 
 		Touch<S, E>(path, effect);
-		BarrelBonus barrel = Puppet.instantiate("MainCharEffects/BarrelBonus", hero.transform.position).GetComponent<BarrelBonus>();
-		Host.Step(16);
-		barrel.transform.position = hero.transform.position;
+		var reached = new List<Base>();
+		BarrelBonus barrel = Reach<BarrelBonus>(reached);
 		Host.Step();
 		Assert.True(hero.vY >= 25 + GummyStats.barrelVertical * 0.9f);
 		Host.Step();
@@ -227,8 +227,29 @@ public class SpecialsTests : LaunchTest
 		Host.Step(7);
 		Assert.True(barrel.y < height);
 
-		BackToNormal(420);
+		// The next barrels come; each throws him, the last one reached ends the special.
+		while (!barrel.lastBarrel)
+		{
+			barrel = Reach<BarrelBonus>(reached);
+			Host.Step();
+			Assert.True(hero.vY >= 25 + GummyStats.barrelVertical * 0.9f);
+		}
+		Assert.True(reached.Count > 1);
+		BackToNormal(1);
 		Assert.Equal(new[] { "unBarrel" }, heard);
+	}
+
+	/// <summary>The next one the state brings comes to the hero from ahead; he reaches it once it can be touched.</summary>
+	static T Reach<T>(List<Base> reached) where T : Base
+	{
+		MainChar hero = MainChar.instance;
+		T next = null;
+		Host.Step();
+		Assert.True(Host.StepUntil(() => (next = Object.FindObjectsOfType<T>().FirstOrDefault(o => !reached.Contains(o) && o.col.enabled)) != null, 30));
+		Assert.True(next.x > hero.x - 100);
+		reached.Add(next);
+		next.transform.position = hero.transform.position;
+		return next;
 	}
 
 	[Fact]
@@ -237,11 +258,16 @@ public class SpecialsTests : LaunchTest
 		MainChar hero = Run();
 		Prefab<CrateForChipmunkBonus>("MainCharEffects/CrateForChipmunkBonus", typeof(FakeCollider)).gameObject.layer = 10;
 		Prefab<ChipmunkCrateGot>("MainCharEffects/ChipmunkCrateGot", typeof(FakeCollider));
+		ChipmunkBonus art = Prefab<ChipmunkBonus>("MainCharEffects/ChipmunkBonus", typeof(FakeCollider));
+		art.colIdentity = "barrelChipmunk";
+		art.gameObject.layer = 10;
+		art.GetComponent<FakeCollider>().radius = 60;
 		var heard = new List<string>();
 		GameMaster.caller.Listen("ChipmunkFinished", () => heard.Add("finished"));
 
 		Touch<MainCharStateChipmunk, EnemyChipmunk>("enemies/Chipmunk", SpecialEnemyType.chipmunk);
-		CrateForChipmunkBonus crate = Puppet.instantiate("MainCharEffects/CrateForChipmunkBonus", hero.transform.position).GetComponent<CrateForChipmunkBonus>();
+		var reached = new List<Base>();
+		CrateForChipmunkBonus crate = Reach<CrateForChipmunkBonus>(reached);
 		Host.Step();
 		Assert.True(hero.vY >= 20 && crate.transform.parent == Puppet.pooledGOs);
 		ChipmunkCrateGot rocket = Object.FindObjectOfType<ChipmunkCrateGot>();
@@ -249,7 +275,16 @@ public class SpecialsTests : LaunchTest
 		// It falls in behind the hero.
 		Assert.True(Host.StepUntil(() => Mathf.Abs(rocket.transform.position.x - hero.transform.position.x + 130) < 30, 200));
 
-		BackToNormal(420);
+		// The barrels come; each throws him, the last one reached ends the special.
+		ChipmunkBonus barrel;
+		do
+		{
+			barrel = Reach<ChipmunkBonus>(reached);
+			Host.Step();
+			Assert.True(hero.vY >= 25 + GummyStats.barrelVertical * 0.9f);
+		}
+		while (!barrel.lastBarrel);
+		BackToNormal(1);
 		Assert.Equal(new[] { "finished" }, heard);
 		Assert.True(Host.StepUntil(() => rocket.transform.parent == Puppet.pooledGOs, 120));
 		Assert.Empty(Host.errors);
