@@ -7,14 +7,28 @@ public class MainCharStateManboy : MainCharState
 {
     int totemPieces;
     bool succeeded;
+    int frames;
 
     public override void OnStart()
     {
         base.OnStart();
         totemPieces = 0;
         succeeded = false;
+        frames = 0;
         myChar.maybeTooMuchCurrency = true;
         QuitAfter(600);
+    }
+
+    /// <summary>Diamonds come on the log's way, one every 30 frames, each fourth an important one.</summary>
+    public override void OnUpdate()
+    {
+        base.OnUpdate();
+        if (++frames % 30 == 0)
+        {
+            // Set on the level ahead at his height, which brings it to him.
+            Puppet.instantiate(frames % 120 == 0 ? "MainCharEffects/ManboyBonusImportant" : "MainCharEffects/ManboyBonusMinor",
+                myChar.transform.position + new Vector3(1500f, 0f, 0f)).transform.parent = GameHelper.instance.levelContainer;
+        }
     }
 
     public void ReceiveGolds(float cash)

@@ -216,7 +216,7 @@ public class SpecialsTests : LaunchTest
 		GameMaster.caller.Listen("UnBarrel", () => heard.Add("unBarrel"));
 
 		Touch<S, E>(path, effect);
-		var reached = new List<Base>();
+		var reached = new List<Component>();
 		BarrelBonus barrel = Reach<BarrelBonus>(reached);
 		Host.Step();
 		Assert.True(hero.vY >= 25 + GummyStats.barrelVertical * 0.9f);
@@ -240,13 +240,13 @@ public class SpecialsTests : LaunchTest
 	}
 
 	/// <summary>The next one the state brings comes to the hero from ahead; he reaches it once it can be touched.</summary>
-	static T Reach<T>(List<Base> reached) where T : Base
+	static T Reach<T>(List<Component> reached) where T : Component
 	{
 		MainChar hero = MainChar.instance;
 		T next = null;
 		Host.Step();
-		Assert.True(Host.StepUntil(() => (next = Object.FindObjectsOfType<T>().FirstOrDefault(o => !reached.Contains(o) && o.col.enabled)) != null, 30));
-		Assert.True(next.x > hero.x - 100);
+		Assert.True(Host.StepUntil(() => (next = Object.FindObjectsOfType<T>().FirstOrDefault(o => !reached.Contains(o) && o.GetComponent<Base>().col.enabled
+			&& o.transform.position.x > hero.transform.position.x - 100)) != null, 30));
 		reached.Add(next);
 		next.transform.position = hero.transform.position;
 		return next;
@@ -266,7 +266,7 @@ public class SpecialsTests : LaunchTest
 		GameMaster.caller.Listen("ChipmunkFinished", () => heard.Add("finished"));
 
 		Touch<MainCharStateChipmunk, EnemyChipmunk>("enemies/Chipmunk", SpecialEnemyType.chipmunk);
-		var reached = new List<Base>();
+		var reached = new List<Component>();
 		CrateForChipmunkBonus crate = Reach<CrateForChipmunkBonus>(reached);
 		Host.Step();
 		Assert.True(hero.vY >= 20 && crate.transform.parent == Puppet.pooledGOs);
@@ -300,6 +300,14 @@ public class SpecialsTests : LaunchTest
 		gemArt.colIdentity = "manboyTotem";
 		gemArt.gameObject.layer = 10;
 		gemArt.GetComponent<FakeCollider>().radius = 40;
+		foreach (string kind in new[] { "Minor", "Important" })
+		{
+			BasicSimpleEntity diamondArt = Prefab<BasicSimpleEntity>("MainCharEffects/ManboyBonus" + kind, typeof(FakeCollider));
+			diamondArt.gameObject.AddComponent<ManboyBonus>();
+			diamondArt.colIdentity = "manboy" + kind;
+			diamondArt.gameObject.layer = 10;
+			diamondArt.GetComponent<FakeCollider>().radius = 40;
+		}
 		var heard = new List<string>();
 		GameMaster.caller.Listen("beginFlash", () => heard.Add("begin"));
 		GameMaster.caller.Listen("finishFlash", () => heard.Add("finish"));
@@ -319,6 +327,17 @@ public class SpecialsTests : LaunchTest
 			Assert.Single(gems, g => g.transform.parent == ManboyLog.instance.myTotem.transform.Find("anchor" + i));
 		}
 		Assert.Equal(new[] { "begin" }, heard);
+
+		// Diamonds come on the log's way: one taken pays through the state and flashes the lit totem.
+		long cash = GameMaster.playerStats.killMoney;
+		var reached = new List<Component>();
+		while (Reach<ManboyBonus>(reached).GetComponent<Base>().colIdentity != "manboyMinor")
+		{
+			Host.Step();
+		}
+		Host.Step();
+		Assert.True(ManboyLog.instance.myTotem.transform.localScale.x > 1);
+		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney >= cash + (long)GummyStats.manboyCashMinor, 60));
 
 		// The gems stay on the totem till the next door blows up.
 		GameHelper.instance.distance = Level1.dLvl1 - 4000;
