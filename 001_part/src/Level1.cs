@@ -391,6 +391,12 @@ public class Level1 : BasicLevel {
 				SpawnStats.genieSpawn.percentSpawn,
 				0f, -1f, "soRare"
 			),
+			//Cookinator: once a run (SpecialSpawner's isCookinator rule)
+			new SpecialSpawner(
+				"enemies/Kirby", new Vector2(SpawnStats.kirbySpawn.minSpawn, SpawnStats.kirbySpawn.maxSpawn), Vector2.zero,
+				SpawnStats.kirbySpawn.percentSpawn,
+				0f, -1f
+			),
 			//Nyan
 			new SpecialSpawner(
 				"enemies/"+nyan, new Vector2(SpawnStats.nyanSpawn.minSpawn, SpawnStats.nyanSpawn.maxSpawn), new Vector2(-150, 0f+1800),

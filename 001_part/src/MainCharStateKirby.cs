@@ -36,6 +36,7 @@ public class MainCharStateKirby : MainCharState {
 
     public override void OnStart() {
         MissionMaster2.Call("startSpecial");
+        GameHelper.instance.hasAlreadyPlayedCookinator = true;
         AudioController.Play("BB3_SFX_Wizard_Activate");
         canClick = true;
         canClick2 = false;

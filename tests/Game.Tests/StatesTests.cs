@@ -35,6 +35,7 @@ public class StatesTests : LaunchTest, System.IDisposable
 		}
 		Play(() =>
 		{
+			owned?.Invoke();
 			Prefab("MainChar/burritoBison", 80);
 			Prefab("enemies/01_base/basic1", 60);
 		});
@@ -45,6 +46,9 @@ public class StatesTests : LaunchTest, System.IDisposable
 		Resources.Load<GameObject>("enemies/99_misc/sparkleWizardParticler").AddComponent<Puppet>();
 		return MainChar.instance;
 	}
+
+	/// <summary>What the save owns, and the prefabs hold, before the run's level is made.</summary>
+	System.Action owned;
 
 	/// <summary>The special enemy from its prefab (its class, special and collider as the prefab holds them), met by the hero.</summary>
 	static T Touch<T>(string path, SpecialEnemyType effect, int priority = 5) where T : BasicEnemy
@@ -293,12 +297,28 @@ public class StatesTests : LaunchTest, System.IDisposable
 	}
 
 	[Fact]
-	public void TheCookinatorCatchesTheLogThrownAtItOnATap_ThenHandsBack()
+	public void TheCookinatorOwnedComesOnceInARun_ItCatchesTheLogThrownAtItOnATap_ThenHandsBack()
 	{
+		owned = () =>
+		{
+			SaveObject.Get<Progress>().kirbyLevel = 1;
+			BasicEnemy art = Prefab("enemies/Kirby", 80).AddComponent<BasicEnemy>();
+			art.specialEffect = SpecialEnemyType.kirby;
+			art.priority = 5;
+		};
 		MainChar hero = Run("baybeeLogCutForMission", "baybeeFinish");
 		Prefab("enemies/KirbyToCatch", 30).AddComponent<KirbyToCatch>();
-		Touch<BasicEnemy>("enemies/Kirby", SpecialEnemyType.kirby);
-		Assert.IsType<MainCharStateKirby>(hero.currentState);
+		// The run's spawner of it rolls each frame, with its odds; the hero meets what it sends.
+		SpecialSpawner spawner = GameHelper.instance.currentLevel.specialSpawns.Single(s => s.path == "enemies/Kirby");
+		BasicEnemy kirby = null;
+		Assert.True(Host.StepUntil(() =>
+		{
+			spawner.distForNextSpawn = GameHelper.instance.specialSpawnDistance - spawner.lastSpawn;
+			kirby = Object.FindObjectsOfType<BasicEnemy>().FirstOrDefault(e => e.specialEffect == SpecialEnemyType.kirby);
+			return kirby != null;
+		}, 60));
+		kirby.transform.position = hero.transform.position;
+		Assert.True(Host.StepUntil(() => hero.currentState is MainCharStateKirby, 5));
 		Host.Step(45);
 
 		// A log from the thrower behind the hero.
@@ -310,6 +330,12 @@ public class StatesTests : LaunchTest, System.IDisposable
 		Assert.Same(Puppet.pooledGOs, log.transform.parent);
 		BackToNormal(hero, 60 * 30);
 		AssertHeard("touchAnySpecial", "baybeeFinish", "noMoreSpecial");
+		// Once a run: its spawner's rolls send no other.
+		for (int i = 0; i < 10; i++)
+		{
+			spawner.distForNextSpawn = GameHelper.instance.specialSpawnDistance - spawner.lastSpawn;
+			Assert.False(spawner.updateSpawn());
+		}
 		// Its debrief counts the logs caught.
 		Assert.True(Host.StepUntil(() => UI.Get<TMPro.TextMeshPro>("youPlaceScore").text == "SCORE: 1", 60 * 5));
 		Assert.Contains("sc_BaybeeDebrief", Launch.PagesShown());
