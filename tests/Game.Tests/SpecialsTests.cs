@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -28,6 +29,16 @@ public class SpecialsTests : LaunchTest
 	/// </summary>
 	static S Touch<S, E>(string path, SpecialEnemyType effect, int priority = 1) where S : MainCharState where E : BasicEnemy
 	{
+		MainChar hero = Coming<E>(path, effect, priority);
+		Puppet.instantiate(path, hero.transform.position);
+		Assert.True(Host.StepUntil(() => hero.currentState is S, 5));
+		Assert.Equal(new[] { "touchAnySpecial", "inSpecialBegin" }, missions);
+		return (S)hero.currentState;
+	}
+
+	/// <summary>The special enemy's prefab, the missions listened to; the hero, once he comes down.</summary>
+	static MainChar Coming<E>(string path, SpecialEnemyType effect, int priority = 1) where E : BasicEnemy
+	{
 		MainChar hero = MainChar.instance;
 		E prefab = Prefab<E>(path, typeof(FakeCollider));
 		prefab.gameObject.layer = 10;
@@ -40,10 +51,7 @@ public class SpecialsTests : LaunchTest
 			MissionMaster2.caller.Listen(call, () => heard.Add(call));
 		}
 		Assert.True(Host.StepUntil(() => hero.vY < 0 && hero.y > 100, 300));
-		Puppet.instantiate(path, hero.transform.position);
-		Assert.True(Host.StepUntil(() => hero.currentState is S, 5));
-		Assert.Equal(new[] { "touchAnySpecial", "inSpecialBegin" }, missions);
-		return (S)hero.currentState;
+		return hero;
 	}
 	/// <summary>What the missions heard since the touch.</summary>
 	static List<string> missions;
@@ -119,18 +127,40 @@ public class SpecialsTests : LaunchTest
 		Assert.True(hero.generalSpeed > speed + GummyStats.nyanHorizontal * 0.5f);
 		Assert.Equal(1, (int)SaveObject.Get<Progress>().popTarts);
 		Assert.NotNull(Object.FindObjectOfType<NyanHolidayLikeCashbag>());
-		Host.Step(50);
-		float vY = hero.vY;
-		Host.Step(10);
-		Assert.True(Mathf.Abs(hero.vY - vY) < 0.5f);
+		// On the rainbow he flies level.
+		Host.Step(60);
+		Assert.True(Mathf.Abs(hero.vY - GummyStats.nyanVertical * 0.1f) < 0.5f);
 		BackToNormal(300);
 	}
 
 	[Fact]
-	public void APinataTouchedTurnsTheHeroIntoOne_EachLandingPaysCash()
+	public void TheAdGummyStaysNearTheHero_ReachedItTurnsHimIntoAPinata_EachLandingPaysCash()
 	{
-		MainChar hero = Run();
-		Touch<MainCharStatePinata, EnemyPinata>("enemies/Pinata", SpecialEnemyType.advertisement);
+		MainChar hero = Run(prefabs: () =>
+		{
+			// Owned, with the ads bought off: the run's spawner sends it at once.
+			SaveObject.Get<Progress>().adGummy = true;
+			SaveObject.Get<KongStats>().na = true;
+			SaveObject.Get<Times>().adTime = 0.5f;
+			EnemyPinata art = Prefab<EnemyPinata>("enemies/AdGummy", typeof(FakeCollider));
+			art.gameObject.layer = 10;
+			art.GetComponent<FakeCollider>().radius = 60;
+			art.priority = 1;
+		});
+		Assert.True(Host.StepUntil(() => EnemyPinata.inst != null, 60));
+		BasicEnemy gummy = EnemyPinata.inst;
+		float ahead = gummy.x - hero.x;
+		Assert.True(Host.StepUntil(() =>
+		{
+			Assert.True(gummy.x - hero.x <= ahead);
+			return gummy.x - hero.x < 100;
+		}, 600));
+
+		// He meets it.
+		List<string> heard = missions = new List<string>();
+		MissionMaster2.caller.Listen("noMoreSpecial", () => heard.Add("noMoreSpecial"));
+		hero.transform.position = gummy.transform.position;
+		Assert.True(Host.StepUntil(() => hero.currentState is MainCharStatePinata, 5));
 		Assert.True(Host.StepUntil(() => hero.y <= hero.floorY + 1, 300));
 		long cash = GameMaster.playerStats.killMoney;
 		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney >= cash + (long)(GummyStats.cashGummy * 0.25f), 60));
@@ -186,9 +216,8 @@ public class SpecialsTests : LaunchTest
 		GameMaster.caller.Listen("UnBarrel", () => heard.Add("unBarrel"));
 
 		Touch<S, E>(path, effect);
-		BarrelBonus barrel = Puppet.instantiate("MainCharEffects/BarrelBonus", hero.transform.position).GetComponent<BarrelBonus>();
-		Host.Step(16);
-		barrel.transform.position = hero.transform.position;
+		var reached = new List<Component>();
+		BarrelBonus barrel = Reach<BarrelBonus>(reached);
 		Host.Step();
 		Assert.True(hero.vY >= 25 + GummyStats.barrelVertical * 0.9f);
 		Host.Step();
@@ -198,8 +227,29 @@ public class SpecialsTests : LaunchTest
 		Host.Step(7);
 		Assert.True(barrel.y < height);
 
-		BackToNormal(420);
+		// The next barrels come; each throws him, the last one reached ends the special.
+		while (!barrel.lastBarrel)
+		{
+			barrel = Reach<BarrelBonus>(reached);
+			Host.Step();
+			Assert.True(hero.vY >= 25 + GummyStats.barrelVertical * 0.9f);
+		}
+		Assert.True(reached.Count > 1);
+		BackToNormal(1);
 		Assert.Equal(new[] { "unBarrel" }, heard);
+	}
+
+	/// <summary>The next one the state brings comes to the hero from ahead; he reaches it once it can be touched.</summary>
+	static T Reach<T>(List<Component> reached) where T : Component
+	{
+		MainChar hero = MainChar.instance;
+		T next = null;
+		Host.Step();
+		Assert.True(Host.StepUntil(() => (next = Object.FindObjectsOfType<T>().FirstOrDefault(o => !reached.Contains(o) && o.GetComponent<Base>().col.enabled
+			&& o.transform.position.x > hero.transform.position.x - 100)) != null, 30));
+		reached.Add(next);
+		next.transform.position = hero.transform.position;
+		return next;
 	}
 
 	[Fact]
@@ -208,11 +258,16 @@ public class SpecialsTests : LaunchTest
 		MainChar hero = Run();
 		Prefab<CrateForChipmunkBonus>("MainCharEffects/CrateForChipmunkBonus", typeof(FakeCollider)).gameObject.layer = 10;
 		Prefab<ChipmunkCrateGot>("MainCharEffects/ChipmunkCrateGot", typeof(FakeCollider));
+		ChipmunkBonus art = Prefab<ChipmunkBonus>("MainCharEffects/ChipmunkBonus", typeof(FakeCollider));
+		art.colIdentity = "barrelChipmunk";
+		art.gameObject.layer = 10;
+		art.GetComponent<FakeCollider>().radius = 60;
 		var heard = new List<string>();
 		GameMaster.caller.Listen("ChipmunkFinished", () => heard.Add("finished"));
 
 		Touch<MainCharStateChipmunk, EnemyChipmunk>("enemies/Chipmunk", SpecialEnemyType.chipmunk);
-		CrateForChipmunkBonus crate = Puppet.instantiate("MainCharEffects/CrateForChipmunkBonus", hero.transform.position).GetComponent<CrateForChipmunkBonus>();
+		var reached = new List<Component>();
+		CrateForChipmunkBonus crate = Reach<CrateForChipmunkBonus>(reached);
 		Host.Step();
 		Assert.True(hero.vY >= 20 && crate.transform.parent == Puppet.pooledGOs);
 		ChipmunkCrateGot rocket = Object.FindObjectOfType<ChipmunkCrateGot>();
@@ -220,7 +275,16 @@ public class SpecialsTests : LaunchTest
 		// It falls in behind the hero.
 		Assert.True(Host.StepUntil(() => Mathf.Abs(rocket.transform.position.x - hero.transform.position.x + 130) < 30, 200));
 
-		BackToNormal(420);
+		// The barrels come; each throws him, the last one reached ends the special.
+		ChipmunkBonus barrel;
+		do
+		{
+			barrel = Reach<ChipmunkBonus>(reached);
+			Host.Step();
+			Assert.True(hero.vY >= 25 + GummyStats.barrelVertical * 0.9f);
+		}
+		while (!barrel.lastBarrel);
+		BackToNormal(1);
 		Assert.Equal(new[] { "finished" }, heard);
 		Assert.True(Host.StepUntil(() => rocket.transform.parent == Puppet.pooledGOs, 120));
 		Assert.Empty(Host.errors);
@@ -236,6 +300,14 @@ public class SpecialsTests : LaunchTest
 		gemArt.colIdentity = "manboyTotem";
 		gemArt.gameObject.layer = 10;
 		gemArt.GetComponent<FakeCollider>().radius = 40;
+		foreach (string kind in new[] { "Minor", "Important" })
+		{
+			BasicSimpleEntity diamondArt = Prefab<BasicSimpleEntity>("MainCharEffects/ManboyBonus" + kind, typeof(FakeCollider));
+			diamondArt.gameObject.AddComponent<ManboyBonus>();
+			diamondArt.colIdentity = "manboy" + kind;
+			diamondArt.gameObject.layer = 10;
+			diamondArt.GetComponent<FakeCollider>().radius = 40;
+		}
 		var heard = new List<string>();
 		GameMaster.caller.Listen("beginFlash", () => heard.Add("begin"));
 		GameMaster.caller.Listen("finishFlash", () => heard.Add("finish"));
@@ -255,6 +327,17 @@ public class SpecialsTests : LaunchTest
 			Assert.Single(gems, g => g.transform.parent == ManboyLog.instance.myTotem.transform.Find("anchor" + i));
 		}
 		Assert.Equal(new[] { "begin" }, heard);
+
+		// Diamonds come on the log's way: one taken pays through the state and flashes the lit totem.
+		long cash = GameMaster.playerStats.killMoney;
+		var reached = new List<Component>();
+		while (Reach<ManboyBonus>(reached).GetComponent<Base>().colIdentity != "manboyMinor")
+		{
+			Host.Step();
+		}
+		Host.Step();
+		Assert.True(ManboyLog.instance.myTotem.transform.localScale.x > 1);
+		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney >= cash + (long)GummyStats.manboyCashMinor, 60));
 
 		// The gems stay on the totem till the next door blows up.
 		GameHelper.instance.distance = Level1.dLvl1 - 4000;
@@ -347,7 +430,8 @@ public class SpecialsTests : LaunchTest
 		Pinata pinata = Object.FindObjectOfType<Pinata>();
 		Assert.IsType<MainCharStatePogo>(hero.currentState);
 		Host.Step(60);
-		Assert.True(Vector2.Distance(pinata.transform.position, hero.transform.position) < 300);
+		// It keeps up with him, a little behind as he falls.
+		Assert.True(Mathf.Abs(pinata.transform.position.x - hero.transform.position.x) < 300);
 
 		hero.generalSpeed = 5;
 		Assert.True(Host.StepUntil(() => Launch.PagesShown().Contains("pop_pinataAsk"), 60 * 30));
@@ -355,6 +439,22 @@ public class SpecialsTests : LaunchTest
 		// The ask's rewarded ad, played through, gives the pinata to open.
 		FPI.inst.afterAdCallback();
 		Assert.Equal(1, (int)SaveObject.Get<KongStats>().nP);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TwoSpecialsTouchedInOneFrame_TheHigherPriorityOneIsTheStateAndTheOnlyOneBegun()
+	{
+		Run();
+		Coming<EnemyDrill>("enemies/Drill", SpecialEnemyType.drill);
+		MainChar hero = Coming<BasicEnemy>("enemies/Barrel", SpecialEnemyType.barrel, 2);
+		// The drill, put last, is met first.
+		Puppet.instantiate("enemies/Barrel", hero.transform.position);
+		Puppet.instantiate("enemies/Drill", hero.transform.position);
+		Assert.True(Host.StepUntil(() => !(hero.currentState is MainCharStateNormal), 5));
+		Host.Step();
+		Assert.IsType<MainCharStateBarrel>(hero.currentState);
+		Assert.Equal(new[] { "touchAnySpecial", "inSpecialBegin" }, missions);
 		Assert.Empty(Host.errors);
 	}
 }
