@@ -1,6 +1,6 @@
 // The host's part of a launch, what the engine does when the game starts: the load methods
-// around the first scene, and what each scene holds that the code reads from it. The tests
-// launch the game through it too.
+// around the first scene, and what each scene (and each prefab of a run) holds that the code
+// reads from it. The tests launch the game through it too.
 using System;
 using System.Collections.Generic;
 using GAF.Core;
@@ -51,8 +51,48 @@ public static class Launch
 			root.Find("koScreen/ko/white").GetComponent<tk2dClippedSprite>();
 			root.Find("koScreen").GetComponent<koScreen>();
 			root.Find("GameHelper").GetComponent<GameHelper>();
+			foreach (KeyValuePair<string, Action<GameObject>> prefab in prefabs)
+			{
+				prefab.Value(Resources.Load<GameObject>(prefab.Key));
+			}
 		} },
 	};
+
+	/// <summary>
+	/// Prefab path to what it holds that a run reads (a placeholder is blank): the hero's collider,
+	/// the gummies' colliders on the enemies' layer and their kind, the doors' Door.
+	/// </summary>
+	static readonly Dictionary<string, Action<GameObject>> prefabs = new Dictionary<string, Action<GameObject>>
+	{
+		{ "MainChar/burritoBison", hero => Collider(hero, 72) },
+		{ "enemies/01_base/basic1", gummy => Gummy(gummy).isGroundEnemy = true },
+		{ "enemies/01_base/flyingBasic1", gummy => Gummy(gummy) },
+		{ "enemies/01_base/police", gummy => { BasicEnemy police = Gummy(gummy); police.isGroundEnemy = police.isPolice = true; } },
+		{ "Doors/Door1", door => door.GetComponent<Door>() }, { "Doors/Door2", door => door.GetComponent<Door>() },
+		{ "Doors/Door3", door => door.GetComponent<Door>() }, { "Doors/Door4", door => door.GetComponent<Door>() },
+		{ "Doors/Door5", door => door.GetComponent<Door>() }, { "Doors/Door6", door => door.GetComponent<Door>() },
+	};
+
+	/// <summary>The prefab's collider, as the content would have it (a placeholder's has no size).</summary>
+	public static GameObject Collider(GameObject prefab, float radius)
+	{
+		FakeCollider collider = prefab.GetComponent<FakeCollider>();
+		collider.radius = radius;
+		collider.attachedRigidbody = prefab.transform;
+		return prefab;
+	}
+
+	public static GameObject Collider(string path, float radius)
+	{
+		return Collider(Resources.Load<GameObject>(path), radius);
+	}
+
+	/// <summary>A gummy of the run: its collider on the enemies' layer.</summary>
+	static BasicEnemy Gummy(GameObject prefab)
+	{
+		Collider(prefab, 60).layer = 10;
+		return prefab.GetComponent<BasicEnemy>();
+	}
 
 	static void Build(string scene)
 	{

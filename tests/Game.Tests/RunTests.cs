@@ -8,7 +8,7 @@ public class RunTests : LaunchTest
 	public void ARunLaunchesTheHeroWhoFliesStompsAGummyEarnsCashAndEndsIntoTheDebrief()
 	{
 		ToBlackPage();
-		MainChar hero = Play(() => Collider("enemies/01_base/basic1", 60).layer = 10);
+		MainChar hero = Play();
 		Host.Step(5);
 		Assert.Equal(0, hero.generalSpeed);
 

@@ -63,16 +63,12 @@ public abstract class LaunchTest : EngineTest
 	/// <summary>The prefab's collider, as the content would have it (a placeholder's has no size).</summary>
 	protected static GameObject Collider(string path, float radius)
 	{
-		GameObject prefab = Resources.Load<GameObject>(path);
-		FakeCollider collider = prefab.GetComponent<FakeCollider>();
-		collider.radius = radius;
-		collider.attachedRigidbody = prefab.transform;
-		return prefab;
+		return Launch.Collider(path, radius);
 	}
 
 	/// <summary>
-	/// The menu's play button: the run's scene as the host builds it, with the hero's collider and
-	/// the prefab content that the test gives; the hero, once there.
+	/// The menu's play button: the run's scene as the host builds it, with the prefab content that
+	/// the test gives; the hero, once there.
 	/// </summary>
 	protected static MainChar Play(Action prefabs = null)
 	{
@@ -80,7 +76,6 @@ public abstract class LaunchTest : EngineTest
 		Host.sceneBuilder = scene =>
 		{
 			build(scene);
-			Collider("MainChar/burritoBison", 80);
 			prefabs?.Invoke();
 		};
 		Launch.Play();
