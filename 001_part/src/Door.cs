@@ -85,6 +85,7 @@ public class Door : Base
 		{
 			hero.SlowDueToBreakDoor(forceToHave, true);
 			LevelEventMonitor.numDoors++;
+			GameHelper.instance.monitor.changeStep(-1, GameHelper.instance.distance);
 			GameMaster.caller.Call("midDoor");
 			hero.exitDoor(0, money);
 		}

@@ -69,12 +69,38 @@ public class RunTests : LaunchTest
 		Assert.Equal(through, !hero.isDead);
 		if (through)
 		{
-			Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney >= FieldStats.doorMoney, 120));
+			Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney >= door.money, 120));
 		}
 		else
 		{
 			Assert.True(hero.x < door.x + door.width && hero.generalSpeed == 0 && hero.debriefing);
 		}
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void PastTheFirstDoorTheLevelIsAtItsNextStep_GummiesComeAgain_AndTheNextDoorIsTheSecondAtItsStrength()
+	{
+		ToBlackPage();
+		SaveObject.Get<Progress>().chiliBomb = 0;
+		MainChar hero = Play();
+		Tap();
+		Host.Step(2);
+		GameHelper.instance.distance = Level1.dLvl1 - 4000;
+		Assert.True(Host.StepUntil(() =>
+		{
+			hero.generalSpeed = LevelEventMonitor.numDoors == 0 ? 150 : 60;
+			hero.vY = 0;
+			return LevelEventMonitor.numDoors == 1 && !hero.inDoorMode;
+		}, 600));
+		Assert.Equal(1, GameHelper.instance.currentStep);
+		Host.StepUntil(() => { hero.generalSpeed = 60; hero.vY = 0; return false; }, 120);
+		Assert.Contains(Object.FindObjectsOfType<BasicEnemy>(), e => !e.isDead && e.x > hero.x);
+
+		GameHelper.instance.distance = Level1.dLvl2 - 4000;
+		Assert.True(Host.StepUntil(() => Door.inst != null, 10));
+		Assert.StartsWith("Door2", Door.inst.name);
+		Assert.Equal(85, Door.inst.forceToHave);
 		Assert.Empty(Host.errors);
 	}
 
