@@ -67,6 +67,7 @@ public static class Program
 			Host.Step();
 			if (frame % 90 == 0 && hero.vY < 0 && !hero.isDead)
 			{
+				Console.WriteLine("[host] " + Time.time.ToString("0.00") + " s: the player taps: a stomp");
 				Host.Tap(new Vector2(Screen.width / 2, Screen.height / 2));
 			}
 			if (frame % 60 == 0 || hero.debriefing)

@@ -12,8 +12,25 @@ public class BasicEnemy : BasicSimpleEntity
 	public SpecialEnemyType specialEffect = SpecialEnemyType.none;
 	/// <summary>Among specials touched at once, the highest priority wins.</summary>
 	public int priority;
-	/// <summary>Cash a plain touch gives; the prefab sets its own.</summary>
-	public float cashToGive = 1;
+	/// <summary>
+	/// Cash a touch gives: a gummy's is its stage's money for its kind (FieldStats), a special's is
+	/// its own, as its prefab or class sets it.
+	/// </summary>
+	public float cashToGive
+	{
+		get { return isPolice ? FieldStats.policeMoney : specialEffect != SpecialEnemyType.none || doesntGiveMoney ? cash : isGroundEnemy ? FieldStats.groundGummyMoney : FieldStats.airGummyMoney; }
+		set { cash = value; }
+	}
+	float cash = 1;
+	/// <summary>What a landing on it gives the hero at the stage, by its kind: speed (a slowing below 0) and bounce.</summary>
+	public float boostToGive
+	{
+		get { return isPolice ? FieldStats.policeSlowing : isGroundEnemy ? FieldStats.groundGummyBoost : FieldStats.airGummyBoost; }
+	}
+	public float bounceToGive
+	{
+		get { return isPolice ? FieldStats.policeBounceBoost : isGroundEnemy ? FieldStats.groundGummyBounce : FieldStats.airGummyBounce; }
+	}
 	/// <summary>What flies off when it is stomped.</summary>
 	public GameObject victimPrefab;
 	/// <summary>Where the hero hooks it.</summary>
@@ -161,6 +178,10 @@ public class BasicEnemy : BasicSimpleEntity
 		if (specialEffect != SpecialEnemyType.none)
 		{
 			GiveSpecial();
+		}
+		else
+		{
+			MainChar.instance.receiveGolds(cashToGive, trans);
 		}
 		dieForNothing();
 	}

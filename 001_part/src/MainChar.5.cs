@@ -322,11 +322,11 @@ public partial class MainChar
         currentState.BounceOnGround();
     }
 
-    /// <summary>A bounce on the ground: speed is lost in the impact, height is given back.</summary>
+    /// <summary>A bounce on the ground: speed is lost in the impact, height is given back (a stomp's bounce is kept).</summary>
     public void BounceOnGround()
     {
         generalSpeed *= 0.8f;
-        vY = calcFinalRebound(18f, 0f);
+        vY = Mathf.Max(vY, calcFinalRebound(18f, 0f));
         MissionMaster2.Call("bounceOnGround");
         playAnim("att" + currentAttack + "Impact");
         EndBounce();

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The normal flight: a landing on a gummy bounces the hero off it, a little faster.
+/// The normal flight: a landing on a gummy bounces the hero off it, with what the gummy gives.
 /// </summary>
 public class MainCharStateNormal : MainCharState
 {
@@ -11,8 +11,8 @@ public class MainCharStateNormal : MainCharState
         base.OnLandOnGummy(enem);
         if (!stomp)
         {
-            myChar.receiveVerticalBoost(4f, 22f);
-            myChar.receiveHorizontalBoost(2f);
+            myChar.receiveVerticalBoost(enem.bounceToGive, 22f);
+            myChar.receiveHorizontalBoost(enem.boostToGive);
         }
     }
 }

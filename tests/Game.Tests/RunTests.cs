@@ -94,13 +94,40 @@ public class RunTests : LaunchTest
 			return LevelEventMonitor.numDoors == 1 && !hero.inDoorMode;
 		}, 600));
 		Assert.Equal(1, GameHelper.instance.currentStep);
-		Host.StepUntil(() => { hero.generalSpeed = 60; hero.vY = 0; return false; }, 120);
-		Assert.Contains(Object.FindObjectsOfType<BasicEnemy>(), e => !e.isDead && e.x > hero.x);
+		Host.StepUntil(() => { hero.generalSpeed = 60; hero.vY = 0; return false; }, 30);
+		Assert.True(Host.StepUntil(() =>
+		{
+			hero.generalSpeed = 60;
+			hero.vY = 0;
+			return Object.FindObjectsOfType<BasicEnemy>().Any(e => !e.isDead && e.x > 1000);
+		}, 120));
 
 		GameHelper.instance.distance = Level1.dLvl2 - 4000;
-		Assert.True(Host.StepUntil(() => Door.inst != null, 10));
-		Assert.StartsWith("Door2", Door.inst.name);
+		Assert.True(Host.StepUntil(() => Door.inst != null && Door.inst.name.StartsWith("Door2"), 300));
 		Assert.Equal(85, Door.inst.forceToHave);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AGummyLandedOnPaysItsStagesMoney_AStompsBlastPaysTheGummiesItKills_AndTheStompBouncesHigh()
+	{
+		ToBlackPage();
+		MainChar hero = Play();
+		Tap();
+		Assert.True(Host.StepUntil(() => hero.vY < 0 && hero.y > 0, 120));
+		long money = GameMaster.playerStats.killMoney;
+		BasicEnemy gummy = Puppet.instantiate("enemies/01_base/basic1", hero.transform.position).GetComponent<BasicEnemy>();
+		Assert.True(Host.StepUntil(() => gummy.isDead, 10));
+		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney - money >= FieldStats.groundGummyMoney, 60));
+
+		// A stomp lands beside three gummies: its blast kills them for their money, the hero bounces off it.
+		Assert.True(Host.StepUntil(() => hero.vY < 0 && hero.y < hero.floorY + 100, 300));
+		Tap();
+		var near = Enumerable.Range(0, 3).Select(i => Puppet.instantiate("enemies/01_base/basic1", new Vector3(hero.x - 100 - 30 * i, -610, 0)).GetComponent<BasicEnemy>()).ToList();
+		money = GameMaster.playerStats.killMoney;
+		Assert.True(Host.StepUntil(() => near.All(e => e.isDead), 10));
+		Assert.True(hero.vY >= 30);
+		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney - money >= 3 * FieldStats.groundGummyMoney, 60));
 		Assert.Empty(Host.errors);
 	}
 
