@@ -164,6 +164,8 @@ public class BasicEnemy : BasicSimpleEntity
 		{
 			return;
 		}
+		// Dead from now: a blast of its own (a jelly roger's) doesn't explode it again.
+		isDead = true;
 		explode(onDoor);
 	}
 

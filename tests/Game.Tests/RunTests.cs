@@ -121,13 +121,39 @@ public class RunTests : LaunchTest
 		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney - money >= FieldStats.groundGummyMoney, 60));
 
 		// A stomp lands beside three gummies: its blast kills them for their money, the hero bounces off it.
-		Assert.True(Host.StepUntil(() => hero.vY < 0 && hero.y < hero.floorY + 100, 300));
+		Assert.True(Host.StepUntil(() => hero.vY < 0 && hero.y < 300, 300));
 		Tap();
+		Assert.True(Host.StepUntil(() => hero.stomping && hero.y < hero.floorY + 100, 30));
 		var near = Enumerable.Range(0, 3).Select(i => Puppet.instantiate("enemies/01_base/basic1", new Vector3(hero.x - 100 - 30 * i, -610, 0)).GetComponent<BasicEnemy>()).ToList();
 		money = GameMaster.playerStats.killMoney;
 		Assert.True(Host.StepUntil(() => near.All(e => e.isDead), 10));
 		Assert.True(hero.vY >= 30);
 		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney - money >= 3 * FieldStats.groundGummyMoney, 60));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AStompBesideAJellyRogerKillsItOnce()
+	{
+		ToBlackPage();
+		int killed = 0;
+		MissionMaster2.caller.Listen("jellyRogerKilled", () => killed++);
+		MainChar hero = Play(() =>
+		{
+			EnemyExploder roger = Collider("enemies/01_base/explosiveWalker", 60).AddComponent<EnemyExploder>();
+			roger.gameObject.layer = 10;
+			roger.isGroundEnemy = true;
+			roger.specialEffect = SpecialEnemyType.explosive;
+		});
+		Tap();
+		Assert.True(Host.StepUntil(() => hero.y > 300, 120));
+		Assert.True(Host.StepUntil(() => hero.vY < 0 && hero.y < 300, 300));
+		Tap();
+		Assert.True(Host.StepUntil(() => hero.stomping && hero.y < hero.floorY + 100, 30));
+		BasicEnemy jelly = Puppet.instantiate("enemies/01_base/explosiveWalker", new Vector3(hero.x - 100, -610, 0)).GetComponent<BasicEnemy>();
+		Assert.True(Host.StepUntil(() => jelly.isDead, 10));
+		Host.Step(10);
+		Assert.Equal(1, killed);
 		Assert.Empty(Host.errors);
 	}
 
