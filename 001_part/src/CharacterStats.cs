@@ -37,6 +37,31 @@ public static class CharacterStats
 	}
 
 	/// <summary>
+	/// What the hero's strength takes off a door's force: 5 for each level bought.
+	/// </summary>
+	public static float strength
+	{
+		get { return 5f * prog.strength; }
+	}
+
+	/// <summary>
+	/// Bounciness bought, from 0 to 1 at the last level of its price table: the hero's bounces give
+	/// back more of his fall.
+	/// </summary>
+	public static float bounceLvlNorm
+	{
+		get { return (float)prog.bounciness / ShopStats.pricesMCTier1.Length; }
+	}
+
+	/// <summary>
+	/// What the oil bought takes off the gummies' slowing of the hero.
+	/// </summary>
+	public static float speedAdd
+	{
+		get { return GummyStats.oilSlowReduceFlat; }
+	}
+
+	/// <summary>
 	/// Speed the hero leaves the opponent with: launch power adds a tenth each level; a perfect
 	/// launch (open stance) goes half again as fast, a defended one at a third.
 	/// </summary>

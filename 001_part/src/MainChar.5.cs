@@ -160,6 +160,10 @@ public partial class MainChar
         initx = myTrans.position.x;
         initZ = myTrans.position.z;
         clock = GlobalClock.theClock;
+        // The upgrades bought, as the run reads them.
+        strength = CharacterStats.strength;
+        speedAdd = CharacterStats.speedAdd;
+        bounceLvlNorm = CharacterStats.bounceLvlNorm;
         if (pPup == null)
         {
             pPup = GetComponent<ParticlePuppet>();

@@ -109,6 +109,31 @@ public class RunTests : LaunchTest
 	}
 
 	[Fact]
+	public void BoughtStrengthBreaksTheFirstDoorAtASpeedBelowItsForce()
+	{
+		ToBlackPage();
+		SaveObject.Get<Progress>().chiliBomb = 0;
+		SaveObject.Get<Progress>().strength = 3;
+		MainChar hero = Play();
+		Tap();
+		Host.Step(2);
+		GameHelper.instance.distance = Level1.dLvl1 - 4000;
+		Assert.True(Host.StepUntil(() => Door.inst != null, 10));
+		Assert.True(Door.inst.forceToHave > 40);
+		Assert.True(Host.StepUntil(() =>
+		{
+			if (!hero.isDead)
+			{
+				hero.generalSpeed = 40;
+				hero.vY = 0;
+			}
+			return hero.debriefing || LevelEventMonitor.numDoors == 1;
+		}, 600));
+		Assert.Equal(1, LevelEventMonitor.numDoors);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void AGummyLandedOnPaysItsStagesMoney_AStompsBlastPaysTheGummiesItKills_AndTheStompBouncesHigh()
 	{
 		ToBlackPage();
