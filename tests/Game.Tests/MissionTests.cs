@@ -196,7 +196,8 @@ public class DebriefTests : LaunchTest
 
 		RunToTheDebrief(1000);
 		Assert.True(Host.StepUntil(() => Launch.PagesShown().Contains("debriefButtons"), 300));
-		golds += 4000;
+		// The 1000 given and what the run's gummies paid, by the multiplier.
+		golds += 4 * GameMaster.playerStats.killMoney;
 		Assert.Equal(golds, (long)SaveObject.Get<Progress>().golds);
 		Assert.Equal("4", UI.Get<TextMeshPro>("fieldTotalMultiplier").text);
 

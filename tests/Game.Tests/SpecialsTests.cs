@@ -88,7 +88,6 @@ public class SpecialsTests : LaunchTest
 	{
 		MainChar hero = Run();
 		Prefab<MorbucksRocket>("MainCharEffects/MorbucksRocket", typeof(FakeCollider), typeof(ParticleSystem)).GetComponent<FakeCollider>().radius = 30;
-		Prefab<BasicEnemy>("enemies/01_base/basic1", typeof(FakeCollider)).GetComponent<FakeCollider>().radius = 60;
 		Touch<MainCharStateMorbucks, EnemyMorbucks>("enemies/Morbucks", SpecialEnemyType.morbucks);
 		float speed = hero.generalSpeed;
 		for (int i = 0; i < 60; i++)
@@ -100,7 +99,7 @@ public class SpecialsTests : LaunchTest
 
 		// A tap drops the rocket on a gummy just below: the blast throws the hero up.
 		MorbucksRocket rocket = hero.GetComponentInChildren<MorbucksRocket>();
-		Puppet.instantiate("enemies/01_base/basic1", hero.transform.position + new Vector3(60, -100, 0));
+		Puppet.instantiate("enemies/01_base/basic1", hero.transform.position + new Vector3(60, -90, 0));
 		Tap();
 		Host.Step();
 		Assert.True(rocket.transform.parent == Puppet.pooledGOs && hero.vY >= 30);
