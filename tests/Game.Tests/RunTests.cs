@@ -183,6 +183,13 @@ public class RunTests : LaunchTest
 	}
 
 	[Fact]
+	public void TheExamplePlaysARunThatStompsAndEarnsCashIntoTheDebriefWithoutAnError()
+	{
+		Assert.Equal(0, Program.Main(new string[0]));
+		Assert.True(GameMaster.playerStats.killMoney > 0);
+	}
+
+	[Fact]
 	public void APausedRunHoldsTheHeroWhereHeIsAndResumingItCarriesOn()
 	{
 		ToBlackPage();
