@@ -8,7 +8,7 @@ public class RunTests : LaunchTest
 	public void ARunLaunchesTheHeroWhoFliesStompsAGummyEarnsCashAndEndsIntoTheDebrief()
 	{
 		ToBlackPage();
-		MainChar hero = Play(() => Collider("enemies/01_base/basic1", 60).layer = 10);
+		MainChar hero = Play();
 		Host.Step(5);
 		Assert.Equal(0, hero.generalSpeed);
 
@@ -69,13 +69,124 @@ public class RunTests : LaunchTest
 		Assert.Equal(through, !hero.isDead);
 		if (through)
 		{
-			Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney >= FieldStats.doorMoney, 120));
+			Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney >= door.money, 120));
 		}
 		else
 		{
 			Assert.True(hero.x < door.x + door.width && hero.generalSpeed == 0 && hero.debriefing);
 		}
 		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void PastTheFirstDoorTheLevelIsAtItsNextStep_GummiesComeAgain_AndTheNextDoorIsTheSecondAtItsStrength()
+	{
+		ToBlackPage();
+		SaveObject.Get<Progress>().chiliBomb = 0;
+		MainChar hero = Play();
+		Tap();
+		Host.Step(2);
+		GameHelper.instance.distance = Level1.dLvl1 - 4000;
+		Assert.True(Host.StepUntil(() =>
+		{
+			hero.generalSpeed = LevelEventMonitor.numDoors == 0 ? 150 : 60;
+			hero.vY = 0;
+			return LevelEventMonitor.numDoors == 1 && !hero.inDoorMode;
+		}, 600));
+		Assert.Equal(1, GameHelper.instance.currentStep);
+		Host.StepUntil(() => { hero.generalSpeed = 60; hero.vY = 0; return false; }, 30);
+		Assert.True(Host.StepUntil(() =>
+		{
+			hero.generalSpeed = 60;
+			hero.vY = 0;
+			return Object.FindObjectsOfType<BasicEnemy>().Any(e => !e.isDead && e.x > 1000);
+		}, 120));
+
+		GameHelper.instance.distance = Level1.dLvl2 - 4000;
+		Assert.True(Host.StepUntil(() => Door.inst != null && Door.inst.name.StartsWith("Door2"), 300));
+		Assert.Equal(85, Door.inst.forceToHave);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void BoughtStrengthBreaksTheFirstDoorAtASpeedBelowItsForce()
+	{
+		ToBlackPage();
+		SaveObject.Get<Progress>().chiliBomb = 0;
+		SaveObject.Get<Progress>().strength = 3;
+		MainChar hero = Play();
+		Tap();
+		Host.Step(2);
+		GameHelper.instance.distance = Level1.dLvl1 - 4000;
+		Assert.True(Host.StepUntil(() => Door.inst != null, 10));
+		Assert.True(Door.inst.forceToHave > 40);
+		Assert.True(Host.StepUntil(() =>
+		{
+			if (!hero.isDead)
+			{
+				hero.generalSpeed = 40;
+				hero.vY = 0;
+			}
+			return hero.debriefing || LevelEventMonitor.numDoors == 1;
+		}, 600));
+		Assert.Equal(1, LevelEventMonitor.numDoors);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AGummyLandedOnPaysItsStagesMoney_AStompsBlastPaysTheGummiesItKills_AndTheStompBouncesHigh()
+	{
+		ToBlackPage();
+		MainChar hero = Play();
+		Tap();
+		Assert.True(Host.StepUntil(() => hero.vY < 0 && hero.y > 0, 120));
+		long money = GameMaster.playerStats.killMoney;
+		BasicEnemy gummy = Puppet.instantiate("enemies/01_base/basic1", hero.transform.position).GetComponent<BasicEnemy>();
+		Assert.True(Host.StepUntil(() => gummy.isDead, 10));
+		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney - money >= FieldStats.groundGummyMoney, 60));
+
+		// A stomp lands beside three gummies: its blast kills them for their money, the hero bounces off it.
+		Assert.True(Host.StepUntil(() => hero.vY < 0 && hero.y < 300, 300));
+		Tap();
+		Assert.True(Host.StepUntil(() => hero.stomping && hero.y < hero.floorY + 100, 30));
+		var near = Enumerable.Range(0, 3).Select(i => Puppet.instantiate("enemies/01_base/basic1", new Vector3(hero.x - 100 - 30 * i, -610, 0)).GetComponent<BasicEnemy>()).ToList();
+		money = GameMaster.playerStats.killMoney;
+		Assert.True(Host.StepUntil(() => near.All(e => e.isDead), 10));
+		Assert.True(hero.vY >= 30);
+		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney - money >= 3 * FieldStats.groundGummyMoney, 60));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AStompBesideAJellyRogerKillsItOnce()
+	{
+		ToBlackPage();
+		int killed = 0;
+		MissionMaster2.caller.Listen("jellyRogerKilled", () => killed++);
+		MainChar hero = Play(() =>
+		{
+			EnemyExploder roger = Collider("enemies/01_base/explosiveWalker", 60).AddComponent<EnemyExploder>();
+			roger.gameObject.layer = 10;
+			roger.isGroundEnemy = true;
+			roger.specialEffect = SpecialEnemyType.explosive;
+		});
+		Tap();
+		Assert.True(Host.StepUntil(() => hero.y > 300, 120));
+		Assert.True(Host.StepUntil(() => hero.vY < 0 && hero.y < 300, 300));
+		Tap();
+		Assert.True(Host.StepUntil(() => hero.stomping && hero.y < hero.floorY + 100, 30));
+		BasicEnemy jelly = Puppet.instantiate("enemies/01_base/explosiveWalker", new Vector3(hero.x - 100, -610, 0)).GetComponent<BasicEnemy>();
+		Assert.True(Host.StepUntil(() => jelly.isDead, 10));
+		Host.Step(10);
+		Assert.Equal(1, killed);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheExamplePlaysARunThatStompsAndEarnsCashIntoTheDebriefWithoutAnError()
+	{
+		Assert.Equal(0, Program.Main(new string[0]));
+		Assert.True(GameMaster.playerStats.killMoney > 0);
 	}
 
 	[Fact]
