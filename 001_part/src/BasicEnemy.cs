@@ -162,6 +162,7 @@ public class BasicEnemy : BasicSimpleEntity
 		{
 			GiveSpecial();
 		}
+		countKill();
 		dieForNothing();
 	}
 
@@ -178,6 +179,7 @@ public class BasicEnemy : BasicSimpleEntity
 		{
 			Puppet.instantiate(victimPrefab, trans.position).GetComponent<EnemyVictim>().Start2(false);
 		}
+		countKill();
 		gone();
 	}
 
@@ -191,6 +193,19 @@ public class BasicEnemy : BasicSimpleEntity
 	public void disappear()
 	{
 		gone();
+	}
+
+	/// <summary>A plain gummy or a cop killed: the missions count it by its kind.</summary>
+	void countKill()
+	{
+		if (isPolice)
+		{
+			MissionMaster2.Call("policeKilled");
+		}
+		else if (specialEffect == SpecialEnemyType.none)
+		{
+			MissionMaster2.Call(isGroundEnemy ? "groundGummyKilled" : "flyingGummyKilled");
+		}
 	}
 
 	public void StopHooked()

@@ -69,6 +69,7 @@ public class Door : Base
 		if (hero.CanBreakDoor(forceToHave))
 		{
 			hero.SlowDueToBreakDoor(forceToHave);
+			MissionMaster2.Call("doorBusted");
 			inside = true;
 			return;
 		}
@@ -81,6 +82,7 @@ public class Door : Base
 
 	void exit(MainChar hero)
 	{
+		MissionMaster2.Call("doorOver");
 		if (hero.CanBreakDoor(forceToHave, true))
 		{
 			hero.SlowDueToBreakDoor(forceToHave, true);

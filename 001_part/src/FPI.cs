@@ -523,6 +523,7 @@ public class FPI : MonoBehaviour
 			return;
 		}
 		Loto.bigBunch = false;
+		MissionMaster2.Call("pinataOpened");
 		ShowCards();
 		for (int i = 1; i <= 3; i++)
 		{

@@ -89,6 +89,7 @@ public class GameHelper : MonoBehaviour
 
 		Progress progress = SaveObject.Get<Progress>();
 		riftLevel = progress.rift;
+		MissionMaster2.Call(riftLevel > 0 ? "InRift" : "notInRift");
 		genieHave = progress.activeMods != null && progress.activeMods.Contains("jellygenie") ? 1 : 0;
 		avgUpgLvlsForSpecialSpawn = ((int)progress.barrel + progress.corruptedCop + progress.drill + progress.flappy + progress.hotPepper
 			+ progress.kirbyLevel + progress.pogo + progress.stickyBall + progress.balloon + progress.cashFilled + progress.explosives) / 11f;
@@ -141,6 +142,7 @@ public class GameHelper : MonoBehaviour
 		long whole = (long)fractionalDistance;
 		fractionalDistance -= whole;
 		distance += whole;
+		MissionMaster2.Increment("distanceCovered", whole);
 		spawnDistance += step;
 		specialSpawnDistance += step;
 	}

@@ -74,6 +74,10 @@ public class GenieCard : BasicEnemy
 		discovered = true;
 		col.enabled = false;
 		int matches = Matches();
+		if (matches == 3)
+		{
+			MissionMaster2.Call("mojoGoodHat");
+		}
 		// The cash the hero is paid for this touch: 1, 3 or 10 air cash gummies.
 		cashToGive = GummyStats.airCashGummy * (matches == 3 ? 10 : matches == 2 ? 3 : 1);
 		spr.SetSprite("genieCard_" + symbols[0] + symbols[1] + symbols[2]);

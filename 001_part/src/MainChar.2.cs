@@ -869,6 +869,7 @@ public partial class MainChar : BasicSimpleEntity
 		this.rolling = false;
 		this.playAnim("attackDoor", false);
 		GameMaster.caller.Call("ThroughDoor");
+		MissionMaster2.Call("doorExit");
 		// New missions are announced only for the first four steps, when a new step is reached,
 		// and outside rifts.
 		if (GameHelper.instance.currentStep < 5 &&

@@ -367,6 +367,7 @@ public partial class MainChar
         vY = Mathf.Min(vY, 0f) - 40f;
         playAnim("stompGo", true);
         MissionMaster2.Call("stompInput");
+        MissionMaster2.Call("startStomp");
         GameMaster.caller.Call("stompInput");
     }
 
@@ -390,7 +391,7 @@ public partial class MainChar
         receiveVerticalBoost(12f, 30f, true);
         Puppet.instantiate("MainCharEffects/ExplosionMid", transform.position + new Vector3(0, -myColl.radius + 30 - groundHeightMod, -30)).GetComponent<Explosion>().init2();
         currentState.LandStomp();
-        pup.WaitToDo(() => { wasStomping = false; }, 2, "wasStomping");
+        pup.WaitToDo(() => { wasStomping = false; MissionMaster2.Call("stompFinished"); }, 2, "wasStomping");
     }
 
     /// <summary>A stance of the normal state, at random: the next landing's animation.</summary>
@@ -557,6 +558,7 @@ public partial class MainChar
     {
         stompPoints += stomp;
         stompHud.val = stompPoints;
+        MissionMaster2.Call("rocketSlamRefill");
     }
 
     /// <summary>Morbucks' rocket blew up with the hero in its blast: thrown up and on.</summary>

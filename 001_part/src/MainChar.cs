@@ -236,6 +236,7 @@ public partial class MainChar : BasicSimpleEntity
         {
             receiveGolds(GummyStats.manboyCashMinor);
         }
+        MissionMaster2.Call("jemmicaDiamondCaught");
         var audio = AudioController.Play("PPG_SFX_Jemmica_CollectDiamond");
         if (audio != null)
         {
@@ -300,6 +301,7 @@ public partial class MainChar : BasicSimpleEntity
         {
             state.TouchBonus(chipBonus as CrateForChipmunkBonus);
             ((CrateForChipmunkBonus)chipBonus).GetExploded();
+            MissionMaster2.Call("jelEBoomSmash");
         }
     }
 
@@ -579,6 +581,7 @@ public partial class MainChar : BasicSimpleEntity
 
         if (inCottonCandy)
         {
+            MissionMaster2.Call("gummyKilledBySweetImpact");
             enem.getSmashed();
             enem.die();
             return;

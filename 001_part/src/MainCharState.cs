@@ -184,9 +184,11 @@ public class MainCharState
     /// <summary>Launched from a barrel, thrown up and on: the barrels hold their height while the hero leaves them.</summary>
     protected void LaunchFromBarrel()
     {
+        MissionMaster2.Call("touchBarrel");
         myChar.receiveVerticalBoost(GummyStats.barrelVertical, 25f, true);
         myChar.receiveHorizontalBoost(GummyStats.barrelHorizontal, 0.33f, true);
         GameMaster.caller.Call("LaunchFromBarrel");
+        MissionMaster2.Call("barrelShoot");
         pup.WaitToDo(() => { GameMaster.caller.Call("UnfreezeBarrelY"); }, 10, "unfreezeBarrelY");
     }
 

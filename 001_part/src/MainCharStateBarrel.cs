@@ -9,6 +9,7 @@ public class MainCharStateBarrel : MainCharState
     {
         base.OnStart();
         myChar.playAnim("barrel", true);
+        MissionMaster2.Call("inJelEBoom");
         QuitAfter(420);
     }
 
@@ -21,6 +22,7 @@ public class MainCharStateBarrel : MainCharState
     public override void OnFinish()
     {
         GameMaster.caller.Call("UnBarrel");
+        MissionMaster2.Call("outJelEBoom");
         base.OnFinish();
     }
 }

@@ -11,6 +11,7 @@ public class MainCharStateChipmunk : MainCharState
     {
         base.OnStart();
         myChar.playAnim("chipmunk", true);
+        MissionMaster2.Call("inJelEBoom");
         cratesGot = 0;
         QuitAfter(420);
     }
@@ -31,12 +32,14 @@ public class MainCharStateChipmunk : MainCharState
     public override void Success()
     {
         GameMaster.caller.Call("ChipmunkSuccess");
+        MissionMaster2.Call("jelEBoomSuccess");
     }
 
     /// <summary>The barrels fall away; the crates' rockets not yet sent to success fall too.</summary>
     public override void OnFinish()
     {
         GameMaster.caller.Call("UnBarrel");
+        MissionMaster2.Call("outJelEBoom");
         GameMaster.caller.Call("ChipmunkFinished");
         base.OnFinish();
     }

@@ -9,6 +9,7 @@ public class MainCharStateChipmunk2 : MainCharState
     {
         base.OnStart();
         myChar.playAnim("chipmunk", true);
+        MissionMaster2.Call("inJelEBoom");
         QuitAfter(420);
     }
 
@@ -21,6 +22,7 @@ public class MainCharStateChipmunk2 : MainCharState
     public override void OnFinish()
     {
         GameMaster.caller.Call("UnBarrel");
+        MissionMaster2.Call("outJelEBoom");
         base.OnFinish();
     }
 }

@@ -481,6 +481,7 @@ public class MainCharStateDrill : MainCharState
     {
         base.Success();
         MissionMaster2.Call("wormageddonSuccess");
+        MissionMaster2.Call("diamondBlast");
         receiveHorizontalBoost(GummyStats.drillHorizontal * 0.06f, 0.75f, true);
         SpawnBigDiamond();
         AudioController.Play("PPG_SFX_BroSharks_Hit_Packrat");

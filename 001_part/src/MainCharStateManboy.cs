@@ -14,6 +14,7 @@ public class MainCharStateManboy : MainCharState
         totemPieces = 0;
         succeeded = false;
         myChar.maybeTooMuchCurrency = true;
+        MissionMaster2.Call("inPricklyPair");
         QuitAfter(600);
     }
 
@@ -28,6 +29,7 @@ public class MainCharStateManboy : MainCharState
     {
         totemPieces++;
         GameMaster.caller.Call("totemPiece");
+        MissionMaster2.Call("jemmicaGemCaught");
         piece.GetDestroyed();
     }
 
@@ -50,6 +52,7 @@ public class MainCharStateManboy : MainCharState
     public override void OnFinish()
     {
         myChar.maybeTooMuchCurrency = false;
+        MissionMaster2.Call("outPricklyPair");
         if (succeeded)
             ManboyLog.instance.myTotem.OnFinishSucceed();
         base.OnFinish();

@@ -11,6 +11,7 @@ public class MainCharStateMorbucks : MainCharState
     {
         base.OnStart();
         myChar.playAnim("morbucks", true);
+        MissionMaster2.Call("inPuncheus");
         QuitAfter(240);
         rocket = Carry();
     }

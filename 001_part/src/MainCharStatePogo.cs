@@ -9,6 +9,7 @@ public class MainCharStatePogo : MainCharState
     {
         base.OnStart();
         myChar.playAnim("pogo", true);
+        MissionMaster2.Call("inPuncheus");
         QuitAfter(300);
     }
 

@@ -66,6 +66,7 @@ public class MorbucksRocket : BasicSimpleEntity {
 
             if (allCols[i].GetComponent<Base>() is BasicEnemy)
             {
+                MissionMaster2.Call("puncheusPilotHit");
                 Explode();
                 break;
             }
@@ -85,6 +86,7 @@ public class MorbucksRocket : BasicSimpleEntity {
             return;
         }
         exploded = true;
+        MissionMaster2.Call("startExplosionMorbucks");
 
         // Scale tracks the radius growth: level 0 gives about 0.833 (250/300), level 1 gives about
         // 1.0 (300/300).
@@ -93,6 +95,7 @@ public class MorbucksRocket : BasicSimpleEntity {
         if (VerifyIfMainCharIsInMyExplosion())
         {
             MainChar.instance.ExplodedMorbucks();
+            MissionMaster2.Call("puncheusPilotSuccess");
             AudioController.Play("BB3_SFX_Bomb_Squash"); 
 
 
@@ -111,6 +114,7 @@ public class MorbucksRocket : BasicSimpleEntity {
             o.init2(1f);
             o.SetScale(sizeRatio);
         }
+        MissionMaster2.Call("endExplosionMorbucks");
         pup.Pool();
     }
 

@@ -141,6 +141,152 @@ public class MissionTests : LaunchTest
 		Assert.Contains("achiev_02_title", SaveObject.Get<MissionSave>().finishedIds);
 		Assert.Empty(Host.errors);
 	}
+
+	/// <summary>
+	/// A run from the menu's play, the hero launched, with these level missions in the slots after
+	/// the tutorial's. The gummies' prefabs hold their collider; those the test places stand on
+	/// the ground, where the hero meets them.
+	/// </summary>
+	static MainChar RunWith(params string[] levelMissions)
+	{
+		Up();
+		SaveObject.Get<Progress>().chiliBomb = 0;
+		MissionSave save = SaveObject.Get<MissionSave>();
+		save.numMissionsAllowed = 3 + levelMissions.Length;
+		for (int i = 0; i < levelMissions.Length; i++)
+		{
+			save.activeMissions.Add(new Mission2Data { id = levelMissions[i], slot = 3 + i });
+		}
+		SaveObject.Refresh();
+		MainChar hero = Play(() =>
+		{
+			Collider("enemies/01_base/basic1", 60);
+			Collider("enemies/01_base/police", 60).GetComponent<BasicEnemy>().specialEffect = SpecialEnemyType.police;
+			Collider("enemies/01_base/explosiveWalker", 60).AddComponent<EnemyExploder>().specialEffect = SpecialEnemyType.explosive;
+			// The jelly roger's own blast reaches nothing here: until issue 17's fix, a blast that
+			// reaches the jelly roger itself explodes it again, without end.
+			Resources.Load<GameObject>("MainCharEffects/ExplosionBig").GetComponent<Explosion>().radius = 0;
+		});
+		Host.Step(5);
+		Tap();
+		Host.Step(10);
+		return hero;
+	}
+
+	/// <summary>A gummy of that prefab, a ground one, standing there for the hero to meet.</summary>
+	static BasicEnemy Place(string path, Vector3 at)
+	{
+		BasicEnemy enemy = Puppet.instantiate(path, at).GetComponent<BasicEnemy>();
+		enemy.gameObject.layer = 10;
+		enemy.isGroundEnemy = true;
+		return enemy;
+	}
+
+	/// <summary>A stomp from up high onto the gummies of these prefabs, just ahead where he lands; it is over with its blast.</summary>
+	static BasicEnemy[] Stomp(MainChar hero, params string[] onto)
+	{
+		Assert.True(Host.StepUntil(() => hero.vY < 0 && hero.y > -300 && !hero.stomping, 600));
+		Tap();
+		Assert.True(Host.StepUntil(() => hero.stomping && hero.y < -420, 60));
+		BasicEnemy[] placed = onto.Select(path => Place(path, new Vector3(hero.x + hero.generalSpeed, -570, hero.transform.position.z))).ToArray();
+		Assert.True(Host.StepUntil(() => !hero.stomping, 10));
+		Host.Step(3);
+		return placed;
+	}
+
+	[Fact]
+	public void ARunsStompsKillsAndDoorMoveTheTutorialsMissionsAndALevelMissionCountingGummies()
+	{
+		MainChar hero = RunWith("basicGummies3", "distanceUnhurt0");
+		BasicEnemy[] stomped = Stomp(hero, "enemies/01_base/explosiveWalker", "enemies/01_base/basic1", "enemies/01_base/basic1");
+		Assert.True(stomped.All(e => e.isDead));
+		Assert.Equal(1, MissionMaster2.Get("initialMission1").progress);
+		Assert.Equal(2, MissionMaster2.Get("basicGummies3").progress);
+		// 2500 flown.
+		Assert.True(GameHelper.instance.distance > 2500);
+		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("distanceUnhurt0").state);
+
+		// Through the first door.
+		GameHelper.instance.distance = Level1.dLvl1 - 4000;
+		Assert.True(Host.StepUntil(() =>
+		{
+			hero.generalSpeed = 150;
+			hero.vY = 0;
+			return LevelEventMonitor.numDoors == 1;
+		}, 600));
+		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("initialMission3").state);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AStompsMissionCountsTheGummiesItsBlastKills_NotALandingsNorACop()
+	{
+		MainChar hero = RunWith("basicGummies0");
+		Mission2 stompKills = MissionMaster2.Get("basicGummies0");
+		var heard = new List<string>();
+		foreach (string kill in new[] { "groundGummyKilled", "flyingGummyKilled", "policeKilled" })
+		{
+			MissionMaster2.caller.Listen(kill, () => heard.Add(kill));
+		}
+
+		// He comes down on a gummy without a stomp.
+		Assert.True(Host.StepUntil(() => hero.vY < 0 && hero.y > -300, 600));
+		BasicEnemy landed = Place("enemies/01_base/basic1", hero.transform.position);
+		Assert.True(Host.StepUntil(() => landed.isDead, 5));
+		Assert.Equal(new[] { "groundGummyKilled" }, heard);
+
+		Stomp(hero, "enemies/01_base/basic1", "enemies/01_base/police", "enemies/01_base/basic1");
+		Assert.Equal(new[] { "groundGummyKilled", "groundGummyKilled", "groundGummyKilled", "policeKilled" }, heard.OrderBy(k => k));
+		Assert.Equal(2, stompKills.progress);
+
+		// The stomp is over: the next gummy he comes down on counts no more.
+		Assert.True(Host.StepUntil(() => hero.vY < 0, 120));
+		landed = Place("enemies/01_base/basic1", hero.transform.position);
+		Assert.True(Host.StepUntil(() => landed.isDead, 5));
+		Assert.Equal(2, stompKills.progress);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void MorbucksTouchedMovesTheTutorialsMission_AnExplosionsMissionCountsOnlyWhatItsRocketsBlastKills()
+	{
+		MainChar hero = RunWith("puncheusPilot1");
+		Mission2 explosionKills = MissionMaster2.Get("puncheusPilot1");
+		GameObject rocket = Collider("MainCharEffects/MorbucksRocket", 30);
+		rocket.AddComponent<ParticleSystem>();
+		rocket.AddComponent<MorbucksRocket>();
+		GameObject morbucks = Collider("enemies/Morbucks", 60);
+		morbucks.layer = 10;
+		EnemyMorbucks special = morbucks.AddComponent<EnemyMorbucks>();
+		special.specialEffect = SpecialEnemyType.morbucks;
+		special.priority = 1;
+		Assert.True(Host.StepUntil(() => hero.vY < 0 && hero.y > 100, 300));
+		Puppet.instantiate("enemies/Morbucks", hero.transform.position);
+		Assert.True(Host.StepUntil(() => hero.currentState is MainCharStateMorbucks, 5));
+		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("initialMission2").state);
+
+		// A tap drops the rocket onto two gummies just under him: its blast kills them, and any
+		// other gummy near.
+		var kills = new List<string>();
+		foreach (string kill in new[] { "groundGummyKilled", "flyingGummyKilled" })
+		{
+			MissionMaster2.caller.Listen(kill, () => kills.Add(kill));
+		}
+		BasicEnemy[] below = { Puppet.instantiate("enemies/01_base/basic1", hero.transform.position + new Vector3(30, -40, 0)).GetComponent<BasicEnemy>(),
+			Puppet.instantiate("enemies/01_base/basic1", hero.transform.position + new Vector3(60, -40, 0)).GetComponent<BasicEnemy>() };
+		Tap();
+		Assert.True(Host.StepUntil(() => below.All(g => g.isDead), 10));
+		Assert.True(kills.Count >= 2);
+		Assert.Equal(kills.Count, explosionKills.progress);
+
+		// The blast is over: a gummy he hits then counts no more.
+		BasicEnemy hit = Place("enemies/01_base/basic1", hero.transform.position);
+		Assert.True(Host.StepUntil(() => hit.isDead, 5));
+		Assert.Equal(kills.Count - 1, explosionKills.progress);
+		// The special hands back, as a run's next state would find it.
+		Assert.True(Host.StepUntil(() => hero.currentState is MainCharStateNormal, 240));
+		Assert.Empty(Host.errors);
+	}
 }
 
 public class DebriefTests : LaunchTest
