@@ -198,6 +198,7 @@ public class BasicEnemy : BasicSimpleEntity
 		{
 			MainChar.instance.receiveGolds(cashToGive, trans);
 		}
+		countKill();
 		dieForNothing();
 	}
 
@@ -214,6 +215,7 @@ public class BasicEnemy : BasicSimpleEntity
 		{
 			Puppet.instantiate(victimPrefab, trans.position).GetComponent<EnemyVictim>().Start2(false);
 		}
+		countKill();
 		gone();
 	}
 
@@ -227,6 +229,19 @@ public class BasicEnemy : BasicSimpleEntity
 	public void disappear()
 	{
 		gone();
+	}
+
+	/// <summary>A plain gummy or a cop killed: the missions count it by its kind.</summary>
+	void countKill()
+	{
+		if (isPolice)
+		{
+			MissionMaster2.Call("policeKilled");
+		}
+		else if (specialEffect == SpecialEnemyType.none)
+		{
+			MissionMaster2.Call(isGroundEnemy ? "groundGummyKilled" : "flyingGummyKilled");
+		}
 	}
 
 	public void StopHooked()

@@ -71,6 +71,7 @@ public class Door : Base
 		if (hero.CanBreakDoor(forceToHave))
 		{
 			hero.SlowDueToBreakDoor(forceToHave);
+			MissionMaster2.Call("doorBusted");
 			inside = true;
 			GameMaster.caller.Call("doorOpened");
 			return;
@@ -85,6 +86,7 @@ public class Door : Base
 	void exit(MainChar hero)
 	{
 		GameMaster.caller.Call("doorClosed");
+		MissionMaster2.Call("doorOver");
 		if (hero.CanBreakDoor(forceToHave, true))
 		{
 			hero.SlowDueToBreakDoor(forceToHave, true);

@@ -17,6 +17,7 @@ public class MainCharStateBarrel : MainCharState
     {
         base.OnStart();
         myChar.playAnim(anim, true);
+        MissionMaster2.Call("inJelEBoom");
         QuitAfter(420);
         barrelsCome = 0;
         NextBarrel();
@@ -44,6 +45,7 @@ public class MainCharStateBarrel : MainCharState
     public override void OnFinish()
     {
         GameMaster.caller.Call("UnBarrel");
+        MissionMaster2.Call("outJelEBoom");
         base.OnFinish();
     }
 }

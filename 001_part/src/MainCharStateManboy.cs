@@ -16,6 +16,7 @@ public class MainCharStateManboy : MainCharState
         succeeded = false;
         frames = 0;
         myChar.maybeTooMuchCurrency = true;
+        MissionMaster2.Call("inPricklyPair");
         QuitAfter(600);
     }
 
@@ -42,6 +43,7 @@ public class MainCharStateManboy : MainCharState
     {
         totemPieces++;
         GameMaster.caller.Call("totemPiece");
+        MissionMaster2.Call("jemmicaGemCaught");
         piece.GetDestroyed();
     }
 
@@ -64,6 +66,7 @@ public class MainCharStateManboy : MainCharState
     public override void OnFinish()
     {
         myChar.maybeTooMuchCurrency = false;
+        MissionMaster2.Call("outPricklyPair");
         if (succeeded)
             ManboyLog.instance.myTotem.OnFinishSucceed();
         base.OnFinish();

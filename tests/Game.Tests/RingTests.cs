@@ -336,13 +336,6 @@ public class RingTests : LaunchTest
 		GameHelper.instance.currentLevel.events.RemoveAll(e => e.time < Level1.dLvl5);
 		GameHelper.instance.currentStep = 4;
 		LevelEventMonitor.numDoors = 4;
-		GameMaster.caller.Listen("midDoor", () =>
-		{
-			if (GameHelper.instance.currentStep == 4)
-			{
-				GameHelper.instance.monitor.changeStep();
-			}
-		});
 		GameHelper.instance.distance = Level1.dLvl5 - 4000;
 		Assert.True(Host.StepUntil(() => Door.inst != null, 10));
 		Assert.True(Host.StepUntil(() =>

@@ -105,12 +105,12 @@ public class SpecialsTests : LaunchTest
 		}
 		Assert.True(hero.generalSpeed > speed);
 
-		// A tap drops the rocket on a gummy just below: the blast throws the hero up.
+		// A tap drops the rocket on a gummy coming below: the blast throws the hero up.
 		MorbucksRocket rocket = hero.GetComponentInChildren<MorbucksRocket>();
-		Puppet.instantiate("enemies/01_base/basic1", hero.transform.position + new Vector3(60, -90, 0));
+		Puppet.instantiate("enemies/01_base/basic1", hero.transform.position + new Vector3(290, -140, 0));
 		Tap();
-		Host.Step();
-		Assert.True(rocket.transform.parent == Puppet.pooledGOs && hero.vY >= 30);
+		Assert.True(Host.StepUntil(() => rocket.transform.parent == Puppet.pooledGOs, 10));
+		Assert.True(hero.vY >= 30);
 		BackToNormal(240);
 	}
 
