@@ -53,7 +53,13 @@ public static class Launch
 			root.Find("GameHelper").GetComponent<GameHelper>();
 			foreach (KeyValuePair<string, Action<GameObject>> prefab in prefabs)
 			{
-				prefab.Value(Resources.Load<GameObject>(prefab.Key));
+				GameObject loaded = Resources.Load<GameObject>(prefab.Key);
+				prefab.Value(loaded);
+				// Its puppet pools it under its path, and the end of the gameplay takes it away: the
+				// hero for good, the rest back to the pool.
+				Puppet pup = loaded.GetComponent<Puppet>();
+				pup.poolPath = prefab.Key;
+				pup.onEndGameplay = prefab.Key.StartsWith("MainChar/") ? ChangeSceneReaction.Destroy : ChangeSceneReaction.Pool;
 			}
 		} },
 	};

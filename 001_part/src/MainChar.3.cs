@@ -307,6 +307,8 @@ public partial class MainChar : BasicSimpleEntity
                 BDLastDoorMojoMechAdded = true;
 
                 GameMaster.playerStats.specialEvents.Add(SpecialEvent.BDLastDoorMojoMech);
+                // Met once: the next run's hero can break the last door.
+                SaveObject.Get<Progress>().reachedLastDoor = true;
             }
 
             return false;

@@ -1,3 +1,4 @@
+using System.Linq;
 using GAF.Core;
 using UnityEngine;
 using Xunit;
@@ -292,20 +293,51 @@ public class RingTests : LaunchTest
 		Assert.Empty(Host.errors);
 	}
 
+	/// <summary>
+	/// Launched, then four doors behind him as a run leaves the level there, the last door ahead;
+	/// he goes at it fast, till he is through or stopped.
+	/// </summary>
+	static void ToTheLastDoor(MainChar hero)
+	{
+		Assert.True(Host.StepUntil(() => GameMaster.canControl, 120));
+		Tap();
+		Host.Step(2);
+		GameHelper.instance.currentLevel.events.RemoveAll(e => e.time < Level1.dLvl5);
+		GameHelper.instance.currentStep = 4;
+		LevelEventMonitor.numDoors = 4;
+		GameHelper.instance.distance = Level1.dLvl5 - 4000;
+		Assert.True(Host.StepUntil(() => Door.inst != null, 10));
+		Assert.True(Host.StepUntil(() =>
+		{
+			if (hero.isDead || LevelEventMonitor.numDoors == 5)
+			{
+				return true;
+			}
+			hero.generalSpeed = 400;
+			hero.vY = 0;
+			return false;
+		}, 300));
+	}
+
 	[Fact]
 	public void ThroughTheLastDoorAtTheStorysEndComeTheEndingTheLastBossItsKOTheCutSceneAndTheDebrief()
 	{
 		ToBlackPage();
-		// The debrief's page holds the menus' game state, as its prefab has it.
-		var state = UI.GetPage("debrief", true).gameObject.AddComponent<UIReactionGameState>();
-		state.trigger = ReactionTrigger.ShowHide;
-		state.state = GameState.Generic;
-		// Earlier runs met the mech at the last door and hit the boss.
+		// Earlier runs hit the boss.
 		Progress progress = SaveObject.Get<Progress>();
 		progress.chiliBomb = 0;
-		progress.reachedLastDoor = true;
 		progress.lastBossHealth = 100;
-		MainChar hero = Play(() =>
+
+		// The first run at the last door meets the mech there: he stops, the save keeps that he reached it.
+		MainChar hero = Play();
+		ToTheLastDoor(hero);
+		Assert.True(Host.StepUntil(() => hero.debriefing, 60 * 20));
+		Assert.Equal(4, LevelEventMonitor.numDoors);
+		Assert.Contains(SpecialEvent.BDLastDoorMojoMech, GameMaster.playerStats.specialEvents);
+		Assert.True(progress.reachedLastDoor);
+		GameMaster.EndSession();
+
+		hero = Play(() =>
 		{
 			if (koScreen.inst)
 			{
@@ -328,26 +360,10 @@ public class RingTests : LaunchTest
 			bag.gameObject.AddComponent<MovieClip>();
 			pedestal.Find("burst").gameObject.AddComponent<ParticleSystem>();
 		});
+		Assert.True(Host.StepUntil(() => MainChar.instance != hero, 60));
+		hero = MainChar.instance;
 		koScreen ko = koScreen.inst;
-		Tap();
-		Host.Step(2);
-		// Four doors behind him, as a run leaves the level there: the last door ahead, the step
-		// that its break ends (the level moves to its next step as a door breaks).
-		GameHelper.instance.currentLevel.events.RemoveAll(e => e.time < Level1.dLvl5);
-		GameHelper.instance.currentStep = 4;
-		LevelEventMonitor.numDoors = 4;
-		GameHelper.instance.distance = Level1.dLvl5 - 4000;
-		Assert.True(Host.StepUntil(() => Door.inst != null, 10));
-		Assert.True(Host.StepUntil(() =>
-		{
-			if (LevelEventMonitor.numDoors == 5)
-			{
-				return true;
-			}
-			hero.generalSpeed = 400;
-			hero.vY = 0;
-			return false;
-		}, 300));
+		ToTheLastDoor(hero);
 		Assert.True(GameHelper.instance.isEnding && hero.finished);
 		Assert.IsType<MainCharStateEnding>(hero.currentState);
 
