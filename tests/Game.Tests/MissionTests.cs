@@ -268,13 +268,7 @@ public class MissionTests : LaunchTest
 		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("distanceUnhurt0").state);
 
 		// Through the first door.
-		GameHelper.instance.distance = Level1.dLvl1 - 4000;
-		Assert.True(Host.StepUntil(() =>
-		{
-			hero.generalSpeed = 150;
-			hero.vY = 0;
-			return LevelEventMonitor.numDoors == 1;
-		}, 600));
+		ThroughTheFirstDoor(hero);
 		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("initialMission3").state);
 		Assert.Empty(Host.errors);
 	}

@@ -30,6 +30,23 @@ public class RingTests : LaunchTest
 		clip.sequences.Add(new GAFSequence { name = name, startFrame = start, endFrame = end });
 	}
 
+	/// <summary>The last boss's prefab (its clip's kickback and hit), and the KO screen's colours.</summary>
+	static void LastBossPrefab()
+	{
+		if (koScreen.inst)
+		{
+			koScreen.inst.colors = new Color[4];
+		}
+		GameObject prefab = Resources.Load<GameObject>("enemies/00_opponents/lastBoss");
+		prefab.AddComponent<Puppet>();
+		GAFMovieClip clip = prefab.transform.Find("mc").GetComponent<GAFMovieClip>();
+		clip.frameCount = 20;
+		Sequence(clip, "kickback", 1, 10);
+		Sequence(clip, "hit", 11, 20);
+		clip.gameObject.AddComponent<MovieClip>();
+		prefab.AddComponent<LastBoss>().charPosTransform = prefab.transform.Find("charPos");
+	}
+
 	/// <summary>The launcher's black page, then the run's scene with the hero's collider and the opponent.</summary>
 	static MainChar Run(System.Action prefabs)
 	{
@@ -151,21 +168,7 @@ public class RingTests : LaunchTest
 	[Fact]
 	public void InTheEndingTheLastBossAppearsTakesHitsDownItsHealthBarAndItsDefeatShowsTheKOScreen()
 	{
-		MainChar hero = Run(() =>
-		{
-			if (koScreen.inst)
-			{
-				koScreen.inst.colors = new Color[4];
-			}
-			GameObject prefab = Resources.Load<GameObject>("enemies/00_opponents/lastBoss");
-			prefab.AddComponent<Puppet>();
-			GAFMovieClip clip = prefab.transform.Find("mc").GetComponent<GAFMovieClip>();
-			clip.frameCount = 20;
-			Sequence(clip, "kickback", 1, 10);
-			Sequence(clip, "hit", 11, 20);
-			clip.gameObject.AddComponent<MovieClip>();
-			prefab.AddComponent<LastBoss>().charPosTransform = prefab.transform.Find("charPos");
-		});
+		MainChar hero = Run(LastBossPrefab);
 		SaveObject.Get<Progress>().chiliBomb = 0;
 		koScreen ko = koScreen.inst;
 		Assert.False(ko.gameObject.activeSelf);
@@ -339,18 +342,7 @@ public class RingTests : LaunchTest
 
 		hero = Play(() =>
 		{
-			if (koScreen.inst)
-			{
-				koScreen.inst.colors = new Color[4];
-			}
-			GameObject prefab = Resources.Load<GameObject>("enemies/00_opponents/lastBoss");
-			prefab.AddComponent<Puppet>();
-			GAFMovieClip clip = prefab.transform.Find("mc").GetComponent<GAFMovieClip>();
-			clip.frameCount = 20;
-			Sequence(clip, "kickback", 1, 10);
-			Sequence(clip, "hit", 11, 20);
-			clip.gameObject.AddComponent<MovieClip>();
-			prefab.AddComponent<LastBoss>().charPosTransform = prefab.transform.Find("charPos");
+			LastBossPrefab();
 			// The pedestal at the end of the slide: the bag's clip and its burst.
 			Transform pedestal = Resources.Load<GameObject>("Backgrounds/Environment6Pedestal").transform;
 			GAFMovieClip bag = pedestal.Find("bag").gameObject.AddComponent<GAFMovieClip>();

@@ -273,13 +273,7 @@ public class ShopTests : LaunchTest
 	[Fact]
 	public void KeysFromUpgradesOpenTheChestAtItsNextLevel_AndCardsGiveTheirRewards_SuperOnlyWhenOwned()
 	{
-		GameObject card = Resources.Load<GameObject>("ui/pinataCard");
-		PinataCard prefab = card.AddComponent<PinataCard>();
-		prefab.discountText = card.transform.Find("discountLabel/text").gameObject.AddComponent<TextMeshPro>();
-		foreach (Transform aligned in new[] { prefab.cashCore.transform.Find("discountSpr"), prefab.candyShardsCore.transform.Find("discountSpr"), prefab.discountCore.transform.Find("Rebates/rebateParent") })
-		{
-			aligned.gameObject.AddComponent<AlignMe>();
-		}
+		CardPrefab();
 		Progress prog = SaveObject.Get<Progress>();
 		prog.chestLevel = 1;
 		prog.numKeys = 13;

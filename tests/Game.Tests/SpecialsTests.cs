@@ -339,13 +339,7 @@ public class SpecialsTests : LaunchTest
 		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney >= cash + (long)GummyStats.manboyCashMinor, 60));
 
 		// The gems stay on the totem till the next door blows up.
-		GameHelper.instance.distance = Level1.dLvl1 - 4000;
-		Assert.True(Host.StepUntil(() =>
-		{
-			hero.generalSpeed = 150;
-			hero.vY = 0;
-			return LevelEventMonitor.numDoors == 1;
-		}, 600));
+		ThroughTheFirstDoor(hero);
 		Assert.All(gems, g => Assert.Same(Puppet.pooledGOs, g.transform.parent));
 
 		BackToNormal(600);

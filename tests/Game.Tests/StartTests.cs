@@ -83,6 +83,18 @@ public abstract class LaunchTest : EngineTest
 		return MainChar.instance;
 	}
 
+	/// <summary>The run brought to its first door, which the hero breaks through fast.</summary>
+	protected static void ThroughTheFirstDoor(MainChar hero)
+	{
+		GameHelper.instance.distance = Level1.dLvl1 - 4000;
+		Assert.True(Host.StepUntil(() =>
+		{
+			hero.generalSpeed = 150;
+			hero.vY = 0;
+			return LevelEventMonitor.numDoors == 1;
+		}, 600));
+	}
+
 	protected static List<KeyValuePair<string, Dictionary<string, object>>> Events
 	{
 		get { return KongregateAPI.GetAPI().Analytics.events; }
