@@ -95,6 +95,8 @@ public partial class MainChar : BasicSimpleEntity
         if (SaveObject.Get<Progress>().rift == Rift.Rift0 && !SaveObject.Get<Progress>().timeDasherLocated)
         {
             GameMaster.playerStats.specialEvents.Add(SpecialEvent.TimeDasherLocated);
+            // Located once: later launches don't bring the star again.
+            SaveObject.Get<Progress>().timeDasherLocated = true;
 
             GetStar("TimeDasher", 0);
         }

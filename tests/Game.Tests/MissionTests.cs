@@ -176,6 +176,7 @@ public class MissionTests : LaunchTest
 		Assert.True(Host.StepUntil(() => hero.generalSpeed > 0f, 120));
 		// The first game's launch locates the Time Dasher.
 		Assert.Contains(SpecialEvent.TimeDasherLocated, GameMaster.playerStats.specialEvents);
+		Assert.True(SaveObject.Get<Progress>().timeDasherLocated);
 		Assert.True(Host.StepUntil(() => Launch.PagesShown().Contains("debriefButtons"), 60 * 60));
 		Assert.Equal(golds + 3 * GameMaster.playerStats.killMoney, (long)SaveObject.Get<Progress>().golds);
 		Assert.Equal(1, (int)SaveObject.Get<KongStats>().NL);
