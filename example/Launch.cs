@@ -66,7 +66,7 @@ public static class Launch
 
 	/// <summary>
 	/// Prefab path to what it holds that a run reads (a placeholder is blank): the hero's collider,
-	/// the gummies' colliders on the enemies' layer and their kind, the doors' Door.
+	/// the gummies' colliders on the enemies' layer and their kind, the doors' Door, the coins' Currency.
 	/// </summary>
 	static readonly Dictionary<string, Action<GameObject>> prefabs = new Dictionary<string, Action<GameObject>>
 	{
@@ -77,6 +77,7 @@ public static class Launch
 		{ "Doors/Door1", door => door.GetComponent<Door>() }, { "Doors/Door2", door => door.GetComponent<Door>() },
 		{ "Doors/Door3", door => door.GetComponent<Door>() }, { "Doors/Door4", door => door.GetComponent<Door>() },
 		{ "Doors/Door5", door => door.GetComponent<Door>() }, { "Doors/Door6", door => door.GetComponent<Door>() },
+		{ "MainCharEffects/currency", coin => coin.GetComponent<Currency>() },
 	};
 
 	/// <summary>The prefab's collider, as the content would have it (a placeholder's has no size).</summary>

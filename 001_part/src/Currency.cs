@@ -40,7 +40,12 @@ public class Currency : MonoBehaviour
 			MainChar.instance.onCurrencyAtChar(pts);
 		}
 		pts = 0;
-		isDebrief = false;
 		pup.Pool();
+	}
+
+	/// <summary>Back in its pool (landed, or still flying when the gameplay ends) it is a plain coin again.</summary>
+	void OnPool()
+	{
+		isDebrief = false;
 	}
 }

@@ -224,8 +224,19 @@ public partial class MainChar
             Puppet.instantiate("MainCharEffects/ChiliBomb", transform.position);
         // So does the tacorazzi with a pepper owned, once the opponent's start has cleared its ready.
         if (SaveObject.Get<Progress>().paparazziPepper > 0)
-            pup.WaitToDo(() => Puppet.instantiate("MainCharEffects/Tacorazzi", transform.position), 1);
+            pup.WaitToDo(BringTacorazzi, 1);
         GameMaster.caller.Call("BeginGame");
+    }
+
+    /// <summary>The tacorazzi comes into the ring once the session's music plays: it fades that music out.</summary>
+    private void BringTacorazzi()
+    {
+        if (!ropePhase1)
+            return;
+        if (AudioController.GetCurrentMusic() == null)
+            pup.WaitToDo(BringTacorazzi, 1);
+        else
+            Puppet.instantiate("MainCharEffects/Tacorazzi", transform.position);
     }
 
     /// <summary>The player let go of the ropes: against the opponent, or off at once without one.</summary>
@@ -233,8 +244,9 @@ public partial class MainChar
     {
         ropePhase1 = false;
         GameMaster.caller.Call("LaunchBegin");
-        // The tacorazzi, called back by the launch, swoops in on the opponent.
-        GameMaster.caller.Call("paparazziPlease");
+        // A launch on the photo calls the tacorazzi back: it swoops in on the opponent.
+        if (isPaparazzi)
+            GameMaster.caller.Call("paparazziPlease");
         if (BasicRingOpponent.inst == null)
         {
             OnLaunch(launchWithoutOpponent, "normal");

@@ -166,10 +166,7 @@ public class MissionTests : LaunchTest
 		SaveObject.Get<KongStats>().NL = 2;
 		SaveObject.Get<KongStats>().NLM = 3f;
 		long golds = (long)SaveObject.Get<Progress>().golds;
-		// The debrief's page holds the menus' game state, as its prefab has it.
-		var state = UI.GetPage("debrief", true).gameObject.AddComponent<UIReactionGameState>();
-		state.trigger = ReactionTrigger.ShowHide;
-		state.state = GameState.Generic;
+		DebriefPage();
 		MainChar hero = Play();
 		Host.Step(5);
 		Tap();
@@ -375,9 +372,7 @@ public class DebriefTests : LaunchTest
 	/// </summary>
 	static void RunToTheDebrief(float cash)
 	{
-		var state = UI.GetPage("debrief", true).gameObject.AddComponent<UIReactionGameState>();
-		state.trigger = ReactionTrigger.ShowHide;
-		state.state = GameState.Generic;
+		DebriefPage();
 		Launch.Play();
 		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
 		Host.Step(5);

@@ -119,27 +119,31 @@ public class RingTests : LaunchTest
 		Assert.Empty(Host.errors);
 	}
 
+	/// <summary>The tacorazzi's prefab (drawn, and playing on through the photo), and two peppers owned.</summary>
+	static void TacorazziPrefab()
+	{
+		GameObject taco = Resources.Load<GameObject>("MainCharEffects/Tacorazzi");
+		taco.AddComponent<MeshRenderer>();
+		Puppet pup = taco.GetComponent<Puppet>();
+		pup.activeState = GameState.Multi;
+		pup.activeStates = new[] { GameState.Play, GameState.PlayAlternative };
+		taco.AddComponent<Tacorazzi>();
+		SaveObject.Get<Progress>().paparazziPepper = 2;
+	}
+
 	[Fact]
 	public void TheTacorazziFocusesOnTheOpenedOpponentThenSwoopsInAtTheLaunchAndExplodes()
 	{
 		MainChar hero = Run(() =>
 		{
 			Sequence(OpponentPrefab<BunnyOpponent>("Bunny", 30, (25, "open")), "paparazziLoop", 26, 30);
-			GameObject taco = Resources.Load<GameObject>("MainCharEffects/Tacorazzi");
-			taco.AddComponent<MeshRenderer>();
-			Puppet pup = taco.GetComponent<Puppet>();
-			pup.activeState = GameState.Multi;
-			pup.activeStates = new[] { GameState.Play, GameState.PlayAlternative };
-			taco.AddComponent<Tacorazzi>();
-			SaveObject.Get<Progress>().paparazziPepper = 1;
+			TacorazziPrefab();
 		});
 		Assert.True(Host.StepUntil(() => BasicRingOpponent.inst != null, 10));
 		BasicRingOpponent opponent = BasicRingOpponent.inst;
-		// The pepper owned brings the tacorazzi into the ring.
-		Assert.True(Host.StepUntil(() => Object.FindObjectOfType<Tacorazzi>() != null, 5));
+		// The pepper owned brings the tacorazzi into the ring once the session's fight music plays.
+		Assert.True(Host.StepUntil(() => Object.FindObjectOfType<Tacorazzi>() != null, 30));
 		GameObject taco = Object.FindObjectOfType<Tacorazzi>().gameObject;
-		// Thirty frames into the run the session's fight music plays.
-		Host.Step(20);
 		AudioObject music = AudioController.GetCurrentMusic();
 		Assert.Equal("fight", music?.name);
 
@@ -156,12 +160,48 @@ public class RingTests : LaunchTest
 		Assert.True(Host.StepUntil(() => taco == null, 60));
 		Assert.True(music == null);
 		Assert.Equal(GameState.Play, PuppetMaster.gameState);
-		Assert.Equal(0, (int)SaveObject.Get<Progress>().paparazziPepper);
+		Assert.Equal(1, (int)SaveObject.Get<Progress>().paparazziPepper);
 		Assert.DoesNotContain(Object.FindObjectsOfType<Concentrique>(), r => r.pup.enabled);
 		Assert.True(Host.StepUntil(() => hero.touchedOpponent, 10));
 		Assert.True(hero.perfectLaunch);
 		// The perfect launch's slow motion passes.
 		Assert.True(Host.StepUntil(() => Chronos.GlobalClock.theClock.localTimeScale == 1f, 30));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void WithAPepperOwnedATapBeforeTheOpponentOpensIsAPlainLaunchThatKeepsThePepper()
+	{
+		MainChar hero = Run(() =>
+		{
+			OpponentPrefab<BunnyOpponent>("Bunny", 60, (5, "normal"));
+			TacorazziPrefab();
+		});
+		Assert.True(Host.StepUntil(() => Object.FindObjectOfType<Tacorazzi>() != null, 30));
+		float health = SaveObject.Get<Progress>().curOpponentHealth;
+		Tap();
+		Assert.True(Host.StepUntil(() => hero.touchedOpponent, 10));
+		Assert.Equal(health - hero.bodybuilding, SaveObject.Get<Progress>().curOpponentHealth);
+		Assert.Equal(2, (int)SaveObject.Get<Progress>().paparazziPepper);
+		Assert.Equal(GameState.Play, PuppetMaster.gameState);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AFirstRunsOpponentOpenedBeforeTheMusicIsLaunchedOnWithNoPhotoAndTheRunEndsIntoTheDebrief()
+	{
+		MainChar hero = Run(() =>
+		{
+			OpponentPrefab<HimOpponent>("Him", 30, (3, "open"));
+			TacorazziPrefab();
+		});
+		Assert.True(Host.StepUntil(() => BasicRingOpponent.inst != null && BasicRingOpponent.inst.curStance == "open", 20));
+		Assert.Null(AudioController.GetCurrentMusic());
+		Assert.True(Host.StepUntil(() => Object.FindObjectOfType<Tacorazzi>() != null, 30));
+		Tap();
+		Assert.True(Host.StepUntil(() => hero.debriefing, 60 * 60));
+		Assert.True(hero.perfectLaunch && !hero.isPaparazzi);
+		Assert.Equal(2, (int)SaveObject.Get<Progress>().paparazziPepper);
 		Assert.Empty(Host.errors);
 	}
 
@@ -378,9 +418,7 @@ public class RiftTests : LaunchTest
 	public void ARiftRunBreaksThroughItsDoorToTheNextFloorThatTheSaveKeepsAndTheDebriefPops()
 	{
 		ToBlackPage();
-		var state = UI.GetPage("debrief", true).gameObject.AddComponent<UIReactionGameState>();
-		state.trigger = ReactionTrigger.ShowHide;
-		state.state = GameState.Generic;
+		DebriefPage();
 		Progress progress = SaveObject.Get<Progress>();
 		progress.rift = 1;
 		progress.chiliBomb = 0;

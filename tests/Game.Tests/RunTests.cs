@@ -139,18 +139,14 @@ public class RunTests : LaunchTest
 		ToBlackPage();
 		MainChar hero = Play();
 		Tap();
-		Assert.True(Host.StepUntil(() => hero.vY < 0 && hero.y > 0, 120));
-		long money = GameMaster.playerStats.killMoney;
-		BasicEnemy gummy = Puppet.instantiate("enemies/01_base/basic1", hero.transform.position).GetComponent<BasicEnemy>();
-		Assert.True(Host.StepUntil(() => gummy.isDead, 10));
-		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney - money >= FieldStats.groundGummyMoney, 60));
+		LandOnAGummy(hero);
 
 		// A stomp lands beside three gummies: its blast kills them for their money, the hero bounces off it.
 		Assert.True(Host.StepUntil(() => hero.vY < 0 && hero.y < 300, 300));
 		Tap();
 		Assert.True(Host.StepUntil(() => hero.stomping && hero.y < hero.floorY + 100, 30));
 		var near = Enumerable.Range(0, 3).Select(i => Puppet.instantiate("enemies/01_base/basic1", new Vector3(hero.x - 100 - 30 * i, -610, 0)).GetComponent<BasicEnemy>()).ToList();
-		money = GameMaster.playerStats.killMoney;
+		long money = GameMaster.playerStats.killMoney;
 		Assert.True(Host.StepUntil(() => near.All(e => e.isDead), 10));
 		Assert.True(hero.vY >= 30);
 		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney - money >= 3 * FieldStats.groundGummyMoney, 60));
@@ -245,6 +241,37 @@ public class RunTests : LaunchTest
 		Play();
 		Host.Step(30);
 		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheDebriefsCoinsStillFlyingWhenTheGameplayEndsLeaveTheNextRunsCoinsPayingAllTheyCarry()
+	{
+		ToBlackPage();
+		DebriefPage();
+		MainChar hero = Play();
+		Host.Step(5);
+		Tap();
+		hero.onCurrencyAtChar(5000);
+		Assert.True(Host.StepUntil(() => Object.FindObjectsOfType<Currency>().Any(c => c.isDebrief), 60 * 60));
+		Host.Step(5);
+		GameMaster.EndSession();
+		Host.Step();
+
+		// The next run's coins come from the pool those went back to: a gummy landed on pays all its money.
+		hero = Play();
+		Tap();
+		LandOnAGummy(hero);
+		Assert.Empty(Host.errors);
+	}
+
+	/// <summary>Falling from high, the hero lands on a gummy put under him: it pays its stage's money.</summary>
+	static void LandOnAGummy(MainChar hero)
+	{
+		Assert.True(Host.StepUntil(() => hero.vY < 0 && hero.y > 0, 120));
+		long money = GameMaster.playerStats.killMoney;
+		BasicEnemy gummy = Puppet.instantiate("enemies/01_base/basic1", hero.transform.position).GetComponent<BasicEnemy>();
+		Assert.True(Host.StepUntil(() => gummy.isDead, 10));
+		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney - money >= FieldStats.groundGummyMoney, 60));
 	}
 
 	/// <summary>A stomp now (a dive of 40 a frame more) meets the enemy as it passes under the hero.</summary>

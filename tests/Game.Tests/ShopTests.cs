@@ -349,10 +349,7 @@ public class ShopTests : LaunchTest
 	[Fact]
 	public void DoubleGoldsBoughtDoubleARunsCash_AndTimeOfDoubleMoneyShowsOnTheHudAndGoesDown()
 	{
-		// The debrief's page holds the menus' game state, as its prefab has it.
-		var state = UI.GetPage("debrief", true).gameObject.AddComponent<UIReactionGameState>();
-		state.trigger = ReactionTrigger.ShowHide;
-		state.state = GameState.Generic;
+		DebriefPage();
 		SaveObject.Get<KongStats>().bg = true;
 		long golds = (long)SaveObject.Get<Progress>().golds;
 		Launch.Play();

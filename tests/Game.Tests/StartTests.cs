@@ -83,6 +83,14 @@ public abstract class LaunchTest : EngineTest
 		return MainChar.instance;
 	}
 
+	/// <summary>The debrief's page holds the menus' game state, as its prefab has it.</summary>
+	protected static void DebriefPage()
+	{
+		var state = UI.GetPage("debrief", true).gameObject.AddComponent<UIReactionGameState>();
+		state.trigger = ReactionTrigger.ShowHide;
+		state.state = GameState.Generic;
+	}
+
 	/// <summary>The run brought to its first door, which the hero breaks through fast.</summary>
 	protected static void ThroughTheFirstDoor(MainChar hero)
 	{
