@@ -247,18 +247,14 @@ public class RunTests : LaunchTest
 	public void TheDebriefsCoinsStillFlyingWhenTheGameplayEndsLeaveTheNextRunsCoinsPayingAllTheyCarry()
 	{
 		ToBlackPage();
-		DebriefPage();
-		MainChar hero = Play();
-		Host.Step(5);
-		Tap();
-		hero.onCurrencyAtChar(5000);
-		Assert.True(Host.StepUntil(() => Object.FindObjectsOfType<Currency>().Any(c => c.isDebrief), 60 * 60));
+		RunToTheDebrief(5000);
+		Assert.True(Host.StepUntil(() => Object.FindObjectsOfType<Currency>().Any(c => c.isDebrief), 60));
 		Host.Step(5);
 		GameMaster.EndSession();
 		Host.Step();
 
 		// The next run's coins come from the pool those went back to: a gummy landed on pays all its money.
-		hero = Play();
+		MainChar hero = Play();
 		Tap();
 		LandOnAGummy(hero);
 		Assert.Empty(Host.errors);

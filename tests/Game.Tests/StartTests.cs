@@ -91,6 +91,22 @@ public abstract class LaunchTest : EngineTest
 		state.state = GameState.Generic;
 	}
 
+	/// <summary>
+	/// A run from the menu's play button, the debrief's page holding the menus' game state as its
+	/// prefab has it: the hero launched collects that cash, then flies until the run ends into the
+	/// debrief.
+	/// </summary>
+	protected static void RunToTheDebrief(float cash)
+	{
+		DebriefPage();
+		Launch.Play();
+		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
+		Host.Step(5);
+		Tap();
+		MainChar.instance.onCurrencyAtChar(cash);
+		Assert.True(Host.StepUntil(() => MainChar.instance.debriefing, 60 * 60));
+	}
+
 	/// <summary>The run brought to its first door, which the hero breaks through fast.</summary>
 	protected static void ThroughTheFirstDoor(MainChar hero)
 	{
