@@ -92,20 +92,18 @@ public class BasicEnemy : BasicSimpleEntity
 	/// </summary>
 	public virtual void init2(float percentOne)
 	{
-		vX = targetVXInScreen = speedInScreen * (0.5f + percentOne * 0.5f);
-		if (paceOnScreen)
-		{
-			vX = GameHelper.instance.generalSpeed - targetVXInScreen;
-		}
+		targetVXInScreen = speedInScreen * (0.5f + percentOne * 0.5f);
+		vX = targetVX;
 	}
 
 	/// <summary>
-	/// The ad gummy and the escalators keep near the hero: targetVXInScreen is how fast he passes
-	/// them, which they raise as they near his speed; they go at his speed less that.
+	/// The speed it eases to, targetVXInScreen. The ad gummy and the escalators keep near the hero:
+	/// targetVXInScreen is how fast he passes them, which they raise as they near his speed; they go
+	/// at his speed less that.
 	/// </summary>
-	bool paceOnScreen
+	float targetVX
 	{
-		get { return this is EnemyPinata || this is EnemyEscalator || this is EnemyEscalatorIndividual; }
+		get { return this is EnemyPinata || this is EnemyEscalator || this is EnemyEscalatorIndividual ? GameHelper.instance.generalSpeed - targetVXInScreen : targetVXInScreen; }
 	}
 
 	/// <summary>A group's members share one speed.</summary>
@@ -127,7 +125,7 @@ public class BasicEnemy : BasicSimpleEntity
 			return;
 		}
 		float generalSpeed = myTrans.parent == GameHelper.instance.levelContainer ? 0f : GameHelper.instance.generalSpeed;
-		vX += ((paceOnScreen ? GameHelper.instance.generalSpeed - targetVXInScreen : targetVXInScreen) - vX) * 0.05f * step;
+		vX += (targetVX - vX) * 0.05f * step;
 		myTrans.position += new Vector3((vX - generalSpeed) * step, vY * step, 0);
 		if (x < -1500 || ultimateCheckIfOutInAdvance())
 		{

@@ -86,8 +86,7 @@ public class GameHelper : MonoBehaviour
 		GameMaster.paused = false;
 		GameMaster.canControl = true;
 		GameMaster.playerStats = new PlayerStatsJB();
-		// Double money: bought for good, or while time of it is left.
-		GameMaster.playerStats.doubleMoney = SaveObject.Get<KongStats>().bg || SaveObject.Get<Times>().doubleMoneyTimeLeft > 0f;
+		GameMaster.playerStats.doubleMoney = doubleMoney;
 		GameMaster.allPlaysPuppet = new GameObject("allPlaysPuppet").AddComponent<Puppet>();
 		GameMaster.allPlaysPuppetNoTime = new GameObject("allPlaysPuppetNoTime").AddComponent<Puppet>();
 		PuppetMaster.gameState = GameState.Play;
@@ -137,6 +136,12 @@ public class GameHelper : MonoBehaviour
 		Master.caller.Call("newGameplaySession");
 	}
 
+	/// <summary>Double money: bought for good, or while time of it is left.</summary>
+	static bool doubleMoney
+	{
+		get { return SaveObject.Get<KongStats>().bg || SaveObject.Get<Times>().doubleMoneyTimeLeft > 0f; }
+	}
+
 	/// <summary>
 	/// Each frame the crowds ease to the hero's pace; when the global clock changes pace,
 	/// everything with a timeline follows. Time of double money left goes down as the run uses it.
@@ -147,7 +152,7 @@ public class GameHelper : MonoBehaviour
 		if (times.doubleMoneyTimeLeft > 0f)
 		{
 			times.doubleMoneyTimeLeft = Mathf.Max(0f, times.doubleMoneyTimeLeft - Time.deltaTime);
-			GameMaster.playerStats.doubleMoney = SaveObject.Get<KongStats>().bg || times.doubleMoneyTimeLeft > 0f;
+			GameMaster.playerStats.doubleMoney = doubleMoney;
 		}
 		easedSpeed = Mathf.Lerp(easedSpeed, generalSpeed, 0.05f);
 		timeTimeScale = GlobalClock.theClock.localTimeScale;

@@ -17,7 +17,6 @@ public abstract class EngineTest : IDisposable
 		// random numbers start from the same seed whatever ran before.
 		UnityEngine.Random.InitState(12345);
 		Fresh(typeof(Caller));
-		PuppetMaster.gameCaller.Destroy();
 		Fresh(typeof(NotificationStar));
 		// The game's messages, which a session's end empties, hold no listener of an earlier test's run.
 		PuppetMaster.gameCaller.Destroy();

@@ -349,15 +349,9 @@ public class ShopTests : LaunchTest
 	[Fact]
 	public void DoubleGoldsBoughtDoubleARunsCash_AndTimeOfDoubleMoneyShowsOnTheHudAndGoesDown()
 	{
-		DebriefPage();
 		SaveObject.Get<KongStats>().bg = true;
 		long golds = (long)SaveObject.Get<Progress>().golds;
-		Launch.Play();
-		Assert.True(Host.StepUntil(() => MainChar.instance != null, 60));
-		Host.Step(5);
-		Tap();
-		MainChar.instance.onCurrencyAtChar(1000);
-		Assert.True(Host.StepUntil(() => MainChar.instance.debriefing, 60 * 60));
+		RunToTheDebrief(1000);
 		// The cash and multiplier cards pay the cash times the multiplier, the double card as much again.
 		long paid = (long)(GameMaster.playerStats.killMoney * Mathf.Max(1f, GameMaster.multiplier));
 		Assert.True(Host.StepUntil(() => (long)SaveObject.Get<Progress>().golds == golds + 2 * paid, 300));
