@@ -17,11 +17,16 @@ public class ChiliBomb : Fairy
 		base.OnInstantiate();
 
 		pup.Listen("useBomb", OnUseBomb);
-		// Answers true to the "isThereAChiliHere" query while this bomb is listening.
+		// Answers true to the "isThereAChiliHere" query until this bomb is pooled.
 		GameMaster.caller.ListenEcho("isThereAChiliHere", Yes);
 	}
 
 	bool Yes() { return true; }
+
+	void OnPool()
+	{
+		GameMaster.caller.CancelListenEcho("isThereAChiliHere", Yes);
+	}
 
 	void OnUseBomb()
 	{

@@ -20,8 +20,8 @@ public class EnemyHotPepper : EnemyPogo {
 		base.OnInstantiate();
 	}
 
-	public override void update() {
-		base.update();
+	// Takes the place of the Pogo's own ground, gravity and drift.
+	protected override void myUpdate() {
 		if (y <= groundLevel && vY <= 0) {
 			vY = 0;
 			y = groundLevel;

@@ -54,7 +54,7 @@ public class EnemyPogo : BasicEnemy {
 		myUpdate();
 	}
 	
-	void myUpdate() {
+	protected virtual void myUpdate() {
 		// Looks two frames ahead so the balloon squashes before contact.
 		float futureY = y + vY*2;
 		if(futureY < groundLevel && punchGlove == null) {

@@ -11,9 +11,10 @@ public class EnemyVictim : PhysicalParticle {
 	}
 
 	public void Start2(bool onDoor) {		
+		// Launch speed is capped through generalSpeed at 45, plus a random bonus; on a door it
+		// flies back.
 		if(onDoor) vX = -20;
-		// Launch speed is capped through generalSpeed at 45, plus a random bonus.
-		vX = Mathf.Min(45,GameHelper.instance.generalSpeed) + UnityEngine.Random.Range(40f,30f);
+		else vX = Mathf.Min(45,GameHelper.instance.generalSpeed) + UnityEngine.Random.Range(40f,30f);
 		vY = UnityEngine.Random.Range(30f,40f);
 	}
 

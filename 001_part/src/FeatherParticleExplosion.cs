@@ -17,9 +17,6 @@ public class FeatherParticleExplosion : NormalParticleExplosion {
 	protected override void explode2 (){
 		trans = base.transform;
 		par = trans.parent;
-        if (onDoor){
-            vX = 0f;
-        }
         if (isFeather){
             vY = 0f;
             explosionYForce = -30f;
@@ -34,6 +31,9 @@ public class FeatherParticleExplosion : NormalParticleExplosion {
 		    vY = 15f;
 		    explosionXForce = 0;
 		    explosionYForce = 0;
+        }
+        if (onDoor){
+            vX = 0f;
         }
 		
 		base.explode2 ();

@@ -152,7 +152,7 @@ public class GummyStats {
 			} }
 	#endregion
 	#region cash filled
-	private static float[] _cashFilled = {50,100,800,5000,30000,15000,500000,3000000};
+	private static float[] _cashFilled = {50,100,800,5000,30000,150000,500000,3000000};
 	public static float cashGummy { get {
 				float cash = _cashFilled[(int)SaveObject.Get<Progress>().cashFilled];
 				if (GameHelper.instance.riftLevel == 0) {

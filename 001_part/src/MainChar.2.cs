@@ -170,7 +170,7 @@ public partial class MainChar : BasicSimpleEntity
 		this.isDeadDefinitive = false;
 		GameMaster.caller.Call("revive");
 		// Cancels every pending end-of-run path so a revive cannot be followed by a stale debrief.
-		GameMaster.caller.CancelListen("canFinish", new Action(this.CompileRun));
+		this.pup.CancelListen("canFinish", new Action(this.CompileRunMaybe));
 		this.pup.CancelWaitToDo("CompileRun");
 		this.pup.CancelWaitToDo("CompileRun2");
 		this.pup.CancelWaitToDo("CompileRun23");

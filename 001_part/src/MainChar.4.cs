@@ -380,6 +380,7 @@ public partial class MainChar : BasicSimpleEntity
             boucaneAfterBurn.Stop();
             boucaneAfterBurn.GetComponent<ParticlePuppet>().Pool();
             isThereBoucaneAfterBurn = false;
+            pup.CancelUpdate("waitTillNoMoreParticlesBoucane");
         }
     }
 
@@ -485,10 +486,10 @@ public partial class MainChar : BasicSimpleEntity
             // vY rises by 10 but capped at 25 total unless it was already higher; speed likewise
             // gets +10 capped at 50, plus 1.5 per stompInDoor level above 7.
             vY = Mathf.Max(Mathf.Min(15, vY) + 10, vY);
-            // Extra cake travel comes from the fourth root of (stompInDoor - 7) * 4, less a fifth
-            // of current speed, times 0.4, floored at 0. Example: level 11 gives 2 - 0.2 * speed,
-            // then * 0.4.
-            float cakeTravel = Mathf.Max(0, (Mathf.Sqrt(Mathf.Sqrt((((int)SaveObject.Get<Progress>().stompInDoor - 7) * 4))) - (generalSpeed *0.2f)) * 0.4f);
+            // Extra cake travel comes from the fourth root of (stompInDoor - 7) * 4 (0 below level
+            // 7), less a fifth of current speed, times 0.4, floored at 0. Example: level 11 gives
+            // 2 - 0.2 * speed, then * 0.4.
+            float cakeTravel = Mathf.Max(0, (Mathf.Sqrt(Mathf.Sqrt(Mathf.Max(0, (int)SaveObject.Get<Progress>().stompInDoor - 7) * 4)) - (generalSpeed *0.2f)) * 0.4f);
             generalSpeed = Mathf.Max(Mathf.Min(40, generalSpeed) + 10, generalSpeed)
                 + Mathf.Max(0, (int)SaveObject.Get<Progress>().stompInDoor - 7) * 1.5f;
             EaseThroughCake2(cakeTravel);

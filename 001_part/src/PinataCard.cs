@@ -66,6 +66,13 @@ public class PinataCard : UIButton
         Master.caller.CancelListen("rewardReceived", OnRewardReceived);
     }
 
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        Master.caller.CancelListen("OpenAllCards", OnOpenAllCards);
+        Master.caller.CancelListenEcho("pinataCard?", OnCheckPinataCard);
+    }
+
     void OnRewardReceived()
     {
         Destroy(gameObject);

@@ -205,9 +205,11 @@ public class ShopButtonProxy : UIButton
             this.newSprite.SetActive(false);
             this.highlightSprite.enabled = false;
             this.gauge.gameObject.SetActive(false);
-            // locked is set in Awake2 only when a "lock" child exists; both branches here use it
-            // without a null check.
-            locked.enabled = false;
+            // locked is set in Awake2 only when a "lock" child exists.
+            if (locked)
+            {
+                locked.enabled = false;
+            }
             if (shadow)
             {
                 shadow.enabled = false;
@@ -231,7 +233,10 @@ public class ShopButtonProxy : UIButton
             this.newSprite.SetActive(toProxy.isNew);
             this.gauge.gameObject.SetActive(true);
 
-            locked.enabled = !toProxy.isAvailable;
+            if (locked)
+            {
+                locked.enabled = !toProxy.isAvailable;
+            }
 
             // Highlight and group selection are only switched on here, never off, so a card that
             // had a highlight before keeps it.

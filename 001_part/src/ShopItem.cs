@@ -50,6 +50,8 @@ public class ShopItem : MonoBehaviour
 	public ProxyForMoneyShop myProxy2;
 	private string baseSpriteDefinition;
 	public bool overclockable;
+	private Signal tutoListener;
+	private Signal consumableEcho;
 
 	protected virtual void Awake()
 	{
@@ -63,7 +65,7 @@ public class ShopItem : MonoBehaviour
 		prog = SaveObject.Get<Progress>();
 		Master.caller.Listen("SaveUpdated", UpdateLinkToSaveObject);
 		Master.caller.Listen("shopUpdated", UpdateMe);
-		Master.caller.Listen("shopUpdatedFromTuto", delegate
+		tutoListener = Master.caller.Listen("shopUpdatedFromTuto", delegate
 		{
 			UpdateMe(everybody: true);
 		});
@@ -74,7 +76,7 @@ public class ShopItem : MonoBehaviour
 		if (consumable)
 		{
 			// A card that draws this consumable asks for it by name (PinataCard.ShowConsumable).
-			Master.caller.ListenEcho(stat, () => this);
+			consumableEcho = Master.caller.ListenEcho(stat, () => this);
 		}
 		Master.caller.ListenEcho("checkBoughtAdvancement", OnCheckBought);
 		Master.caller.Listen("ResetOnNewRift", ResetOverclocks);
@@ -313,7 +315,7 @@ public class ShopItem : MonoBehaviour
 				return cost;
 			}
 			// Example: cost 1000 with discount 0.19 gives 810.
-			return Mathf.RoundToInt((float)cost * (1f - Mathf.Max(0f, currentDiscount)));
+			return (long)Mathf.Round((float)cost * (1f - Mathf.Max(0f, currentDiscount)));
 		}
 	}
 
@@ -598,9 +600,17 @@ public class ShopItem : MonoBehaviour
 
 	private void OnDestroy()
 	{
+		Master.caller.CancelListen("SaveUpdated", UpdateLinkToSaveObject);
 		Master.caller.CancelListen("shopUpdated", UpdateMe);
+		tutoListener.Disable();
 		Master.caller.CancelListenEcho("checkCanBeBought", canBeBoughtCallback);
+		Master.caller.CancelListenEcho("checkCanBeBought" + transform.parent.name, canBeBoughtCallback);
+		Master.caller.CancelListenEcho("checkCanBeBought" + transform.parent.name + "New", isNewCalback);
 		Master.caller.CancelListenEcho("getAvailableDiscounts", canBeDiscountedCallback);
+		consumableEcho?.Disable();
+		Master.caller.CancelListenEcho("checkBoughtAdvancement", OnCheckBought);
+		Master.caller.CancelListen("ResetOnNewRift", ResetOverclocks);
+		Master.caller.CancelListenEcho("MustResetOverclock", MustIReset);
 	}
 
 	public static void AddDiscount(string product, float amount)

@@ -108,12 +108,11 @@ public class UIBBPopup : UIPage
 
 	private void Yes()
 	{
-		// Throws if Show was called without a yes callback.
-		yesCallback(this);
+		yesCallback?.Invoke(this);
 	}
 
 	private void No()
 	{
-		noCallback(this);
+		noCallback?.Invoke(this);
 	}
 }

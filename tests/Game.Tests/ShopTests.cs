@@ -186,6 +186,11 @@ public class ShopTests : LaunchTest
 		Assert.Equal(2000000000 - ShopStats.pricesMCTier1.Skip(1).Sum(), (long)SaveObject.Get<Progress>().golds);
 		Assert.Equal("max level", Text<ShopItemPartPrice>());
 		Assert.Equal("MAX", Text<ShopItemPartShowLevel>());
+
+		// The shop's page gone (its pack destroyed as it hides), its items answer no more.
+		Object.Destroy(UI.GetPage("shop").gameObject);
+		Host.Step(1);
+		Assert.Empty(Master.caller.Echo<Vector2>("checkBoughtAdvancement"));
 		Assert.Empty(Host.errors);
 	}
 
@@ -331,6 +336,17 @@ public class ShopTests : LaunchTest
 		Assert.Equal(15, (long)SaveObject.Get<Progress>().golds);
 		Assert.False(SaveObject.Get<Progress>().discounts.ContainsKey("launchPower"));
 		Assert.Equal("12 750", Text<ShopItemPartPrice>());
+
+		// Overclocked, it costs billions: its discounted price too.
+		Progress prog = SaveObject.Get<Progress>();
+		prog.launchPower = 9;
+		prog.overclockLevel = 0;
+		prog.buffedOut = true;
+		Object.FindObjectOfType<ShopItem>().overclockable = true;
+		ShopItem.AddDiscount("launchPower", 0.19f);
+		Master.caller.Call("shopUpdated");
+		TapOn(Object.FindObjectOfType<ShopButtonProxy>());
+		Assert.InRange(long.Parse(Text<ShopItemPartPrice>().Replace(" ", "")), 2429999000, 2430001000);
 		Assert.Empty(Host.errors);
 	}
 
@@ -407,8 +423,12 @@ public class ShopTests : LaunchTest
 		opponent.stat = "opponent2";
 		opponent.costLookup = "pricesMCTier1";
 		opponent.shopSlot = 1;
+		// A second card, for a slot that no section fills, whose art holds no lock.
+		GameObject graph = new GameObject("graph", typeof(MeshRenderer), typeof(tk2dSprite));
+		graph.transform.SetParent(shop.transform.Find("cards/card2"), false);
+		Button<ShopButtonProxy>(shop, "cards/card2", 200, 0).shopSlot = 2;
 		TapMenu("ShowShopSection", "mainShop");
-		ShopButtonProxy card = Object.FindObjectOfType<ShopButtonProxy>();
+		ShopButtonProxy card = Object.FindObjectsOfType<ShopButtonProxy>().Single(c => c.shopSlot == 1);
 		Assert.Same(card, Object.FindObjectsOfType<ShopItem>().Single(i => i.stat == "launchPower").myProxy);
 
 		TapMenu("ShowShopSection", "opponentShop");

@@ -399,6 +399,7 @@ public class SpecialsTests : LaunchTest
 		Assert.True(Host.StepUntil(() => bomb.transform.parent == Puppet.pooledGOs, 60 * 5));
 		Assert.Equal(GameState.Play, PuppetMaster.gameState);
 		Assert.Equal(0, (int)SaveObject.Get<Progress>().chiliBomb);
+		Assert.False(GameMaster.caller.Echo("isThereAChiliHere"));
 		Host.Step(30);
 		Assert.True(hero.generalSpeed > 10 && !hero.debriefing);
 

@@ -193,9 +193,12 @@ public class StatesTests : LaunchTest, System.IDisposable
 		Host.Release();
 		Assert.True(hero.vY > vY);
 		long money = GameMaster.playerStats.killMoney;
+		SaveObject.Get<Progress>().cashFilled = 5;
 		hero.EnterSpecial(cards[0]);
 		Assert.IsType<MainCharStateNormal>(hero.currentState);
-		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney > money, 60));
+		// At the cash-filled gummy's fifth level it pays more than the fourth's best card
+		// (ten times its 90 000).
+		Assert.True(Host.StepUntil(() => GameMaster.playerStats.killMoney - money > 900000, 260));
 		AssertHeard("touchAnySpecial", "noMoreSpecial");
 		Assert.Empty(Host.errors);
 	}
