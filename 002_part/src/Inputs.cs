@@ -34,12 +34,12 @@ public class Inputs : MonoBehaviour {
 		int nbutton = (int)key;
 		switch (player) {
 		case 0:
-			return KeyCode.None;
+			// Any joystick's button; InputMatrix expands player 0 across players 1 to 4.
+			return (KeyCode)(330 + nbutton);
 		default:
-			// Joystick button codes start at 330 with 20 buttons per stick, so player 2 button 3
-			// maps to 330+20+3 = 353. Player 0 gets KeyCode.None here, and InputMatrix expands it
-			// across players 1 to 4.
-			return (KeyCode)(330 + ((player-1)*20) + nbutton);
+			// Joystick button codes start at 330 with 20 buttons per stick, the first 20 being
+			// any joystick's, so player 2 button 3 maps to 330+40+3 = 373, as its axes are Joy2.
+			return (KeyCode)(330 + (player*20) + nbutton);
 		}
 	}
 
@@ -166,9 +166,9 @@ public class Inputs : MonoBehaviour {
 						break;
 					}
 				}
-				// An unpressed shoulder counts as 1, so RB alone gives 0-1 = -1 and LB alone gives
-				// 1-0 = +1. Both or neither give 0.
-				xy = new Vector2 ((val1 ? 0 : 1)-(val2 ? 0 : 1), 0);
+				// A pressed shoulder counts as 1, so RB alone gives 1-0 = +1, as RT does, and LB
+				// alone gives 0-1 = -1. Both or neither give 0.
+				xy = new Vector2 ((val1 ? 1 : 0)-(val2 ? 1 : 0), 0);
 			} else {
 				float val1 = 0;
 				float val2 = 0;
@@ -273,7 +273,9 @@ public class Inputs : MonoBehaviour {
 							continue;
 						}
 						listen.cooldown = listen.cooldown < -100 ? listen.firstRepeatCooldown : listen.repeatCooldown;
-					} else {
+					} else if (Input.GetKeyUp (listen.realInput [count2])) {
+						// Only a bound key let go resets the countdown; the others, not held,
+						// leave the held one's countdown running.
 						listen.cooldown = -1000;
 					}
 					break;

@@ -17,6 +17,7 @@ public class Pooled : MonoBehaviour {
 	Behaviour[] behaviours; // everything pausable inside the object
 	Renderer[] renderers; // known issues with lineRenderers and various renderers that don't inherit from Renderer
 	Collider[] colliders;
+	bool[] behavioursOn, renderersOn, collidersOn; // their base enabled states
 
 	Rigidbody2D rig; // small control
 
@@ -25,6 +26,9 @@ public class Pooled : MonoBehaviour {
 		behaviours = GetComponentsInChildren<Behaviour> ();
 		renderers = GetComponentsInChildren<Renderer> ();
 		colliders = GetComponentsInChildren<Collider> ();
+		behavioursOn = System.Array.ConvertAll (behaviours, b => b.enabled);
+		renderersOn = System.Array.ConvertAll (renderers, r => r.enabled);
+		collidersOn = System.Array.ConvertAll (colliders, c => c.enabled);
 		rig = GetComponent<Rigidbody2D> ();
 	}
 
@@ -178,20 +182,20 @@ public class Pooled : MonoBehaviour {
 	}
 
 	public void Unpool () {
-		// This component stays disabled after Unpool, but the behaviours loop below enables every
-		// behaviour that Awake gathered.
+		// Everything that Awake gathered, this component included, takes back its base enabled
+		// state.
 		enabled = false;
 		int count = colliders.Length;
 		while (count-- > 0) {
-			colliders [count].enabled = true;
+			colliders [count].enabled = collidersOn [count];
 		}
 		count = renderers.Length;
 		while (count-- > 0) {
-			renderers [count].enabled = true;
+			renderers [count].enabled = renderersOn [count];
 		}
 		count = behaviours.Length;
 		while (count-- > 0) {
-			behaviours [count].enabled = true;
+			behaviours [count].enabled = behavioursOn [count];
 		}
 		pooled = false;
 

@@ -124,9 +124,9 @@ public class Puppet : MonoBehaviour
     private void SuspendComponents()   //PainfulPause
     {
         if (enabledComponents == null) enabledComponents = new Dictionary<Behaviour, Boolean>();  //for the first case
-        try
+        for (int i = behaviours.Length - 1; i >= 0; --i)
         {
-            for (int i = behaviours.Length - 1; i >= 0; --i)
+            try
             {
                 var behav = behaviours[i];
                 // The puppet itself is recorded as enabled because this runs from its own
@@ -137,9 +137,9 @@ public class Puppet : MonoBehaviour
                 // CheckIfActive, not by the suspend.
                 if (!(behav == this)) behav.enabled = false;
             }
-        }
-        catch
-        {
+            catch
+            {
+            }
         }
 
         if (rig)
@@ -820,7 +820,7 @@ public class Puppet : MonoBehaviour
         }
 
         //simple destroy if pool path was not specified
-        if (poolPath == null)
+        if (string.IsNullOrEmpty(poolPath))
         {
             poolPath = name;
             onEndGameplay = ChangeSceneReaction.Destroy;
@@ -833,8 +833,9 @@ public class Puppet : MonoBehaviour
 
         gameObject.transform.position = new Vector3(-100000, -100000, -100000);
 
-        // The saved enabled states are dropped, so a later enable does not restore them; Unpool
-        // enables everything directly.
+        // The saved enabled states are dropped; the disable below saves them again as the pool
+        // finds them, and the enable out of the pool restores them (the body's drag and velocity
+        // with them) before Unpool enables everything directly.
         enabledComponents = null;
 
         CancelEverything();  // ofcource destroy all timers and etc...
@@ -936,8 +937,6 @@ public class Puppet : MonoBehaviour
 
         paused = pooled = false;
 
-        enabledComponents = null;
-
         // Runs before the components are re-enabled, so the puppet's own enabled state follows the
         // game state.
         CheckIfActive();
@@ -958,7 +957,7 @@ public class Puppet : MonoBehaviour
         v = behaviours.Length;
         while (v-- > 0)
         {
-            behaviours[v].enabled = true;
+            if (behaviours[v] != this) behaviours[v].enabled = true;
         }
 
         //now OnInstantiater is called properly if he started

@@ -379,6 +379,16 @@ public class PuppetMaster : MonoBehaviour
                 lastIndex = GetTaskIndex(tasksToInsert, task, lastIndex);
                 tasksToInsert.Insert(lastIndex, task);
             }
+            else
+            {
+                // As a pass drops it: destroyed ones go back to their cache, paused or suspended
+                // ones are queued again when resumed.
+                if (task.destroyed)
+                {
+                    task.Destroy2();
+                }
+                task.inList = false;
+            }
         }
 
         // Cleared after the merge so anything queued during it would be lost, not carried over.

@@ -22,7 +22,7 @@ public class SaveObjectIngameInspector : MonoBehaviour
     string cachedString;
     bool isNewFocus;
 
-    static Dictionary<Type, Func<object, object>> showVariableLookup = new Dictionary<Type, Func<object, object>>();
+    Dictionary<Type, Func<object, object>> showVariableLookup = new Dictionary<Type, Func<object, object>>();
     
     string searchString = "";
     string searchString2;
@@ -238,7 +238,7 @@ public class SaveObjectIngameInspector : MonoBehaviour
     }
 
     /// <summary>
-    /// Resolves, and caches per type in a static table shared by all instances, the function that
+    /// Resolves, and caches per type in this inspector's table, the function that
     /// draws a value and returns the possibly edited value. The order of the checks matters: arrays
     /// and lists implement ICollection&lt;&gt; too, so IList&lt;&gt; must be tested first, and
     /// string must come after the collection checks only because it implements neither generic
@@ -549,12 +549,12 @@ public class SaveObjectIngameInspector : MonoBehaviour
         {
 
             // New keys come from CreateInstanceOf. Strings get a count suffix, so repeated adds
-            // produce distinct keys. For other key types, a second add of an equal default key
-            // makes Add throw.
+            // produce distinct keys; a key already there is not added again.
             T key = CreateInstanceOf<T>(dic.Count);
             T2 value = CreateInstanceOf<T2>(0);
 
-            dic.Add(key, value);
+            if (!dic.ContainsKey(key))
+                dic.Add(key, value);
         }
         keys = new List<T>(dic.Keys);
         loop = -1;
@@ -599,7 +599,7 @@ public class SaveObjectIngameInspector : MonoBehaviour
                     }
                     // Keys are not changed inside the loop. Each old key is recorded with its
                     // value and replaced after the drawing pass. A rename onto an existing key
-                    // throws from Add and is caught below.
+                    // is undone below.
                     swapBack.Add(new KeyValuePair<T, T2>(key, dic[keys[loop]]));
                     toChange.Add(keys[loop]);
                 }
@@ -625,8 +625,25 @@ public class SaveObjectIngameInspector : MonoBehaviour
                 while (++loop < cou)
                 {
                     dic.Remove(toChange[loop]);
+                }
+                loop = -1;
+                while (++loop < cou && !dic.ContainsKey(swapBack[loop].Key))
+                {
                     KeyValuePair<T, T2> keyVal = swapBack[loop];
                     dic.Add(keyVal.Key, keyVal.Value);
+                }
+                // A key renamed onto one already there takes every renamed entry back to its old
+                // key, so none is lost.
+                if (loop < cou)
+                {
+                    while (loop-- > 0)
+                    {
+                        dic.Remove(swapBack[loop].Key);
+                    }
+                    while (++loop < cou)
+                    {
+                        dic.Add(toChange[loop], swapBack[loop].Value);
+                    }
                 }
                 keys = new List<T>(dic.Keys);
             }
@@ -655,7 +672,8 @@ public class SaveObjectIngameInspector : MonoBehaviour
         IList<T> myList = (IList<T>)list;
         if (myList == null)
         {
-            myList = (IList<T>)Activator.CreateInstance(typeof(T2));
+            // An array has no parameterless constructor: an empty one is made.
+            myList = typeof(T2).IsArray ? new T[0] : (IList<T>)Activator.CreateInstance(typeof(T2));
         }
         int loop = -1;
         int cou = myList.Count;

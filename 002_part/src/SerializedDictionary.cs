@@ -116,9 +116,8 @@ public class SerializedDictionary<T, T2>: IDictionary, ICollection, IEnumerable 
 
     /// <summary>
     /// Rebuilds the lookup from the parallel lists, such as after Unity fills them from saved data.
-    /// Surplus values are trimmed first. It walks from the last index down and stops at the first
-    /// duplicate key or key without a value. Lower-index entries are then absent from the lookup
-    /// but still in the lists.
+    /// Surplus values are trimmed first. It walks from the last index down and skips a duplicate
+    /// key or a key without a value; the entries below it still reach the lookup.
     /// </summary>
     public void startLud() {
         this._lud = new Dictionary<T, T2>();
@@ -132,7 +131,7 @@ public class SerializedDictionary<T, T2>: IDictionary, ICollection, IEnumerable 
             try {
                 this.lud.Add(this.keys[count], this.values[count]);
             } catch {
-                break;
+                continue;
             }
         }
     }

@@ -239,6 +239,9 @@ public class TextMeshProOutline :  MonoBehaviour {
 	}
 	
 	void Renew(){
+		// The outline is rebuilt, not found again under its name without the copied parts.
+		if (outline != null)
+			DestroyImmediate (outline.gameObject);
 		outline = null;
 
 			textCompsKeys.Clear ();

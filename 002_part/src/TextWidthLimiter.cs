@@ -114,9 +114,9 @@ public class TextWidthLimiter : MonoBehaviour {
 			// Each existing line is wrapped on its own. A maxLines of -1 means there is no limit.
 			s += wrapLine (ps, wantedWidth, maxLines - usedLines);
 			usedLines++;
-			if (maxLines != -1 && usedLines >= maxLines)
-				return;
 			s += "\n";
+			if (maxLines != -1 && usedLines >= maxLines)
+				break;
 		}
 		if (resetted)
 			Unreset ();
@@ -239,7 +239,7 @@ public class TextWidthLimiter : MonoBehaviour {
 		par = transform.parent;
 		transform.parent = null;
 		transform.localScale = Vector3.one;
-		renderer.transform.rotation = new Quaternion ();
+		renderer.transform.rotation = Quaternion.identity;
 	}
 
 	void Unreset(){

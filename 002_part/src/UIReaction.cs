@@ -35,6 +35,12 @@ public class UIReaction : MonoBehaviour
 		name2 = base.name;
 	}
 
+	protected virtual void OnDestroy()
+	{
+		UI.caller.CancelListen("Freeze", OnFreeze);
+		UI.caller.CancelListen("Unfreeze", OnUnFreeze);
+	}
+
 	private void OnUnFreeze()
 	{
 		if (tween != null && playing)
@@ -60,7 +66,7 @@ public class UIReaction : MonoBehaviour
 	{
 		get
 		{
-			return trigger == ReactionTrigger.AvailableUnavailable || trigger == ReactionTrigger.HighlightUnHighlight || trigger == ReactionTrigger.ShowHide || trigger == ReactionTrigger.HighlightUnHighlight;
+			return trigger == ReactionTrigger.AvailableUnavailable || trigger == ReactionTrigger.HighlightUnHighlight || trigger == ReactionTrigger.ShowHide || trigger == ReactionTrigger.SelectUnselect;
 		}
 	}
 
@@ -76,6 +82,10 @@ public class UIReaction : MonoBehaviour
 		{
 			tween.PlayForward();
 			tween.OnComplete(OnComplete);
+			if (instant)
+			{
+				tween.Complete();
+			}
 			return;
 		}
 		OnCalled(instant);

@@ -57,6 +57,20 @@ public class TimedActionTests : EngineTest
 		Host.Step(1);
 		Assert.Equal(2, seen.Count);
 
+		// A delay that an update makes, its puppet paused in that same pass, runs once resumed.
+		var other = new GameObject("o").AddComponent<Puppet>();
+		int fired = 0;
+		pup.SetUpdate(() =>
+		{
+			other.WaitToDo(() => fired++, 0, "later", UpdatePhase.Update);
+			other.Pause();
+			pup.SetUpdate(null, "queue", UpdatePhase.Update);
+		}, "queue", UpdatePhase.Update);
+		Host.Step(1);
+		other.Resume();
+		Host.Step(2);
+		Assert.Equal(1, fired);
+
 		seen.Clear();
 		pup.Pool();
 		Host.Step(2);
@@ -181,6 +195,36 @@ public class PoolingTests : EngineTest
 		Assert.Same(first, third);
 		Assert.Same(Puppet.gameIstantiated, third.transform.parent);
 		Assert.Equal(5f, third.transform.position.x);
+
+		// What the prefab holds off stays off when it comes back from the pool.
+		GameObject prefab = Resources.Load<GameObject>("Effects/glow");
+		prefab.AddComponent<Pooled>();
+		prefab.transform.Find("halo").gameObject.AddComponent<tk2dSprite>().enabled = false;
+		GameObject glow = Pooled.instantiate("Effects/glow", Vector3.zero);
+		glow.GetComponent<Pooled>().Pool();
+		Assert.Same(glow, Pooled.instantiate("Effects/glow", Vector3.zero));
+		Assert.False(glow.transform.Find("halo").GetComponent<tk2dSprite>().enabled);
+		Assert.True(glow.GetComponent<tk2dSprite>().enabled);
+	}
+
+	[Fact]
+	public void APuppetBackFromThePoolMovesAsBeforeAndOnlyInItsState()
+	{
+		GameObject prefab = Resources.Load<GameObject>("Effects/ball");
+		prefab.AddComponent<Rigidbody2D>();
+		prefab.GetComponent<Puppet>().poolPath = "Effects/ball";
+		GameObject ball = Puppet.instantiate("Effects/ball");
+		ball.GetComponent<Rigidbody2D>().drag = 2;
+		Host.Step(1);
+		ball.GetComponent<Puppet>().Pool();
+		Assert.Same(ball, Puppet.instantiate("Effects/ball"));
+		Assert.Equal(2f, ball.GetComponent<Rigidbody2D>().drag);
+
+		// Taken out of the pool in the menus, a puppet of the run stays off.
+		ball.GetComponent<Puppet>().Pool();
+		PuppetMaster.gameState = GameState.Generic;
+		Puppet.instantiate("Effects/ball");
+		Assert.False(ball.GetComponent<Puppet>().enabled);
 	}
 }
 
@@ -207,6 +251,17 @@ public class ControlTests : EngineTest
 		Assert.Equal(3, runs);
 		Host.ReleaseKey(KeyCode.Space);
 		Host.Step(1);
+
+		// Any player's button (player 0, bound to the four joysticks), one of them held.
+		runs = 0;
+		Inputs.RegisterControl(InputPhase.ButtonRepeat, ControllerButton.A, 0, act, 30, 15);
+		Host.PressKey(KeyCode.Joystick2Button0);
+		Host.Step(30);
+		Assert.Equal(1, runs);
+		Host.Step(1);
+		Assert.Equal(2, runs);
+		Host.ReleaseKey(KeyCode.Joystick2Button0);
+		Host.Step(1);
 	}
 
 	[Fact]
@@ -227,6 +282,27 @@ public class ControlTests : EngineTest
 		Host.Step(2);
 		Assert.Equal(1, runs);
 		Inputs.UnRegisterControl(InputPhase.ButtonDown, ControllerButton.LB, 1, act);
+		Host.ReleaseKey(Inputs.GetButtonKey(ControllerButton.LB, 1));
+		Host.Step(1);
+
+		// Player 1 is the first joystick, as its axes are (Joy1).
+		Assert.Equal(KeyCode.Joystick1Button0 + 4, Inputs.GetButtonKey(ControllerButton.LB, 1));
+		Assert.Equal("Joy1 Axis 1", Inputs.GetAxisName(ControllerAxis.LX, 1));
+
+		// Any player's A and B: each its own button.
+		int a = 0, b = 0;
+		Inputs.RegisterControl(InputPhase.ButtonDown, ControllerButton.A, 0, () => a++);
+		Inputs.RegisterControl(InputPhase.ButtonDown, ControllerButton.RB, 0, () => b++);
+		Host.PressKey(Inputs.GetButtonKey(ControllerButton.RB, 1));
+		Host.Step(1);
+		Assert.Equal(0, a);
+		Assert.Equal(1, b);
+
+		// The right shoulder alone reads as the right trigger does: +1.
+		Vector2 shoulders = Vector2.zero;
+		Inputs.RegisterControl(InputPhase.AxisContinuous, AxisedControl.ShoulderButtons, 1, v => shoulders = v);
+		Host.Step(1);
+		Assert.Equal(1f, shoulders.x);
 	}
 
 	[Fact]

@@ -36,14 +36,20 @@ public class SaveInspectorTests : EngineTest
 
 	static long golds { get { return SaveObject.Get<Progress>().golds; } }
 
+	/// <summary>Types into the search field: the fields whose names hold the text are listed.</summary>
+	static void Search(string text)
+	{
+		GUI.Press(After("Search"));
+		Host.Step(1);
+		GUI.Type(text);
+		Host.Step(2);
+	}
+
 	[Fact]
 	public void ListsTheSaveFieldsMatchingTheSearchAndAnEditReachesTheLiveSaveOnReturn()
 	{
 		Assert.Contains("launchPower", Labels());
-		GUI.Press(After("Search"));
-		Host.Step(1);
-		GUI.Type("GOLD");
-		Host.Step(2);
+		Search("GOLD");
 		Assert.Contains("Progress", Labels());
 		Assert.Contains("golds", Labels());
 		Assert.DoesNotContain("launchPower", Labels());
@@ -61,6 +67,29 @@ public class SaveInspectorTests : EngineTest
 		Host.Step(1);
 		Assert.Equal(70, golds);
 		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AKeyRenamedOntoAnotherIsRefusedAndAnEntryAddedToAListOfArraysIsAnEmptyOne()
+	{
+		Progress prog = SaveObject.Get<Progress>();
+		prog.discounts["launchPower"] = new System.Collections.Generic.List<float> { 0.3f };
+		prog.discounts["luck"] = new System.Collections.Generic.List<float> { 0.1f };
+		Search("DISCOUNTS");
+		GUI.Press(GUI.controls.First(c => c.kind == "TextField" && c.text == "luck"));
+		Host.Step(3);
+		GUI.Type("launchPower");
+		Host.Step(1);
+		Host.PressKey(KeyCode.Return);
+		Host.Step(2);
+		Assert.Equal(0.3f, prog.discounts["launchPower"][0]);
+		Assert.Equal(0.1f, prog.discounts["luck"][0]);
+
+		Search("DOORS");
+		GUI.Press(After("doors"));
+		Host.Step(2);
+		Assert.Empty(Host.errors);
+		Assert.Empty(prog.doors[0]);
 	}
 
 	[Fact]

@@ -267,14 +267,15 @@ public class UIButtonTests : UITest
 		Assert.Equal(90f, right.transform.localEulerAngles.z, 2);
 		Assert.True(UI.usesControllers);
 
-		Host.PressKey(KeyCode.JoystickButton0);
+		// The same pad's A: the first joystick's.
+		Host.PressKey(KeyCode.Joystick1Button0);
 		Host.Step(1);
-		Host.ReleaseKey(KeyCode.JoystickButton0);
+		Host.ReleaseKey(KeyCode.Joystick1Button0);
 		Host.Step(1);
 		Assert.Equal(new[] { "right" }, front.pressed);
 
 		UIControl.canControl = false;
-		Host.PressKey(KeyCode.JoystickButton0);
+		Host.PressKey(KeyCode.Joystick1Button0);
 		Host.Step(1);
 		UIControl.canControl = true;
 		Assert.Single(front.pressed);
