@@ -79,7 +79,7 @@ public class ChipmunkCrateGot : BasicSimpleEntity
 	}
 
 	/// <summary>
-	/// targetPoint is refreshed every 10 to 30 updates.
+	/// targetPoint is refreshed every 10 to 30 updates until success.
 	/// </summary>
 	void GoTowardNewPoint()
 	{
@@ -326,6 +326,7 @@ public class ChipmunkCrateGot : BasicSimpleEntity
 
 		GameMaster.caller.CancelListen("ChipmunkFinished", OnFailed);
 		GameMaster.caller.CancelListen("ChipmunkSuccess", OnSuccess);
+		pup.CancelWaitToDo("moveTarget");
 
 		// Listens for arrival only after success, so the first helper to reach center ignites
 		// every other one too.

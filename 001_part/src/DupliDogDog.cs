@@ -157,7 +157,7 @@ public class DupliDogDog : BasicSimpleEntity
 		{
 			// Once set to explode, a bounce keeps up to 90% of its speed, so rebounds stay at
 			// least as high as a normal bounce.
-			vY = Mathf.Max(vY * 0.9f, (float)Random.Range(15, 70));
+			vY = Mathf.Max(-vY * 0.9f, (float)Random.Range(15, 70));
 		}
 		else
 		{

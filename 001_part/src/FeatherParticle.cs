@@ -46,7 +46,7 @@ public class FeatherParticle : BaseParticle {
         float tempMult = Mathf.Lerp(noRotateTarget, newRotateTarget, dot*toMag);
 
         rotateTarget  += (tempMult- trans.rotation.eulerAngles.z)* (Random.Range(-1f, 1f+toMag)) + Random.Range(-1f-toMag, 1f+toMag);
-        Mathf.Clamp(rotateTarget, -15f, 15f);
+        rotateTarget = Mathf.Clamp(rotateTarget, -15f, 15f);
         // Larger swings are damped harder (factor 0.8) than small ones (0.85); Min keeps each
         // factor at or below 1 so the swing never grows here.
         if (Mathf.Abs(rotateTarget) > 10){
@@ -102,7 +102,7 @@ public class FeatherParticle : BaseParticle {
         float tempMult = Mathf.Lerp(noRotateTarget, newRotateTarget, dot*toMag);
 
         rotateTarget  += (tempMult- trans.rotation.eulerAngles.z)* (Random.Range(-1f, 1f+toMag)) + Random.Range(-1f-toMag, 1f+toMag);
-        Mathf.Clamp(rotateTarget, -15f, 15f);
+        rotateTarget = Mathf.Clamp(rotateTarget, -15f, 15f);
         if (Mathf.Abs(rotateTarget) > 10){
             rotateTarget *= Mathf.Min(0.8f + toMag*0.5f,1);
         }else{

@@ -52,7 +52,7 @@ public class FeatherParticleStableRot : BaseParticle {
         float tempMult = Mathf.Lerp(noRotateTarget, newRotateTarget, dot*toMag);
 
         rotateTarget  += (tempMult- trans.rotation.eulerAngles.z)* (Random.Range(-1f, 1f+toMag)) + Random.Range(-1f-toMag, 1f+toMag);
-        Mathf.Clamp(rotateTarget, -15f, 15f);
+        rotateTarget = Mathf.Clamp(rotateTarget, -15f, 15f);
         // Larger swings are damped with a smaller factor, capped at 1 so the swing is not
         // amplified.
         if (Mathf.Abs(rotateTarget) > 10){
@@ -108,7 +108,7 @@ public class FeatherParticleStableRot : BaseParticle {
         float tempMult = Mathf.Lerp(noRotateTarget, newRotateTarget, dot*toMag);
 
         rotateTarget  += (tempMult- trans.rotation.eulerAngles.z)* (Random.Range(-1f, 1f+toMag)) + Random.Range(-1f-toMag, 1f+toMag);
-        Mathf.Clamp(rotateTarget, -15f, 15f);
+        rotateTarget = Mathf.Clamp(rotateTarget, -15f, 15f);
         if (Mathf.Abs(rotateTarget) > 10){
             rotateTarget *= Mathf.Min(0.8f + toMag*0.5f,1);
         }else{

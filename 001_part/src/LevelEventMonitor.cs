@@ -140,9 +140,9 @@ public class LevelEventMonitor
                         thisDoorDist = events[0].time;
                         events.RemoveAt(0);
                         checkEvents(currentDist);
-                        // nextDoorDist becomes the time of whatever event is now first, which need
-                        // not be a door.
-                        if (events.Count > 0) nextDoorDist = events[0].time;
+                        // nextDoorDist becomes the time of the next door still listed, or of
+                        // whatever event is now first when no door is left.
+                        if (events.Count > 0) nextDoorDist = (findNextDoor() ?? events[0]).time;
                     }
                 }
                 else

@@ -58,7 +58,7 @@ public class LevelGauge : MonoBehaviour
 		num = myDelimiters.Count;
 		while (num-- > 0)
 		{
-			myDelimiters[num].SetActive(num < maxValue);
+			myDelimiters[num].SetActive(num < Mathf.RoundToInt(value));
 		}
 		
 		num = Mathf.RoundToInt(value);

@@ -237,7 +237,7 @@ public class NotificationStar : CashBag {
 	/// settles with damped overshoot.
 	/// </summary>
 	void Homein(){
-        transform.Translate(vX2, vY2, 0);
+        transform.Translate(vX2, vY2, 0, Space.World);
 		Vector2 distVect = (transform.position - target);
 		vX2 -= distVect.x * 0.006f;
 		vY2 -= distVect.y * 0.006f;

@@ -238,12 +238,16 @@ public class ShopButtonProxy : UIButton
                 locked.enabled = !toProxy.isAvailable;
             }
 
-            // Highlight and group selection are only switched on here, never off, so a card that
-            // had a highlight before keeps it.
+            // Highlight and group selection are switched on for the selected item; any other item
+            // shows no highlight.
             if (toProxy.selected)
             {
                 this.highlightSprite.enabled = true;
                 this.GroupSelectMe(true);
+            }
+            else
+            {
+                this.highlightSprite.enabled = false;
             }
 
             updateGauge();

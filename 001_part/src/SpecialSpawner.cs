@@ -229,7 +229,7 @@ public class SpecialSpawner {
                 distForNextSpawn *= 0.75f; //the less we spawn, the less distFor next spawn we want
             }
         }
-        else if(type == "miniGame")
+        else if(type == "miniGame1" || type == "miniGame2")
         {
             distForNextSpawn *= 1.3f; //After we spawn, longer cooldown
         }

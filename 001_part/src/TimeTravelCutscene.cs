@@ -35,9 +35,13 @@ public class TimeTravelCutscene
 		heartScr.scrollSpeed = 0.5f;
 		MovieClip heartMc = page.GetComponentInChildren<MovieClip>();
 		heartMc.gotoAndPlay(0u);
-		// The movie clip's "beginTravel" and "shutdown" events drive the rest of the cutscene.
-		heartMc.Listen("beginTravel", new Action(OnBeginTravel));
-		heartMc.Listen("shutdown", new Action(OnShutdown));
+		// The movie clip's "beginTravel" and "shutdown" events drive the rest of the cutscene;
+		// they are listened to on the first run only, as the page's clip keeps its listeners.
+		if (heartHide == null)
+		{
+			heartMc.Listen("beginTravel", new Action(OnBeginTravel));
+			heartMc.Listen("shutdown", new Action(OnShutdown));
+		}
 		heartMc.GetComponentInChildren<tk2dSprite>().color = new Color(1f,0.7254902f,0.9411765f,1f);
 		// Found only on the first run; later runs keep the cached objects and just deactivate them
 		// again.

@@ -25,7 +25,7 @@ public class UILoopScaleWiggle : MonoBehaviour {
 
     		var v = transform.localScale;
     		transform.localScale = transform.localScale-new Vector3(wiggleAmp, wiggleAmp, 0);
-    		twe.Append(transform.DOScale(v + new Vector3(wiggleAmp, wiggleAmp, 1), wiggleTime1).SetEase(wiggleEase1));
+    		twe.Append(transform.DOScale(v + new Vector3(wiggleAmp, wiggleAmp, 0), wiggleTime1).SetEase(wiggleEase1));
     		twe.Append(transform.DOScale(transform.localScale, wiggleTime2).SetEase(wiggleEase2));
 
     		twe.SetLoops(-1);
