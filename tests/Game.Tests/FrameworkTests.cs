@@ -289,7 +289,7 @@ public class ControlTests : EngineTest
 		Assert.Equal(KeyCode.Joystick1Button0 + 4, Inputs.GetButtonKey(ControllerButton.LB, 1));
 		Assert.Equal("Joy1 Axis 1", Inputs.GetAxisName(ControllerAxis.LX, 1));
 
-		// Any player's A and B: each its own button.
+		// Any player's A and RB: each its own button.
 		int a = 0, b = 0;
 		Inputs.RegisterControl(InputPhase.ButtonDown, ControllerButton.A, 0, () => a++);
 		Inputs.RegisterControl(InputPhase.ButtonDown, ControllerButton.RB, 0, () => b++);
