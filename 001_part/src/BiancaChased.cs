@@ -162,22 +162,22 @@ public class BiancaChased : BasicEnemy
 
 	private void Kisses()
 	{
-		int num = 5;
+		int kissesLeft = 5;
 		pup.WaitToDo(delegate
 		{
 			GameMaster.caller.Call("beginKiss");
 		}, 35);
-		// Five kisses with num 4..0 give base vertical aims of 9, 3, -3, -9 and -15 before jitter,
-		// a downward-leaning fan.
-		while (num-- > 0)
+		// Five kisses with kissesLeft 4..0 give base vertical aims of 9, 3, -3, -9 and -15 before
+		// jitter, a downward-leaning fan.
+		while (kissesLeft-- > 0)
 		{
-			BiancaFirstKiss component = Puppet.instantiate("enemies/BiancaFirstKiss").GetComponent<BiancaFirstKiss>();
-			component.transform.position = base.transform.position + new Vector3(-93f, -8f, -0.1f);
+			BiancaFirstKiss kiss = Puppet.instantiate("enemies/BiancaFirstKiss").GetComponent<BiancaFirstKiss>();
+			kiss.transform.position = base.transform.position + new Vector3(-93f, -8f, -0.1f);
 			// x is always negative, so kisses fly left towards the player; the vector is then
 			// normalized and scaled to a speed of 14 to 20.
-			Vector2 normalized = new Vector2(Random.Range(-7f, -18f), (float)(num * 6 - 15) + Random.Range(-2.5f, 2.5f)).normalized;
+			Vector2 normalized = new Vector2(Random.Range(-7f, -18f), kissesLeft * 6 - 15 + Random.Range(-2.5f, 2.5f)).normalized;
 			normalized *= Random.Range(14f, 20f);
-			component.Shoot(normalized.x, normalized.y);
+			kiss.Shoot(normalized.x, normalized.y);
 		}
 	}
 
@@ -261,32 +261,32 @@ public class BiancaChased : BasicEnemy
 
 	private void Jump()
 	{
-		float num3;
-		// num is 275 to 425 above the current height and num2 is 175 to 275 below it; wentWhere
+		float targetY;
+		// upY is 275 to 425 above the current height and downY is 175 to 275 below it; wentWhere
 		// counts net moves up minus down.
-		float num = y + Random.Range(275, 425);
-		float num2 = y - Random.Range(175, 275);
+		float upY = y + Random.Range(275, 425);
+		float downY = y - Random.Range(175, 275);
 		if (initial)
 		{
-			num3 = Mathf.Min(1500f, y + 450f);
-			moveTo = new Vector3(1550f, num3, base.transform.position.z);
+			targetY = Mathf.Min(1500f, y + 450f);
+			moveTo = new Vector3(1550f, targetY, base.transform.position.z);
 		}
 		else if (wentWhere == 2)
 		{
-			num3 = num2;
+			targetY = downY;
 		}
 		else if (wentWhere == -2)
 		{
-			num3 = num;
+			targetY = upY;
 		}
 		else if (Random.value > 0.5f)
 		{
-			num3 = num2;
+			targetY = downY;
 			// A downward hop that would reach 100 or lower goes up instead.
-			if (num3 <= 100f)
+			if (targetY <= 100f)
 			{
 				wentWhere++;
-				num3 = num;
+				targetY = upY;
 			}
 			else
 			{
@@ -295,12 +295,12 @@ public class BiancaChased : BasicEnemy
 		}
 		else
 		{
-			num3 = num;
+			targetY = upY;
 			// An upward hop that would reach 1600 or higher goes down instead.
-			if (num3 >= 1600f)
+			if (targetY >= 1600f)
 			{
 				wentWhere--;
-				num3 = num2;
+				targetY = downY;
 			}
 			else
 			{
@@ -309,16 +309,16 @@ public class BiancaChased : BasicEnemy
 		}
 		// The arc peak is 100 above the higher of start and target, e.g. y 500 to 800 peaks at
 		// 900.
-		float num4 = Mathf.Max(num3, y) + 100f;
+		float peakY = Mathf.Max(targetY, y) + 100f;
 		// X takes 0.5 s; Y rises for 0.15 s and then falls for 0.35 s, so it lands as the X move
 		// finishes and MoveForwardIn runs.
-		pup.Tween("jump", base.transform.DOMoveX(1550f, 0.5f, false).SetEase(Ease.Linear).OnComplete(MoveForwardIn), base.transform.DOMoveY(num4, 0.15f, false).SetEase(Ease.OutQuad), base.transform.DOMoveY(num3, 0.35f).SetEase(Ease.InQuad)
+		pup.Tween("jump", base.transform.DOMoveX(1550f, 0.5f).SetEase(Ease.Linear).OnComplete(MoveForwardIn), base.transform.DOMoveY(peakY, 0.15f).SetEase(Ease.OutQuad), base.transform.DOMoveY(targetY, 0.35f).SetEase(Ease.InQuad)
 			.SetDelay(0.15f));
 		// The impact punches start at 0.55 s, just after landing.
-		pup.Tween("cartImpactPos", base.transform.DOPunchPosition(new Vector3(25f, -25f, 0f), 0.4f, 10, 1f, false).SetDelay(0.55f));
-		pup.Tween("cartImpactRot", base.transform.DOPunchRotation(new Vector3(0f, 0f, -10f), 0.35f, 10).SetDelay(0.55f));
+		pup.Tween("cartImpactPos", base.transform.DOPunchPosition(new Vector3(25f, -25f, 0f), 0.4f).SetDelay(0.55f));
+		pup.Tween("cartImpactRot", base.transform.DOPunchRotation(new Vector3(0f, 0f, -10f), 0.35f).SetDelay(0.55f));
 		tempCart = Puppet.instantiate("enemies/BiancaCart", new Vector3(base.transform.position.x + 13.9f, base.transform.position.y - 108.4f, base.transform.position.z - 0.6f));
-		pup.Tween("tempCartTranslation", tempCart.transform.DOMoveX(1563.9f, 0.5f).SetEase(Ease.Linear), tempCart.transform.DOMoveY(num4 - 150f, 0.15f).SetEase(Ease.OutQuad), tempCart.transform.DOMoveY(num3 - 108.4f, 0.35f).SetEase(Ease.InQuad)
+		pup.Tween("tempCartTranslation", tempCart.transform.DOMoveX(1563.9f, 0.5f).SetEase(Ease.Linear), tempCart.transform.DOMoveY(peakY - 150f, 0.15f).SetEase(Ease.OutQuad), tempCart.transform.DOMoveY(targetY - 108.4f, 0.35f).SetEase(Ease.InQuad)
 			.SetDelay(0.15f));
 		pup.Tween("tempCartRotation", tempCart.transform.DORotate(new Vector3(0f, 0f, -360f), 0.5f, RotateMode.FastBeyond360).SetEase(Ease.OutSine));
 	}
@@ -364,22 +364,22 @@ public class BiancaChased : BasicEnemy
 		{
 			// Adding the player's vY aims at where the player is heading; the vertical gap is then
 			// weighted more above (x2) than below (x1.5).
-			Vector2 vector = base.transform.position - MainChar.instance.transform.position + new Vector3(0f, MainChar.instance.vY);
-			if (vector.y > 0f)
+			Vector2 fromHero = base.transform.position - MainChar.instance.transform.position + new Vector3(0f, MainChar.instance.vY);
+			if (fromHero.y > 0f)
 			{
-				vector.y *= 2f;
+				fromHero.y *= 2f;
 			}
 			else
 			{
-				vector.y *= 1.5f;
+				fromHero.y *= 1.5f;
 			}
-			if (vector.x < 100f && vector.x > 0f)
+			if (fromHero.x < 100f && fromHero.x > 0f)
 			{
 				// When the enemy is within 100 units ahead of the player, it is nudged away a
 				// little each frame.
 				setbackSpeed += 0.015f;
 			}
-			if (vector.magnitude < 560f && vector.x < 350f && vector.x > -100f && !slowed && !finishing)
+			if (fromHero.magnitude < 560f && fromHero.x < 350f && fromHero.x > -100f && !slowed && !finishing)
 			{
 				// The zoom-in happens only once per spawn and not while the enemy is being
 				// cleared.
@@ -402,7 +402,7 @@ public class BiancaChased : BasicEnemy
 		// If the enemy is behind the player it does not leave; it stays until pooled elsewhere.
 		if (x > MainChar.instance.x)
 		{
-			pup.Tween("newPos", base.transform.DOMoveX(x + 1200f, 2f, false).SetEase(Ease.InQuad).OnComplete(delegate
+			pup.Tween("newPos", base.transform.DOMoveX(x + 1200f, 2f).SetEase(Ease.InQuad).OnComplete(delegate
 			{
 				GameMaster.caller.Call("FinishFlappyGame");
 				pup.Pool();
