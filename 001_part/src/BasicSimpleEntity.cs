@@ -77,21 +77,21 @@ public class BasicSimpleEntity : Base {
     protected void OnFakeTriggerEnter2D(FakeCollider other)
     {
      
-        Base b = null;
+        Base otherBase = null;
         if (other.attachedRigidbody != null)//se tiver rigidbody...
         {
-            b = other.attachedRigidbody.GetComponent<Base>();
+            otherBase = other.attachedRigidbody.GetComponent<Base>();
         }
         else
         { //nao tem?
-            b = other.GetComponent<Base>();
+            otherBase = other.GetComponent<Base>();
         }
 
-        if (b != null) //se tivermos uma base, entao pode ser uma situacao especial
+        if (otherBase != null) //se tivermos uma base, entao pode ser uma situacao especial
         {
-            if (IsLegitTouch(other.gameObject.layer, b.colIdentity, other))
+            if (IsLegitTouch(other.gameObject.layer, otherBase.colIdentity, other))
             {
-                Touch(other.gameObject.layer, b.colIdentity,other);
+                Touch(other.gameObject.layer, otherBase.colIdentity,other);
             }
         }
         else if (IsLegitTouch(other.gameObject.layer, "none", other))
@@ -147,9 +147,9 @@ public class BasicSimpleEntity : Base {
                
                 this._looksStraight = value;
 
-                Vector3 t = myTrans.localRotation.eulerAngles;
-                t.y = value ? 0 : 180;
-                myTrans.localRotation = Quaternion.Euler(t); 
+                Vector3 euler = myTrans.localRotation.eulerAngles;
+                euler.y = value ? 0 : 180;
+                myTrans.localRotation = Quaternion.Euler(euler); 
 
             }
         }

@@ -88,8 +88,8 @@ public static class CharacterStats
 	{
 		get
 		{
-			var level = typeof(Progress).GetField("opponent" + (prog.curOpponent + 1));
-			int lvl = level == null ? 1 : (int)(CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)level.GetValue(prog);
+			var levelField = typeof(Progress).GetField("opponent" + (prog.curOpponent + 1));
+			int lvl = levelField == null ? 1 : (int)(CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)levelField.GetValue(prog);
 			return 100f * Mathf.Pow(2f, Mathf.Max(0, lvl - 1));
 		}
 	}

@@ -21,12 +21,12 @@ public class CheckMeIfIHaveFlashSale : MonoBehaviour {
 	{
 		myFlash = transform.Find("myFlash").gameObject;
 
-		BuyWithMoneyButton[] bwmbs = pageToCheck.GetComponentsInChildren<BuyWithMoneyButton>(true);
-		int i = bwmbs.Length;
+		BuyWithMoneyButton[] buyButtons = pageToCheck.GetComponentsInChildren<BuyWithMoneyButton>(true);
+		int i = buyButtons.Length;
 
 		while(i-->0)
 		{
-			myItems.Add(bwmbs[i].myBuy);
+			myItems.Add(buyButtons[i].myBuy);
 		}
 
 		myFlash.SetActive(false);

@@ -61,13 +61,13 @@ public class CloudGenerator : MonoBehaviour
 	{
 		xPos += offset;
 
-		GameObject Obj = Pooled.instantiate(myCloudPath, Vector3.zero, myCloudStack);
-		tk2dSprite spr = Obj.GetComponent<tk2dSprite>();
-		Obj.transform.parent = transform;
+		GameObject cloud = Pooled.instantiate(myCloudPath, Vector3.zero, myCloudStack);
+		tk2dSprite spr = cloud.GetComponent<tk2dSprite>();
+		cloud.transform.parent = transform;
 		// Sets world x first, then local y and z, so clouds keep the spawn x but take height
 		// relative to this generator.
-		Obj.transform.position = new Vector3(xPos, 0);
-		Obj.transform.localPosition = new Vector3(Obj.transform.localPosition.x, Random.Range(minCloudHeight, maxCloudHeight), -10);
+		cloud.transform.position = new Vector3(xPos, 0);
+		cloud.transform.localPosition = new Vector3(cloud.transform.localPosition.x, Random.Range(minCloudHeight, maxCloudHeight), -10);
 
 		Color c = color;
 		c.a *= Random.Range(1.1f, 1.3f);

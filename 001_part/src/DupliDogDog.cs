@@ -94,7 +94,7 @@ public class DupliDogDog : BasicSimpleEntity
 		{
 			// The dog leaps with the player's vY plus a random -10 to 49, pulled back slightly by
 			// its height above the player.
-			vY = (float)MainChar.instance.vY * 1f + (float)Random.Range(-10, 50) - (y - MainChar.instance.y) * 0.0075f;
+			vY = MainChar.instance.vY * 1f + Random.Range(-10, 50) - (y - MainChar.instance.y) * 0.0075f;
 		}, Random.Range(0, 15), "goUpDelay");
 		pup.WaitToDo(ExplodeNextTimeYouHaveChance, Random.Range(0, 60), "explodeDelay");
 	}
@@ -157,17 +157,17 @@ public class DupliDogDog : BasicSimpleEntity
 		{
 			// Once set to explode, a bounce keeps up to 90% of its speed, so rebounds stay at
 			// least as high as a normal bounce.
-			vY = Mathf.Max(-vY * 0.9f, (float)Random.Range(15, 70));
+			vY = Mathf.Max(-vY * 0.9f, Random.Range(15, 70));
 		}
 		else
 		{
 			vY = Random.Range(15, 70);
 		}
-		float num = Random.Range(-400, 1900);
-		float num2 = num - base.transform.position.x;
+		float targetX = Random.Range(-400, 1900);
+		float distanceX = targetX - base.transform.position.x;
 		// Duration is distance / (1000 - 10·vY), e.g. 500 units at vY 50 takes 1 s, so higher
 		// bounces travel more slowly.
-		pup.Tween("moveX", base.transform.DOMoveX(num, Mathf.Abs(num2) / (1000f - vY * 10f)).SetEase(Ease.OutQuad));
+		pup.Tween("moveX", base.transform.DOMoveX(targetX, Mathf.Abs(distanceX) / (1000f - vY * 10f)).SetEase(Ease.OutQuad));
 		vR = Random.Range(-5, -15);
 		AudioController.Play("PPG_SFX_DuplicationDog_DuplicatedDog_Barking");
 	}

@@ -35,30 +35,30 @@ public class EnemyEscalator : BasicEnemy {
 			}
 		}, 1);
 
-		float x2 = x;
-		float y2 = y;
+		float nextX = x;
+		float nextY = y;
 		// The chain length comes from GummyStats.corruptedCop. Because of the pre-decrement, 3
 		// spawns 2 followers. isSingle spawns none.
-		int num = GummyStats.corruptedCop;
-		if(isSingle) num = 1;
+		int escalatorsLeft = GummyStats.corruptedCop;
+		if(isSingle) escalatorsLeft = 1;
 
 		// Only when the count is exactly 5 does the last spawned follower use the escalator2
 		// prefab.
-		bool tookAChance = num == 5;
-		while(--num>0) {
+		bool tookAChance = escalatorsLeft == 5;
+		while(--escalatorsLeft>0) {
 			// Each follower is placed 650 to 900 right of and 225 to 425 above the previous one.
-			x2 += UnityEngine.Random.Range(650,900);
-			y2 += UnityEngine.Random.Range(225,425);
+			nextX += UnityEngine.Random.Range(650,900);
+			nextY += UnityEngine.Random.Range(225,425);
 			GameObject go;
-			if(tookAChance && num == 1) {
-				go = Puppet.instantiate("enemies/escalator2",new Vector3(x2, y2, MainChar.instance.transform.position.z - 0.6f));
+			if(tookAChance && escalatorsLeft == 1) {
+				go = Puppet.instantiate("enemies/escalator2",new Vector3(nextX, nextY, MainChar.instance.transform.position.z - 0.6f));
 			} else {
-				go = Puppet.instantiate("enemies/EscalatorSingleEnemy",new Vector3(x2, y2, MainChar.instance.transform.position.z - 0.6f));
+				go = Puppet.instantiate("enemies/EscalatorSingleEnemy",new Vector3(nextX, nextY, MainChar.instance.transform.position.z - 0.6f));
 			}
-			EnemyEscalatorIndividual ee = go.GetComponent<EnemyEscalatorIndividual>();
-			ee.leftMost = this;
-			ee.init2(1);
-			ee.vX = vX;
+			EnemyEscalatorIndividual follower = go.GetComponent<EnemyEscalatorIndividual>();
+			follower.leftMost = this;
+			follower.init2(1);
+			follower.vX = vX;
 		}
 		base.OnInstantiate();
 	}

@@ -44,11 +44,11 @@ public class EnemyVictim : PhysicalParticle {
 
 			if(t.position.x > -1000) {
 				Vector2 tileNormal = ((Vector2)(trans.position - (t.up * size) - t.position)).normalized;
-				Vector2 t1 = new Vector2(t.up.x, t.up.y).normalized;
+				Vector2 tileUp = new Vector2(t.up.x, t.up.y).normalized;
 				// Bounces only when the particle lies beneath the tile's surface, and keeps vY at
 				// 10 or more.
-				if(Vector2.Dot(tileNormal, t1) < 0) {
-					this.HitCollider(t1, t.position);
+				if(Vector2.Dot(tileNormal, tileUp) < 0) {
+					this.HitCollider(tileUp, t.position);
 					vY = Mathf.Max(vY, 10.0f);
 				}
 			}
