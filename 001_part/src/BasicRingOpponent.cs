@@ -20,7 +20,7 @@ public class BasicRingOpponent : Base {
 		// Clears the photo power-up flag, so OnOpen cannot fire it until something sets ready
 		// again.
 		Tacorazzi.ready = false;
-		coll = GetComponentInChildren<FakeCollider>() as FakeCollider;
+		coll = GetComponentInChildren<FakeCollider>();
         // Any zoomOutAmount below 1 zooms the camera out now and again after 2 ticks; 1 or more
         // leaves the camera alone.
         if (zoomOutAmount < 1)

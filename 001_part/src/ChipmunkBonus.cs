@@ -41,7 +41,7 @@ public class ChipmunkBonus : BasicSimpleEntity
 			{
 				vR = -300f;
 			}
-			vY += (float)Random.Range(-5, 25);
+			vY += Random.Range(-5, 25);
 			if (!landed)
 			{
 				// The first landing keeps 70% of the vertical speed and later ones keep 80%.

@@ -49,7 +49,7 @@ public class EnemyPinata : BasicEnemy {
 
 	void SomehowFollowMainChar() {
 		// Eases 0.5% toward the character's height per call, clamped between -225 and 3000.
-		y = Mathf.Clamp(Mathf.Lerp(y, MainChar.instance.y, 0.005f), (float) -225, (float) 3000);
+		y = Mathf.Clamp(Mathf.Lerp(y, MainChar.instance.y, 0.005f), -225, 3000);
 	}
 
 	void OnPool() {

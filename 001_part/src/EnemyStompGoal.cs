@@ -128,7 +128,7 @@ public class EnemyStompGoal : BasicEnemy
 
 		// This gives a linear approach. At 3 of 6 stomps, the target is halfway between targetX
 		// and the character's x.
-		float newDistance=Mathf.Lerp(targetX,MainChar.instance.transform.position.x, (float)MainCharStateInfiniteStomp.curNumStomp/(float)MainCharStateInfiniteStomp.numStompToWin);
+		float newDistance=Mathf.Lerp(targetX,MainChar.instance.transform.position.x, (float)MainCharStateInfiniteStomp.curNumStomp/MainCharStateInfiniteStomp.numStompToWin);
 
 		pup.Tween("posX",transform.DOMoveX(newDistance,travelTime)
 						.SetEase(Ease.InOutSine));

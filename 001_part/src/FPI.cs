@@ -488,7 +488,7 @@ public class FPI : MonoBehaviour
 	public void SpawnKey(Vector3 position)
 	{
 		GameObject key = Puppet.instantiate("ui/key", position);
-		key.transform.DOMove(((Component)UI.Get("chestGauge")).transform.position, 0.6f).SetEase(Ease.InQuad).OnComplete(() =>
+		key.transform.DOMove(UI.Get("chestGauge").transform.position, 0.6f).SetEase(Ease.InQuad).OnComplete(() =>
 		{
 			Destroy(key);
 			UpdateChestGauge();
