@@ -181,7 +181,7 @@ public class BiancaChased : BasicEnemy
 		}
 	}
 
-	private void FinishedKissing(tk2dSpriteAnimator arg1, tk2dSpriteAnimationClip arg2)
+	private void FinishedKissing(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip)
 	{
 		wizAnim.Play("biancaFlee");
 		wizAnim.AnimationCompleted = FinishedKissing;

@@ -237,7 +237,7 @@ public class FPI : MonoBehaviour
 	/// money, the achievements and what was bought for the new game plus, and counts one more of
 	/// them (the time travel counts for its achievement); then the time travel cutscene.
 	/// </summary>
-	public void ConfirmNewGame(UIItem item)
+	public void ConfirmNewGame(UIItem button)
 	{
 		Progress p = SaveObject.Get<Progress>();
 		int ngp = p.ngp + 1, overclock = p.overclockLevel, tokenMult = p.tokenMultiplierLevel, cashMult = p.cashMultFromNewGameLevel;
