@@ -747,12 +747,12 @@ public class FPM
     /// <summary>
     /// Runs on "setRiftDistance" for distanceUnhurt4 and replaces its 11000 goal.
     /// </summary>
-    private static void OnSetRiftDistance(Mission2 obj)
+    private static void OnSetRiftDistance(Mission2 mission)
     {
         // The goal follows the run's total distance: (totalDistance - 12000) * 0.01. Example:
         // 62000 gives 500, and 12000 or less gives 0 or a negative goal. Multiplying by 1f turns
         // the long into a float before scaling.
-        obj.goal = ((FPI.inst.totalDistance - 12000L) * 1f) * 0.01f;
+        mission.goal = ((FPI.inst.totalDistance - 12000L) * 1f) * 0.01f;
     }
 
     /// <summary>
@@ -766,10 +766,10 @@ public class FPM
     /// <summary>
     /// Progress equal to the goal already counts as achieved.
     /// </summary>
-    static void CheckIfSucceedPrickly6(Mission2 obj)
+    static void CheckIfSucceedPrickly6(Mission2 mission)
     {
-        if (obj.progress >= obj.goal)
-            obj.Achieved();
+        if (mission.progress >= mission.goal)
+            mission.Achieved();
     }
 
     /// <summary>
@@ -777,10 +777,10 @@ public class FPM
     /// nothing and every later call adds 1. numLaunches is private and never reset in this class,
     /// so the count carries across runs.
     /// </summary>
-    static void PlayWithNose(Mission2 obj)
+    static void PlayWithNose(Mission2 mission)
     {
         if (numLaunches++ > 2)
-            obj.progress++;
+            mission.progress++;
     }
 
 
@@ -789,7 +789,7 @@ public class FPM
     /// Moves the kills counted during one flight into "groundGummyKilledWhileFlying", the progress
     /// trigger of elPollo1.
     /// </summary>
-    private static void CompileKill(Mission2 obj)
+    private static void CompileKill(Mission2 mission)
     {
         
 
@@ -811,20 +811,20 @@ public class FPM
 
         // Clearing here keeps the same kills from being credited twice.
         gummiesKilled = 0;
-        obj.Deactivate();
+        mission.Deactivate();
     }
 
-    private static void AddKill(Mission2 obj)
+    private static void AddKill(Mission2 mission)
     {
         gummiesKilled++;
     }
 
-    private static void BeginFlying(Mission2 obj)
+    private static void BeginFlying(Mission2 mission)
     {
         gummiesKilled = 0;
     }
 
-    private static bool IsLowSpeed(Mission2 arg)
+    private static bool IsLowSpeed(Mission2 mission)
     {
         // True only while a main character exists and generalSpeed is below 50.5.
         return MainChar.instance != null && GameHelper.instance.generalSpeed < 50.5f;
@@ -834,30 +834,30 @@ public class FPM
     /// <summary>
     /// Deactivates after a wait of 1, keyed by id + "deactivate" so each mission has its own wait.
     /// </summary>
-    private static void DeactivateAfterShortTime(Mission2 obj)
+    private static void DeactivateAfterShortTime(Mission2 mission)
     {
-        GameMaster.allPlaysPuppet.WaitToDo(obj.Deactivate, 1, obj.id + "deactivate");
+        GameMaster.allPlaysPuppet.WaitToDo(mission.Deactivate, 1, mission.id + "deactivate");
     }
     /// <summary>
     /// Needs two hits within 10 of each other. The first hit schedules "reach2" back to 0 after 10;
     /// the second reaches 2, adds 1 progress and cancels that reset. Hits are ignored outside
     /// GameMaster.ingame.
     /// </summary>
-    private static void PunchFirework(Mission2 obj)
+    private static void PunchFirework(Mission2 mission)
     {
         if (GameMaster.ingame)
         {
-            obj["reach2"] += 1f;
+            mission["reach2"] += 1f;
 
-            if (obj["reach2"] >= 2f)
+            if (mission["reach2"] >= 2f)
             {
-                obj.progress++;
-                GameMaster.allPlaysPuppet.CancelWaitToDo(obj.id + "punchFirework");
+                mission.progress++;
+                GameMaster.allPlaysPuppet.CancelWaitToDo(mission.id + "punchFirework");
             }
             else
             {
                 // Keyed by id + "punchFirework", the same key the success branch cancels.
-                GameMaster.allPlaysPuppet.WaitToDo(() => { obj["reach2"] = 0f; }, 10, obj.id + "punchFirework");
+                GameMaster.allPlaysPuppet.WaitToDo(() => { mission["reach2"] = 0f; }, 10, mission.id + "punchFirework");
             }
         }
 
@@ -867,17 +867,17 @@ public class FPM
     private static void CheckShopBought(Mission2 mission)
     {
         // Every responder's Vector2 is summed below, so x and y are totals over all of them.
-        Vector2[] res = Master.caller.Echo<Vector2>("checkBoughtAdvancement");
-        Vector2 val = new Vector2();
+        Vector2[] answers = Master.caller.Echo<Vector2>("checkBoughtAdvancement");
+        Vector2 total = new Vector2();
         // Counts down from Length - 1 to 0; an empty array skips the loop.
-        for (int i = res.Length; --i > -1;)
+        for (int i = answers.Length; --i > -1;)
         {
-            val += res[i];
+            total += answers[i];
         }
 
         // Scales the summed ratio to the goal. Example: sums (30, 60) with goal 200 give 100. With
         // no answers both sums are 0, and 0/0 gives NaN.
-        mission.progress = val.x / val.y * mission.goal;
+        mission.progress = total.x / total.y * mission.goal;
 
         // Checked on every call, so while accomplished the save flag is set again each time.
         if (mission.state == Mission2State.accomplished)
@@ -952,27 +952,27 @@ public class FPM
     /// Progress callback for achievements. It queues a report instead of sending it at once, so a
     /// burst of updates becomes one spaced report per id.
     /// </summary>
-    private static void OnAchievement2(Mission2Data obj)
+    private static void OnAchievement2(Mission2Data data)
     {
         Action action = () =>
         {
             // Progress is read when the action runs, not when it is queued, so the report carries
             // the value at sending time. Example: progress 3 of goal 5 gives 60, on the 0 to 100
             // scale ReportProgress takes.
-            double percent = MissionMaster2.Get(obj.id).progress / MissionMaster2.Get(obj.id).goal * 100f;
+            double percent = MissionMaster2.Get(data.id).progress / MissionMaster2.Get(data.id).goal * 100f;
             // Checked again at send time, because each report runs at least 70 after it was
             // queued.
             if (Social.Active.localUser.authenticated)
             {
                 // Only the Android table is read here. The id must be one of its keys, since the
                 // indexer throws KeyNotFoundException for any other id.
-                Social.Active.ReportProgress(androidAchievementsDictionairy[obj.id], percent, AchievementReported);
+                Social.Active.ReportProgress(androidAchievementsDictionairy[data.id], percent, AchievementReported);
             }
         };
-        achievementSubmissions[obj.id] = action;
-        if (!achievementSubmissionsL.Contains(obj.id))
+        achievementSubmissions[data.id] = action;
+        if (!achievementSubmissionsL.Contains(data.id))
         {
-            achievementSubmissionsL.Add(obj.id);
+            achievementSubmissionsL.Add(data.id);
         }
         SubmitNewAchievement();
     }
@@ -1010,7 +1010,7 @@ public class FPM
     /// <summary>
     /// The success flag is ignored, so a failed report is not retried here.
     /// </summary>
-    private static void AchievementReported(bool obj)
+    private static void AchievementReported(bool success)
     {
     }
 
