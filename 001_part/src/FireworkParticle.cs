@@ -65,19 +65,19 @@ public class FireworkParticle : PhysicalParticle {
         pup.SetUpdate(null, "update", UpdatePhase.Update, 0);
         // Cancels the timed burst so it cannot fire after this one.
         pup.CancelWaitToDo("explode");
-        Explosion temp = Puppet.instantiate("MainCharEffects/ExplosionFirework", transform.position).GetComponent<Explosion>();
-        AudioObject temp2 = AudioController.Play("BB3_SFX_Firework_Explosion");
-        if (temp2){
+        Explosion explosion = Puppet.instantiate("MainCharEffects/ExplosionFirework", transform.position).GetComponent<Explosion>();
+        AudioObject sound = AudioController.Play("BB3_SFX_Firework_Explosion");
+        if (sound){
             // Volume is full within 1600 units and falls to silent at 2400.
-            temp2.volume = Mathf.Clamp01(3-(transform.position - mC.transform.position).magnitude/800f);
+            sound.volume = Mathf.Clamp01(3-(transform.position - mC.transform.position).magnitude/800f);
         }
-        temp.onDoor = isDoor;
-        temp.init2(1f);
-        NormalParticleExplosion temp2_1 = Puppet.instantiate("enemies/02_particles/FireworkPart").GetComponent<NormalParticleExplosion>();
+        explosion.onDoor = isDoor;
+        explosion.init2(1f);
+        NormalParticleExplosion pieces = Puppet.instantiate("enemies/02_particles/FireworkPart").GetComponent<NormalParticleExplosion>();
         // The pieces are pushed along with the player's forward speed.
-        temp2_1.explosionXForce = MainChar.instance.generalSpeed*0.98f;
-        temp2_1.explosionYForce = 0f;
-        temp2_1.explode(transform.position+new Vector3(4f,60,0));
+        pieces.explosionXForce = MainChar.instance.generalSpeed*0.98f;
+        pieces.explosionYForce = 0f;
+        pieces.explode(transform.position+new Vector3(4f,60,0));
     }
 
     public override void update()
@@ -96,9 +96,9 @@ public class FireworkParticle : PhysicalParticle {
         vY *= 0.95f;
         vR *= 0.95f;
 
-        Vector2 fromTarget = (Vector2)(trans.position - MainChar.instance.transform.position).normalized;
+        Vector2 fromTarget = (trans.position - MainChar.instance.transform.position).normalized;
         // Spin speeds up when pointing away from the player and slows when pointing toward them.
-        vR *= Mathf.Lerp(1f, 1f+Vector2.Dot(fromTarget, (Vector2)trans.up)*0.25f, pup.time.timeScale);
+        vR *= Mathf.Lerp(1f, 1f+Vector2.Dot(fromTarget, trans.up)*0.25f, pup.time.timeScale);
 
         // Motion is applied with a negative sign.
         trans.Translate(-vX*0.2f, -vY*0.2f, 0, par);
