@@ -264,7 +264,7 @@ public class FlappyChest : BasicEnemy
 
         // The chest first overshoots to 100 above the higher of the current and target y, then
         // drops to the target, which gives a hop.
-        float lawlY=Mathf.Max(moreY,y)+100;
+        float hopPeakY=Mathf.Max(moreY,y)+100;
 
         // The X move is the longest part (0.6 s), so MoveForwardIn runs only after the whole hop
         // has finished.
@@ -272,7 +272,7 @@ public class FlappyChest : BasicEnemy
                                 .SetEase(Ease.OutQuad)
                                 .OnComplete(MoveForwardIn),
 
-                            transform.DOMoveY(lawlY, 0.15f)
+                            transform.DOMoveY(hopPeakY, 0.15f)
                                     .SetEase(Ease.OutQuad),
 
                             transform.DOMoveY(moreY, 0.35f)

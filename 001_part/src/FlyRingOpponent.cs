@@ -17,7 +17,7 @@ public class FlyRingOpponent : BasicRingOpponent
         if (destroyed) return;
         FlyRingOpponent.inst = this;
         Tacorazzi.ready = false;
-        coll = GetComponentInChildren<FakeCollider>() as FakeCollider;
+        coll = GetComponentInChildren<FakeCollider>();
         colIdentity = "opponent";
 
         curStance = "open";

@@ -13,9 +13,9 @@ using UnityEngine;
         /// stays unchanged.
         /// </summary>
         void LateUpdate() {
-            Vector3 tempV3 = transform.position;
-            tempV3.x = toFol.position.x;
-            tempV3.y = toFol.position.y;
-            transform.position = tempV3;
+            Vector3 position = transform.position;
+            position.x = toFol.position.x;
+            position.y = toFol.position.y;
+            transform.position = position;
         }
     }

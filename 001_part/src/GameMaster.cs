@@ -147,7 +147,7 @@ public static class GameMaster {
 	/// roughly (0,1).
 	/// </summary>
 	public static Vector2 Rotate(this Vector2 vector, float angle) {
-		var vector3 = Quaternion.Euler(0, 0, angle) * vector;
-		return new Vector2(vector3.x, vector3.y);
+		var rotated = Quaternion.Euler(0, 0, angle) * vector;
+		return new Vector2(rotated.x, rotated.y);
 	}
 }

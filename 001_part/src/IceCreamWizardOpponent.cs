@@ -23,7 +23,7 @@ public class IceCreamWizardOpponent : BasicRingOpponent
     Vector3 initialPos;
     float vY;
     bool flexing;
-    AudioObject ad;
+    AudioObject flexSound;
 
     float upwardLimit;
     float downwardLimit;
@@ -52,8 +52,8 @@ public class IceCreamWizardOpponent : BasicRingOpponent
 
         pup.CancelUpdate("MainUpdate");
         pup.CancelWaitToDo("OpenMeWait");
-        if(ad!=null){
-            ad.Stop();
+        if(flexSound!=null){
+            flexSound.Stop();
         }
 
         AudioController.Play("PPG_SFX_Manboy_ugh_01");
@@ -67,7 +67,7 @@ public class IceCreamWizardOpponent : BasicRingOpponent
         vY *= 0.5f;
         flexing = true;
 
-        ad = AudioController.Play("flex");
+        flexSound = AudioController.Play("flex");
 
         // Flexing ends 60 ticks later unless a hit cancels "OpenMeWait" first.
         pup.WaitToDo(OpenMe, 60, "OpenMeWait");

@@ -9,16 +9,16 @@ public class KongButtonWithNotifications : MonoBehaviour
 			return;
 		}
 
-		int num = Kong.api.Services.GetNotificationCount();
+		int count = Kong.api.Services.GetNotificationCount();
 
 		tk2dSprite notifications = transform.Find("notifications").GetComponent<tk2dSprite>();
 
-		if (num > 0)
+		if (count > 0)
 		{
 			notifications.GetComponent<Renderer>().enabled = true;
 			// Badge sprites exist only up to "notification_9", so larger counts show as 9.
-			num = Mathf.Min(num, 9);
-			notifications.SetSprite("notification_" + num);
+			count = Mathf.Min(count, 9);
+			notifications.SetSprite("notification_" + count);
 		}
 		else
 		{
