@@ -42,64 +42,58 @@ public class MainCharStateGenie : MainCharState
 		MainCharState.myChar.ZoomTo(0.8f, 0.33f, 0f, Ease.OutQuad, -1f);
 		AudioController.Play("BB3_SFX_HoneyPot_Activate");
 		AudioController.Play("BB3_SFX_Wizard_Activate");
-		System.Collections.Generic.List<int> list = new System.Collections.Generic.List<int>
+		System.Collections.Generic.List<int> thirdSymbols = new System.Collections.Generic.List<int>
 		{
 			0,
 			1,
 			2
 		};
-		// index may never be 0, and each later index must differ from the one before it, so the
+		// thirdPick may never be 0, and each later pick must differ from the one before it, so the
 		// first card's triple of values is never (0, 0, 0) with a repeat in a row.
-		int index = Random.Range(0, list.Count);
-		while (index == 0)
+		int thirdPick = Random.Range(0, thirdSymbols.Count);
+		while (thirdPick == 0)
 		{
-			index = Random.Range(0, list.Count);
+			thirdPick = Random.Range(0, thirdSymbols.Count);
 		}
-		System.Collections.Generic.List<int> list2 = new System.Collections.Generic.List<int>
+		System.Collections.Generic.List<int> secondSymbols = new System.Collections.Generic.List<int>
 		{
 			0,
 			1,
 			2
 		};
-		int index2 = Random.Range(0, list2.Count);
-		while (index2 == index)
+		int secondPick = Random.Range(0, secondSymbols.Count);
+		while (secondPick == thirdPick)
 		{
-			index2 = Random.Range(0, list2.Count);
+			secondPick = Random.Range(0, secondSymbols.Count);
 		}
-		System.Collections.Generic.List<int> list3 = new System.Collections.Generic.List<int>
+		System.Collections.Generic.List<int> firstSymbols = new System.Collections.Generic.List<int>
 		{
 			0,
 			1,
 			2
 		};
-		int index3 = Random.Range(0, list3.Count);
-		while (index3 == index2)
+		int firstPick = Random.Range(0, firstSymbols.Count);
+		while (firstPick == secondPick)
 		{
-			index3 = Random.Range(0, list3.Count);
+			firstPick = Random.Range(0, firstSymbols.Count);
 		}
-		GameObject gameObject = Puppet.instantiate("enemies/GenieCard", MainCharState.myChar.transform.position, null);
-		GenieCard component = gameObject.GetComponent<GenieCard>();
-		// The first card uses list3, list2 and list in reverse order of how their indices were
-		// chosen; removing the used entries afterwards makes each list give every value 0 to 2
-		// once across the three cards.
-		component.Begin(0, list3[index3], list2[index2], list[index]);
-		list3.RemoveAt(index3);
-		index3 = Random.Range(0, list3.Count);
-		list2.RemoveAt(index2);
-		index2 = Random.Range(0, list2.Count);
-		list.RemoveAt(index);
+		// The first card uses firstSymbols, secondSymbols and thirdSymbols in reverse order of how
+		// their indices were chosen; removing the used entries afterwards makes each list give
+		// every value 0 to 2 once across the three cards.
+		Puppet.instantiate("enemies/GenieCard", MainCharState.myChar.transform.position).GetComponent<GenieCard>().Begin(0, firstSymbols[firstPick], secondSymbols[secondPick], thirdSymbols[thirdPick]);
+		firstSymbols.RemoveAt(firstPick);
+		firstPick = Random.Range(0, firstSymbols.Count);
+		secondSymbols.RemoveAt(secondPick);
+		secondPick = Random.Range(0, secondSymbols.Count);
+		thirdSymbols.RemoveAt(thirdPick);
 		// After one removal each list has 2 entries, so the new indices are 0 or 1; after the
 		// second removal only index 0 is left for the third card.
-		index = Random.Range(0, list.Count);
-		GameObject gameObject2 = Puppet.instantiate("enemies/GenieCard", MainCharState.myChar.transform.position, null);
-		GenieCard component2 = gameObject2.GetComponent<GenieCard>();
-		component2.Begin(1, list3[index3], list2[index2], list[index]);
-		list3.RemoveAt(index3);
-		list2.RemoveAt(index2);
-		list.RemoveAt(index);
-		GameObject gameObject3 = Puppet.instantiate("enemies/GenieCard", MainCharState.myChar.transform.position, null);
-		GenieCard component3 = gameObject3.GetComponent<GenieCard>();
-		component3.Begin(2, list3[0], list2[0], list[0]);
+		thirdPick = Random.Range(0, thirdSymbols.Count);
+		Puppet.instantiate("enemies/GenieCard", MainCharState.myChar.transform.position).GetComponent<GenieCard>().Begin(1, firstSymbols[firstPick], secondSymbols[secondPick], thirdSymbols[thirdPick]);
+		firstSymbols.RemoveAt(firstPick);
+		secondSymbols.RemoveAt(secondPick);
+		thirdSymbols.RemoveAt(thirdPick);
+		Puppet.instantiate("enemies/GenieCard", MainCharState.myChar.transform.position).GetComponent<GenieCard>().Begin(2, firstSymbols[0], secondSymbols[0], thirdSymbols[0]);
 		// The normal click control is removed at once, and the genie controls are registered 10
 		// ticks later so the press that started the state does not count as flight input.
 		MainCharState.pup.UnRegisterControl("click");
