@@ -19,7 +19,7 @@ public class MainCharStateKirby : MainCharState {
     bool crashing;
     TomatoCounter counter;
 
-    int number;
+    int catches;
     public static int currentScore = 0;
     bool debrief;
     int numberShown;
@@ -66,16 +66,16 @@ public class MainCharStateKirby : MainCharState {
         priority = 1000;
         myChar.bullRocket.SetActive(true);
         counter = null;
-        number = 0;
+        catches = 0;
 
         myChar.vY = 0;
         myY = 0;
         pup.WaitToDo(SetMyY, 40);
 
-        float yy =  myChar.transform.position.y;
+        float startY =  myChar.transform.position.y;
         pup.Tween("goDown", 
-            myChar.transform.DOMoveY(yy-150, 0.2f).SetEase(Ease.OutQuad),
-            myChar.transform.DOMoveY(yy, 0.4f).SetEase(Ease.InOutSine).SetDelay(0.2f));
+            myChar.transform.DOMoveY(startY-150, 0.2f).SetEase(Ease.OutQuad),
+            myChar.transform.DOMoveY(startY, 0.4f).SetEase(Ease.InOutSine).SetDelay(0.2f));
     }
 
     void SetMyY() {
@@ -121,7 +121,7 @@ public class MainCharStateKirby : MainCharState {
         
         myChar.ZoomTo2(1.3f, 0.55f, 1.2f, Ease.OutQuad, -1);
 
-        currentScore = number;
+        currentScore = catches;
         UI.GetPage("sc_BaybeeDebrief").Show(false, false);
 
         debrief = true;
@@ -133,12 +133,12 @@ public class MainCharStateKirby : MainCharState {
         int i = 4;
         currentScorePosition = 4;
         while (i-- > 1) {
-            int val = pg.highScores[i - 1];
-            if (currentScore > val) {
+            int highScore = pg.highScores[i - 1];
+            if (currentScore > highScore) {
                 currentScorePosition = i-1;
             }
             UI.Get<TextMeshPro>(i + "PlaceName").text = pg.highScoresNames[i- 1];
-            UI.Get<TextMeshPro>(i + "PlaceScore").text = val.ToString();
+            UI.Get<TextMeshPro>(i + "PlaceScore").text = highScore.ToString();
         }
 
         // Inserting at the rank and then dropping index 3 keeps the table at exactly three
@@ -209,9 +209,9 @@ public class MainCharStateKirby : MainCharState {
     
     void OnNewHiScore() {
         myChar.playAnim("cookinatorUnjammed", true);
-        var o = Puppet.instantiate("enemies/KirbyDebriefLog").transform;
-        o.position = myChar.transform.position + new Vector3(16.5f, 31.5f, -300);
-        o.rotation = Quaternion.Euler(myChar.transform.rotation.eulerAngles + new Vector3(0, 0, -133));
+        var log = Puppet.instantiate("enemies/KirbyDebriefLog").transform;
+        log.position = myChar.transform.position + new Vector3(16.5f, 31.5f, -300);
+        log.rotation = Quaternion.Euler(myChar.transform.rotation.eulerAngles + new Vector3(0, 0, -133));
     }
     
     void EndDebrief() {
@@ -242,39 +242,39 @@ public class MainCharStateKirby : MainCharState {
         {
             return;
         }
-        var o = UI.Get("LogsCounter").transform;
-        var p = o.transform.position;
-        int num = o.childCount;
+        var logsCounter = UI.Get("LogsCounter").transform;
+        var gatherPos = logsCounter.transform.position;
+        int i = logsCounter.childCount;
 
         // Counts down because each child is detached as it goes. Walking from the last index keeps
         // the lower indices valid while childCount shrinks.
-        while (num-->0) {
-            var t = o.GetChild(num);
-            t.parent = null;
+        while (i-->0) {
+            var icon = logsCounter.GetChild(i);
+            icon.parent = null;
             // Only the last icon handled (child 0) becomes the cash bag. The others are just
             // pooled when they reach the gather point.
-            if (num == 0) {
-                t.DOMove(p, 0.35f).SetEase(Ease.InBack).SetDelay(0.33f).OnComplete(delegate {
-                    SpawnLogAsCashbag(t);
-                    PuppetMaster.WaitToDo(t.GetComponent<Puppet>().Pool, 2);
+            if (i == 0) {
+                icon.DOMove(gatherPos, 0.35f).SetEase(Ease.InBack).SetDelay(0.33f).OnComplete(delegate {
+                    SpawnLogAsCashbag(icon);
+                    PuppetMaster.WaitToDo(icon.GetComponent<Puppet>().Pool, 2);
                 });
                 
             }
             else {
-                t.DOMove(p, 0.35f).SetEase(Ease.InBack).SetDelay(0.33f).OnComplete(t.GetComponent<Puppet>().Pool);
+                icon.DOMove(gatherPos, 0.35f).SetEase(Ease.InBack).SetDelay(0.33f).OnComplete(icon.GetComponent<Puppet>().Pool);
             }
             
-            t.DOScale(2, 0.35f).SetEase(Ease.InQuad).SetDelay(0.33f);
+            icon.DOScale(2, 0.35f).SetEase(Ease.InQuad).SetDelay(0.33f);
         }
     }
 
     void SpawnLogAsCashbag(Transform logs) {
-        var t = FromOneCameraToTheOther(logs.position, UI.camera, Cameraman.inst.cam);
-        t.z = myChar.z-100;
-        t.x = Cameraman.inst.transform.position.x;
+        var bagPos = FromOneCameraToTheOther(logs.position, UI.camera, Cameraman.inst.cam);
+        bagPos.z = myChar.z-100;
+        bagPos.x = Cameraman.inst.transform.position.x;
         // The payout is linear in the score: airCashGummy * 0.2 per log, so 10 logs pay 2 *
         // airCashGummy.
-        Puppet.instantiate("MainCharEffects/LogLikeCashbag", t).GetComponent<CashBag>().money = GummyStats.airCashGummy*0.2f*currentScore;
+        Puppet.instantiate("MainCharEffects/LogLikeCashbag", bagPos).GetComponent<CashBag>().money = GummyStats.airCashGummy*0.2f*currentScore;
     }
     
     public void  FromOneCameraToTheOther(Transform t, Camera c1, Camera c2, bool doScale = true) {
@@ -328,11 +328,11 @@ public class MainCharStateKirby : MainCharState {
     private static void SetlayerRecursively(GameObject go, int layer)
     {
         go.layer = layer;
-        var num = go.transform.childCount;
+        var i = go.transform.childCount;
 
-        while (num-->0)
+        while (i-->0)
         {
-            SetlayerRecursively(go.transform.GetChild(num).gameObject, layer);
+            SetlayerRecursively(go.transform.GetChild(i).gameObject, layer);
         }
     }
     
@@ -340,19 +340,19 @@ public class MainCharStateKirby : MainCharState {
         UI.Get<TextMeshPro>("youPlaceScore").text = "SCORE: " + numberShown.ToString();
         if (numBuchesDisplayed != numberShown)
         {
-            var t = Puppet.instantiate("enemies/KirbyDebriefLogIcon").gameObject.transform;
-            t.parent = UI.Get("LogsCounter").transform;
+            var icon = Puppet.instantiate("enemies/KirbyDebriefLogIcon").gameObject.transform;
+            icon.parent = UI.Get("LogsCounter").transform;
             var basePos = new Vector3(-324.165283f, 28.46875f, 0);
             // The first 40 icons fill a 10-wide grid with 73-unit spacing. Icon 23 goes to column
             // 3, row 2 (y -146). From icon 40 on, they go on the fourth row's line (y -219) at x =
             // (n-30)*73, so icon 40 sits 730 units across.
             if (numBuchesDisplayed < 40)
             {
-                t.localPosition = basePos + new Vector3(numBuchesDisplayed % 10 * 73, (numBuchesDisplayed / 10)*-73, 0);
+                icon.localPosition = basePos + new Vector3(numBuchesDisplayed % 10 * 73, (numBuchesDisplayed / 10)*-73, 0);
             }
             else
             {
-                t.localPosition = basePos + new Vector3((numBuchesDisplayed - 30) * 73, -219, 0);
+                icon.localPosition = basePos + new Vector3((numBuchesDisplayed - 30) * 73, -219, 0);
             }
             
 
@@ -379,9 +379,9 @@ public class MainCharStateKirby : MainCharState {
 
         int i = 4;
         while (i-- > 1) {
-            int val = pg.highScores[i - 1];
+            int highScore = pg.highScores[i - 1];
             UI.Get<TextMeshPro>(i + "PlaceName").text = pg.highScoresNames[i- 1];
-            UI.Get<TextMeshPro>(i + "PlaceScore").text = val.ToString();
+            UI.Get<TextMeshPro>(i + "PlaceScore").text = highScore.ToString();
             // The label names run from 1 to 3 but the positions start at 0, so rank index 0 lights
             // "1PlaceName".
             if (i == currentScorePosition+1)
@@ -452,7 +452,7 @@ public class MainCharStateKirby : MainCharState {
                 // The bob speed grows with the number of catches. Here sin(0.5) is about 0.48, so
                 // with 0 catches vY is about 0.48 * 3 * 0.55 ≈ 0.79, and with 10 catches about
                 // 3.4.
-                myChar.vY = Mathf.Sin(sinePhase1) * (number + 3f) * 0.55f;
+                myChar.vY = Mathf.Sin(sinePhase1) * (catches + 3f) * 0.55f;
             }
             else {
                 myChar.vY = 0;
@@ -465,8 +465,7 @@ public class MainCharStateKirby : MainCharState {
         // A myY of 0 means the rest height is not set yet. Once it is, drifting more than 30 units
         // pulls the character back 20% of the gap each update.
         if (!crashing && myY != 0 && Mathf.Abs(p.y - myY) > 30 && canClick) {
-            var aa = Mathf.Lerp(p.y, myY, 0.2f);
-            p.y = aa;
+            p.y = Mathf.Lerp(p.y, myY, 0.2f);
             myChar.transform.position = p;
         }
         
@@ -491,7 +490,7 @@ public class MainCharStateKirby : MainCharState {
         
         GameMaster.caller.Call("KirbyToCatchCaught");
         
-        number++;
+        catches++;
         MissionMaster2.Call("baybeeLogCutForMission");
     }
 
@@ -508,11 +507,11 @@ public class MainCharStateKirby : MainCharState {
         
         myChar.transform.rotation = new Quaternion();
         
-        float yy =  myChar.transform.position.y;
+        float startY =  myChar.transform.position.y;
         pup.Tween("punchDown",
             myChar.transform.DORotate(new Vector3(0, 0, -360), 0.8f, RotateMode.LocalAxisAdd).SetEase(Ease.OutQuart),
-            myChar.transform.DOMoveY(yy-100, 0.1f).SetEase(Ease.OutQuad),
-            myChar.transform.DOMoveY(yy, 0.2f).SetEase(Ease.InOutQuad).SetDelay(0.1f));
+            myChar.transform.DOMoveY(startY-100, 0.1f).SetEase(Ease.OutQuad),
+            myChar.transform.DOMoveY(startY, 0.2f).SetEase(Ease.InOutQuad).SetDelay(0.1f));
     }
 
     void Reenable() {
@@ -521,9 +520,9 @@ public class MainCharStateKirby : MainCharState {
     }
 
     void CloseMouthEmpty() {
-        var a = AudioController.Play("BB3_SFX_Bear_Trap");
-        if (a != null)
-            a.pitch = 2;
+        var trap = AudioController.Play("BB3_SFX_Bear_Trap");
+        if (trap != null)
+            trap.pitch = 2;
         myChar.playAnim("cookinatorJammedLittle", true);
     }
 
@@ -571,7 +570,7 @@ public class MainCharStateKirby : MainCharState {
         myChar.QuitSpecial();
         // The upward boost grows by 0.33 per catch, capped at +30. At 30 catches it is 29.9, and
         // from 91 catches it stays at 50.
-        myChar.receiveVerticalBoost(20+Mathf.Min(number*0.33f, 30), Random.Range(34, 37), true, true);
+        myChar.receiveVerticalBoost(20+Mathf.Min(catches*0.33f, 30), Random.Range(34, 37), true, true);
         myChar.ZoomTo(0.7f, 0.55f, 1.2f, Ease.OutQuad, -1);
         pup.WaitToDo(delegate { myChar.immune = false; }, 5);
         // Immunity is set now and cleared 5 ticks later, covering the explosion and launch.
