@@ -125,11 +125,11 @@ public class LevelEventMonitor
         if (events != null && events.Count > 0)
         {
             LevelEvent evnt = events[0];
-            float currentDist2 = currentDist;
+            float spawnDist = currentDist;
             // events need to be spawned a little before they appear!
-            currentDist2 += 3000 + helper.generalSpeed * 30;
+            spawnDist += 3000 + helper.generalSpeed * 30;
 
-            if (evnt.time <= currentDist2)
+            if (evnt.time <= spawnDist)
             {
                 if (evnt.type == "door")
                 {
@@ -158,9 +158,9 @@ public class LevelEventMonitor
     void checkEventInfinite(float currentDist)
     {
         // Smaller lookahead than checkEvents: speed 200 gives only 240 units.
-        float currentDist2 = currentDist + helper.generalSpeed * 1.2f;
+        float spawnDist = currentDist + helper.generalSpeed * 1.2f;
 
-        if (nextInfDoor <= currentDist2)
+        if (nextInfDoor <= spawnDist)
         {
             execute(new LevelEvent(nextInfDoor), currentDist);
             nextInfDoor = setNextInfDoor(nextInfDoor, numDoors);
@@ -209,7 +209,7 @@ public class LevelEventMonitor
 
     private void spawnBonus(LevelEvent evnt, float currentDist)
     {
-        GameObject newDoor = Puppet.instantiate("DistanceRewards/" + evnt.type);
+        GameObject reward = Puppet.instantiate("DistanceRewards/" + evnt.type);
         Vector3 position = default(Vector3);
 
         // Event time minus current distance gives an x relative to the player; spawned up to the
@@ -219,14 +219,14 @@ public class LevelEventMonitor
         position.x = distanceFromStart;
         position.z = -10;
 
-        newDoor.transform.position = position;
-        newDoor.transform.parent = helper.levelContainer;
+        reward.transform.position = position;
+        reward.transform.parent = helper.levelContainer;
         // World x is set first, then after parenting the local y is forced to 0 so the item sits
         // on the container's ground line while keeping its world x.
-        position = newDoor.transform.localPosition;
+        position = reward.transform.localPosition;
         position.y = 0;
-        newDoor.transform.localPosition = position;
-        LevelEventItem item = newDoor.GetComponent<LevelEventItem>();
+        reward.transform.localPosition = position;
+        LevelEventItem item = reward.GetComponent<LevelEventItem>();
         item.id = evnt.id;
         item.strength = evnt.strength;
     }
@@ -281,28 +281,26 @@ public class LevelEventMonitor
     /// </summary>
     internal static float[] simulateDoorsUpTo(int p)
     {
-        List<float> list = new List<float>();
-        int a = nextInfDoor;
-        int b = 0;
-        while (a <= p)
+        List<float> doors = new List<float>();
+        int door = nextInfDoor;
+        int doorCount = 0;
+        while (door <= p)
         {
-            list.Add(a);
-            a = setNextInfDoor(a, b++);
+            doors.Add(door);
+            door = setNextInfDoor(door, doorCount++);
         }
-        list.Add(a);
-        return list.ToArray();
+        doors.Add(door);
+        return doors.ToArray();
     }
 
     internal void ChangeRift(int riftLevel)
     {
         var lvl = GameHelper.instance.currentLevel;
-        var d = this;
         // Replaces all pending events with one door far ahead; e.g. riftLevel 1 places it at
         // 1000000. lvl.events and this.events share the same list.
         var list = new List<LevelEvent>(new LevelEvent[] { new LevelEvent(1000000 + (riftLevel - 1) * GameHelper.riftLevelMultiplier * 30000) });
-        var oo = list;
-        d.events = list;
-        lvl.events = oo;
+        events = list;
+        lvl.events = list;
         // Total distance extends 12000 past that door.
         FPI.inst.totalDistance = events[0].time + 12000;
         MissionMaster2.Call("setRiftDistance");
