@@ -221,19 +221,19 @@ public class MainCharStateHoneyPot : MainCharState
 		honeyPotParent.localScale = before;
 	}
 
-	public void AddToCollection (EnemyVictim enem)
+	public void AddToCollection (EnemyVictim victim)
 	{
-		Transform tr = enem.transform;
+		Transform tr = victim.transform;
 
 		Vector3 before = honeyPotParent.localScale;
 		honeyPotParent.localScale = new Vector3(1,1,1);
 
 		// This overload counts children of honeyPot. allEnemies is left unchanged.
-		EnemyVictim[] all = honeyPot.GetComponentsInChildren<EnemyVictim>();
-		int i = all.Length;
+		EnemyVictim[] victims = honeyPot.GetComponentsInChildren<EnemyVictim>();
+		int i = victims.Length;
 		while(i-->0)
 		{
-			all[i].transform.position*=0.998f;
+			victims[i].transform.position*=0.998f;
 		}
 		tr.parent = honeyPot;
 		tr.localPosition = getPositionInCollection ();
@@ -312,14 +312,14 @@ public class MainCharStateHoneyPot : MainCharState
 		// vY above 10 means the impact was over 40, so bouncingPower is always 4 here. The squash
 		// is then (1.08, 0.926).
 		if (!tweening && myChar.vY > 10f) {
-			float val = 1 + bouncingPower * 0.02f;
-			honeyPotParent.localScale = new Vector3 (val, 1 / val, 1f);
+			float squash = 1 + bouncingPower * 0.02f;
+			honeyPotParent.localScale = new Vector3 (squash, 1 / squash, 1f);
 			tweening = true;
 			pup.Tween ("bounceHoneyPot", honeyPotParent.DOScale (new Vector3 (1, 1, 1), 0.5f).SetEase (Ease.OutBack, 6));
 		}
-		pup.WaitToDo ((System.Action)(() => {
+		pup.WaitToDo (() => {
 			tweening = false;
-		}), 5, "noTween");
+		}, 5, "noTween");
 	}
 
 	public override void OnFinish ()
@@ -374,25 +374,25 @@ public class MainCharStateHoneyPot : MainCharState
 	{		
 		AudioController.Play("BB3_SFX_HoneyPot_Explosion");
 
-		EnemyVictim[] all = honeyPot.GetComponentsInChildren<EnemyVictim>();
-		int i = all.Length;
+		EnemyVictim[] victims = honeyPot.GetComponentsInChildren<EnemyVictim>();
+		int i = victims.Length;
 		while(i-->0)
 		{
-			all[i].transform.parent = null;
+			victims[i].transform.parent = null;
 			Debug.Log("TAS AUSSI BESOIN DE FLYING");
 		}
 
-		PhysicalParticle[] allpart = honeyPot.GetComponentsInChildren<PhysicalParticle>();
-		i = allpart.Length;
+		PhysicalParticle[] particles = honeyPot.GetComponentsInChildren<PhysicalParticle>();
+		i = particles.Length;
 		while(i-->0)
 		{
-			allpart[i].Restart();
-			allpart[i].enabled = true;
+			particles[i].Restart();
+			particles[i].enabled = true;
 
 			// Random.Range on ints excludes the max, so this adds 0–149 forward and -50 to 49
 			// vertically.
-			allpart[i].vX = GameHelper.instance.generalSpeed + Random.Range(0,150);
-			allpart[i].vY = MainChar.instance.vY + Random.Range(-50,50);
+			particles[i].vX = GameHelper.instance.generalSpeed + Random.Range(0,150);
+			particles[i].vY = MainChar.instance.vY + Random.Range(-50,50);
 		}
 
 		pup.WaitToDo (() => {
