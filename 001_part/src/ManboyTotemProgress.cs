@@ -112,9 +112,9 @@ pup.Tween("flash",spr.DOColor(new Color(1f,1f,1f,1f),.3f).SetEase(Ease.OutQuad))
 
 	internal void OnCollection()
 	{
-		var a = toFollow.transform.localScale;
+		var anchorScale = toFollow.transform.localScale;
 		// x is used for both axes, and the result never drops below 1.1.
-		trans.localScale = new Vector3(Mathf.Max(1.1f,a.x+.05f),Mathf.Max(1.1f,a.x+.05f),1);
+		trans.localScale = new Vector3(Mathf.Max(1.1f,anchorScale.x+.05f),Mathf.Max(1.1f,anchorScale.x+.05f),1);
 		pup.Tween("scale",trans.DOScale(1,.15f).SetEase(Ease.OutQuad));
 		var len = allSprites.Length;
 		// The loop counts down from Length - 1 to 0; each sprite gets its own tween key, so the
@@ -134,14 +134,14 @@ pup.Tween("flash",spr.DOColor(new Color(1f,1f,1f,1f),.3f).SetEase(Ease.OutQuad))
 
 	void OnPool()
 	{
-		var a = GetComponentsInChildren<ManboySpilledItem>();
-		int len = a.Length;
+		var gems = GetComponentsInChildren<ManboySpilledItem>();
+		int len = gems.Length;
 		while(len --> 0)
 		{
 			// Gems parented to the totem are pooled along with it, and their colour is reset so
 			// they can be reused.
-			a[len].GetComponent<Puppet>().Pool();
-			a[len].GetComponent<tk2dSprite>().color = new Color(1,1,1,1);
+			gems[len].GetComponent<Puppet>().Pool();
+			gems[len].GetComponent<tk2dSprite>().color = new Color(1,1,1,1);
 		}
 		spr.color = new Color(1,1,1,1);
 
