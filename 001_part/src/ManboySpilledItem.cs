@@ -132,7 +132,7 @@ public class ManboySpilledItem : BasicSimpleEntity
 		sh.WhiteShader();
 		pup.Tween("flash",spr.DOColor(new Color(0,0,0,1),.2f).SetEase(Ease.InQuad));
 		AudioController.Play("PPG_SFX_Jemmica_GemCollect");
-		// Gem v goes to the totem child named "anchor" + v, so each gem index needs a matching
+		// Gem n goes to the totem child named "anchor" + n, so each gem index needs a matching
 		// anchor.
 		toFollow = ManboyLog.instance.myTotem.transform.Find("anchor"+myOrder);
 		// Only the planar distance is tweened to zero; UpdatePosWhenCollection rebuilds the
@@ -209,19 +209,19 @@ public class ManboySpilledItem : BasicSimpleEntity
 		pup.Pool();
 	}
 
-	internal void SetupSpill(int v)
+	internal void SetupSpill(int index)
 	{
-		myNameNorm = "en_sp_bootGummy_gem"+v;
-		myNameBig = "en_sp_bootGummy_gem"+v+"_big";
+		myNameNorm = "en_sp_bootGummy_gem"+index;
+		myNameBig = "en_sp_bootGummy_gem"+index+"_big";
 		spr.SetSprite(myNameBig);
 
-		myOrder = v;
-		// Gems 0 to 4 fan out wider and faster as the index goes up (v = 2 gives vY about 24 and
+		myOrder = index;
+		// Gems 0 to 4 fan out wider and faster as the index goes up (index 2 gives vY about 24 and
 		// vX about 31). Any other gem flies off hard and gets order -1, which has no anchor slot.
-		if(v < 5)
+		if(index < 5)
 		{
-			vY = UnityEngine.Random.Range(8,10) + v*8;
-			vX = UnityEngine.Random.Range(11,13) + v*10;
+			vY = UnityEngine.Random.Range(8,10) + index*8;
+			vX = UnityEngine.Random.Range(11,13) + index*10;
 		}
 		else
 		{
