@@ -100,7 +100,7 @@ public class MainCharStateEnding : MainCharState
             pup.WaitToDo(() => { AudioController.Play("PPG_SFX_MOJO_Mecha"); },53);
             bag.parent = GameHelper.instance.levelContainer.transform;
             bag.position = new Vector3(MainChar.instance.transform.position.x + 2115, -430, 222);
-            MovieClip bagbag = bag.GetComponentInChildren<MovieClip>();
+            MovieClip bagClip = bag.GetComponentInChildren<MovieClip>();
             ParticleSystem boom = bag.GetComponentInChildren<ParticleSystem>();
             // The pedestal's particle burst uses every shared explosion collider as a collision
             // plane.
@@ -110,15 +110,15 @@ public class MainCharStateEnding : MainCharState
             // it should rest; after that the burst is hidden.
             if (!SaveObject.Get<Progress>().reachedBag)
             {
-                Vector3 endBagPos = bagbag.transform.localPosition;
+                Vector3 endBagPos = bagClip.transform.localPosition;
 
-                Vector3 bagPos = bagbag.transform.position;
+                Vector3 bagPos = bagClip.transform.position;
                 bagPos.x = MainChar.instance.transform.position.x - 1000;
-                bagbag.transform.position = bagPos;
-                bagbag.gotoAndPlay("sliding");
+                bagClip.transform.position = bagPos;
+                bagClip.gotoAndPlay("sliding");
                 pup.WaitToDo(()=> {
-                    pup.WaitToDo(() => { bagbag.gotoAndPlay("stopSliding"); }, 110);
-                    pup.Tween("slide", bagbag.transform.DOLocalMove(endBagPos, 2.5f).SetEase(Ease.OutSine));
+                    pup.WaitToDo(() => { bagClip.gotoAndPlay("stopSliding"); }, 110);
+                    pup.Tween("slide", bagClip.transform.DOLocalMove(endBagPos, 2.5f).SetEase(Ease.OutSine));
                 } ,30);
             }
             else
