@@ -43,7 +43,7 @@ public class LastBoss : Base
 
 	public bool killed = false;
 
-	DG.Tweening.Core.TweenerCore<float, float, DG.Tweening.Plugins.Options.FloatOptions> twe; 
+	DG.Tweening.Core.TweenerCore<float, float, DG.Tweening.Plugins.Options.FloatOptions> slowdown; 
 
 	void OnInstantiate()
 	{
@@ -170,7 +170,7 @@ public class LastBoss : Base
         else
         {
 			MainChar.instance.centerBurrito3New();
-			twe = DOTween.To(() => MainChar.instance.generalSpeed, (x) => MainChar.instance.generalSpeed = x, 0, 1.3f).OnUpdate(UpdateMyPlace).OnComplete(MainChar.instance.NoSpeedUpdateYet);
+			slowdown = DOTween.To(() => MainChar.instance.generalSpeed, (x) => MainChar.instance.generalSpeed = x, 0, 1.3f).OnUpdate(UpdateMyPlace).OnComplete(MainChar.instance.NoSpeedUpdateYet);
 		}
 	}
 	void UpdateMyPlace()
@@ -189,10 +189,10 @@ public class LastBoss : Base
 		transform.position = theAssImFuckingWith;
 	}
 	
-	public void GetHurt(float p)
+	public void GetHurt(float extraDamage)
 	{
-		// Each hit costs 50 plus p; at 0 or below the boss dies.
-		SaveObject.Get<Progress>().lastBossHealth -= 50f + p;
+		// Each hit costs 50 plus extraDamage; at 0 or below the boss dies.
+		SaveObject.Get<Progress>().lastBossHealth -= 50f + extraDamage;
 		GameHelper.instance.UpdateLastBossHealth(SaveObject.Get<Progress>().lastBossHealth / bossHealth);
 		if (SaveObject.Get<Progress>().lastBossHealth <= 0)
 		{
@@ -289,14 +289,14 @@ public class LastBoss : Base
 		
 		// A running slowdown is killed. Without one, speed is reset to 100 and a new slowdown
 		// starts.
-		if (twe != null)
+		if (slowdown != null)
         {
-			twe.Kill();
+			slowdown.Kill();
 		}
 		else
         {
 			MainChar.instance.generalSpeed = 100;
-			twe = DOTween.To(() => MainChar.instance.generalSpeed, (x) => MainChar.instance.generalSpeed = x, 0, 1.3f).OnUpdate(UpdateMyPlace).OnComplete(MainChar.instance.NoSpeedUpdateYet);
+			slowdown = DOTween.To(() => MainChar.instance.generalSpeed, (x) => MainChar.instance.generalSpeed = x, 0, 1.3f).OnUpdate(UpdateMyPlace).OnComplete(MainChar.instance.NoSpeedUpdateYet);
 		}
 	}
 }
