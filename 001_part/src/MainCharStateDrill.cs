@@ -317,17 +317,17 @@ public class MainCharStateDrill : MainCharState
     {
         // Moles are spread ahead along x up to about 3000, spaced 400 to 700 apart, so the tunnel
         // is not empty at the start.
-        float i = 0;
-        while (i <= 3000)
+        float moleX = 0;
+        while (moleX <= 3000)
         {
-            i += Random.Range(400, 700);
+            moleX += Random.Range(400, 700);
 
             if (previousMoleYPos == 0)
                 previousMoleYPos = Random.Range(minMoleY, maxMoleY);
             else
                 previousMoleYPos = FindNewSpawnY();
 
-            Puppet.instantiate("enemies/DrillMole", new Vector3(i, previousMoleYPos, myChar.transform.position.z + 0.1f)).GetComponent<Mole>();
+            Puppet.instantiate("enemies/DrillMole", new Vector3(moleX, previousMoleYPos, myChar.transform.position.z + 0.1f)).GetComponent<Mole>();
         }
     }
 
@@ -495,8 +495,8 @@ public class MainCharStateDrill : MainCharState
     {
         receiveHorizontalBoost(GummyStats.drillHorizontal * 0.018f, 0.75f, true);
         numDiamonds++;
-        AudioObject aud = AudioController.Play("BB3_SFX_Worm_Gummy_Increment_01");
-        if (aud != null)
-            aud.pitch = 0.85f + numDiamonds * 0.02f;
+        AudioObject incrementSound = AudioController.Play("BB3_SFX_Worm_Gummy_Increment_01");
+        if (incrementSound != null)
+            incrementSound.pitch = 0.85f + numDiamonds * 0.02f;
     }
 }
