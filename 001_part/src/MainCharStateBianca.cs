@@ -285,7 +285,7 @@ public class MainCharStateBianca : MainCharState {
 		pup.WaitToDo(()=>{
 			myChar.ZoomTo(0.75f,1.5f,zLock:-1);
 		},30);
-		GameHelper.instance.spawnParticles((BasicSimpleEntity)MainChar.instance,"enemies/02_particles/FlappyWizAllDeadPart",0f,0f,-5f,15f,false,0);
+		GameHelper.instance.spawnParticles(MainChar.instance,"enemies/02_particles/FlappyWizAllDeadPart",0f,0f,-5f,15f,false,0);
 		
 		AudioController.Play("PPG_SFX_Bianca_HitBianca");
 		prop = AudioController.Play("PPG_SFX_Bianca_PropulsionLoop_01");
@@ -301,7 +301,7 @@ public class MainCharStateBianca : MainCharState {
 			OnFinishFlappyGame();
 			inCart = false;
 			base.Success();
-			GameHelper.instance.spawnParticles((BasicSimpleEntity)MainChar.instance,"enemies/02_particles/FlappyKeyPart",0f,0f,-5f,15f,false,0);
+			GameHelper.instance.spawnParticles(MainChar.instance,"enemies/02_particles/FlappyKeyPart",0f,0f,-5f,15f,false,0);
 		},120,"BiancaBoost");
 	}
 	void OnPropFinish(AudioObject audioObject)
@@ -319,8 +319,8 @@ public class MainCharStateBianca : MainCharState {
 		myChar.generalSpeed -= 4;
 		canClick = false;
 		myChar.OnHurt(false);
-		GameHelper.instance.spawnParticles((BasicSimpleEntity)MainChar.instance,"enemies/02_particles/FlappyKeyPart",0f,0f,-5f,15f,false,0);
-		GameHelper.instance.spawnParticles((BasicSimpleEntity)MainChar.instance,"enemies/02_particles/FlappyHelmetPart",myChar.biancaHelmet.transform.localPosition.x,myChar.biancaHelmet.transform.localPosition.y,-50,35,false,myChar.biancaHelmet.transform.rotation.z);
+		GameHelper.instance.spawnParticles(MainChar.instance,"enemies/02_particles/FlappyKeyPart",0f,0f,-5f,15f,false,0);
+		GameHelper.instance.spawnParticles(MainChar.instance,"enemies/02_particles/FlappyHelmetPart",myChar.biancaHelmet.transform.localPosition.x,myChar.biancaHelmet.transform.localPosition.y,-50,35,false,myChar.biancaHelmet.transform.rotation.z);
 	}
 	void HelmetWiggle(){
 		myChar.biancaHelmet.SetActive(true);
@@ -329,7 +329,7 @@ public class MainCharStateBianca : MainCharState {
 		// particles at its last position.
 		pup.WaitToDo(()=>{
 			myChar.biancaHelmet.SetActive(false);
-			GameHelper.instance.spawnParticles((BasicSimpleEntity)MainChar.instance,"enemies/02_particles/FlappyHelmetPart",myChar.biancaHelmet.transform.localPosition.x,myChar.biancaHelmet.transform.localPosition.y,-50,35,false,myChar.biancaHelmet.transform.rotation.z);
+			GameHelper.instance.spawnParticles(MainChar.instance,"enemies/02_particles/FlappyHelmetPart",myChar.biancaHelmet.transform.localPosition.x,myChar.biancaHelmet.transform.localPosition.y,-50,35,false,myChar.biancaHelmet.transform.rotation.z);
 		},80);
 	}
 
