@@ -218,8 +218,8 @@ public class MainCharState
     {
         // Zoom goes down by 0.25 per 3000 of height, from 1 at ground level, with no lower limit:
         // 6000 gives 0.5.
-        float returner = Mathf.Max(heightForCam, 0) / 3000;
-        return 1 - (returner * 0.25f);
+        float steps = Mathf.Max(heightForCam, 0) / 3000;
+        return 1 - (steps * 0.25f);
     }
 
     public virtual void OnDoor()
