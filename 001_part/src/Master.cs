@@ -56,7 +56,7 @@ public static class Master
 		master.AddComponent<Debrief>();
 		GameObject ui = (GameObject)Object.Instantiate(Resources.Load("UI"));
 		Object.DontDestroyOnLoad(ui);
-		// The root sets itself up as it wakes; a placeholder prefab holds none until asked.
+		// The root sets itself up as it wakes.
 		ui.GetComponent<UI>();
 		GameMaster.Initialize();
 		FPM.StartMissions();
