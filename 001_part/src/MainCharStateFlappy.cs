@@ -29,7 +29,7 @@ public class MainCharStateFlappy : MainCharState
 		}, 1, null, UpdatePhase.Late);
 		AudioController.Play("BB3_SFX_Wizard_Activate");
 		this.AnchorParticlesWizard = MainCharState.myChar.transform.Find("AnchorParticlesWizard").transform;
-		this.keyWizardGO = Puppet.instantiate("enemies/99_misc/sparkleWizardParticler", null);
+		this.keyWizardGO = Puppet.instantiate("enemies/99_misc/sparkleWizardParticler");
 		this.keyWizardGO.transform.parent = this.AnchorParticlesWizard;
 		this.keyWizardGO.transform.localPosition = Vector3.zero;
 		this.keyWizardGO.SetActive(true);
@@ -40,9 +40,9 @@ public class MainCharStateFlappy : MainCharState
 		MainCharState.myChar.inNormalState = false;
 		base.OnStart();
 		MainCharState.myChar.playAnim("flappyIdle", true);
-		Puppet.instantiate("enemies/FlappyChest", new Vector3(MainCharState.myChar.x, MainCharState.myChar.y, MainChar.instance.transform.position.z - 0.6f), null);
+		Puppet.instantiate("enemies/FlappyChest", new Vector3(MainCharState.myChar.x, MainCharState.myChar.y, MainChar.instance.transform.position.z - 0.6f));
 		GameMaster.caller.Listen("FinishFlappyGame", new System.Action(this.OnFinishFlappyGame));
-		MainCharState.myChar.repositionCam(new Vector2(MainCharState.myChar.defaultCamPos.x, 350f), 0.1f, Ease.OutQuad, 1.70158f, false);
+		MainCharState.myChar.repositionCam(new Vector2(MainCharState.myChar.defaultCamPos.x, 350f), 0.1f);
 		MainCharState.myChar.SetvYAfter(Random.Range(38, 43));
 		// These flags are reset on every start because the state object may be reused;
 		// OnFinishFlappyGame relies on finished to run only once.
@@ -56,11 +56,11 @@ public class MainCharStateFlappy : MainCharState
 			GameMaster.playerStats.specialEvents.Add(SpecialEvent.FirstFlappyHit);
 			MainCharState.pup.WaitToDo(delegate
 			{
-				UI.GetPage("pop_tutoFlappy", true).Show(false, false);
+				UI.GetPage("pop_tutoFlappy", true).Show();
 			}, 15, null, UpdatePhase.Late);
 			MainCharState.pup.WaitToDo(delegate
 			{
-				MainCharState.myChar.GetStar("FirstFlappyHit", 0);
+				MainCharState.myChar.GetStar("FirstFlappyHit");
 			}, 20, null, UpdatePhase.Late);
 		}
 	}
@@ -76,15 +76,15 @@ public class MainCharStateFlappy : MainCharState
 		this.finished = true;
 		GameMaster.caller.Call("ClearFlappyGame");
 		GameMaster.caller.CancelListen("FinishFlappyGame", new System.Action(this.OnFinishFlappyGame));
-		GameHelper.instance.spawnParticles(MainChar.instance, "enemies/02_particles/FlappyWizHatPart", 0f, 0f, -5f, 15f, false, 0f);
+		GameHelper.instance.spawnParticles(MainChar.instance, "enemies/02_particles/FlappyWizHatPart", 0f, 0f, -5f, 15f, false);
 		// Key-popping effects play only when Success was not called before the finish.
 		if (!this.succeeded)
 		{
 			AudioController.Play("__BB3_SFX_Key_Popping");
-			GameHelper.instance.spawnParticles(MainChar.instance, "enemies/02_particles/FlappyKeyPart", 0f, 0f, -5f, 15f, false, 0f);
+			GameHelper.instance.spawnParticles(MainChar.instance, "enemies/02_particles/FlappyKeyPart", 0f, 0f, -5f, 15f, false);
 		}
 		// This boost passes forceBoost true; without it the override below would ignore it.
-		MainCharState.myChar.receiveVerticalBoost(GummyStats.flappyVertical * 0.66f, Random.Range(18, 22), false, true, 0f);
+		MainCharState.myChar.receiveVerticalBoost(GummyStats.flappyVertical * 0.66f, Random.Range(18, 22), false, true);
 		this.Finish();
 	}
 
@@ -96,7 +96,7 @@ public class MainCharStateFlappy : MainCharState
 	public override void OnLand()
 	{
 		MainCharState.myChar.midExplosion();
-		MainCharState.myChar.receiveVerticalBoost(GummyStats.flappyVertical * 0.66f, Random.Range(22, 26), false, true, 0f);
+		MainCharState.myChar.receiveVerticalBoost(GummyStats.flappyVertical * 0.66f, Random.Range(22, 26), false, true);
 		MainCharState.myChar.receiveHorizontalBoost(GummyStats.flappyHorizontal * 0.33f, 0.5f, true);
 		GameMaster.caller.Call("ClearFlappyGame");
 		MainCharState.myChar.QuitSpecial();
@@ -173,7 +173,7 @@ public class MainCharStateFlappy : MainCharState
 		// is quit from elsewhere; the finished flag makes the call do nothing if the game already
 		// ended.
 		this.OnFinishFlappyGame();
-		MainCharState.myChar.repositionCam(MainCharState.myChar.defaultCamPos, 0.1f, Ease.OutQuad, 1.70158f, false);
+		MainCharState.myChar.repositionCam(MainCharState.myChar.defaultCamPos, 0.1f);
 		base.StopControlFor(10);
 	}
 
@@ -193,7 +193,7 @@ public class MainCharStateFlappy : MainCharState
 	{
 		MainCharState.myChar.midExplosion();
 		MainCharState.myChar.activateBoucaneAfterBurn();
-		MainCharState.myChar.receiveVerticalBoost(GummyStats.flappyVertical * 0.33f, Random.Range(22, 25), false, true, 0f);
+		MainCharState.myChar.receiveVerticalBoost(GummyStats.flappyVertical * 0.33f, Random.Range(22, 25), false, true);
 		MainCharState.myChar.receiveHorizontalBoost(GummyStats.flappyHorizontal * 0.33f, 0.5f, true);
 		base.OnDoor();
 	}

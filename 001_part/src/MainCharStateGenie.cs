@@ -36,10 +36,10 @@ public class MainCharStateGenie : MainCharState
 			SaveObject.Get<Progress>().gumblerDone = true;
 			MainCharState.pup.WaitToDo(delegate
 			{
-				UI.GetPage("pop_tutoGumbler", true).Show(false, false);
+				UI.GetPage("pop_tutoGumbler", true).Show();
 			}, 10, null, UpdatePhase.Late);
 		}
-		MainCharState.myChar.ZoomTo(0.8f, 0.33f, 0f, Ease.OutQuad, -1f);
+		MainCharState.myChar.ZoomTo(0.8f, 0.33f);
 		AudioController.Play("BB3_SFX_HoneyPot_Activate");
 		AudioController.Play("BB3_SFX_Wizard_Activate");
 		System.Collections.Generic.List<int> thirdSymbols = new System.Collections.Generic.List<int>
@@ -103,7 +103,7 @@ public class MainCharStateGenie : MainCharState
 		// The state quits by itself after 300 ticks unless it ended earlier; OnFinish cancels this
 		// timer.
 		MainCharState.pup.WaitToDo(new System.Action(this.Finish), 300, "finishState", UpdatePhase.Late);
-		MainCharState.myChar.repositionCam(new Vector2(MainCharState.myChar.defaultCamPos.x, 350f), 0.1f, Ease.OutQuad, 1.70158f, false);
+		MainCharState.myChar.repositionCam(new Vector2(MainCharState.myChar.defaultCamPos.x, 350f), 0.1f);
 		MainCharState.myChar.playAnim("gumblerFly", true);
 		MainCharState.pup.WaitToDo(delegate
 		{
@@ -115,17 +115,17 @@ public class MainCharStateGenie : MainCharState
 			AudioController.Play("PercussionStinger_1");
 		}, 30, null, UpdatePhase.Late);
 		this.AnchorParticlesWizard = MainCharState.myChar.transform.Find("AnchorParticlesWizard").transform;
-		this.keyWizardGO = Puppet.instantiate("enemies/99_misc/sparkleWizardParticler", null);
+		this.keyWizardGO = Puppet.instantiate("enemies/99_misc/sparkleWizardParticler");
 		this.keyWizardGO.transform.parent = this.AnchorParticlesWizard;
 		this.keyWizardGO.transform.localPosition = Vector3.zero;
 		this.keyWizardGO.transform.localRotation = default(Quaternion);
 		this.keyWizardGO.SetActive(true);
 		this.keyWizardParticles = this.keyWizardGO.GetComponent<ParticleSystem>();
 		this.keyWizardParticles.Play();
-		GameHelper.instance.spawnParticles(MainCharState.myChar, "enemies/02_particles/GeniePart", 0f, 0f, 0f, 12f, false, 0f);
+		GameHelper.instance.spawnParticles(MainCharState.myChar, "enemies/02_particles/GeniePart", 0f, 0f, 0f, 12f, false);
 		MainCharState.pup.WaitToDo(delegate
 		{
-			Puppet.instantiate("enemies/02_particles/GeniePartGummy", MainCharState.myChar.transform.position, null).GetComponent<EnemyVictim>().Start2(false);
+			Puppet.instantiate("enemies/02_particles/GeniePartGummy", MainCharState.myChar.transform.position).GetComponent<EnemyVictim>().Start2(false);
 		}, 2, null, UpdatePhase.Late);
 		base.OnStart();
 	}
@@ -161,7 +161,7 @@ public class MainCharStateGenie : MainCharState
 		if (MainCharState.canControl && MainCharState.myChar.vY < 2f)
 		{
 			this.burst = true;
-			MainCharState.pup.SetLimitedUpdate(new System.Action(this.GoDownBurst), "GoingDownBurst", 8, UpdatePhase.Update, 0);
+			MainCharState.pup.SetLimitedUpdate(new System.Action(this.GoDownBurst), "GoingDownBurst", 8);
 			MainCharState.pup.WaitToDo(delegate
 			{
 				this.burst = false;
@@ -182,7 +182,7 @@ public class MainCharStateGenie : MainCharState
 	public override void BounceOnGround()
 	{
 		MainCharState.myChar.midExplosion();
-		MainCharState.myChar.receiveVerticalBoost(GummyStats.flappyVertical * 0.66f, Random.Range(22, 26), false, true, 0f);
+		MainCharState.myChar.receiveVerticalBoost(GummyStats.flappyVertical * 0.66f, Random.Range(22, 26), false, true);
 		MainCharState.myChar.receiveHorizontalBoost(GummyStats.flappyHorizontal * 0.33f, 0.5f, true);
 		GameMaster.caller.Call("ClearFlappyGame");
 		this.Finish();
@@ -224,11 +224,11 @@ public class MainCharStateGenie : MainCharState
 
 	public override void OnFinish()
 	{
-		MainCharState.myChar.ZoomTo(1f, 0.22f, 0f, Ease.OutQuad, -1f);
+		MainCharState.myChar.ZoomTo(1f, 0.22f);
 		MainCharState.pup.UnRegisterControl("clickDown");
 		MainCharState.pup.CancelWaitToDo("finishState");
 		MainCharState.pup.CancelWaitToDo("registerControls");
-		MainCharState.myChar.repositionCam(MainCharState.myChar.defaultCamPos, 0.1f, Ease.OutQuad, 1.70158f, false);
+		MainCharState.myChar.repositionCam(MainCharState.myChar.defaultCamPos, 0.1f);
 		// The exit speed is vY plus 30, clamped between 40 and 60; for example a vY of -20 gives
 		// 40 and a vY of 45 gives 60.
 		MainCharState.myChar.vY = Mathf.Min(Mathf.Max(MainCharState.myChar.vY + 30f, 40f), 60f);
@@ -242,8 +242,8 @@ public class MainCharStateGenie : MainCharState
 		this.keyWizardParticles.Stop();
 		this.keyWizardGO.SetActive(false);
 		this.keyWizardGO.GetComponent<Puppet>().Pool();
-		GameHelper.instance.spawnParticles(MainChar.instance, "enemies/02_particles/GenieHand", 0f, 0f, -5f, 15f, false, 0f);
-		GameHelper.instance.spawnParticles(MainChar.instance, "enemies/02_particles/GeniePartHat", 0f, 0f, -5f, 15f, false, 0f);
+		GameHelper.instance.spawnParticles(MainChar.instance, "enemies/02_particles/GenieHand", 0f, 0f, -5f, 15f, false);
+		GameHelper.instance.spawnParticles(MainChar.instance, "enemies/02_particles/GeniePartHat", 0f, 0f, -5f, 15f, false);
 	}
 
 	public override void OnDoor()
