@@ -7,18 +7,18 @@ public class MissionStrip2 : MonoBehaviour {
 	MissionSlot2 missionSlot;
 	MissionDisplayPart2[] allMyParts;
     Vector3 startPos;
-    Tweener twe, twe1;
+    Tweener twe, cardPulse;
     Color startColor;
     Color startColorText;
     Renderer rend;
-    AlignMe cen;
+    AlignMe aligner;
     GameObject content;
 
 	void Awake(){
 		allMyParts = GetComponentsInChildren<MissionDisplayPart2> ();
 		startPos = transform.localPosition;
 		Master.caller.Listen ("ShowMissionStrips", OnShow);
-		Transform par = transform.parent;
+		Transform oldParent = transform.parent;
 		// Detaching from the parent while reading the start colours, then restoring it, keeps the
 		// original parent; the reads themselves only depend on the child paths "bg" and
 		// "content/description".
@@ -26,7 +26,7 @@ public class MissionStrip2 : MonoBehaviour {
 		startColor = transform.Find ("bg").GetComponent<tk2dSlicedSprite> ().color;
          startColorText =transform.Find ("content/description").GetComponent<TMPro.TextMeshPro>().color;
          content = transform.Find ("content").gameObject;
-		transform.parent = par;
+		transform.parent = oldParent;
         // The highlight renderer starts hidden in OnEnable and is only switched on when a
         // completed strip is celebrated.
         rend = transform.Find("content/highlight").GetComponent<Renderer>();
@@ -48,10 +48,10 @@ public class MissionStrip2 : MonoBehaviour {
 		}
         // Centering is paused while the strip celebrates and re-enabled in OnCollect, so the strip
         // does not move during the animation.
-        cen = GetComponentInParent<AlignMe>();
-        if (cen != null)
+        aligner = GetComponentInParent<AlignMe>();
+        if (aligner != null)
         {
-            cen.enabled = false;
+            aligner.enabled = false;
         }
         // Each "canContinueShotgun" wait is a fallback that calls CanContinue0 after 200 ticks if
         // the sequence stalls; CancelWaitToDo with that key removes the pending ones.
@@ -115,9 +115,9 @@ public class MissionStrip2 : MonoBehaviour {
         PuppetMaster.WaitToDo(() =>
         {
             PuppetMaster.WaitToDo(GetComponentInParent<MissionPageForDebrief>().CanContinue0, 200, "canContinueShotgun");
-            if (cen != null)
+            if (aligner != null)
             {
-                cen.enabled = true;
+                aligner.enabled = true;
             }
             Master.caller.Listen("refreshMissions", OnRefreshMissions);
             Master.caller.Listen("finishUpdateDustGauge", OnCandiesDistributed);
@@ -142,18 +142,18 @@ public class MissionStrip2 : MonoBehaviour {
                     GetComponentInChildren<MissionCandies>().decrease();
 
                     GameObject currencyCandy = Puppet.instantiate("MainCharEffects/currencyCandyDust");
-                    currencyCandy.GetComponent<CurrencyCandy>().target = ((Component)UI.Get("candyIconInMissions")).transform;
+                    currencyCandy.GetComponent<CurrencyCandy>().target = UI.Get("candyIconInMissions").transform;
                     currencyCandy.transform.position = transform.Find("content/rewardCandies/card").transform.position + new Vector3(0, 0, -100);
                     currencyCandy.GetComponent<CurrencyCandy>().init2();
 
                     // The previous scale pulse is killed before the scale is reset to 1.5, so
                     // quick candies do not leave tweens fighting over the card scale.
-                    if (twe1 != null)
+                    if (cardPulse != null)
                     {
-                        twe1.Kill(false);
+                        cardPulse.Kill();
                     }
                     transform.Find("content/rewardCandies/card").transform.parent.localScale = new Vector3(1.5f, 1.5f, 1f);
-                    twe1 = (transform.Find("content/rewardCandies/card").transform.parent).DOScale(new Vector3(1f, 1f, 1f), 0.15f);
+                    cardPulse = (transform.Find("content/rewardCandies/card").transform.parent).DOScale(new Vector3(1f, 1f, 1f), 0.15f);
                     currencyCandy.GetComponent<CurrencyCandy>().act = () =>
                     {
                         FPI.AddDustInMissionPage();
@@ -180,7 +180,7 @@ public class MissionStrip2 : MonoBehaviour {
 		int total = missionSlot.mission.tier;
         if(total > 4) { Loto.isSuper = true; }
 		PuppetMaster.WaitToDo (() => {
-			UI.GetPage("ShadeForCards").Show(false, false);
+			UI.GetPage("ShadeForCards").Show();
 		}, 20);
 		// Input stays blocked for 60 ticks while the shade and cards appear.
 		UIControl.canControl = false;
@@ -208,7 +208,7 @@ public class MissionStrip2 : MonoBehaviour {
 	void OnCollectFinishFinish(){
         PuppetMaster.WaitToDo(GetComponentInParent<MissionPageForDebrief>().CanContinue0, 200, "canContinueShotgun");
         Master.caller.Call ("missionFinished");
-        UI.GetPage("ShadeForCards").Hide(false,false);
+        UI.GetPage("ShadeForCards").Hide();
         
     }
 	void OnRefreshMissions(){
