@@ -51,6 +51,6 @@ public class Mod{
         _mods.Add(new Mod("launchaSwitch", 12, "glitch shop launchaswitch title", "glitch shop launchaswitch desc", "icon_glitch_manualselection"));
         _mods.Add(new Mod("bubblesInternetGame", 18, "glitch cookinator title", "glitch cookinator desc", "ui_icon_large_en_sp_cookinator"));
         _mods.Add(new Mod("gummyBoost", 18, "bb gummyboost title", "bb gummyboost desc", "icon_glitch_bananaBait"));
-        _mods.Add(new Mod("opFly", 24, "op fly title", "op fly desc", "icon_glitch_silico", "", (Func<bool>)null, false));
+        _mods.Add(new Mod("opFly", 24, "op fly title", "op fly desc", "icon_glitch_silico"));
 	}
 }

@@ -25,8 +25,8 @@ public class ModEntry : MonoBehaviour
     public void Setup(Mod source)
     {
         this.source = source;
-        this.transform.Find("card/description").GetComponent<Localize>().SetTerm(source.description, null);
-        this.transform.Find("card/title").GetComponent<Localize>().SetTerm(source.title, null);
+        this.transform.Find("card/description").GetComponent<Localize>().SetTerm(source.description);
+        this.transform.Find("card/title").GetComponent<Localize>().SetTerm(source.title);
         this.transform.Find("card/graph").GetComponent<tk2dSprite>().SetSprite(source.pic);
         this.buyGo.GetComponentInChildren<TextMeshPro>().text = source.price.ToString();
         this.lockedGo.transform.Find("text").GetComponent<TextMeshPro>().text = source.lockedText;
@@ -84,12 +84,12 @@ public class ModEntry : MonoBehaviour
     {
         if (this.toggled)
         {
-            this.buttonToggleText.SetTerm("glitch enabled", null);
+            this.buttonToggleText.SetTerm("glitch enabled");
             this.enabledGO.SetActive(true);
             this.disabledGO.SetActive(false);
             return;
         }
-        this.buttonToggleText.SetTerm("glitch disabled", null);
+        this.buttonToggleText.SetTerm("glitch disabled");
         // A mod that is off but owned shows the disabled marker; an unowned one shows neither
         // marker.
         if (SaveObject.Get<Progress>().unlockedMods.Contains(this.source.id))
