@@ -51,9 +51,9 @@ public class MorbucksRocket : BasicSimpleEntity {
         // ground height.
         if (transform.position.y <= -570)
         {
-            Vector3 newPos2 = transform.position;
-            newPos2.y = -570;
-            transform.position = newPos2;
+            Vector3 groundPos = transform.position;
+            groundPos.y = -570;
+            transform.position = groundPos;
             Explode(); 
         }
         // The list is reused every frame, so it must be cleared before refilling to avoid stale
@@ -99,9 +99,9 @@ public class MorbucksRocket : BasicSimpleEntity {
             AudioController.Play("BB3_SFX_Bomb_Squash"); 
 
 
-            Explosion o = Puppet.instantiate("MainCharEffects/ExplosionMorbucks", col.position).GetComponent<Explosion>();
-            o.init2(1f);
-            o.SetScale(sizeRatio); 
+            Explosion explosion = Puppet.instantiate("MainCharEffects/ExplosionMorbucks", col.position).GetComponent<Explosion>();
+            explosion.init2(1f);
+            explosion.SetScale(sizeRatio); 
 
             UI.GetPage("WhiteFlash2", true).Show(false, true);
         }
@@ -110,9 +110,9 @@ public class MorbucksRocket : BasicSimpleEntity {
             MainChar.instance.ExplodedMorbucksNope();
             AudioController.Play("BB3_SFX_Bomb_Squash");
 
-            Explosion o = Puppet.instantiate("MainCharEffects/ExplosionMorbucks", col.position).GetComponent<Explosion>();
-            o.init2(1f);
-            o.SetScale(sizeRatio);
+            Explosion explosion = Puppet.instantiate("MainCharEffects/ExplosionMorbucks", col.position).GetComponent<Explosion>();
+            explosion.init2(1f);
+            explosion.SetScale(sizeRatio);
         }
         MissionMaster2.Call("endExplosionMorbucks");
         pup.Pool();
@@ -154,10 +154,10 @@ public class MorbucksRocket : BasicSimpleEntity {
         trans.Translate(vX * pup.time.timeScale * Time.smoothDeltaTime / 0.016666f, vY * pup.time.timeScale * Time.smoothDeltaTime / 0.016666f, 0, null); 
         trans.Rotate(0, 0, vR * pup.time.timeScale);
 
-        int a = UnityParticleExplosion.allColliders.Count;
-        while (a-- > 0)
+        int i = UnityParticleExplosion.allColliders.Count;
+        while (i-- > 0)
         {
-            Transform colT = UnityParticleExplosion.allColliders[a];
+            Transform colT = UnityParticleExplosion.allColliders[i];
             // Colliders parked at x at or below -1000 are skipped.
             if (colT.position.x > -1000)
             {
