@@ -101,14 +101,14 @@ public class MultipleGoalsMission2 : Mission2{
 	/// </summary>
 	public override float amountLeft{
 		get{
-			float amon = progress;
-			float goals1 = goal;
+			float progressSum = progress;
+			float goalSum = goal;
 			int i = triggers.Count;
 			while(i-->0){
-				amon += this[triggers[i]];
-				goals1+= goals[i];
+				progressSum += this[triggers[i]];
+				goalSum+= goals[i];
 			}
-			return (goals1-amon);
+			return (goalSum-progressSum);
 			
 		}
 	}
@@ -118,14 +118,14 @@ public class MultipleGoalsMission2 : Mission2{
 	/// </summary>
 	public override float progressPercent{
 		get{
-			float amon = progress;
-			float goals1 = goal;
+			float progressSum = progress;
+			float goalSum = goal;
 			int i = triggers.Count;
 			while(i-->0){
-				amon += this[triggers[i]];
-				goals1+= goals[i];
+				progressSum += this[triggers[i]];
+				goalSum+= goals[i];
 			}
-			return amon/goals1;
+			return progressSum/goalSum;
 			
 		}
 	}
