@@ -55,27 +55,27 @@ public class NormalParticleExplosion : MonoBehaviour
     {
         // Resets scale, which a pooled reuse may have changed.
         transform.localScale = new Vector3(1, 1, 1);
-        Vector3 cp = transform.position;
+        Vector3 center = transform.position;
         int i = parts.Length;
         while (i-- > 0)
         {
             BaseParticle part = parts[i];
             part.begin();
-            Vector3 v = part.transform.position - cp;
-            v.x += Random.Range(-randomFactor, randomFactor);
-            v.y += Random.Range(-randomFactor, randomFactor);
-            v = v + new Vector3(explosionXForce, explosionYForce);
-            v.Normalize();
-            Vector3 v2 = part.transform.localPosition;
-            v2.Normalize();
+            Vector3 velocity = part.transform.position - center;
+            velocity.x += Random.Range(-randomFactor, randomFactor);
+            velocity.y += Random.Range(-randomFactor, randomFactor);
+            velocity = velocity + new Vector3(explosionXForce, explosionYForce);
+            velocity.Normalize();
+            Vector3 localDir = part.transform.localPosition;
+            localDir.Normalize();
             // Spin depends on the particle's side of the centre, so opposite sides rotate opposite
             // ways; note Random.Range on ints excludes 3.
-            part.vR = ((v2.x + v2.y) * -rotationSpeed + Random.Range(-3, 3)) * .5f;
-            v *= Random.Range(explosionStrengthMin, explosionStrengthMax);
+            part.vR = ((localDir.x + localDir.y) * -rotationSpeed + Random.Range(-3, 3)) * .5f;
+            velocity *= Random.Range(explosionStrengthMin, explosionStrengthMax);
             // Directional force is added twice: once before normalising to bias direction, then
             // again as raw velocity.
-            part.vX = v.x + explosionXForce;
-            part.vY = v.y + explosionYForce;
+            part.vX = velocity.x + explosionXForce;
+            part.vY = velocity.y + explosionYForce;
         }
 
         if (isGameplay)
@@ -109,16 +109,16 @@ public class NormalParticleExplosion : MonoBehaviour
     void updateNoTime()
     {
         int i = parts.Length;
-        int c = i;
+        int stillIn = i;
         while (i-- > 0)
         {
             parts[i].updateNoTime();
             // Particles only count as finished after the timer fires, so an early isOut does not
             // end the burst.
-            if (beginClear && parts[i].isOut) c--;
+            if (beginClear && parts[i].isOut) stillIn--;
         }
-        // An empty parts array makes c zero at once, so the burst ends on its first update.
-        if (c == 0)
+        // An empty parts array makes stillIn zero at once, so the burst ends on its first update.
+        if (stillIn == 0)
         {
             if (deleteMe)
             {
@@ -144,13 +144,13 @@ public class NormalParticleExplosion : MonoBehaviour
     public virtual void update()
     {
         int i = parts.Length;
-        int c = i;
+        int stillIn = i;
         while (i-- > 0)
         {
             parts[i].update();
-            if (beginClear && parts[i].isOut) c--;
+            if (beginClear && parts[i].isOut) stillIn--;
         }
-        if (c == 0)
+        if (stillIn == 0)
         {
             if (deleteMe)
             {
@@ -172,13 +172,13 @@ public class NormalParticleExplosion : MonoBehaviour
     public virtual void updateNoSpeed()
     {
         int i = parts.Length;
-        int c = i;
+        int stillIn = i;
         while (i-- > 0)
         {
             parts[i].update();
-            if (beginClear && parts[i].isOut) c--;
+            if (beginClear && parts[i].isOut) stillIn--;
         }
-        if (c == 0)
+        if (stillIn == 0)
         {
             if (deleteMe)
             {
