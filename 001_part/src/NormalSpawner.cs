@@ -193,21 +193,21 @@ public class NormalSpawner
         if (nextSpawn != 0) distanceFromStart += (GameHelper.instance.spawnDistance - nextSpawn);
 
         BasicEnemy basic = go.GetComponent<BasicEnemy>();
-        float rnd = Random.Range(-.5f, 5.5f);
+        float jitter = Random.Range(-.5f, 5.5f);
 
         // Priority enemies are shifted to lower z so they draw in front.
-        if (basic && basic.priority > 0) rnd -= 3;
+        if (basic && basic.priority > 0) jitter -= 3;
 
-        Vector3 position = new Vector3(distanceFromStart + offset, 0, rnd * .3f + basicZ);
+        Vector3 position = new Vector3(distanceFromStart + offset, 0, jitter * .3f + basicZ);
 
         go.transform.position = position;
         position = go.transform.localPosition;
 
-        float rand;
-        float rand2;
+        float roll;
+        float bandHeight;
         if (basic && basic.isGroundEnemy)
         {
-            position.y = -610 + rnd * 2;
+            position.y = -610 + jitter * 2;
         }
         else
         {
@@ -215,19 +215,19 @@ public class NormalSpawner
             {
                 // Cumulative thresholds from beginSpawn pick low, mid or high bands; they scale
                 // with skyPosY.
-                rand = Random.value * highAirPercent;
-                rand2 = (MainChar.instance.skyPosY - 150) * .33f;
-                if (rand < lowAirPercent)
+                roll = Random.value * highAirPercent;
+                bandHeight = (MainChar.instance.skyPosY - 150) * .33f;
+                if (roll < lowAirPercent)
                 {
-                    position.y = Random.value * rand2 + 250;
+                    position.y = Random.value * bandHeight + 250;
                 }
-                else if (rand < midAirPercent)
+                else if (roll < midAirPercent)
                 {
-                    position.y = rand2 - 250 + Random.value * (rand2 + 500);
+                    position.y = bandHeight - 250 + Random.value * (bandHeight + 500);
                 }
                 else
                 {
-                    position.y = rand2 * 2 - 250 + Random.value * (rand2 + 250);
+                    position.y = bandHeight * 2 - 250 + Random.value * (bandHeight + 250);
                 }
             }
             else
@@ -246,11 +246,11 @@ public class NormalSpawner
         }
         BasicEnemy[] basics = go.GetComponentsInChildren<BasicEnemy>();
         int i = basics.Length;
-        float spd = GameHelper.instance.easedSpeed * .9f + Random.Range(-13f, 3f);
+        float groupSpeed = GameHelper.instance.easedSpeed * .9f + Random.Range(-13f, 3f);
         while (i-- > 0)
         {
             basics[i].init2(percentOne);
-            basics[i].resetSpeed(spd);
+            basics[i].resetSpeed(groupSpeed);
         }
     }
 
@@ -390,11 +390,11 @@ public class NormalSpawner
         }
         while (i-- > 0)
         {
-            var spw = specials[i];
-            if (spw.currentlyActive)
+            var special = specials[i];
+            if (special.currentlyActive)
             {
-                spw.distForNextSpawn += Random.Range(min, max);
-                if (spw.path == path) spw.distForNextSpawn += (int)(max * .8f);
+                special.distForNextSpawn += Random.Range(min, max);
+                if (special.path == path) special.distForNextSpawn += (int)(max * .8f);
             }
         }
     }
