@@ -34,8 +34,8 @@ public class NotificationStar : CashBag {
 		spr.scale = Vector3.one;
         if (isRift)
         {
-            Transform t = trans.Find("whatFloor");
-            t.GetComponent<TMPro.TextMeshPro>().text = (GameHelper.instance.riftLevel+1).ToString();
+            Transform floorLabel = trans.Find("whatFloor");
+            floorLabel.GetComponent<TMPro.TextMeshPro>().text = (GameHelper.instance.riftLevel+1).ToString();
         }
 	}
 
@@ -147,13 +147,13 @@ public class NotificationStar : CashBag {
 
     void UpdateGoToTray() {
        
-        Vector2 d = (transform.position - targetPos);
+        Vector2 fromTarget = (transform.position - targetPos);
 
-        Vector3 n = targetPos + (Vector3)d.normalized * distance;
+        Vector3 onPath = targetPos + (Vector3)fromTarget.normalized * distance;
 
         // Blending halfway with the current position each frame smooths the path, so the star
         // trails the tweened distance instead of snapping to it.
-        transform.position = Vector3.Lerp(n, transform.position, 0.5f);
+        transform.position = Vector3.Lerp(onPath, transform.position, 0.5f);
     }
 
 
@@ -179,9 +179,9 @@ public class NotificationStar : CashBag {
 	/// </summary>
 	void UpdateFloat(){
 		phase += 0.05f;
-		Vector3 t = transform.localPosition;
-		t.y += Mathf.Sin (phase) * 0.4f;
-		transform.localPosition = t;
+		Vector3 pos = transform.localPosition;
+		pos.y += Mathf.Sin (phase) * 0.4f;
+		transform.localPosition = pos;
 	}
 
 	void fajitaAtDestination(){
@@ -194,11 +194,11 @@ public class NotificationStar : CashBag {
 	}
     
 	public void SwitchToInterfaceCamera(){
-		Vector3 s = Cameraman.inst.cam.WorldToViewportPoint (transform.position);
+		Vector3 viewportPos = Cameraman.inst.cam.WorldToViewportPoint (transform.position);
 		if (GameHelper.instance.reverseScreen)
-			s.x = 1 - s.x;
+			viewportPos.x = 1 - viewportPos.x;
 		
-		transform.position = UI.camera.ViewportToWorldPoint(s);
+		transform.position = UI.camera.ViewportToWorldPoint(viewportPos);
 		Vector3 z = transform.position;
 		transform.position = z;
 		transform.localScale *= 1.5f;
@@ -212,7 +212,7 @@ public class NotificationStar : CashBag {
 		AudioController.Play ("PPG_SFX_Gift_Icon_Popping");
 		trans.Rotate (Vector3.zero);
 		transform.parent = UI.camera.transform;
-		Vector3 target = (Vector3)posToGo;
+		Vector3 target = posToGo;
 		// Up to 100 units of scatter in x and y, so several stars do not stack on one point.
 		target.x += UnityEngine.Random.Range (-100,100);
 		target.y += UnityEngine.Random.Range (-100,100);
@@ -274,14 +274,14 @@ public class NotificationStar : CashBag {
 	void OnNatureCalled(){
         transform.parent = null;
         UI.Get<AlignMe>("starTray").GetRends();
-        Vector3 z = UI.camera.transform.position;
+        Vector3 destination = UI.camera.transform.position;
 		// Moves both start and end 600 units nearer the camera in z so the star draws above other
 		// interface items on its way out.
-		z.z=transform.position.z-600;
-		Vector3 t = transform.position;
-		t.z -= 600;
-		transform.position = t;
-		pup.Tween ("MoveCenter", transform.DOMove (z, 0.6f, false).SetEase (Ease.InQuad).OnComplete (StarFinished));
+		destination.z=transform.position.z-600;
+		Vector3 start = transform.position;
+		start.z -= 600;
+		transform.position = start;
+		pup.Tween ("MoveCenter", transform.DOMove (destination, 0.6f).SetEase (Ease.InQuad).OnComplete (StarFinished));
 	}
 
     public void gotoTarget(System.Action act, Vector3 target)
@@ -294,9 +294,9 @@ public class NotificationStar : CashBag {
     }
 
 	void StarFinished(){
-		GameObject j=Puppet.instantiate("ui/card_glow", transform.position);
+		GameObject glow=Puppet.instantiate("ui/card_glow", transform.position);
 		if (isBig)
-			j.GetComponent<UIReactionExpandMeBrief> ().overrideOnEnable ();
+			glow.GetComponent<UIReactionExpandMeBrief> ().overrideOnEnable ();
 		pup.Pool ();
 	}
 
@@ -309,10 +309,10 @@ public class NotificationStar : CashBag {
 
 	internal void TranslateToInterfaceCam()
 	{
-		Vector3 s = Cameraman.inst.cam.WorldToViewportPoint (transform.position);
+		Vector3 viewportPos = Cameraman.inst.cam.WorldToViewportPoint (transform.position);
 		if (GameHelper.instance.reverseScreen)
-			s.x = 1 - s.x;
-		transform.position = UI.camera.ViewportToWorldPoint(s);
+			viewportPos.x = 1 - viewportPos.x;
+		transform.position = UI.camera.ViewportToWorldPoint(viewportPos);
 		Vector3 z = transform.position;
 		transform.position = z;
 	}
