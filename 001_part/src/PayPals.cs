@@ -40,14 +40,14 @@ public class PayPals : Fairy {
     void Step2Call() {
         // Maps the helper from the game camera to the same viewport point on the interface camera,
         // mirroring x when the screen is reversed.
-        Vector3 z = Cameraman.inst.cam.WorldToViewportPoint(transform.position);
+        Vector3 viewportPos = Cameraman.inst.cam.WorldToViewportPoint(transform.position);
         if (GameHelper.instance.reverseScreen)
-            z.x = 1 - z.x;
-        transform.position = UI.camera.ViewportToWorldPoint(z);
-        Vector3 a = transform.position;
+            viewportPos.x = 1 - viewportPos.x;
+        transform.position = UI.camera.ViewportToWorldPoint(viewportPos);
+        Vector3 pos = transform.position;
         // Sits 600 units in front of the card in z so it draws on top of it.
-        a.z = UI.Get("timedDoubleCard",true).transform.position.z + (-600);
-        transform.position = a;
+        pos.z = UI.Get("timedDoubleCard",true).transform.position.z + (-600);
+        transform.position = pos;
         transform.localScale *= 1.5f;
         gameObject.layer = 5;
         PuppetMaster.GetStaticPuppet(GameState.Play).Tween("tween2", transform.DOScale(new Vector3(3, 3, 1), 0.3f).SetEase(Ease.OutBack));
