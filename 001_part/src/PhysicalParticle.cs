@@ -16,26 +16,26 @@ public class PhysicalParticle : BaseParticle {
         // Particles without gravity skip collision tests altogether.
         if (fY == 0) return;
         while (i-- > 0) {
-            Transform t = UnityParticleExplosion.allColliders[i];
+            Transform colT = UnityParticleExplosion.allColliders[i];
             // Colliders parked at x of -1000 or less are treated as inactive.
-            if (t.position.x > -1000)
+            if (colT.position.x > -1000)
             {
                 // The particle hits once its centre, pulled back by size along the collider's up
                 // vector, lies behind the collider plane.
-                Vector2 partNormal = ((Vector2)trans.position - (Vector2)t.up * size - (Vector2)t.position).normalized;
-                Vector2 colNormal = new Vector2(t.up.x, t.up.y).normalized;
+                Vector2 partNormal = ((Vector2)trans.position - (Vector2)colT.up * size - (Vector2)colT.position).normalized;
+                Vector2 colNormal = new Vector2(colT.up.x, colT.up.y).normalized;
                 if (Vector2.Dot(partNormal, colNormal) < 0)
                 {
-                    HitCollider(colNormal, t.position);
+                    HitCollider(colNormal, colT.position);
                 }
             }
         };
     }
 
     protected virtual void HitCollider(Vector2 up, Vector3 col) {
-        Vector2 v = new Vector2(vX,vY);
-        v = Vector2.Reflect(v, up);
-        v *= 0.75f;
+        Vector2 bounced = new Vector2(vX,vY);
+        bounced = Vector2.Reflect(bounced, up);
+        bounced *= 0.75f;
         // Snaps the particle to size units off the collider along its normal: fully on the axis
         // the normal points along, unchanged on the other.
         trans.position = new Vector3(Mathf.Lerp(col.x + up.x * size, trans.position.x, Mathf.Abs(up.y)), Mathf.Lerp(col.y + up.y * size, trans.position.y, Mathf.Abs(up.x)), trans.position.z);
@@ -43,8 +43,8 @@ public class PhysicalParticle : BaseParticle {
         // and 4% damping; those moving left just slow down.
         if (vX > 0){
 			vR = Random.Range(11f,17f);
-			vX = v.x;
-			vY = v.y;
+			vX = bounced.x;
+			vY = bounced.y;
 			vX -= 3;
 			vX *= 0.96f;
 		}else{
