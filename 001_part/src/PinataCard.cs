@@ -103,9 +103,9 @@ public class PinataCard : UIButton
         candyShardsCore.SetActive(false);
         currentCore = discountCore;
         currentCore.SetActive(true);
-        var i = currentCore.transform.Find("Rebates/rebateParent/rebatePrice").GetComponent<TextMeshPro>();
-        i.text = UI.spacify(item.fullPrice - item.neededMoney);
-        i.GetComponentInParent<AlignMe>().UpdateMe();
+        var rebatePrice = currentCore.transform.Find("Rebates/rebateParent/rebatePrice").GetComponent<TextMeshPro>();
+        rebatePrice.text = UI.spacify(item.fullPrice - item.neededMoney);
+        rebatePrice.GetComponentInParent<AlignMe>().UpdateMe();
         this.item = item;
         UpdateMe();
         // For example, a prize of 0.35 shows "-35%"; the cast truncates, so 0.359 also shows
@@ -129,7 +129,7 @@ public class PinataCard : UIButton
         string page = item.transform.parent.name;
         locoCardTitleText = currentCore.transform.Find("title").GetComponent<TextMeshPro>();
 
-        if ((bool)currentCore.transform.Find("description"))
+        if (currentCore.transform.Find("description"))
 		{
             locoCardDescriptionText = currentCore.transform.Find("description").GetComponent<TextMeshPro>();
         }
@@ -305,8 +305,8 @@ public class PinataCard : UIButton
         // Moves the back from z 1 to z 10, behind the front, while the card is edge-on, so the
         // front shows for the second half of the turn.
         transform.Find("core/back").transform.localPosition = new Vector3(0, 0, 10);
-        var r = transform.Find("core").rotation.eulerAngles;
-        transform.Find("core").rotation = Quaternion.Euler(r);
+        var coreAngles = transform.Find("core").rotation.eulerAngles;
+        transform.Find("core").rotation = Quaternion.Euler(coreAngles);
         discountText.transform.parent.gameObject.SetActive(true);
         ShowCardFlipGlow();
 
@@ -378,9 +378,9 @@ public class PinataCard : UIButton
         GetComponent<Collider2D>().enabled = false;
         alreadyOPenedOnAllCards = false;
         available = false;
-        var s = transform.localScale;
+        var fullScale = transform.localScale;
         transform.localScale = new Vector3(.25f, .25f, 1);
-        twe1 = transform.DOScale(s, .65f).SetEase(Ease.OutBack, 5);
+        twe1 = transform.DOScale(fullScale, .65f).SetEase(Ease.OutBack, 5);
 
         if (haloLeft != null)
         {
@@ -431,14 +431,14 @@ public class PinataCard : UIButton
         Puppet.instantiate("ui/cardSparkles", transform.position - new Vector3(0, 0, 70));
     }
 
-    internal void ShowGetMoney(int p)
+    internal void ShowGetMoney(int tier)
     {
         alreadyOPenedOnAllCards = false;
-        // p is 1-based on entry; after the decrement 2 (p = 3 on entry) is the rare tier and the
+        // tier is 1-based on entry; after the decrement 2 (3 on entry) is the rare one and the
         // clamp keeps it inside the level's tables.
-        p--;
+        tier--;
         transform.localScale = new Vector3(1, 1, 1);
-        isRare = p == 2;
+        isRare = tier == 2;
         consumableCore.SetActive(false);
         discountCore.SetActive(false);
         candyShardsCore.SetActive(false);
@@ -449,18 +449,18 @@ public class PinataCard : UIButton
         var moneys = ShopStats.chestCash[(int)SaveObject.Get<Progress>().chestLevel];
         var graphs = ShopStats.chestGraph[(int)SaveObject.Get<Progress>().chestLevel];
         // The cash is credited right away when the card is set up, not when it is opened.
-        var m = moneys[Mathf.Clamp(p, 0, moneys.Length - 1)] * (long)FPI.moneyMultWithNewGame;
-        var g = graphs[Mathf.Clamp(p, 0, graphs.Length - 1)];
+        var cash = moneys[Mathf.Clamp(tier, 0, moneys.Length - 1)] * (long)FPI.moneyMultWithNewGame;
+        var graph = graphs[Mathf.Clamp(tier, 0, graphs.Length - 1)];
 
         var progress = SaveObject.Get<Progress>();
-        progress.golds =(CodeStage.AntiCheat.ObscuredTypes.ObscuredLong) ( (long)progress.golds + m);
-        SaveObject.Get<KongStats>().earn += m;
-        SaveObject.Get<KongStats>().earn2 += m;
+        progress.golds =(CodeStage.AntiCheat.ObscuredTypes.ObscuredLong) ( (long)progress.golds + cash);
+        SaveObject.Get<KongStats>().earn += cash;
+        SaveObject.Get<KongStats>().earn2 += cash;
 
-        currentCore.transform.Find("discountSpr/discountText").GetComponent<TextMeshPro>().text = UI.spacify(m);
+        currentCore.transform.Find("discountSpr/discountText").GetComponent<TextMeshPro>().text = UI.spacify(cash);
         currentCore.transform.Find("discountSpr/discountText").GetComponentInParent<AlignMe>().UpdateMe();
         cardBG.SetSprite("ui_card_large_full_turquoise");
-		currentCore.transform.Find("item").GetComponent<tk2dSprite>().SetSprite(g);
+		currentCore.transform.Find("item").GetComponent<tk2dSprite>().SetSprite(graph);
         Begin();
         Master.caller.ListenEcho("pinataCard?", OnCheckPinataCard);
     }
