@@ -104,8 +104,8 @@ public class ShopButtonProxy : UIButton
     void OnChangedShopSectionImmediate()
     {
         transitting = true;
-        ShopItem[] sitems = FPI.currentSection.GetComponentsInChildren<ShopItem>();
-        int i = sitems.Length;
+        ShopItem[] sectionItems = FPI.currentSection.GetComponentsInChildren<ShopItem>();
+        int i = sectionItems.Length;
         if (toProxy != null)
         {
             toProxy.myProxy = null;
@@ -115,9 +115,9 @@ public class ShopButtonProxy : UIButton
         // The loop counts down, so with duplicate slot numbers the lowest-index item wins.
         while (i-- > 0)
         {
-            if (sitems[i].shopSlot == this.shopSlot)
+            if (sectionItems[i].shopSlot == this.shopSlot)
             {
-                toProxy = sitems[i];
+                toProxy = sectionItems[i];
             }
         }
         if (toProxy != null)
@@ -149,8 +149,8 @@ public class ShopButtonProxy : UIButton
     void OnChangedShopSection()
     {
         transitting = true;
-        ShopItem[] sitems = FPI.currentSection.GetComponentsInChildren<ShopItem>();
-        int i = sitems.Length;
+        ShopItem[] sectionItems = FPI.currentSection.GetComponentsInChildren<ShopItem>();
+        int i = sectionItems.Length;
         if (toProxy != null)
         {
             toProxy.myProxy = null;
@@ -159,9 +159,9 @@ public class ShopButtonProxy : UIButton
   
         while (i-- > 0)
         {
-            if (sitems[i].shopSlot == this.shopSlot)
+            if (sectionItems[i].shopSlot == this.shopSlot)
             {
-                toProxy = sitems[i];
+                toProxy = sectionItems[i];
             }
         }
         if (toProxy != null)
@@ -172,7 +172,7 @@ public class ShopButtonProxy : UIButton
         flipAction = UpdateToNewProxy;
         // The delay grows with x and shrinks with y, so cards flip one after another. For example,
         // x = 100 and y = 300 gives (100 + 700 - 300) * 0.02 = 10.
-        int tt = (int)((this.transform.position.x + 700f - this.transform.position.y) * 0.02f);
+        int flipDelay = (int)((this.transform.position.x + 700f - this.transform.position.y) * 0.02f);
         // Cards right of x = 200 redraw at once with no flip.
         if(this.transform.position.x > 200f)
         {
@@ -183,7 +183,7 @@ public class ShopButtonProxy : UIButton
             PuppetMaster.WaitToDo(() =>
             {
                 FPI.inst.CardFlip(this);
-            }, tt);
+            }, flipDelay);
         }
         
     }
