@@ -339,13 +339,13 @@ public class ShopItem : MonoBehaviour
 				return 0f;
 			}
 			float remaining = 1f;
-			List<float> list = prog.discounts[stat];
-			int index = list.Count;
+			List<float> stackedDiscounts = prog.discounts[stat];
+			int index = stackedDiscounts.Count;
 			while (index-- > 0)
 			{
 				// Discounts stack multiplicatively: 0.1 and 0.1 leave 0.9 × 0.9 = 0.81, a 19%
 				// discount.
-				remaining *= 1f - list[index];
+				remaining *= 1f - stackedDiscounts[index];
 			}
 			// The remaining fraction is rounded to whole percents before the discount is returned.
 			remaining = Mathf.Round(remaining * 100f) / 100f;
@@ -615,13 +615,13 @@ public class ShopItem : MonoBehaviour
 
 	public static void AddDiscount(string product, float amount)
 	{
-		if (!SaveObject.Get<Progress>().discounts.TryGetValue(product, out var value))
+		if (!SaveObject.Get<Progress>().discounts.TryGetValue(product, out var productDiscounts))
 		{
-			value = new List<float>();
-			SaveObject.Get<Progress>().discounts[product] = value;
+			productDiscounts = new List<float>();
+			SaveObject.Get<Progress>().discounts[product] = productDiscounts;
 		}
 		// Discounts for one product accumulate in a list and are combined by discount.
-		value.Add(amount);
+		productDiscounts.Add(amount);
 	}
 
 	public bool canBeBoughtCallback()
@@ -674,7 +674,7 @@ public class ShopItem : MonoBehaviour
 		{
 			// Overclocking needs a non-negative overclockLevel, an overclockable item and the
 			// buffedOut flag, and applies only at the normal cap.
-			if (SaveObject.Get<Progress>().overclockLevel >= 0 && overclockable && (bool)SaveObject.Get<Progress>().buffedOut)
+			if (SaveObject.Get<Progress>().overclockLevel >= 0 && overclockable && SaveObject.Get<Progress>().buffedOut)
 			{
 				return isMaxLevel;
 			}
