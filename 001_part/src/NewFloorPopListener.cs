@@ -29,7 +29,7 @@ public class NewFloorPopListener : MonoBehaviour
 
     private void EndThisPop()
     {
-        base.GetComponent<UIPage>().Hide(true, false);
+        base.GetComponent<UIPage>().Hide(true);
         // Hide first, then move on to the next floor pop.
         FPI.inst.PopNextRift2();
     }

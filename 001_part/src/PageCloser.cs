@@ -32,7 +32,7 @@ public class PageCloser : UIButton {
         if (!isEnabled || !finishedAppearing) return false;
         if (!UIControl.canControl) return false;
         // The page is hidden before the base class handles the selection.
-        pageToClose.Hide(false,false);
+        pageToClose.Hide();
 
         return base.Select(instant);
     }
