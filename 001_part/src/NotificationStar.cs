@@ -289,7 +289,7 @@ public class NotificationStar : CashBag {
         transform.parent = null;
         UI.Get<AlignMe>("starTray").GetRends();
         // The callback runs before the star is pooled.
-        pup.Tween("MoveCenter", transform.DOMove(target+new Vector3(0,0,-10), 0.3f, false).SetEase(Ease.InQuad).OnComplete(()=> { act(); pup.Pool(); }));
+        pup.Tween("MoveCenter", transform.DOMove(target+new Vector3(0,0,-10), 0.3f).SetEase(Ease.InQuad).OnComplete(()=> { act(); pup.Pool(); }));
 
     }
 

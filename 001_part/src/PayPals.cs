@@ -51,7 +51,7 @@ public class PayPals : Fairy {
         transform.localScale *= 1.5f;
         gameObject.layer = 5;
         PuppetMaster.GetStaticPuppet(GameState.Play).Tween("tween2", transform.DOScale(new Vector3(3, 3, 1), 0.3f).SetEase(Ease.OutBack));
-        PuppetMaster.GetStaticPuppet(GameState.Play).Tween("tween", transform.DOMove(UI.Get("timedDoubleCard",true).transform.position + new Vector3(0, 0, -600), 0.5f, false).SetEase(Ease.InBack).OnComplete(fajitaAtDestination).SetDelay(0.3f),transform.DOScale(new Vector3(2, 2, 1), 0.5f).SetEase(Ease.InOutSine).SetDelay(0.3f));
+        PuppetMaster.GetStaticPuppet(GameState.Play).Tween("tween", transform.DOMove(UI.Get("timedDoubleCard",true).transform.position + new Vector3(0, 0, -600), 0.5f).SetEase(Ease.InBack).OnComplete(fajitaAtDestination).SetDelay(0.3f),transform.DOScale(new Vector3(2, 2, 1), 0.5f).SetEase(Ease.InOutSine).SetDelay(0.3f));
         // Clearing "mainUpdate" stops following so the tweens alone move the helper.
         pup.SetUpdate(null, "mainUpdate");
     }

@@ -225,10 +225,10 @@ public class PinataCard : UIButton
             AudioController.Play("PercussionStinger_1");
             // Rare cards shake first; the shake plays in reverse, and CardFlip runs when it
             // rewinds to the start, so the flip follows the shake.
-            var shake = transform.DOShakeRotation(.9f, new Vector3(0, 0, 5), 20, 90, true).OnRewind(CardFlip);
+            var shake = transform.DOShakeRotation(.9f, new Vector3(0, 0, 5), 20).OnRewind(CardFlip);
             shake.Goto(.9f).PlayBackwards();
             if (!overriden)
-                shake = transform.DOShakePosition(1, new Vector3(30, 30), 20, 90);
+                shake = transform.DOShakePosition(1, new Vector3(30, 30), 20);
             shake.Goto(1).PlayBackwards();
             glow.GetComponent<Renderer>().enabled = true;
             if (!overriden)
