@@ -60,43 +60,43 @@ public class TimeTravelHandle : MonoBehaviour
 		}
 		Vector3 eulerAngles = shaft.rotation.eulerAngles;
 		float z = eulerAngles.z;
-		float num = 0f;
-		float num2 = maxSpeedWhenLousse;
+		float tipFactor = 0f;
+		float speedCap = maxSpeedWhenLousse;
 		// The angle is projected half a frame ahead before the tipping factor is worked out.
-		float num3 = z + vR * 0.5f;
+		float aheadZ = z + vR * 0.5f;
 		if (z > tippingPoint)
 		{
 			// Above 250 the factor rises toward 1 as the shaft nears 250; e.g. at 270 with no
 			// speed, (290-270)/40 = 0.5.
-			num = (tippingPoint + tippingInfluence - num3) / tippingInfluence;
-			num2 = Mathf.Lerp(maxSpeedWhenLousse, maxSpeedWhenTipping, Mathf.Clamp01(num));
+			tipFactor = (tippingPoint + tippingInfluence - aheadZ) / tippingInfluence;
+			speedCap = Mathf.Lerp(maxSpeedWhenLousse, maxSpeedWhenTipping, Mathf.Clamp01(tipFactor));
 		}
 		else
 		{
-			float num4 = tippingPoint - tippingInfluence;
-			num = (num3 - num4) / tippingInfluence;
-			num2 = Mathf.Lerp(maxSpeedWhenLousse, maxSpeedWhenTipping, Mathf.Clamp01(num));
+			float influenceStart = tippingPoint - tippingInfluence;
+			tipFactor = (aheadZ - influenceStart) / tippingInfluence;
+			speedCap = Mathf.Lerp(maxSpeedWhenLousse, maxSpeedWhenTipping, Mathf.Clamp01(tipFactor));
 		}
 		if (z > tippingPoint)
 		{
 			// Above the tipping point, downward speed is capped at the reduced tipping speed and
 			// damped, so the lever resists being pushed over.
-			vR = Mathf.Clamp(vR, 0f - num2, maxSpeedWhenLousse + speedAddAfterTipping);
+			vR = Mathf.Clamp(vR, 0f - speedCap, maxSpeedWhenLousse + speedAddAfterTipping);
 			if (vR < 0f)
 			{
-				if (lastTipSideWasUp && 0f - num2 == vR)
+				if (lastTipSideWasUp && 0f - speedCap == vR)
 				{
 					AudioController.Play("PPG_SFX_TimeTravelHandleMid");
 				}
-				vR = Mathf.Lerp(vR, 0f, Mathf.Clamp01(num + 0.25f) * 0.5f);
+				vR = Mathf.Lerp(vR, 0f, Mathf.Clamp01(tipFactor + 0.25f) * 0.5f);
 			}
 		}
 		else
 		{
-			vR = Mathf.Clamp(vR, 0f - maxSpeedWhenLousse - speedAddAfterTipping, num2);
+			vR = Mathf.Clamp(vR, 0f - maxSpeedWhenLousse - speedAddAfterTipping, speedCap);
 			if (vR > 0f)
 			{
-				vR = Mathf.Lerp(vR, 0f, Mathf.Clamp01(num + 0.25f) * 0.5f);
+				vR = Mathf.Lerp(vR, 0f, Mathf.Clamp01(tipFactor + 0.25f) * 0.5f);
 			}
 		}
 		// Crossing 250 in either direction plays the click and gives a short 4-degree speed boost
@@ -109,15 +109,15 @@ public class TimeTravelHandle : MonoBehaviour
 			DOTween.To(() => speedAddAfterTipping, x => speedAddAfterTipping = x, 0f, .1f);
 		}
 		// When released, the tipping factor pushes the lever back to its side.
-		if (!handling && num > 0f)
+		if (!handling && tipFactor > 0f)
 		{
 			if (lastTipSideWasUp)
 			{
-				vR -= num;
+				vR -= tipFactor;
 			}
 			else
 			{
-				vR += num;
+				vR += tipFactor;
 			}
 		}
 		// At the top stop the lever bounces back at a quarter of its speed, reversed.
@@ -185,11 +185,11 @@ public class TimeTravelHandle : MonoBehaviour
 
 	private float GetAngleWithMouse()
 	{
-		Vector2 vector = UI.camera.ScreenToWorldPoint(Input.mousePosition) - shaft.position;
+		Vector2 toMouse = UI.camera.ScreenToWorldPoint(Input.mousePosition) - shaft.position;
 		// Keeping x between 20 and 200 stops the mouse angle flipping when the cursor crosses to
 		// the left of the shaft.
-		vector.x = Mathf.Clamp(vector.x, 20f, 200f);
-		return GameMaster.DirectionToRotation(vector).eulerAngles.z;
+		toMouse.x = Mathf.Clamp(toMouse.x, 20f, 200f);
+		return GameMaster.DirectionToRotation(toMouse).eulerAngles.z;
 	}
 
 	public void EndHandle()
