@@ -57,14 +57,14 @@ public class SilicoOpponent : BasicRingOpponent {
 
     void ChangePos() {
         if(Random.Range(0,2) == 1) {
-            Vector3 posi = realSilico.transform.localPosition;
-            Vector3 initPosi = realSilico.initialPosition;
+            Vector3 realPos = realSilico.transform.localPosition;
+            Vector3 realInitialPos = realSilico.initialPosition;
             realSilico.transform.localPosition = transform.localPosition;
             // The base position is swapped too, so later Place calls keep each one on the other's
             // row.
             realSilico.initialPosition = initialPosition;
-            transform.localPosition = posi;
-            initialPosition = initPosi;
+            transform.localPosition = realPos;
+            initialPosition = realInitialPos;
         }
     }
 
@@ -86,7 +86,7 @@ public class SilicoOpponent : BasicRingOpponent {
 
             realSilico.curStance = "open";
 
-            pup.WaitToDo(Glitch, (int)Random.Range(18,21), "Glitch", UpdatePhase.Update);
+            pup.WaitToDo(Glitch, Random.Range(18,21), "Glitch", UpdatePhase.Update);
             if((int)SaveObject.Get<Progress>().paparazziPepper > 0 && Tacorazzi.ready) {
                 clip.gotoAndPlay("paparazziLoop");
 

@@ -102,7 +102,7 @@ public class Tacorazzi : Fairy
 		{
 			GameHelper.instance.portalLoop.FadeOut(0.2f);
 		}
-		AudioObject audioObject = AudioController.PlayMusic("PPG_BGM_chiru", 1f, 0.2f, 0f);
+		AudioObject audioObject = AudioController.PlayMusic("PPG_BGM_chiru", 1f, 0.2f);
 		if (audioObject != null)
 		{
 			audioObject.FadeIn(0.5f);
@@ -189,31 +189,31 @@ public class Tacorazzi : Fairy
 		{
 			concentriqueCooldown = 10;
 			// Subtracting -10 in z spawns the ring 10 units behind the helper.
-			Concentrique component = Puppet.instantiate("MainCharEffects/Concentrique", transform.position - new Vector3(0f, 0f, -10f)).GetComponent<Concentrique>();
-			component.toConcentrateOn = concentriqueFocus;
-			component.startingPoint = transform;
-			component.Instantiate2();
+			Concentrique ring = Puppet.instantiate("MainCharEffects/Concentrique", transform.position - new Vector3(0f, 0f, -10f)).GetComponent<Concentrique>();
+			ring.toConcentrateOn = concentriqueFocus;
+			ring.startingPoint = transform;
+			ring.Instantiate2();
 			pup.Tween("scale", transform.DOScale(1.15f, 0.1f).SetEase(Ease.OutQuad), transform.DOScale(1f, 0.1f).SetEase(Ease.InQuad).SetDelay(0.1f));
 		}
 	}
 
 	private void faceTheOpponent()
 	{
-		Vector2 vector = targetToFlash.position - transform.position;
-		float num = Mathf.Atan2(vector.normalized.y, vector.normalized.x) * 57.29578f;
+		Vector2 toTarget = targetToFlash.position - transform.position;
+		float angle = Mathf.Atan2(toTarget.normalized.y, toTarget.normalized.x) * 57.29578f;
 		// Half the angle, so the helper only leans toward the target rather than aiming straight
 		// at it.
-		transform.rotation = Quaternion.AngleAxis(num * 0.5f, Vector3.forward);
+		transform.rotation = Quaternion.AngleAxis(angle * 0.5f, Vector3.forward);
 	}
 
 	private void Flash()
 	{
 		pup.Tween("scale", transform.DOScale(1.25f, 0.06f).SetEase(Ease.OutQuad), transform.DOScale(1f, 0.2f).SetEase(Ease.InQuad).SetDelay(0.07f));
-		Concentrique component = Puppet.instantiate("MainCharEffects/Concentrique", transform.position).GetComponent<Concentrique>();
-		component.isSuper = true;
-		component.scale = scale;
-		component.toConcentrateOn = concentriqueFocus;
-		component.Instantiate2();
+		Concentrique ring = Puppet.instantiate("MainCharEffects/Concentrique", transform.position).GetComponent<Concentrique>();
+		ring.isSuper = true;
+		ring.scale = scale;
+		ring.toConcentrateOn = concentriqueFocus;
+		ring.Instantiate2();
 		// The ring size shrinks by 3 per flash while above 6, so 30 goes to 27, and so on down to
 		// 6.
 		if (scale > 6f)

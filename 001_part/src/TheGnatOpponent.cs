@@ -100,8 +100,8 @@ public class TheGnatOpponent : BasicRingOpponent {
         targetPos = new Vector3(Random.Range(min.x, max.x), Random.Range(min.y, max.y));
 
 		// Heading toward the target, compared with the current angle in local space.
-		float a = GameMaster.DirectionToRotation((Vector2)(targetPos - transform.localPosition)).eulerAngles.z;
-        float aDif = angle - a;
+		float heading = GameMaster.DirectionToRotation((Vector2)(targetPos - transform.localPosition)).eulerAngles.z;
+        float aDif = angle - heading;
         // Shifting by 360 keeps the turn under 180 degrees: angle 350 and target 10 becomes
         // 350-360 = -10, a 20-degree tween.
         if (aDif > 180){
@@ -114,7 +114,7 @@ public class TheGnatOpponent : BasicRingOpponent {
         pup.Tween("rotateTween", DOTween.To(
                 () => angle,
                 (x) => { angle = x;},
-                a, t * 1.5f).SetEase(Ease.InOutSine));
+                heading, t * 1.5f).SetEase(Ease.InOutSine));
 
         pup.Tween("speedTween", DOTween.To(
             () => speed,
@@ -129,8 +129,8 @@ public class TheGnatOpponent : BasicRingOpponent {
     void UpdateMove()
     {
         // Moves speed units per update along the current heading.
-        Vector2 v = GameMaster.Rotate(new Vector2(0, speed), angle);
-        transform.Translate(new Vector3(v.x, v.y));
+        Vector2 step = GameMaster.Rotate(new Vector2(0, speed), angle);
+        transform.Translate(new Vector3(step.x, step.y));
     }
 
     public override void GetHit()
