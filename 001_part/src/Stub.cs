@@ -48,7 +48,7 @@ public class Stub : MonoBehaviour
 		CNIntro.gameObject.SetActive(value: false);
 		CNIntro.errorReceived += OnErrorVideo;
 		CNFakeAd.SetActive(value: false);
-		((tk2dBaseSprite)FadeBlack).color = new Color(0f, 0f, 0f, 0f);
+		FadeBlack.color = new Color(0f, 0f, 0f, 0f);
 		videoQuad = GameObject.Find("VideoQuad").transform;
 		XToClose = GameObject.Find("Closer").transform;
 		xToCloseY = XToClose.transform.position.y;
@@ -57,12 +57,12 @@ public class Stub : MonoBehaviour
 		XToClose.transform.Translate(new Vector3(0f, 200f, 0f));
 		Camera camera = Object.FindObjectOfType<Camera>();
 		videoQuad.position = camera.transform.position + new Vector3(0f, 0f, 750f);
-		Vector3 vector2 = new Vector3(camera.pixelWidth, camera.pixelHeight, 1f);
+		Vector3 size = new Vector3(camera.pixelWidth, camera.pixelHeight, 1f);
 		// Ratio of the screen aspect to 16:9. On a 2400x1080 screen, 2.222 / 1.778 = 1.25, so the
 		// quad becomes 2400x1350.
-		float num = vector2.x / vector2.y / 1.77777779f;
-		vector2 = new Vector3(1920f * num, 1080f * num);
-		videoQuad.localScale = vector2;
+		float aspectScale = size.x / size.y / 1.77777779f;
+		size = new Vector3(1920f * aspectScale, 1080f * aspectScale);
+		videoQuad.localScale = size;
 		videoQuad.gameObject.SetActive(value: false);
 		Application.targetFrameRate = 60;
 		// Double-resolution sprites only on wide screens with more than 1000 MB of memory.
@@ -98,25 +98,25 @@ public class Stub : MonoBehaviour
 		Debug.LogError("CANNOT PLAY MADAFAKA " + message);
 	}
 
-	private void ShowCNIntro(IGAFMovieClip obj)
+	private void ShowCNIntro(IGAFMovieClip clip)
 	{
 		Object.Destroy(JBKongIntro);
 		videoQuad.gameObject.SetActive(value: true);
 		CNIntro.gameObject.SetActive(value: true);
 		CNIntro.started += OnVideoStarted;
 		CNIntro.Play();
-		((tk2dBaseSprite)FadeBlack).color = Color.black;
-		DOTween.To(() => ((tk2dBaseSprite)FadeBlack).color, delegate(Color x)
+		FadeBlack.color = Color.black;
+		DOTween.To(() => FadeBlack.color, delegate(Color x)
 		{
-			((tk2dBaseSprite)FadeBlack).color = x;
+			FadeBlack.color = x;
 		}, new Color(0f, 0f, 0f, 1f), 0.2f).SetEase(Ease.OutSine).OnComplete(ShowWatchPPG).SetDelay(4.8f);
 	}
 
 	private void OnVideoStarted(VideoPlayer source)
 	{
-		DOTween.To(() => ((tk2dBaseSprite)FadeBlack).color, delegate(Color x)
+		DOTween.To(() => FadeBlack.color, delegate(Color x)
 		{
-			((tk2dBaseSprite)FadeBlack).color = x;
+			FadeBlack.color = x;
 		}, new Color(0f, 0f, 0f, 0f), 0.1f).SetDelay(0.1f).SetEase(Ease.OutSine);
 	}
 
@@ -125,10 +125,10 @@ public class Stub : MonoBehaviour
 		Object.Destroy(CNIntro);
 		CNFakeAd.SetActive(value: true);
 		// Taps are ignored until the close button has landed.
-		XToClose.DOMoveY(xToCloseY, 0.2f, snapping: false).SetDelay(0.4f).OnComplete(CanGoOn);
-		DOTween.To(() => ((tk2dBaseSprite)FadeBlack).color, delegate(Color x)
+		XToClose.DOMoveY(xToCloseY, 0.2f).SetDelay(0.4f).OnComplete(CanGoOn);
+		DOTween.To(() => FadeBlack.color, delegate(Color x)
 		{
-			((tk2dBaseSprite)FadeBlack).color = x;
+			FadeBlack.color = x;
 		}, new Color(0f, 0f, 0f, 0f), 0.3f).SetEase(Ease.OutSine).SetDelay(0.66f);
 	}
 
@@ -139,9 +139,9 @@ public class Stub : MonoBehaviour
 
 	private void HideWatchPPG()
 	{
-		DOTween.To(() => ((tk2dBaseSprite)FadeBlack).color, delegate(Color x)
+		DOTween.To(() => FadeBlack.color, delegate(Color x)
 		{
-			((tk2dBaseSprite)FadeBlack).color = x;
+			FadeBlack.color = x;
 		}, new Color(0f, 0f, 0f, 1f), 0.3f).SetEase(Ease.InSine).OnComplete(OnFinish);
 		XToClose.DOMoveY(xToCloseY + 200f, 0.2f);
 	}
@@ -173,7 +173,7 @@ public class Stub : MonoBehaviour
 			}
 		});
 		Master.MandatoryInitialize();
-		UI.GetPage("black", true).Show(false, false);
+		UI.GetPage("black", true).Show();
 	}
 
 	/// <summary>
@@ -182,8 +182,8 @@ public class Stub : MonoBehaviour
 	/// </summary>
 	public static string GetStopwatch()
 	{
-		float num = lastStop;
+		float previousStop = lastStop;
 		lastStop = Time.time;
-		return ((Time.time - num) * 1000f).ToString();
+		return ((Time.time - previousStop) * 1000f).ToString();
 	}
 }

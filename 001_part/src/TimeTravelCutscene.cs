@@ -19,14 +19,14 @@ public class TimeTravelCutscene
 		{
 			AudioController.Play("PPG_SFX_Time_Travel_Cutscene");
 		}, 1);
-		UI.GetPage("sc_newGamePlusShop", true).Hide(true, false);
-		UI.GetPage("pop_confirmNewGamePlus", true).Hide(true, false);
-		UI.GetPage("black", true).Show(false, false);
+		UI.GetPage("sc_newGamePlusShop", true).Hide(true);
+		UI.GetPage("pop_confirmNewGamePlus", true).Hide(true);
+		UI.GetPage("black", true).Show();
 		// The black overlay is shown but made fully transparent at once, so it covers input
 		// without darkening the scene.
 		UI.Get("black", true).GetComponent<tk2dSprite>().DOSpriteColor(new Color(0f, 0f, 0f, 0f), 0f).SetDelay(0f);
 		UIPage page = UI.GetPage("TimeTravelCutscene", true);
-		page.Show(false, false);
+		page.Show();
 		// Vignettes are looked up and hidden a frame later, then shown again after 60 frames;
 		// ShowVignette needs HideVignettes to have run first, or allRend is null.
 		PuppetMaster.WaitToDo(new Action(HideVignettes), 1);
@@ -123,14 +123,14 @@ public class TimeTravelCutscene
 	}
 	private static void SpawnARecipePieceForCutscene(int i)
 	{
-		Transform camMedTraRef = UI.GetPage("TimeTravelCutscene").transform.Find("peopleGroup/characters (2)");
-		Vector2 vec = (camMedTraRef.position - UI.camera.transform.position).normalized;
+		Transform characters = UI.GetPage("TimeTravelCutscene").transform.Find("peopleGroup/characters (2)");
+		Vector2 direction = (characters.position - UI.camera.transform.position).normalized;
 		GameObject recipePiece = Puppet.instantiate("recipe_piece");
-		recipePiece.transform.position = camMedTraRef.transform.position + new Vector3(0f, 0f, .1f);
-		float spd = UnityEngine.Random.Range(5, 12);
+		recipePiece.transform.position = characters.transform.position + new Vector3(0f, 0f, .1f);
+		float speed = UnityEngine.Random.Range(5, 12);
 		PuppetMaster.SetUpdate(delegate
 		{
-			recipePiece.transform.Translate((Vector3)(vec * spd), null);
+			recipePiece.transform.Translate((Vector3)(direction * speed), null);
 		}, "updatePiece" + i);
 		// Pieces are destroyed and their updates cleared when "endCutscene" fires.
 		Master.caller.Listen("endCutscene", delegate

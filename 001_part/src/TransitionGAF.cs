@@ -14,7 +14,7 @@ public class TransitionGAF : Transition
 
 	private void OnTransitionEnd()
 	{
-		Hide(true, false);
+		Hide(true);
 	}
 
 	/// <summary>

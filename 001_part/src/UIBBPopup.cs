@@ -54,7 +54,7 @@ public class UIBBPopup : UIPage
 			PuppetMaster.WaitToDo(delegate
 			{
 				UI.GetPage("sc_pineappleReveal").Show();
-			}, 49, null, default(GameState), 0, UpdatePhase.Update);
+			}, 49);
 			return;
 		}
 		if (image == "ui_icon_large_bb_pollo")
@@ -62,7 +62,7 @@ public class UIBBPopup : UIPage
 			PuppetMaster.WaitToDo(delegate
 			{
 				UI.GetPage("sc_polloReveal").Show();
-			}, 49, null, default(GameState), 0, UpdatePhase.Update);
+			}, 49);
 			return;
 		}
 		this.yesCallback = yesCallback;
@@ -70,7 +70,7 @@ public class UIBBPopup : UIPage
 		locotitleText.SetTerm(title);
 		lococardText.SetTerm(cardText);
 		// The description term is set 5 frames later.
-		PuppetMaster.WaitToDo((Action)delegate
+		PuppetMaster.WaitToDo(delegate
 		{
 			locodescriptionText.SetTerm(description);
 		}, 5);

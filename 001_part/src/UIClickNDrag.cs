@@ -17,7 +17,7 @@ public class UIClickNDrag : UIButton
 
 	protected virtual void UnSelectOnMouseUp()
 	{
-		UnSelect(instant: false);
+		UnSelect();
 		// Unregistering passes a new delegate to the same method; it is equal to the registered
 		// one by target and method.
 		Inputs.UnRegisterControl(InputPhase.ButtonUp, ControllerButton.MOUSE, 0, new Action(UnSelectOnMouseUp));

@@ -31,18 +31,18 @@ public class UIReactionShowLauncha : UIReaction
 		// stay fixed so only the vertical gap changes.
 		barUp.localPosition = new Vector3(29.58594f, 490, 601);
 		barDown.localPosition = new Vector3(29.58594f, -490, 601);
-		barUp.DOLocalMove(new Vector3(29.58594f, 750, 601), 0.25f, false).SetEase(Ease.InQuad).SetDelay(0.15f);
-		barDown.DOLocalMove(new Vector3(29.58594f, -750, 601), 0.25f, false).SetEase(Ease.InQuad).SetDelay(0.15f);
+		barUp.DOLocalMove(new Vector3(29.58594f, 750, 601), 0.25f).SetEase(Ease.InQuad).SetDelay(0.15f);
+		barDown.DOLocalMove(new Vector3(29.58594f, -750, 601), 0.25f).SetEase(Ease.InQuad).SetDelay(0.15f);
 		hiddenGO.transform.localPosition = new Vector3(-2292, 2, 605);
 		// The hidden sprite slides in from x -2292 over 2.6 s, and only its completion starts
 		// phase two.
-		hiddenGO.transform.DOLocalMove(new Vector3(-6.714844f, 2, 605), 2.6f, false).SetEase(Ease.InOutSine).OnComplete(ShowPhase2);
+		hiddenGO.transform.DOLocalMove(new Vector3(-6.714844f, 2, 605), 2.6f).SetEase(Ease.InOutSine).OnComplete(ShowPhase2);
 		
 		rayFront.color = new Color(1, 1, 1, 0);
-		AudioObject ao = AudioController.Play("PPG_SFX_Allegro_Unlock_Flash_Sale");
+		AudioObject sound = AudioController.Play("PPG_SFX_Allegro_Unlock_Flash_Sale");
 		// Play can return null, so the start time is only set when an audio object came back.
-		if (ao != null)
-			ao.audioTime = 0.35f;
+		if (sound != null)
+			sound.audioTime = 0.35f;
 		PuppetMaster.WaitToDo(()=>
 		{
 			AudioController.Play("PPG_SFX_Girl_Discovery_CutScene");
@@ -67,8 +67,8 @@ public class UIReactionShowLauncha : UIReaction
 			// 900 and -900.
 			revealedGO.transform.DOScale(5f, 0.08f).SetEase(Ease.OutQuad).OnComplete(() =>
 			{
-			barUp.DOLocalMove(new Vector3(29.58594f, 900, 601), 0.1f, false);
-			barDown.DOLocalMove(new Vector3(29.58594f, -900, 601), 0.1f, false);
+			barUp.DOLocalMove(new Vector3(29.58594f, 900, 601), 0.1f);
+			barDown.DOLocalMove(new Vector3(29.58594f, -900, 601), 0.1f);
 			revealedGO.transform.DOScale(new Vector3(1, 1, 1), 2).SetEase(Ease.InOutQuad);
 			});
 			rayFront.color = new Color(1, 1, 1, 1);
@@ -98,10 +98,10 @@ public class UIReactionShowLauncha : UIReaction
 		AudioController.Play("BB3_SFX_Pinata_Celebration_Chime");
 		hiddenGO.SetActive(false);
 		revealedGO.SetActive(true);
-		Rotate[] rs = GetComponentsInChildren<Rotate>();
-		for (int i = rs.Length; i -- > 0;)
+		Rotate[] rotators = GetComponentsInChildren<Rotate>();
+		for (int i = rotators.Length; i -- > 0;)
 		{
-			rs[i].rotateSpeed *= 2;
+			rotators[i].rotateSpeed *= 2;
 		}
 	}
 
