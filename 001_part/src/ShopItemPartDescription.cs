@@ -17,7 +17,7 @@ public class ShopItemPartDescription : ShopItemPart
 
 	public override void UpdateMe()
 	{
-		if ((bool)loco)
+		if (loco)
 		{
 			// A failed term lookup shows the description string as plain text.
 			if (!loco.SetTerm(item.curDescription))

@@ -14,8 +14,8 @@ public class ShopItemPartOverclock : ShopItemPart
         base.UpdateMe();
         // Levels above maxLevel are shown as overclock, out of the cap for the current overclock
         // level. For example, level 12 with max 10 gives "2/…".
-        var val = (int)item.level - item.maxLevel;
-        tm.text = val + "/" + CharacterStats.maxOverclock(SaveObject.Get<Progress>().overclockLevel);
+        var overclock = (int)item.level - item.maxLevel;
+        tm.text = overclock + "/" + CharacterStats.maxOverclock(SaveObject.Get<Progress>().overclockLevel);
     }
 
 }

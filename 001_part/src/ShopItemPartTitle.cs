@@ -17,7 +17,7 @@ public class ShopItemPartTitle : ShopItemPart
 
 	public override void UpdateMe()
 	{
-		if ((bool)loco)
+		if (loco)
 		{
 			// Falls back to the raw title when it is not a localization term.
 			if (!loco.SetTerm(item.curTitle))

@@ -143,12 +143,12 @@ public class ShopStats {
         return RoundNearestTen((long) (4f * Mathf.Pow(level, 2f) + 50 * level + 50f) );
     }
     /// <summary>
-    /// Rounds halves up: 45 becomes 50 and 44 becomes 40. A negative num leaves a negative
+    /// Rounds halves up: 45 becomes 50 and 44 becomes 40. A negative value leaves a negative
     /// remainder and always rounds toward zero.
     /// </summary>
-    private static long RoundNearestTen(long num){
-        long remainder = num % 10;
-        if(remainder < 5) return num-remainder;
-        else return (num-remainder) + 10;
+    private static long RoundNearestTen(long value){
+        long remainder = value % 10;
+        if(remainder < 5) return value-remainder;
+        else return (value-remainder) + 10;
     }
 }

@@ -62,22 +62,22 @@ public class ShowCostOf : MonoBehaviour
         discountSymb.SetActive(sale);
         discountPercentText.gameObject.SetActive(sale);
         align.GetRends();
-        var itemPrice = Kong.GetItemPrice(item, "flash");
+        var salePrice = Kong.GetItemPrice(item, "flash");
 
         if (sale)
         {
-            fullPriceText.text = itemPrice;
+            fullPriceText.text = salePrice;
             discountText.text = "<s>" + price + "</s>";
             // Takes the first number, with optional separators, from each price string. Parsing
             // uses the current culture.
             var regexSearchTerm = @"\d+([.,]\d+)*";
-            Regex match = new Regex(regexSearchTerm);
+            Regex numberPattern = new Regex(regexSearchTerm);
 
-            var dolls1 = match.Match(price).Value;
-            var dolls2 = match.Match(itemPrice).Value;
-            float t, n;
+            var oldDigits = numberPattern.Match(price).Value;
+            var saleDigits = numberPattern.Match(salePrice).Value;
+            float oldValue, saleValue;
             // If either price cannot be parsed, "??" is shown instead of a percentage.
-            if (!float.TryParse(dolls1, out t) || !float.TryParse(dolls2, out n))
+            if (!float.TryParse(oldDigits, out oldValue) || !float.TryParse(saleDigits, out saleValue))
             {
                 discountPercentText.text = ("??");
                 return;
@@ -85,15 +85,15 @@ public class ShowCostOf : MonoBehaviour
             // Percentage off, snapped to 66, 50, 33, 25 or 75 when within 2 of one of them. For
             // example, 10 to 6.70 gives 33. After a snap, later targets are checked from that new
             // value.
-            int q = 100 - Mathf.RoundToInt(n / t * 100);
-            q = ReturnRounded(q, 66);
-            q = ReturnRounded(q, 50);
-            q = ReturnRounded(q, 33);
-            q = ReturnRounded(q, 25);
-            q = ReturnRounded(q, 75);
+            int percentOff = 100 - Mathf.RoundToInt(saleValue / oldValue * 100);
+            percentOff = ReturnRounded(percentOff, 66);
+            percentOff = ReturnRounded(percentOff, 50);
+            percentOff = ReturnRounded(percentOff, 33);
+            percentOff = ReturnRounded(percentOff, 25);
+            percentOff = ReturnRounded(percentOff, 75);
 
 
-            discountPercentText.text = ("-" + q + "% ");
+            discountPercentText.text = ("-" + percentOff + "% ");
 
         }
         else

@@ -38,13 +38,13 @@ public class ShowLevels : ShopItemPart {
 
         // Each level gets an equal share of the width and its mark sits at the centre of that
         // share. maxLevel must not be zero.
-        var levelMarkSpan = (rightmost - leftmost) / (((ShopItem)this.item).maxLevel);
-        var i = ((ShopItem)this.item).maxLevel;
-        int sum = ((ShopItem)this.item).curTitle.Length;
+        var levelMarkSpan = (rightmost - leftmost) / (this.item.maxLevel);
+        var i = this.item.maxLevel;
+        int sum = this.item.curTitle.Length;
         while (i-- > 0)
         {
             var posToPlace = leftmost + levelMarkSpan * (i + 0.5f);
-            sum += ((ShopItem)this.item).curTitle[Mathf.Min(i, ((ShopItem)this.item).curTitle.Length - 1)];
+            sum += this.item.curTitle[Mathf.Min(i, this.item.curTitle.Length - 1)];
             sum %= 10;
             // sum is kept in 0..9 and ind stays below the remaining count, so each mark is taken
             // only once. Marks left over are moved off screen.
@@ -52,7 +52,7 @@ public class ShowLevels : ShopItemPart {
             GameObject toPlace = allLevelsL[ind];
             allLevelsL.RemoveAt(ind);
             toPlace.transform.localPosition = new Vector3(posToPlace, 0, -1);
-            toPlace.GetComponent<ShowLevelsPart>().start(levelMarkSpan, i + 1, i < ((ShopItem)this.item).level);
+            toPlace.GetComponent<ShowLevelsPart>().start(levelMarkSpan, i + 1, i < this.item.level);
         }
         i = allLevelsL.Count;
         while (i-- > 0)

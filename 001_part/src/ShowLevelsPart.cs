@@ -13,7 +13,7 @@ public class ShowLevelsPart : MonoBehaviour {
         text = GetComponent<tk2dTextMesh>();
         stampText = stamp.transform.GetComponentInChildren<tk2dTextMesh>();
     }
-    internal void start(float spanPerLevel, int mL, bool acquired)
+    internal void start(float spanPerLevel, int level, bool acquired)
     {
         // Awake has not run on an inactive object, so the object is detached and its fields are
         // filled by hand.
@@ -30,11 +30,11 @@ public class ShowLevelsPart : MonoBehaviour {
         if (acquired)
         {
             text.text = "";
-            stampText.text = mL.ToString();
+            stampText.text = level.ToString();
         }
         else
         {
-            text.text = mL.ToString();
+            text.text = level.ToString();
         }
     }
 }

@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class ShowUpgradeChest : MonoBehaviour
 {
-    Renderer myGO;
+    Renderer shader;
     Vector3 origPos;
     UIButton bt;
     void Awake()
     {
-        myGO = transform.Find("shader").GetComponent<Renderer>();
-        origPos = myGO.transform.localPosition;
+        shader = transform.Find("shader").GetComponent<Renderer>();
+        origPos = shader.transform.localPosition;
         Master.caller.Listen("updateUpgradeChest", OnEnable);
         bt = GetComponentInChildren<UIButton>();
     }
@@ -19,14 +19,14 @@ public class ShowUpgradeChest : MonoBehaviour
         // an upgrade is possible; at the highest level, the button is hidden.
         if (SaveObject.Get<Progress>().chestLevel < ShopStats.keysForChest.Length - 1)
         {
-            myGO.enabled = !FPI.inst.ChestCanBeUpgraded();
-            bt.available = !myGO.enabled;
+            shader.enabled = !FPI.inst.ChestCanBeUpgraded();
+            bt.available = !shader.enabled;
             bt.gameObject.SetActive(true);
         }
         else
         {
             bt.gameObject.SetActive(false);
-            myGO.enabled = false;
+            shader.enabled = false;
         }
     }
 
