@@ -32,11 +32,11 @@ public class SpawnLightFlickers : MonoBehaviour {
 	}
 
 	void SpawnNewLight() {
-		GameObject g = Puppet.instantiate(toSpawn);
-		g.transform.parent = transform;
+		GameObject flicker = Puppet.instantiate(toSpawn);
+		flicker.transform.parent = transform;
 
-		g.transform.localPosition = new Vector3(Random.Range(200, 260), Random.Range(minY, maxY), 0);
-		g.GetComponent<LightFlicker>().SetMinMax(maxY, minY, overallLight);
+		flicker.transform.localPosition = new Vector3(Random.Range(200, 260), Random.Range(minY, maxY), 0);
+		flicker.GetComponent<LightFlicker>().SetMinMax(maxY, minY, overallLight);
 	}
 
 	void OnDoorOpened() {

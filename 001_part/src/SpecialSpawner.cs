@@ -177,8 +177,8 @@ public class SpecialSpawner {
             return false;
         }
 
-        GameObject obj = Puppet.instantiate(path, null);
-        GameHelper.instance.spawnerBasic.Spawn(obj, spawnHeight, 0);
+        GameObject special = Puppet.instantiate(path);
+        GameHelper.instance.spawnerBasic.Spawn(special, spawnHeight, 0);
 
         // This lets the basic spawner push back other specials after one is placed.
         GameHelper.instance.spawnerBasic.RetardSpecialsRandom(type, path);
@@ -241,7 +241,7 @@ public class SpecialSpawner {
             // Luck above 6 shortens the ramp and luck below 6 lengthens it. The range never goes
             // below 250.
             int luckModifier = (CharacterStats.luck - 6) * 100;
-            int luckRaiseRange = Mathf.Max(250 + (int)(GameHelper.instance.riftLevel * 30) - luckModifier, 250); // base is 250 (i.e. we'll take 250 points of speed to get from 250 to 500) + 30 per rift (at rift 5 will add 150, so it's 400). Luck 7 removes 100 of this bonus
+            int luckRaiseRange = Mathf.Max(250 + GameHelper.instance.riftLevel * 30 - luckModifier, 250); // base is 250 (i.e. we'll take 250 points of speed to get from 250 to 500) + 30 per rift (at rift 5 will add 150, so it's 400). Luck 7 removes 100 of this bonus
             // With the default 250 range, speed 375 gives 1 - 0.5 * 125/250 = 0.75. The multiplier
             // reaches its 0.25 floor at 1.5 times the range past 250.
             float toMultiplyDistBy = Mathf.Max(1 - 0.5f * (distPast250 / luckRaiseRange), 0.25f); //Distance to spawn will shrink from 100% (at 250) to 50% (by 250 to 500 - by default), never below 25%

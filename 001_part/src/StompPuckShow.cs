@@ -44,14 +44,14 @@ public class StompPuckShow : CashBag
 
 		// Parented to the camera so the local positions follow the screen rather than the world.
 		transform.parent = GameHelper.instance.camera.transform;
-		Vector3 loco = posToGo;
+		Vector3 spot = posToGo;
 		// Spreads pucks up to 100 each way so several do not stack on top of each other.
-		loco.x += Random.Range(-100,100);
-		loco.y += Random.Range(-100,100);
-		loco.z = 300;
+		spot.x += Random.Range(-100,100);
+		spot.y += Random.Range(-100,100);
+		spot.z = 300;
 		// Rotation goes for 1s against 0.7s for the move, so it keeps spinning into PopMe2.
 		pup.Tween("MoveCenter",
-			trans.DOLocalMove(loco, 0.7f).SetEase(Ease.OutBack,2.1f).OnComplete(PopMe2),
+			trans.DOLocalMove(spot, 0.7f).SetEase(Ease.OutBack,2.1f).OnComplete(PopMe2),
 			transform.DORotate(new Vector3(0,0,-560),1f, RotateMode.FastBeyond360)
 		);
 	}

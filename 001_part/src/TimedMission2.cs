@@ -35,7 +35,7 @@ public class TimedMission2 : Mission2
 		}
 	}
 
-	void UpdateTimeReach(Mission2 obj){
+	void UpdateTimeReach(Mission2 mission){
 		// Gaps over 2 seconds, like the first tick or a pause, are dropped instead of being
 		// counted all at once.
 		float delta = (float)(DateTime.Now - lastTime).TotalSeconds;
@@ -47,7 +47,7 @@ public class TimedMission2 : Mission2
 		currentTime -= delta;
 	}
 
-	void Start(Mission2 obj){
+	void Start(Mission2 mission){
 		UnfailMission(this);
 		currentTime = timeLimit;
 		Activate ();

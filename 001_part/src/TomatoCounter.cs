@@ -50,9 +50,9 @@ public class TomatoCounter : CashBag
 		pup.WaitToDo(new Action(GiveCash), 30, "waitTOGive", UpdatePhase.Update);
 	}
 
-	public void Set(int num)
+	public void Set(int count)
 	{
-		number = num;
+		number = count;
 		text.text = number.ToString();
 	}
 
@@ -71,7 +71,7 @@ public class TomatoCounter : CashBag
 	{
 		if (number >= 5f)
 		{
-			AudioController.Play("BB3_SFX_Cactus_Activate", 0.8f, 0f, 0f);
+			AudioController.Play("BB3_SFX_Cactus_Activate", 0.8f);
 			pup.WaitToDo(new Action(GiveCash), 15, "giveCash", UpdatePhase.Update);
 			number -= 5f;
 			MainChar.instance.receiveCashBag(base.transform, GummyStats.cashGummy, new Vector3(0f, 0f, 200f));

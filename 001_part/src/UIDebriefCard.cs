@@ -203,9 +203,9 @@ public class UIDebriefCard : UIItem {
         rays.transform.DOScale(0, 0.4f).SetDelay(0.4f).SetEase(Ease.InQuart);
         
         glow.color = new Color(1,1,1,0);
-        var v = glow.transform.localPosition;
-        v.z = -25;
-        glow.transform.localPosition = v;
+        var glowPos = glow.transform.localPosition;
+        glowPos.z = -25;
+        glow.transform.localPosition = glowPos;
         glow.transform.DOLocalMoveZ(-80, 0.3f);
         glow.DOSpriteColor(new Color(1,1,1,1), 0.05f).SetEase(Ease.OutQuad);
         // The fade-out starts at 0.15 seconds, after the 0.05 second fade-in.

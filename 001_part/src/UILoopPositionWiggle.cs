@@ -24,9 +24,9 @@ public class UILoopPositionWiggle : MonoBehaviour {
         twe.OnComplete(delegate(){
     		twe = DOTween.Sequence();
 
-    		var v = transform.localPosition;
+    		var startPos = transform.localPosition;
     		transform.localPosition = transform.localPosition-new Vector3(wiggleAmpX * 0.5f, wiggleAmpY * 0.5f, 0);
-    		twe.Append(transform.DOLocalMove(v + new Vector3(wiggleAmpX * 0.5f, wiggleAmpY * 0.5f, 0), wiggleTime1).SetEase(wiggleEase1));
+    		twe.Append(transform.DOLocalMove(startPos + new Vector3(wiggleAmpX * 0.5f, wiggleAmpY * 0.5f, 0), wiggleTime1).SetEase(wiggleEase1));
     		// Here localPosition has already been shifted, so this tween returns to the shifted
     		// start.
     		twe.Append(transform.DOLocalMove(transform.localPosition, wiggleTime2).SetEase(wiggleEase2));

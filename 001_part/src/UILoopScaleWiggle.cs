@@ -23,9 +23,9 @@ public class UILoopScaleWiggle : MonoBehaviour {
         twe.OnComplete(delegate(){
     		twe = DOTween.Sequence();
 
-    		var v = transform.localScale;
+    		var startScale = transform.localScale;
     		transform.localScale = transform.localScale-new Vector3(wiggleAmp, wiggleAmp, 0);
-    		twe.Append(transform.DOScale(v + new Vector3(wiggleAmp, wiggleAmp, 0), wiggleTime1).SetEase(wiggleEase1));
+    		twe.Append(transform.DOScale(startScale + new Vector3(wiggleAmp, wiggleAmp, 0), wiggleTime1).SetEase(wiggleEase1));
     		twe.Append(transform.DOScale(transform.localScale, wiggleTime2).SetEase(wiggleEase2));
 
     		twe.SetLoops(-1);

@@ -15,10 +15,10 @@ public class UIReactionChangeMaterial : UIReaction {
 	public override void SetMyItem(GameObject obj) {
 		base.SetMyItem(obj);
 
-		var t = myItem.transform.Find(targetRef);
-		if(t == null) return;
+		var child = myItem.transform.Find(targetRef);
+		if(child == null) return;
 
-		target = t.GetComponent<Renderer>();
+		target = child.GetComponent<Renderer>();
 		if(target == null) return;
 
 		originalMaterial = target.material;

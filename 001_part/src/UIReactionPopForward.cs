@@ -13,10 +13,10 @@ public class UIReactionPopForward : UIReaction {
 
 	protected override void OnCalled(bool instant, bool onlyFetchTweens = false){
 		base.OnCalled(instant, onlyFetchTweens);
-		var v = myItem.transform.localPosition;
+		var pos = myItem.transform.localPosition;
 		// The item snaps 150 toward the camera and eases back to its resting z.
-		v.z = myZ - 150;
-		myItem.transform.localPosition = v;
+		pos.z = myZ - 150;
+		myItem.transform.localPosition = pos;
 		tween = myItem.transform.DOLocalMoveZ(myZ, time).SetEase(Ease.InExpo);
 	}
 }

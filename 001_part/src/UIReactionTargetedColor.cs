@@ -15,14 +15,14 @@ public class UIReactionTargetedColor : UIReaction
 	public override void SetMyItem(GameObject obj)
 	{
 		base.SetMyItem(obj);
-		Transform target = myItem.transform.Find(targetRef);
+		Transform child = myItem.transform.Find(targetRef);
 		
-		if (target == null)
+		if (child == null)
 			return;
-		this.target = target.GetComponent<TextMeshPro>();
+		this.target = child.GetComponent<TextMeshPro>();
 		if (this.target == null)
 		{
-			target2 = target.GetComponent<TextMesh>();
+			target2 = child.GetComponent<TextMesh>();
 			if (target2 == null)
 				return;
 			// The colour captured here is what OnUnCalled restores, so it must be read before any

@@ -26,12 +26,12 @@ public class UnityParticleController : MonoBehaviour
             ParticleSystem par = parts[i];
             par.time = 0;
             par.Play();
-            int ii = UnityParticleExplosion.allColliders.Count;
-            while (ii-- > 0)
+            int plane = UnityParticleExplosion.allColliders.Count;
+            while (plane-- > 0)
             {
                 // Each collider in UnityParticleExplosion.allColliders goes into the same-numbered
                 // collision plane slot.
-                par.collision.SetPlane(ii, UnityParticleExplosion.allColliders[ii]);
+                par.collision.SetPlane(plane, UnityParticleExplosion.allColliders[plane]);
             }
         }
     }
