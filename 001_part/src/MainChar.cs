@@ -117,8 +117,8 @@ public partial class MainChar : BasicSimpleEntity
     }
 
     private void LoopFreeFallStompAnim(
-        tk2dSpriteAnimator arg1,
-        tk2dSpriteAnimationClip arg2
+        tk2dSpriteAnimator animator,
+        tk2dSpriteAnimationClip clip
     ) => freeFallStompAnimator.Play("loop");
 
     /// <summary>
@@ -226,7 +226,7 @@ public partial class MainChar : BasicSimpleEntity
         }
     }
 
-    private void TouchAManboyMinor(BasicSimpleEntity basicSimpleEntity)
+    private void TouchAManboyMinor(BasicSimpleEntity diamond)
     {
         if (currentState is MainCharStateManboy state)
         {
@@ -247,28 +247,28 @@ public partial class MainChar : BasicSimpleEntity
         }
 
         numDiamonds++;
-        basicSimpleEntity.GetComponent<ManboyBonus>().GetDestroyed();
+        diamond.GetComponent<ManboyBonus>().GetDestroyed();
     }
 
-    private void TouchAManboyImportant(BasicSimpleEntity basicSimpleEntity)
+    private void TouchAManboyImportant(BasicSimpleEntity bonus)
     {
         spawnStompPuck();
         AudioController.Play("BB3_SFX_Wizard_Activate");
-        basicSimpleEntity.GetComponent<ManboyBonus>().GetDestroyed();
+        bonus.GetComponent<ManboyBonus>().GetDestroyed();
     }
 
-    private void TouchAManboyTotem(BasicSimpleEntity basicSimpleEntity)
+    private void TouchAManboyTotem(BasicSimpleEntity totemPiece)
     {
         if (currentState is MainCharStateManboy state)
         {
-            state.AcquireTotemPiece(basicSimpleEntity as ManboySpilledItem);
+            state.AcquireTotemPiece(totemPiece as ManboySpilledItem);
         }
     }
 
-    private void TouchedABonusChipmunkGot(BasicSimpleEntity basicSimpleEntity)
+    private void TouchedABonusChipmunkGot(BasicSimpleEntity crate)
     {
-        if (((ChipmunkCrateGot)basicSimpleEntity).succeeding
-            && !((ChipmunkCrateGot)basicSimpleEntity).preparing)
+        if (((ChipmunkCrateGot)crate).succeeding
+            && !((ChipmunkCrateGot)crate).preparing)
         {
             // justTouchedOne blocks repeat hits from the same overlap until the next deferred
             // callback clears it.
@@ -283,7 +283,7 @@ public partial class MainChar : BasicSimpleEntity
             {
                 justTouchedOne = false;
             });
-            ((ChipmunkCrateGot)basicSimpleEntity).GetExploded();
+            ((ChipmunkCrateGot)crate).GetExploded();
             receiveVerticalBoost(
                 GummyStats.barrelVertical * 0.5f,
                 UnityEngine.Random.Range(22, 25),
@@ -362,19 +362,19 @@ public partial class MainChar : BasicSimpleEntity
 
         // Damage is based on bodybuilding. Paparazzi multiplies it by pepperHurtMult, an open
         // stance multiplies it by 2.5, and a defend stance deals none.
-        float bod = bodybuilding;
+        float damage = bodybuilding;
         if (isPaparazzi)
         {
-            bod *= CharacterStats.pepperHurtMult;
+            damage *= CharacterStats.pepperHurtMult;
         }
 
         if (opponent.curStance == "open")
         {
-            GameHelper.instance.hurtOpponent(bod * 2.5f);
+            GameHelper.instance.hurtOpponent(damage * 2.5f);
         }
         else if (opponent.curStance != "defend")
         {
-            GameHelper.instance.hurtOpponent(bod);
+            GameHelper.instance.hurtOpponent(damage);
         }
 
         if (opponent.clip != null)
@@ -859,8 +859,8 @@ public partial class MainChar : BasicSimpleEntity
     public void speedUpdate()
     {
         GameHelper.instance.UpdateDistance();
-        var main = particler.forceOverLifetime;
-        main.x = new ParticleSystem.MinMaxCurve(-generalSpeed * 40);
+        var force = particler.forceOverLifetime;
+        force.x = new ParticleSystem.MinMaxCurve(-generalSpeed * 40);
         if (CakePartManager.currentManager != null)
         {
             CakePartManager.currentManager.fixedUpdate();
@@ -900,25 +900,25 @@ public partial class MainChar : BasicSimpleEntity
     /// </summary>
     private BasicEnemy checkEnemyToKill()
     {
-        BasicEnemy basicEnemy = null;
-        foreach (var t in touchedEnems)
+        BasicEnemy best = null;
+        foreach (var touched in touchedEnems)
         {
-            if (basicEnemy)
+            if (best)
             {
-                if (t.priority > basicEnemy.priority)
+                if (touched.priority > best.priority)
                 {
-                    basicEnemy = t;
+                    best = touched;
                 }
             }
             else
             {
-                basicEnemy = t;
+                best = touched;
             }
         }
 
         touchedEnems = new List<BasicEnemy>();
-        touchedEnemy = basicEnemy;
-        return basicEnemy;
+        touchedEnemy = best;
+        return best;
     }
 
     public void receiveVerticalBoost(
