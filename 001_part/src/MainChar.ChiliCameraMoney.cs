@@ -7,17 +7,17 @@ public partial class MainChar : BasicSimpleEntity
 {
 	private void SpawnPolloAlly(int order)
 	{
-		Puppet.instantiate("MainCharEffects/polloForEnding", null).GetComponent<CharForEnding>().InstantiateMe(order);
+		Puppet.instantiate("MainCharEffects/polloForEnding").GetComponent<CharForEnding>().InstantiateMe(order);
 	}
 
 	private void SpawnBurritoAlly(int order)
 	{
-		Puppet.instantiate("MainCharEffects/burritoBisonForEnding", null).GetComponent<CharForEnding>().InstantiateMe(order);
+		Puppet.instantiate("MainCharEffects/burritoBisonForEnding").GetComponent<CharForEnding>().InstantiateMe(order);
 	}
 
 	private void SpawnPineappleAlly(int order)
 	{
-		Puppet.instantiate("MainCharEffects/pineappleForEnding", null).GetComponent<CharForEnding>().InstantiateMe(order);
+		Puppet.instantiate("MainCharEffects/pineappleForEnding").GetComponent<CharForEnding>().InstantiateMe(order);
 	}
 
 	private void UseChiliBomb(bool isDoorEntry = false)
@@ -28,7 +28,7 @@ public partial class MainChar : BasicSimpleEntity
 		{
 			return;
 		}
-		UI.GetPage("pop_youCanClick", true).Hide(false, false);
+		UI.GetPage("pop_youCanClick", true).Hide();
 		// Clamps a negative bomb count to zero; the actual decrement happens later in EndChili.
 		if (SaveObject.Get<Progress>().chiliBomb <= 0)
 		{
@@ -127,7 +127,7 @@ public partial class MainChar : BasicSimpleEntity
 	public void EaseThroughCake()
 	{
 		this.cakeRemoveSlow = 0.5f;
-		this.pup.SetUpdate(new Action(this.cakeRemoveSlowUpdate), "updateRemoveSlow", UpdatePhase.Update, 0);
+		this.pup.SetUpdate(new Action(this.cakeRemoveSlowUpdate), "updateRemoveSlow");
 	}
 
 	private void cakeRemoveSlowUpdate()
@@ -136,14 +136,14 @@ public partial class MainChar : BasicSimpleEntity
 		if (this.cakeRemoveSlow <= 0f)
 		{
 			this.cakeRemoveSlow = 0f;
-			this.pup.SetUpdate(null, "updateRemoveSlow", UpdatePhase.Update, 0);
+			this.pup.SetUpdate(null, "updateRemoveSlow");
 		}
 	}
 
-	public void EaseThroughCake2(float p)
+	public void EaseThroughCake2(float removeSlow)
 	{
-		this.cakeRemoveSlow = p;
-		this.pup.SetUpdate(new Action(this.cakeRemoveSlowUpdate), "updateRemoveSlow", UpdatePhase.Update, 0);
+		this.cakeRemoveSlow = removeSlow;
+		this.pup.SetUpdate(new Action(this.cakeRemoveSlowUpdate), "updateRemoveSlow");
 	}
 
 	private void rekindle(bool onStomp = false)
@@ -153,7 +153,7 @@ public partial class MainChar : BasicSimpleEntity
 		{
 			return;
 		}
-		UI.GetPage("pop_youCanClick", true).Hide(false, false);
+		UI.GetPage("pop_youCanClick", true).Hide();
 		MainChar.instance.GetComponent<Renderer>().enabled = true;
 		// A bomb revive gives a two-update savedByChili window; stomps do not set it.
 		if (!onStomp)
@@ -162,7 +162,7 @@ public partial class MainChar : BasicSimpleEntity
 			this.pup.WaitToDo(delegate
 			{
 				this.savedByChili = false;
-			}, 2, null, UpdatePhase.Fixed, 0);
+			}, 2);
 		}
 		GameMaster.canControl = true;
 		this.BeginStompControl();
@@ -180,32 +180,32 @@ public partial class MainChar : BasicSimpleEntity
 		this.isDead = false;
 		this.hurted = false;
 		this.myColl.enabled = true;
-		this.ChangeNormalStance(null, null);
+		this.ChangeNormalStance();
 		this.resumeVertical();
 		// After finished2 the second speed update is used instead of the normal one.
 		if (this.finished2)
 		{
-			this.pup.SetUpdate(new Action(this.speedUpdate2), "SpeedUpdate", UpdatePhase.Late, 0);
+			this.pup.SetUpdate(new Action(this.speedUpdate2), "SpeedUpdate", UpdatePhase.Late);
 		}
 		else
 		{
-			this.pup.SetUpdate(new Action(this.speedUpdate), "SpeedUpdate", UpdatePhase.Late, 0);
+			this.pup.SetUpdate(new Action(this.speedUpdate), "SpeedUpdate", UpdatePhase.Late);
 		}
 		PuppetMaster.SetUpdate(null, "justToBeSure", GameState.Play, 0, UpdatePhase.Update);
-		this.pup.SetUpdate(new Action(this.BaseUpdate), "baseUpdate", UpdatePhase.Late, 0);
-		this.pup.SetUpdate(null, "gravityUpdate", UpdatePhase.Update, 0);
-		this.pup.SetUpdate(null, "patchMeUp", UpdatePhase.Update, 0);
+		this.pup.SetUpdate(new Action(this.BaseUpdate), "baseUpdate", UpdatePhase.Late);
+		this.pup.SetUpdate(null, "gravityUpdate");
+		this.pup.SetUpdate(null, "patchMeUp");
 		if (onStomp)
 		{
 			this.centerBurritoForCake(0.5f);
 		}
 		else if (!this.savedByChiliInEndGame)
 		{
-			this.repositionCam(this.defaultCamPos, 0.1f, Ease.OutQuad, 1.70158f, false);
+			this.repositionCam(this.defaultCamPos, 0.1f);
 		}
 		MissionMaster2.Call("launch");
 		AudioController.UnpauseMusic(0f);
-		PuppetMaster.GetStaticPuppet(GameState.Generic).SetUpdate(new Action(this.BeSureLa), "BeSure", UpdatePhase.Update, 0);
+		PuppetMaster.GetStaticPuppet(GameState.Generic).SetUpdate(new Action(this.BeSureLa), "BeSure");
 	}
 
 	public void tryChili()
@@ -215,19 +215,19 @@ public partial class MainChar : BasicSimpleEntity
 		this.pup.WaitToDo(delegate
 		{
 			GameMaster.caller.Call("balayeuseCapote2");
-		}, 120, null, UpdatePhase.Fixed, 0);
+		}, 120);
 		GameHelper.instance.GameEndCutsceneAfterChili();
 	}
 
 	private void CompileRun()
 	{
-		UI.GetPage("pop_youCanClick", true).Hide(false, false);
+		UI.GetPage("pop_youCanClick", true).Hide();
 		// If the run cannot finish yet, waits for the canFinish event, with a 300-update safeguard
 		// in case it never comes.
 		if (!GameHelper.instance.canFinish)
 		{
 			this.pup.Listen("canFinish", new Action(this.CompileRunMaybe));
-			GameMaster.allPlaysPuppet.WaitToDo(new Action(this.CompileRunMaybe), 300, "safeguard", UpdatePhase.Fixed, 0);
+			GameMaster.allPlaysPuppet.WaitToDo(new Action(this.CompileRunMaybe), 300, "safeguard");
 			return;
 		}
 		this.isDeadDefinitive = true;
@@ -236,7 +236,7 @@ public partial class MainChar : BasicSimpleEntity
 		{
 			return;
 		}
-		PuppetMaster.GetStaticPuppet(GameState.Generic).SetUpdate(null, "BeSure", UpdatePhase.Update, 0);
+		PuppetMaster.GetStaticPuppet(GameState.Generic).SetUpdate(null, "BeSure");
 		this.debriefing = true;
 		Debrief.inst.willShowBestDist = false;
 		FPI.inst.previousGold = (long)SaveObject.Get<Progress>().golds;
@@ -278,11 +278,11 @@ public partial class MainChar : BasicSimpleEntity
 		{
 			// Delayed by one queued step unless a new rift was unlocked, where the debrief shows
 			// at once.
-			this.pup.WaitToDo(new Action(Debrief.inst.ShowDebrief), 0, "DebriefShow", UpdatePhase.Fixed, 0);
+			this.pup.WaitToDo(new Action(Debrief.inst.ShowDebrief), 0, "DebriefShow");
 		}
 		if (!GameMaster.playerStats.specialEvents.Contains(SpecialEvent.FinishedGame) && LastBoss.instance == null)
 		{
-			this.ZoomTo(1.3f, 2f, 0f, Ease.OutQuad, -1f);
+			this.ZoomTo(1.3f, 2f);
 		}
 	}
 
@@ -296,7 +296,7 @@ public partial class MainChar : BasicSimpleEntity
 			this.CompileRun();
 			return;
 		}
-		GameMaster.allPlaysPuppet.WaitToDo(new Action(this.CompileRunEnd), 300, "safeguard2", UpdatePhase.Fixed, 0);
+		GameMaster.allPlaysPuppet.WaitToDo(new Action(this.CompileRunEnd), 300, "safeguard2");
 	}
 
 	private void CompileRunEnd()
@@ -330,13 +330,13 @@ public partial class MainChar : BasicSimpleEntity
 			Cameraman.inst.wantedPosition = v;
 		}
 		Cameraman.inst.followX = null;
-		float num = 225f;
+		float camX = 225f;
 		// Narrow aspect ratios push the target 75 units further right, to 300.
 		if (ScaleWithCamera.ratio < 1f)
 		{
-			num += 75f;
+			camX += 75f;
 		}
-		this.repositionCam(new Vector2(num, 150f), time, Ease.OutQuad, 1.70158f, false);
+		this.repositionCam(new Vector2(camX, 150f), time);
 	}
 
 	public void centerBurrito3(float time = 2f)
@@ -352,8 +352,8 @@ public partial class MainChar : BasicSimpleEntity
 			Cameraman.inst.wantedPosition = v;
 		}
 		Cameraman.inst.followX = null;
-		float num = 450f;
-		this.repositionCam(new Vector2(num, this.defaultCamPos.y), time, Ease.OutQuad, 1.70158f, false);
+		float camX = 450f;
+		this.repositionCam(new Vector2(camX, this.defaultCamPos.y), time);
 	}
 
 	public void centerBurrito3New(float time = 2f)
@@ -369,8 +369,8 @@ public partial class MainChar : BasicSimpleEntity
 			Cameraman.inst.wantedPosition = v;
 		}
 		Cameraman.inst.followX = null;
-		float num = 350f;
-		this.repositionCam(new Vector2(num, this.defaultCamPos.y - 260f), time, Ease.OutQuad, 1.70158f, false);
+		float camX = 350f;
+		this.repositionCam(new Vector2(camX, this.defaultCamPos.y - 260f), time);
 	}
 
 	public void centerBurrito5New(float time = 2f)
@@ -386,8 +386,8 @@ public partial class MainChar : BasicSimpleEntity
 			Cameraman.inst.wantedPosition = v;
 		}
 		Cameraman.inst.followX = null;
-		float num = 350f;
-		this.repositionCam(new Vector2(num, this.defaultCamPos.y - 160f), time, Ease.OutQuad, 1.70158f, false);
+		float camX = 350f;
+		this.repositionCam(new Vector2(camX, this.defaultCamPos.y - 160f), time);
 	}
 
 	public void centerBurrito4New(float time = 0.66f)
@@ -403,8 +403,8 @@ public partial class MainChar : BasicSimpleEntity
 			Cameraman.inst.wantedPosition = v;
 		}
 		Cameraman.inst.followX = null;
-		float num = 75f;
-		this.repositionCam(new Vector2(num, this.defaultCamPos.y - 260f), time, Ease.OutQuad, 1.70158f, false);
+		float camX = 75f;
+		this.repositionCam(new Vector2(camX, this.defaultCamPos.y - 260f), time);
 	}
 
 	public void centerBurrito4(float time = 2f)
@@ -416,8 +416,8 @@ public partial class MainChar : BasicSimpleEntity
 			Cameraman.inst.wantedPosition = v;
 		}
 		Cameraman.inst.followX = null;
-		float num = -100f;
-		this.repositionCam(new Vector2(num, this.defaultCamPos.y - 100f), time, Ease.OutQuad, 1.70158f, false);
+		float camX = -100f;
+		this.repositionCam(new Vector2(camX, this.defaultCamPos.y - 100f), time);
 	}
 
 	public void centerBurritoForCake(float time = 0.5f)
@@ -431,7 +431,7 @@ public partial class MainChar : BasicSimpleEntity
 		Cameraman.inst.followX = null;
 		float x = 300f;
 		float y = 400f;
-		this.repositionCam(new Vector2(x, y), time, Ease.OutQuad, 1.70158f, false);
+		this.repositionCam(new Vector2(x, y), time);
 	}
 
 	public void centerBurrito2(float time = 2f, Ease easeType = Ease.OutQuad)
@@ -453,7 +453,7 @@ public partial class MainChar : BasicSimpleEntity
 		}
 		float x = 500f;
 		float y = 400f;
-		this.repositionCam(new Vector2(x, y), time, easeType, 1.70158f, false);
+		this.repositionCam(new Vector2(x, y), time, easeType);
 	}
 
 	public void centerBurrito22(float time = 2f, Ease easeType = Ease.OutQuad)
@@ -474,7 +474,7 @@ public partial class MainChar : BasicSimpleEntity
 		}
 		float x = 500f;
 		float y = 300f;
-		this.repositionCam(new Vector2(x, y), time, easeType, 1.70158f, false);
+		this.repositionCam(new Vector2(x, y), time, easeType);
 	}
 
 	public void centerBurrito20(float time = 2f, Ease easeType = Ease.OutQuad)
@@ -503,7 +503,7 @@ public partial class MainChar : BasicSimpleEntity
 			Cameraman.inst.wantedPosition = v;
 		}
 		Cameraman.inst.followX = null;
-		this.repositionCam(this.defaultCamPos, time, easeType, 1.70158f, false);
+		this.repositionCam(this.defaultCamPos, time, easeType);
 	}
 
 	public void FocusOnBurritoTop(float time = 1f, float slowMoStr = 0.2f)
@@ -513,7 +513,7 @@ public partial class MainChar : BasicSimpleEntity
 		this.pup.WaitToDo(delegate
 		{
 			this.ZoomTo(1.2f, time, 0.5f, Ease.OutQuart, -1f);
-		}, 3, null, UpdatePhase.Fixed, 0);
+		}, 3);
 		this.centerBurrito22(0.5f, Ease.OutQuad);
 	}
 
@@ -523,7 +523,7 @@ public partial class MainChar : BasicSimpleEntity
 		this.pup.WaitToDo(delegate
 		{
 			this.ZoomTo(1.3f, time, 0.5f, Ease.OutQuart, -1f);
-		}, 3, null, UpdatePhase.Fixed, 0);
+		}, 3);
 		this.centerBurrito2(0.5f, Ease.OutQuad);
 	}
 
@@ -533,8 +533,8 @@ public partial class MainChar : BasicSimpleEntity
 		this.pup.WaitToDo(delegate
 		{
 			this.ZoomTo(1.3f, time, 0.5f, Ease.OutQuart, 0f);
-		}, 3, null, UpdatePhase.Fixed, 0);
-		this.repositionCam(new Vector2(500f, 1100f), 1f, Ease.OutQuad, 1.70158f, false);
+		}, 3);
+		this.repositionCam(new Vector2(500f, 1100f), 1f);
 	}
 
 	public void FocusOnBurritoNoSlomo(float time = 1f)
@@ -546,19 +546,19 @@ public partial class MainChar : BasicSimpleEntity
 		GameMaster.allPlaysPuppet.WaitToDo(delegate
 		{
 			this.ZoomTo2(1.2f, time, 0.5f, Ease.OutQuart, -1f);
-		}, 3, null, UpdatePhase.Fixed, 0);
+		}, 3);
 		this.centerBurrito20(time, Ease.OutQuad);
 	}
 
 	public void UnFocusOnBurrito(float amount = 1f, float time = 0.1f, float resetTime = 0f)
 	{
-		this.ZoomTo(amount, time, resetTime, Ease.OutQuad, -1f);
+		this.ZoomTo(amount, time, resetTime);
 		this.ResetCenterBurrito(0.3f, Ease.OutQuad);
 	}
 
 	public void UnFocusOnBurrito2(float amount = 1f, float time = 0.1f, float resetTime = 0f)
 	{
-		this.ZoomTo(amount, time, resetTime, Ease.OutQuad, -1f);
+		this.ZoomTo(amount, time, resetTime);
 		this.ResetCenterBurrito(0.66f, Ease.OutQuad);
 	}
 
@@ -572,9 +572,9 @@ public partial class MainChar : BasicSimpleEntity
 		// Reuses the "repositionCam" tween name, so a new move replaces the one in progress.
 		GameMaster.allPlaysPuppet.Tween("repositionCam", new Tween[]
 		{
-			DOTween.To(() => Cameraman.inst.wantedPosition, delegate(Vector2 x)
+			DOTween.To(() => Cameraman.inst.wantedPosition, delegate(Vector2 wanted)
 			{
-				Cameraman.inst.wantedPosition = x;
+				Cameraman.inst.wantedPosition = wanted;
 			}, pos, time).SetEase(easeType, overshoot)
 		});
 	}
@@ -587,7 +587,7 @@ public partial class MainChar : BasicSimpleEntity
 			MainCharState.canControl = false;
 		}
 		this.generalSpeed = 0f;
-		this.pup.SetUpdate(null, "mainUpdate", UpdatePhase.Update, 0);
+		this.pup.SetUpdate(null, "mainUpdate");
 	}
 
 	internal void receiveStompBoost(float stompToGive, BasicEnemy enemy = null)
@@ -648,7 +648,7 @@ public partial class MainChar : BasicSimpleEntity
 
 	private void spawnStompPuck(float pts = 1f, BasicEnemy enemy = null)
 	{
-		Puppet.instantiate("MainCharEffects/stompPuckShow", ((enemy == null) ? base.transform.position : enemy.transform.position) + new Vector3(0f, 0f, -1f), null).GetComponent<StompPuckShow>().giveStomp = -pts;
+		Puppet.instantiate("MainCharEffects/stompPuckShow", ((enemy == null) ? base.transform.position : enemy.transform.position) + new Vector3(0f, 0f, -1f)).GetComponent<StompPuckShow>().giveStomp = -pts;
 	}
 
 	private void BoughtMultiplier()
@@ -703,99 +703,99 @@ public partial class MainChar : BasicSimpleEntity
 			this.pup.WaitToDo(delegate
 			{
 				this.lastSpawnedCurrency = false;
-			}, 2, null, UpdatePhase.Fixed, 0);
+			}, 2);
 		}
 		// Tier values are the ground gummy money table scaled by rising factors, from 0.8 for the
 		// first entry up to 3.85 for the ninth, and truncated to int.
-		int num = (int)((float)FieldStats._groundGummyMoney[0] * 0.8f);
-		int num2 = (int)((float)FieldStats._groundGummyMoney[1] * 0.9f);
-		int num3 = (int)((float)FieldStats._groundGummyMoney[2] * 1.05f);
-		int num4 = (int)((float)FieldStats._groundGummyMoney[3] * 1.25f);
-		int num5 = (int)((float)FieldStats._groundGummyMoney[4] * 1.5f);
-		int num6 = (int)((float)FieldStats._groundGummyMoney[5] * 2f);
-		int num7 = (int)((float)FieldStats._groundGummyMoney[6] * 2.55f);
-		int num8 = (int)((float)FieldStats._groundGummyMoney[7] * 3.15f);
-		int num9 = (int)((float)FieldStats._groundGummyMoney[8] * 3.85f);
-		int num10 = 6;
+		int tier0 = (int)(FieldStats._groundGummyMoney[0] * 0.8f);
+		int tier1 = (int)(FieldStats._groundGummyMoney[1] * 0.9f);
+		int tier2 = (int)(FieldStats._groundGummyMoney[2] * 1.05f);
+		int tier3 = (int)(FieldStats._groundGummyMoney[3] * 1.25f);
+		int tier4 = (int)(FieldStats._groundGummyMoney[4] * 1.5f);
+		int tier5 = (int)(FieldStats._groundGummyMoney[5] * 2f);
+		int tier6 = (int)(FieldStats._groundGummyMoney[6] * 2.55f);
+		int tier7 = (int)(FieldStats._groundGummyMoney[7] * 3.15f);
+		int tier8 = (int)(FieldStats._groundGummyMoney[8] * 3.85f);
+		int coinsLeft = 6;
 		Currency currency = null;
 		// At most six coins spawn per call; whatever value is left after the sixth is folded into
 		// the last coin below.
-		while (num10-- > 0)
+		while (coinsLeft-- > 0)
 		{
-			bool flag = false;
-			GameObject gameObject = Puppet.instantiate("MainCharEffects/currency", source.position - new Vector3(0f, 0f, 10f), this.currencyStack);
-			currency = gameObject.GetComponent<Currency>();
+			bool lastCoin = false;
+			GameObject coinObject = Puppet.instantiate("MainCharEffects/currency", source.position - new Vector3(0f, 0f, 10f), this.currencyStack);
+			currency = coinObject.GetComponent<Currency>();
 			// Greedy split from the largest coin down: a tier is used only if what remains after
 			// taking it is still more than a quarter of the next tier down, which avoids leaving a
 			// tiny remainder.
-			if (pts - (float)num9 > (float)num8 * 0.25f)
+			if (pts - tier8 > tier7 * 0.25f)
 			{
-				currency.pts = (float)num9;
-				pts -= (float)num9;
-				gameObject.GetComponent<tk2dSprite>().SetSprite("currency_008");
+				currency.pts = tier8;
+				pts -= tier8;
+				coinObject.GetComponent<tk2dSprite>().SetSprite("currency_008");
 			}
-			else if (pts - (float)num8 > (float)num7 * 0.25f)
+			else if (pts - tier7 > tier6 * 0.25f)
 			{
-				currency.pts = (float)num8;
-				pts -= (float)num8;
-				gameObject.GetComponent<tk2dSprite>().SetSprite("currency_007");
+				currency.pts = tier7;
+				pts -= tier7;
+				coinObject.GetComponent<tk2dSprite>().SetSprite("currency_007");
 			}
-			else if (pts - (float)num7 > (float)num6 * 0.25f)
+			else if (pts - tier6 > tier5 * 0.25f)
 			{
-				currency.pts = (float)num7;
-				pts -= (float)num7;
-				gameObject.GetComponent<tk2dSprite>().SetSprite("currency_006");
+				currency.pts = tier6;
+				pts -= tier6;
+				coinObject.GetComponent<tk2dSprite>().SetSprite("currency_006");
 			}
-			else if (pts - (float)num6 > (float)num5 * 0.25f)
+			else if (pts - tier5 > tier4 * 0.25f)
 			{
-				currency.pts = (float)num6;
-				pts -= (float)num6;
-				gameObject.GetComponent<tk2dSprite>().SetSprite("currency_005");
+				currency.pts = tier5;
+				pts -= tier5;
+				coinObject.GetComponent<tk2dSprite>().SetSprite("currency_005");
 			}
-			else if (pts - (float)num5 > (float)num4 * 0.25f)
+			else if (pts - tier4 > tier3 * 0.25f)
 			{
-				currency.pts = (float)num5;
-				pts -= (float)num5;
-				gameObject.GetComponent<tk2dSprite>().SetSprite("currency_004");
+				currency.pts = tier4;
+				pts -= tier4;
+				coinObject.GetComponent<tk2dSprite>().SetSprite("currency_004");
 			}
-			else if (pts - (float)num4 > (float)num3 * 0.25f)
+			else if (pts - tier3 > tier2 * 0.25f)
 			{
-				currency.pts = (float)num4;
-				pts -= (float)num4;
-				gameObject.GetComponent<tk2dSprite>().SetSprite("currency_003");
+				currency.pts = tier3;
+				pts -= tier3;
+				coinObject.GetComponent<tk2dSprite>().SetSprite("currency_003");
 			}
-			else if (pts - (float)num3 > (float)num2 * 0.25f)
+			else if (pts - tier2 > tier1 * 0.25f)
 			{
-				currency.pts = (float)num3;
-				pts -= (float)num3;
-				gameObject.GetComponent<tk2dSprite>().SetSprite("currency_002");
+				currency.pts = tier2;
+				pts -= tier2;
+				coinObject.GetComponent<tk2dSprite>().SetSprite("currency_002");
 			}
-			else if (pts - (float)num2 > (float)num * 0.25f)
+			else if (pts - tier1 > tier0 * 0.25f)
 			{
-				currency.pts = (float)num2;
-				pts -= (float)num2;
-				gameObject.GetComponent<tk2dSprite>().SetSprite("currency_001");
+				currency.pts = tier1;
+				pts -= tier1;
+				coinObject.GetComponent<tk2dSprite>().SetSprite("currency_001");
 			}
-			else if (pts >= (float)num)
+			else if (pts >= tier0)
 			{
-				currency.pts = (float)num;
-				pts -= (float)num;
-				gameObject.GetComponent<tk2dSprite>().SetSprite("currency_000");
+				currency.pts = tier0;
+				pts -= tier0;
+				coinObject.GetComponent<tk2dSprite>().SetSprite("currency_000");
 			}
 			else
 			{
 				// Remainder smaller than the lowest tier becomes one final coin holding the exact
 				// rest, and the loop stops after it.
-				gameObject.GetComponent<tk2dSprite>().SetSprite("currency_000");
+				coinObject.GetComponent<tk2dSprite>().SetSprite("currency_000");
 				currency.pts = pts;
 				pts = 0f;
 				currency.init2();
-				flag = true;
+				lastCoin = true;
 			}
 			currency.spreadWide = spreadWide;
 			currency.init2();
-			gameObject.transform.parent = GameHelper.instance.camera.transform;
-			if (flag)
+			coinObject.transform.parent = GameHelper.instance.camera.transform;
+			if (lastCoin)
 			{
 				break;
 			}
@@ -805,13 +805,13 @@ public partial class MainChar : BasicSimpleEntity
 		currency.pts += pts;
 	}
 
-	public void onCurrencyAtChar(float val)
+	public void onCurrencyAtChar(float money)
 	{
-		if (val < 0f)
+		if (money < 0f)
 		{
 			return;
 		}
-		GameMaster.playerStats.killMoney += (long)val;
+		GameMaster.playerStats.killMoney += (long)money;
 		MissionMaster2.Set("money", GameMaster.playerStats.killMoney);
 	}
 
@@ -821,9 +821,9 @@ public partial class MainChar : BasicSimpleEntity
 		if (GameHelper.instance.isEnding)
 		{
 			MissionMaster2.Call("reachStoryEnd");
-			UI.HideGroup("hud", false, false);
-			UI.HideGroup("distanceBarHud", false, false);
-			UI.HideGroup("pauseHud", false, false);
+			UI.HideGroup("hud");
+			UI.HideGroup("distanceBarHud");
+			UI.HideGroup("pauseHud");
 			this.EndingBeginning();
 		}
 		this.inDoorMode = false;
@@ -831,11 +831,11 @@ public partial class MainChar : BasicSimpleEntity
 		this.attackedSomeone = false;
 		if (GameHelper.instance.riftLevel <= 0)
 		{
-			this.repositionCam(this.defaultCamPos, 1f, Ease.OutQuad, 1.70158f, false);
+			this.repositionCam(this.defaultCamPos, 1f);
 			this.pup.WaitToDo(delegate
 			{
-				this.ZoomTo((!GameHelper.instance.isEnding) ? this.regularZoom : 1.01f, 0.35f, 0f, Ease.OutQuad, -1f);
-			}, 5, null, UpdatePhase.Fixed, 0);
+				this.ZoomTo((!GameHelper.instance.isEnding) ? this.regularZoom : 1.01f, 0.35f);
+			}, 5);
 		}
 		// Very low exits, below y -600, skip the break effect, money and slow-mo.
 		if (this.y < -600f)
@@ -843,21 +843,21 @@ public partial class MainChar : BasicSimpleEntity
 			return;
 		}
 		this.SlowMoInstant(0.1f, 4, 0.1f);
-		this.pup.WaitToDo(new Action(this.exitDoor2), 30, null, UpdatePhase.Fixed, 0);
-		GameObject gameObject;
+		this.pup.WaitToDo(new Action(this.exitDoor2), 30);
+		GameObject doorBreak;
 		if (GameHelper.instance.riftLevel <= 0)
 		{
-			gameObject = Puppet.instantiate("Doors/doorBreak", null);
+			doorBreak = Puppet.instantiate("Doors/doorBreak");
 		}
 		else
 		{
-			gameObject = Puppet.instantiate("Doors/doorBreak_Inf", null);
+			doorBreak = Puppet.instantiate("Doors/doorBreak_Inf");
 		}
-		gameObject.transform.position = base.transform.position;
-		NormalParticleExplosion component = gameObject.GetComponent<NormalParticleExplosion>();
-		component.explosionXForce = this.generalSpeed;
-		component.explosionYForce = this.vY * 0.25f;
-		component.explode(base.transform.position);
+		doorBreak.transform.position = base.transform.position;
+		NormalParticleExplosion burst = doorBreak.GetComponent<NormalParticleExplosion>();
+		burst.explosionXForce = this.generalSpeed;
+		burst.explosionYForce = this.vY * 0.25f;
+		burst.explode(base.transform.position);
 		GameMaster.caller.Call("doorExplosion");
 		Vector3 v = Cameraman.inst.positionFromCam(this.myTrans);
 		v.y = Cameraman.inst.wantedPosition.y;
@@ -893,7 +893,7 @@ public partial class MainChar : BasicSimpleEntity
 		this.pup.SetLimitedUpdate(delegate
 		{
 			this.generalSpeed = Mathf.Max(FieldStats.speedNeededToGothroughLastDoor, this.generalSpeed);
-		}, "vX Steady", 1, UpdatePhase.Update, 0);
+		}, "vX Steady", 1);
 		this.finished = true;
 		this.currentState = new MainCharStateEnding();
 	}
