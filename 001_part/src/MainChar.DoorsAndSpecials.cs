@@ -427,7 +427,7 @@ public partial class MainChar : BasicSimpleEntity
     /// </summary>
     internal void QueueSpecialEffect(BasicEnemy enemy)
     {
-        if (enemy.specialEffect != 0)
+        if (enemy.specialEffect != SpecialEnemyType.none)
         {
             if (enemy.specialEffect == SpecialEnemyType.barrel || enemy.specialEffect == SpecialEnemyType.barrel2
                 || enemy.specialEffect == SpecialEnemyType.drill || enemy.specialEffect == SpecialEnemyType.infiniteStomp
@@ -758,9 +758,9 @@ public partial class MainChar : BasicSimpleEntity
                 receiveVerticalBoost(6f, UnityEngine.Random.Range(22, 28));
             }
 
-            receiveCashBag(enemy.transform, GummyStats.airCashGummy, default(Vector3));
+            receiveCashBag(enemy.transform, GummyStats.airCashGummy);
 
-            receiveHorizontalBoost(GummyStats.cashHorizontal * 1.5f, 0.5f, false);
+            receiveHorizontalBoost(GummyStats.cashHorizontal * 1.5f);
 
             noGolds = true;
 
@@ -775,7 +775,7 @@ public partial class MainChar : BasicSimpleEntity
 
             receiveCashBag(enemy.transform, GummyStats.cashGummy, new Vector3(0f, 160f, 0f));
 
-            receiveHorizontalBoost(GummyStats.cashHorizontal * 1.5f, 0.5f, false);
+            receiveHorizontalBoost(GummyStats.cashHorizontal * 1.5f);
 
             noGolds = true;
 
@@ -848,7 +848,7 @@ public partial class MainChar : BasicSimpleEntity
                 receiveVerticalBoost(40f);
             }
 
-            receiveStompBoost(1f, null);
+            receiveStompBoost(1f);
         }
         else if (enemy.specialEffect == SpecialEnemyType.police)
         {
@@ -1045,9 +1045,9 @@ public partial class MainChar : BasicSimpleEntity
         }
     }
 
-    public void receiveCashBag(Transform enemy, float money, Vector3 diff = default(Vector3))
+    public void receiveCashBag(Transform source, float money, Vector3 diff = default(Vector3))
     {
-        Puppet.instantiate("MainCharEffects/CashBag", enemy.position + diff).GetComponent<CashBag>().money = money;
+        Puppet.instantiate("MainCharEffects/CashBag", source.position + diff).GetComponent<CashBag>().money = money;
     }
 
     public void receiveCashChest(BasicEnemy enemy, float money, Vector3 diff)
