@@ -24,20 +24,20 @@ public partial class MainChar : BasicSimpleEntity
     private int fallStompingMaxSpeed = 45;
     public float regularZoom = 1f;
 
-    internal bool SlowDown(float p)
+    internal bool SlowDown(float drag)
     {
         // Pineapple and pollo modes carve more slowly: the drag per call is raised by 25% and 15%.
         if (this.isPineapple)
-            p *= 1.25f;
+            drag *= 1.25f;
         else if (this.isPollo)
-            p *= 1.15f;
+            drag *= 1.15f;
             
         // Each call scales drag down by the remaining cakeRemoveSlow, then lowers it by 0.01, so
-        // the reduction fades out over later calls. Example: 0.3 gives p * 0.7 now and p * 0.71
+        // the reduction fades out over later calls. Example: 0.3 gives drag * 0.7 now and drag * 0.71
         // next time.
         if (cakeRemoveSlow > 0)
         {
-            p *= 1f - cakeRemoveSlow;
+            drag *= 1f - cakeRemoveSlow;
             cakeRemoveSlow -= 0.01f;
         }
         Vector2 myTotalSpeed = totalSpeed;
@@ -53,9 +53,9 @@ public partial class MainChar : BasicSimpleEntity
 
 
         var maxMovement = myTotalSpeed.magnitude;
-        // The speed vector keeps its direction and only its length drops by p. If p exceeds the
+        // The speed vector keeps its direction and only its length drops by drag. If drag exceeds the
         // length, the vector flips.
-        myTotalSpeed = myTotalSpeed.normalized * (maxMovement - p);
+        myTotalSpeed = myTotalSpeed.normalized * (maxMovement - drag);
         generalSpeed = myTotalSpeed.x;
         // slowingFall guards against stacking: SlowFall runs for a limited 2 updates, then the
         // flag clears so a later fall can start it again.
@@ -384,18 +384,18 @@ public partial class MainChar : BasicSimpleEntity
         }
     }
 
-    internal void SpawnPinataLikeCashbag(Vector3 vector3)
+    internal void SpawnPinataLikeCashbag(Vector3 position)
     {
         // Only one pinata cashbag may exist at a time.
         if (GameMaster.caller.Echo("alreadyPinata"))
             return;
         instance.ReceiveAd();
-        Puppet.instantiate("MainCharEffects/PinataLikeCashbag", vector3);
+        Puppet.instantiate("MainCharEffects/PinataLikeCashbag", position);
     }
 
-    internal void SpawnCandyWrappedLikeCashbag(Vector3 vector3)
+    internal void SpawnCandyWrappedLikeCashbag(Vector3 position)
     {
-        Puppet.instantiate("MainCharEffects/CandyWrappedLikeCashbag", vector3);
+        Puppet.instantiate("MainCharEffects/CandyWrappedLikeCashbag", position);
     }
     internal void SpawnNotificationRift()
     {
@@ -412,25 +412,25 @@ public partial class MainChar : BasicSimpleEntity
         exclam.TranslateToInterfaceCam();
     }
 
-    internal void SpawnNyanHolidayRewardLikeCashbag(Vector3 vector3)
+    internal void SpawnNyanHolidayRewardLikeCashbag(Vector3 position)
     {
         SaveObject.Get<Progress>().popTarts++;
         if (Master.occasion == "easter")
-            Puppet.instantiate("MainCharEffects/NyanEasterLikeCashbag", vector3);
+            Puppet.instantiate("MainCharEffects/NyanEasterLikeCashbag", position);
         else
-            Puppet.instantiate("MainCharEffects/NyanHolidayLikeCashbag", vector3);
+            Puppet.instantiate("MainCharEffects/NyanHolidayLikeCashbag", position);
     }
 
-    internal NotificationStar GetStar(string p, int waitFor = 0)
+    internal NotificationStar GetStar(string nature, int waitFor = 0)
     {
 
-        NotificationStar returnObj = Puppet.instantiate("ui/notificationStar", base.transform.position + new Vector3(0f, 0f, -1f)).GetComponent<NotificationStar>();
+        NotificationStar star = Puppet.instantiate("ui/notificationStar", base.transform.position + new Vector3(0f, 0f, -1f)).GetComponent<NotificationStar>();
         if (waitFor > 0)
-            returnObj.delay = waitFor;
-        returnObj.ListenToNaturesCall(p);
-        returnObj.TranslateToInterfaceCam();
+            star.delay = waitFor;
+        star.ListenToNaturesCall(nature);
+        star.TranslateToInterfaceCam();
 
-        return returnObj;
+        return star;
     }
 
     public float cakeCarveRadius
@@ -506,7 +506,7 @@ public partial class MainChar : BasicSimpleEntity
         CakePartManager.currentManager.touchChar = false;
         this.pup.CancelWaitToDo("CompileRun23");
 
-        UI.GetPage("pop_youCanClick").Hide(false, false);
+        UI.GetPage("pop_youCanClick").Hide();
         cakeSplosionExplosion();
         // Chance of destroying a block, as a fraction, floored at 2.5%.
         float chance = Mathf.Max(0.025f, (stompInDoor + FieldStats.chanceOfBlockGettingDestroyed) * 0.01f);
