@@ -266,7 +266,7 @@ public abstract class Kong : MonoBehaviour, IStoreListener
 
 
 	/// <summary> Will be triggered if no ad is available or an ad fails to show </summary>
-    protected abstract void OnVideoInitFailed(IronSourceError obj);
+    protected abstract void OnVideoInitFailed(IronSourceError error);
 
     #endregion
 
@@ -709,7 +709,7 @@ public abstract class Kong : MonoBehaviour, IStoreListener
 
     protected abstract void OnSocialLogin();
 
-    protected abstract void OnAchievementsLoaded(IAchievement[] obj);
+    protected abstract void OnAchievementsLoaded(IAchievement[] achievements);
 
     #endregion
 
@@ -1212,7 +1212,7 @@ public abstract class Kong : MonoBehaviour, IStoreListener
         rewarded = false;
     }
 
-    void RewardedVideoAdRewardedEvent(IronSourcePlacement obj)
+    void RewardedVideoAdRewardedEvent(IronSourcePlacement placement)
     {
         rewarded = true;
     }
@@ -1222,9 +1222,9 @@ public abstract class Kong : MonoBehaviour, IStoreListener
         OnRewardedAdOpened();
     }
 
-    void RewardedVideoInitFailEvent(IronSourceError obj)
+    void RewardedVideoInitFailEvent(IronSourceError error)
     {
-        OnVideoInitFailed(obj);
+        OnVideoInitFailed(error);
     }
 
     private static bool rewardedAdAvailableVerifInCooldown = false;

@@ -312,7 +312,7 @@ public class KongCustom : Kong
 		UI.caller.Call("DisableAll");
 	}
 
-	protected override void OnVideoInitFailed(IronSourceError obj)
+	protected override void OnVideoInitFailed(IronSourceError error)
 	{
 		if (FPI.inst.afterAdCallbackFailed != null)
         {
@@ -324,7 +324,7 @@ public class KongCustom : Kong
 		}
 
 		// Error code 520 shows the "no store" message instead of the general one.
-		if (obj.getErrorCode() == 520)
+		if (error.getErrorCode() == 520)
 		{
 			UI.Get<I2.Loc.Localize>("pop_noAdavailable").SetTerm("pop no store");
 		}
