@@ -27,62 +27,62 @@ public class Caller
 
 	public Signal Listen(string toListen, Action action)
 	{
-		List<Signal> value;
-		if (!fakeEvents.TryGetValue(toListen, out value))
+		List<Signal> signals;
+		if (!fakeEvents.TryGetValue(toListen, out signals))
 		{
 			// Listening twice with the same delegate adds two entries; each CancelListen removes
 			// only one.
-			value = (fakeEvents[toListen] = new List<Signal>());
+			signals = (fakeEvents[toListen] = new List<Signal>());
 		}
 		Signal signal = Signal.New(action, toListen);
-		value.Add(signal);
+		signals.Add(signal);
 		return signal;
 	}
 
 	public Signal ListenEcho(string toListen, Func<bool> action)
 	{
-		List<Signal> value;
-		if (!fakeEvents.TryGetValue(toListen, out value))
+		List<Signal> signals;
+		if (!fakeEvents.TryGetValue(toListen, out signals))
 		{
-			value = (fakeEvents[toListen] = new List<Signal>());
+			signals = (fakeEvents[toListen] = new List<Signal>());
 		}
 		Signal signal = Signal.New(action, toListen);
-		value.Add(signal);
+		signals.Add(signal);
 		return signal;
 	}
 
 	public Signal ListenEcho<T>(string toListen, Func<T> action)
 	{
-		List<Signal> value;
-		if (!fakeEvents.TryGetValue(toListen, out value))
+		List<Signal> signals;
+		if (!fakeEvents.TryGetValue(toListen, out signals))
 		{
-			value = (fakeEvents[toListen] = new List<Signal>());
+			signals = (fakeEvents[toListen] = new List<Signal>());
 		}
 		Signal signal = Signal.New(action, toListen);
-		value.Add(signal);
+		signals.Add(signal);
 		return signal;
 	}
 
 	public Signal Listen<T>(string toListen, Action<T> action)
 	{
-		List<Signal> value;
-		if (!fakeEvents.TryGetValue(toListen, out value))
+		List<Signal> signals;
+		if (!fakeEvents.TryGetValue(toListen, out signals))
 		{
-			value = (fakeEvents[toListen] = new List<Signal>());
+			signals = (fakeEvents[toListen] = new List<Signal>());
 		}
 		Signal signal = Signal.New(action, toListen);
-		value.Add(signal);
+		signals.Add(signal);
 		return signal;
 	}
 
 	public void CancelListen<T>(string toListen, Action<T> action)
 	{
-		List<Signal> value;
-		if (fakeEvents.TryGetValue(toListen, out value))
+		List<Signal> signals;
+		if (fakeEvents.TryGetValue(toListen, out signals))
 		{
 			// The shared field feeds FindWithAction, so searches are not reentrant.
 			actionToFind = action;
-			Signal signal = value.Find(FindWithAction);
+			Signal signal = signals.Find(FindWithAction);
 			if (signal != null)
 			{
 				// Cancelling only nulls the delegate; the entry is pooled and removed on the next
@@ -94,11 +94,11 @@ public class Caller
 
 	public void CancelListen(string toListen, Action action)
 	{
-		List<Signal> value;
-		if (fakeEvents.TryGetValue(toListen, out value))
+		List<Signal> signals;
+		if (fakeEvents.TryGetValue(toListen, out signals))
 		{
 			actionToFind = action;
-			Signal signal = value.Find(FindWithAction);
+			Signal signal = signals.Find(FindWithAction);
 			if (signal != null)
 			{
 				signal.act = null;
@@ -106,9 +106,9 @@ public class Caller
 		}
 	}
 
-	private bool FindWithAction(Signal obj)
+	private bool FindWithAction(Signal signal)
 	{
-		return obj.act == actionToFind;
+		return signal.act == actionToFind;
 	}
 
 	public void CancelListen(string toListen)
@@ -118,11 +118,11 @@ public class Caller
 
 	public void CancelListenEcho(string toListen, Func<bool> action)
 	{
-		List<Signal> value;
-		if (fakeEvents.TryGetValue(toListen, out value))
+		List<Signal> signals;
+		if (fakeEvents.TryGetValue(toListen, out signals))
 		{
 			actionToFind = action;
-			Signal signal = value.Find(FindWithAction);
+			Signal signal = signals.Find(FindWithAction);
 			if (signal != null)
 			{
 				signal.act = null;
@@ -132,11 +132,11 @@ public class Caller
 
 	public void CancelListenEcho<T>(string toListen, Func<T> action)
 	{
-		List<Signal> value;
-		if (fakeEvents.TryGetValue(toListen, out value))
+		List<Signal> signals;
+		if (fakeEvents.TryGetValue(toListen, out signals))
 		{
 			actionToFind = action;
-			Signal signal = value.Find(FindWithAction);
+			Signal signal = signals.Find(FindWithAction);
 			if (signal != null)
 			{
 				signal.act = null;
@@ -146,45 +146,45 @@ public class Caller
 
 	public void Call(string signal)
 	{
-		List<Signal> value;
-		if (!fakeEvents.TryGetValue(signal, out value))
+		List<Signal> signals;
+		if (!fakeEvents.TryGetValue(signal, out signals))
 		{
 			return;
 		}
 		// Iterating backwards lets entries be removed mid-loop without skipping others.
-		for (int num = value.Count; num-- > 0; num = num)
+		for (int i = signals.Count; i-- > 0; i = i)
 		{
-			Signal signal2 = value[num];
-			if (signal2.act == null)
+			Signal listener = signals[i];
+			if (listener.act == null)
 			{
-				signal2.StackMe();
-				value.RemoveAt(num);
+				listener.StackMe();
+				signals.RemoveAt(i);
 			}
 			else
 			{
-				(signal2.act as Action)();
+				(listener.act as Action)();
 			}
 		}
 	}
 
 	public void Call<T>(string signal, T param)
 	{
-		List<Signal> value;
-		if (!fakeEvents.TryGetValue(signal, out value))
+		List<Signal> signals;
+		if (!fakeEvents.TryGetValue(signal, out signals))
 		{
 			return;
 		}
-		for (int num = value.Count; num-- > 0; num = num)
+		for (int i = signals.Count; i-- > 0; i = i)
 		{
-			Signal signal2 = value[num];
-			if (signal2.act == null)
+			Signal listener = signals[i];
+			if (listener.act == null)
 			{
-				signal2.StackMe();
-				value.RemoveAt(num);
+				listener.StackMe();
+				signals.RemoveAt(i);
 			}
 			else
 			{
-				(signal2.act as Action<T>)(param);
+				(listener.act as Action<T>)(param);
 			}
 		}
 	}
@@ -194,18 +194,18 @@ public class Caller
 	/// </summary>
 	public bool Echo(string signal)
 	{
-		List<Signal> value;
-		if (fakeEvents.TryGetValue(signal, out value))
+		List<Signal> signals;
+		if (fakeEvents.TryGetValue(signal, out signals))
 		{
-			for (int num = value.Count; num-- > 0; num = num)
+			for (int i = signals.Count; i-- > 0; i = i)
 			{
-				Signal signal2 = value[num];
-				if (signal2.act == null)
+				Signal listener = signals[i];
+				if (listener.act == null)
 				{
-					signal2.StackMe();
-					value.RemoveAt(num);
+					listener.StackMe();
+					signals.RemoveAt(i);
 				}
-				else if ((signal2.act as Func<bool>)())
+				else if ((listener.act as Func<bool>)())
 				{
 					return true;
 				}
@@ -216,31 +216,31 @@ public class Caller
 
 	public T[] Echo<T>(string signal)
 	{
-		List<T> list = new List<T>();
-		List<Signal> value;
-		if (fakeEvents.TryGetValue(signal, out value))
+		List<T> answers = new List<T>();
+		List<Signal> signals;
+		if (fakeEvents.TryGetValue(signal, out signals))
 		{
-			for (int num = value.Count; num-- > 0; num = num)
+			for (int i = signals.Count; i-- > 0; i = i)
 			{
-				Signal signal2 = value[num];
-				if (signal2.act == null)
+				Signal listener = signals[i];
+				if (listener.act == null)
 				{
-					signal2.StackMe();
-					value.RemoveAt(num);
+					listener.StackMe();
+					signals.RemoveAt(i);
 				}
 				else
 				{
-					T val = (signal2.act as Func<T>)();
+					T answer = (listener.act as Func<T>)();
 					// Null results are dropped, so the array may be shorter than the listener
 					// count.
-					if ((object)val != null)
+					if (answer != null)
 					{
-						list.Add(val);
+						answers.Add(answer);
 					}
 				}
 			}
 		}
-		return list.ToArray();
+		return answers.ToArray();
 	}
 
 	public void Destroy()
