@@ -116,9 +116,9 @@ public class Puppet : MonoBehaviour
         }
     }
 
-    bool CheckIfCanPause(Behaviour obj)
+    bool CheckIfCanPause(Behaviour behaviour)
     {
-        return (Array.IndexOf(neverPause, obj) == -1);
+        return (Array.IndexOf(neverPause, behaviour) == -1);
     }
 
     private void SuspendComponents()   //PainfulPause
@@ -193,16 +193,16 @@ public class Puppet : MonoBehaviour
         // before the new one is added.
         if (tag != null) //guarantee only one pending per tag
         {
-            Delay tapau = GetWaitToDo(tag);
-            if (tapau != null) tapau.Destroy();   //cancel
+            Delay pending = GetWaitToDo(tag);
+            if (pending != null) pending.Destroy();   //cancel
         }
         // Passing a null action with a tag only cancels the pending delay for that tag.
         if (action == null) return;
-        Delay tin = Delay.Get(this, time, action, tag, priority, phase, null);
+        Delay delay = Delay.Get(this, time, action, tag, priority, phase);
         // A delay made while the puppet is disabled starts suspended and only starts counting
         // after the next OnEnable.
-        tin.suspended = !enabled;   //only decreases if not suspended
-        myDelays.Add(tin);
+        delay.suspended = !enabled;   //only decreases if not suspended
+        myDelays.Add(delay);
     }
 
     public Delay GetWaitToDo(String tag)
@@ -230,8 +230,8 @@ public class Puppet : MonoBehaviour
         }
         else
         {
-            Delay tapau = GetWaitToDo(tag);
-            if (tapau != null) tapau.Destroy();   //cancel
+            Delay delay = GetWaitToDo(tag);
+            if (delay != null) delay.Destroy();   //cancel
         }
     }
 
@@ -254,8 +254,8 @@ public class Puppet : MonoBehaviour
         }
         else
         {
-            Delay tapau = GetWaitToDo(tag);
-            if (tapau != null) tapau.paused = true;
+            Delay delay = GetWaitToDo(tag);
+            if (delay != null) delay.paused = true;
         }
     }
     void UnSuspendWaitToDo()
@@ -277,8 +277,8 @@ public class Puppet : MonoBehaviour
         }
         else
         {
-            Delay tapau = GetWaitToDo(tag);
-            if (tapau != null) tapau.paused = false;
+            Delay delay = GetWaitToDo(tag);
+            if (delay != null) delay.paused = false;
         }
     }
 
@@ -287,26 +287,26 @@ public class Puppet : MonoBehaviour
     {
         // The earlier update with this tag is removed and destroyed first, so each tag has at most
         // one update.
-        PuppetAction ac = GetAndRemoveUpdate(tag);
-        if (ac != null) ac.Destroy();
+        PuppetAction previous = GetAndRemoveUpdate(tag);
+        if (previous != null) previous.Destroy();
         if (action == null) return;
-        PuppetAction action2 = PuppetAction.Get(action, priority, tag, phase);
-        action2.suspended = !enabled;
-        myUpdates.Add(action2);
+        PuppetAction update = PuppetAction.Get(action, priority, tag, phase);
+        update.suspended = !enabled;
+        myUpdates.Add(update);
     }
 
     public void SetLimitedUpdate(Action action, String tag, int numFrames, UpdatePhase phase = UpdatePhase.Update, int priority = 0)
     {
-        PuppetAction ac = GetAndRemoveUpdate(tag);
-        if (ac != null) ac.Destroy();
+        PuppetAction previous = GetAndRemoveUpdate(tag);
+        if (previous != null) previous.Destroy();
         if (action == null) return;
 
-        var pac = PuppetLimitedAction.Get(this, action, priority, tag, phase);
+        var update = PuppetLimitedAction.Get(this, action, priority, tag, phase);
         // The limit counts frames and is set after Get so a reused action does not keep an older
         // count.
-        pac.time = numFrames;
-        pac.suspended = !enabled;
-        myUpdates.Add(pac);
+        update.time = numFrames;
+        update.suspended = !enabled;
+        myUpdates.Add(update);
 
     }
 
@@ -356,8 +356,8 @@ public class Puppet : MonoBehaviour
         }
 		else 
         {
-            var tapau = GetAndRemoveUpdate(tag);
-            if (tapau != null) tapau.Destroy();
+            var update = GetAndRemoveUpdate(tag);
+            if (update != null) update.Destroy();
         }
     }
 
@@ -376,8 +376,8 @@ public class Puppet : MonoBehaviour
         }
         else
         {
-            PuppetAction tapau = GetUpdate(tag);
-            if (tapau != null) tapau.paused = true;
+            PuppetAction update = GetUpdate(tag);
+            if (update != null) update.paused = true;
         }
     }
     void UnSuspendUpdate()
@@ -399,8 +399,8 @@ public class Puppet : MonoBehaviour
         }
         else
         {
-            PuppetAction tapau = GetUpdate(tag);
-            if (tapau != null) tapau.paused = false;
+            PuppetAction update = GetUpdate(tag);
+            if (update != null) update.paused = false;
         }
     }
 
@@ -475,8 +475,8 @@ public class Puppet : MonoBehaviour
 
         // A tween group added while the puppet is disabled starts suspended and plays once
         // OnEnable unsuspends it.
-        TweenPausedCouple gio = TweenPausedCouple.Get(tweens, longest, !enabled);
-        this.tweens.Add(tag, gio);
+        TweenPausedCouple couple = TweenPausedCouple.Get(tweens, longest, !enabled);
+        this.tweens.Add(tag, couple);
     }
 
     public void CancelTween(string tag = null)
@@ -966,24 +966,24 @@ public class Puppet : MonoBehaviour
 
     public void UpdateBehaviours()
     {
-        Puppet[] pgos = GetComponentsInChildren<Puppet>();
-        if (pgos.Length > 1)
+        Puppet[] puppets = GetComponentsInChildren<Puppet>();
+        if (puppets.Length > 1)
         {
             //fists we save and remove parents of all puppet because it might ve composite
-            Dictionary<Puppet, Transform> dic = new Dictionary<Puppet, Transform>();
+            Dictionary<Puppet, Transform> parents = new Dictionary<Puppet, Transform>();
             Puppet pup;
-            for (int i = pgos.Length - 1; i >= 0; i--)
+            for (int i = puppets.Length - 1; i >= 0; i--)
             {
-                pup = pgos[i];
-                dic[pup] = pup.transform.parent;
+                pup = puppets[i];
+                parents[pup] = pup.transform.parent;
                 pup.transform.parent = null;
             }
             //then every puppet who was separated... try to obtain its own behaviours properly again
             UpdateBehavioursInitial();
-            for (int i = pgos.Length - 1; i >= 0; i--)
+            for (int i = puppets.Length - 1; i >= 0; i--)
             {
-                pup = pgos[i];
-                pup.transform.parent = dic[pup];
+                pup = puppets[i];
+                pup.transform.parent = parents[pup];
             }
         }
         else
