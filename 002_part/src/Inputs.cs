@@ -46,13 +46,13 @@ public class Inputs : MonoBehaviour {
 	public static string GetAxisName (ControllerAxis axis, int player) {
 		// The cache key packs player and axis together; player 2 axis 5 gives 2005. This holds
 		// only while axis values stay below 1000.
-		int x= player * 1000 + (int)axis;
+		int cacheKey= player * 1000 + (int)axis;
 		string name;
-		if (lut.TryGetValue (x, out name)) {
+		if (lut.TryGetValue (cacheKey, out name)) {
 			return name;
 		} else {
 			name = "Joy"+player+" Axis "+(int)axis;
-			lut.Add (x, name);
+			lut.Add (cacheKey, name);
 			return name;
 		}
 	}
@@ -142,44 +142,44 @@ public class Inputs : MonoBehaviour {
 			// back after the callbacks.
 			int firstCooldown = listen.cooldown;
 			if (listen.input == AxisedControl.Triggers) {
-				float val1 = 0;
-				float val2 = 0;
+				float right = 0;
+				float left = 0;
 				for (int i = listen.axis1.Count-1; i >= 0; i--) {
-					val1 += Input.GetAxisRaw (listen.axis1 [i]);
+					right += Input.GetAxisRaw (listen.axis1 [i]);
 				}
 				for (int i = listen.axis2.Count-1; i >= 0; i--) {
-					val2 += Input.GetAxisRaw (listen.axis2 [i]);
+					left += Input.GetAxisRaw (listen.axis2 [i]);
 				}
-				xy = new Vector2 (val1-val2, 0);
+				xy = new Vector2 (right-left, 0);
 			} else if (listen.input == AxisedControl.ShoulderButtons) {
-				bool val1 = false;
-				bool val2 = false;
+				bool rightHeld = false;
+				bool leftHeld = false;
 				for (int i = listen.input1.Count-1; i >= 0; i--) {
 					if (Input.GetKey (listen.input1 [i])) {
-						val1 = true;
+						rightHeld = true;
 						break;
 					}
 				}
 				for (int i = listen.input2.Count-1; i >= 0; i--) {
 					if (Input.GetKey (listen.input2 [i])) {
-						val2 = true;
+						leftHeld = true;
 						break;
 					}
 				}
 				// A pressed shoulder counts as 1, so RB alone gives 1-0 = +1, as RT does, and LB
 				// alone gives 0-1 = -1. Both or neither give 0.
-				xy = new Vector2 ((val1 ? 1 : 0)-(val2 ? 1 : 0), 0);
+				xy = new Vector2 ((rightHeld ? 1 : 0)-(leftHeld ? 1 : 0), 0);
 			} else {
-				float val1 = 0;
-				float val2 = 0;
+				float x = 0;
+				float y = 0;
 				for (int i = 0; i < listen.axis1.Count; i++) {
-					val1 += Input.GetAxisRaw (listen.axis1 [i]);
+					x += Input.GetAxisRaw (listen.axis1 [i]);
 				}
 				// This loop is bounded by axis1.Count, not axis2.Count.
 				for (int i = 0; i < listen.axis1.Count; i++) {
-					val2 += Input.GetAxisRaw (listen.axis2 [i]);
+					y += Input.GetAxisRaw (listen.axis2 [i]);
 				}
-				xy = new Vector2 (val1, val2);
+				xy = new Vector2 (x, y);
 			}
 			// Normalizing turns any nonzero stick reading into unit length, so the 0.5 threshold
 			// below only separates zero from nonzero.
