@@ -16,12 +16,12 @@ public class UIControlSubcategory : UIButton
 			myButtons = Array.FindAll(GetComponentsInChildren<UIButton>(), (UIButton x) => x != this);
 			for (int i = myButtons.Length; i-- > 0; i = i)
 			{
-				UIButton uIButton = myButtons[i];
+				UIButton button = myButtons[i];
 				// Children naming this subcategory as their group, or having none, are moved into
 				// this button's own group.
-				if (uIButton.group == base.name || string.IsNullOrEmpty(uIButton.group))
+				if (button.group == base.name || string.IsNullOrEmpty(button.group))
 				{
-					uIButton.RegisterToGroup(group);
+					button.RegisterToGroup(group);
 				}
 			}
 		}

@@ -33,15 +33,15 @@ public class UIItem : MonoBehaviour
 	protected virtual void OnDestroy()
 	{
 		UI.RemoveItem(this);
-		UIPack uIPack = GetComponent<UIPack>();
-		if (uIPack == null)
+		UIPack pack = GetComponent<UIPack>();
+		if (pack == null)
 		{
-			uIPack = GetComponentInParent<UIPack>();
+			pack = GetComponentInParent<UIPack>();
 		}
 		// Destroys the owning pack when this is its last child.
-		if ((bool)uIPack && uIPack.transform.childCount <= 1)
+		if ((bool)pack && pack.transform.childCount <= 1)
 		{
-			UnityEngine.Object.Destroy(uIPack.gameObject);
+			UnityEngine.Object.Destroy(pack.gameObject);
 		}
 	}
 }

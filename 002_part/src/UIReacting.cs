@@ -14,9 +14,9 @@ public class UIReacting : UIItem
 	{
 		if (onFinishCallback != null)
 		{
-			Action obj = onFinishCallback;
+			Action callback = onFinishCallback;
 			onFinishCallback = null;
-			obj();
+			callback();
 		}
 	}
 

@@ -72,14 +72,13 @@ public class UISlider : UIButton
 
 	private Vector2 ClosestPointOnLine(Vector2 vPoint, out float percent)
 	{
-		Vector2 vector = point0.position;
-		Vector2 normalized = ((Vector2)point1.position - vector).normalized;
-		float num = Vector2.Distance(vector, point1.position);
+		Vector2 start = point0.position;
+		Vector2 normalized = ((Vector2)point1.position - start).normalized;
+		float length = Vector2.Distance(start, point1.position);
 		// Projection is clamped to the segment; with points 10 units apart and a pointer 4 along,
 		// percent is 0.4. Coincident points give a zero length and divide by zero.
-		float num2 = Mathf.Clamp(Vector2.Dot(normalized, vPoint - vector), 0f, num);
-		percent = num2 / num;
-		Vector2 vector2 = normalized * num2;
-		return vector + vector2;
+		float along = Mathf.Clamp(Vector2.Dot(normalized, vPoint - start), 0f, length);
+		percent = along / length;
+		return start + normalized * along;
 	}
 }
