@@ -33,50 +33,50 @@ public class UIPack : MonoBehaviour
 	{
 		// Strips the "(Clone)" suffix so the pack is keyed by its prefab name; a second instance
 		// of the same name makes Add throw.
-		int num = base.name.IndexOf("(Clone)");
-		if (num > -1)
+		int cloneSuffix = base.name.IndexOf("(Clone)");
+		if (cloneSuffix > -1)
 		{
-			base.name = base.name.Substring(0, num);
+			base.name = base.name.Substring(0, cloneSuffix);
 		}
 		// Without a UI instance, as in edit mode, the pack is left untouched.
 		if (UI.instance != null)
 		{
 			instantiatedPacks.Add(base.name, base.gameObject);
-			UIItem[] componentsInChildren = GetComponentsInChildren<UIItem>();
-			for (int i = componentsInChildren.Length; i-- > 0; i = i)
+			UIItem[] items = GetComponentsInChildren<UIItem>();
+			for (int i = items.Length; i-- > 0; i = i)
 			{
-				componentsInChildren[i].Register();
+				items[i].Register();
 			}
-			GameObject gameObject = null;
+			GameObject formerParent = null;
 			if (base.transform.parent != null)
 			{
-				gameObject = base.transform.parent.gameObject;
+				formerParent = base.transform.parent.gameObject;
 			}
 			// Reparents under the UI root, or under the UI camera when any camera anchor is
 			// present so anchors track that camera.
 			base.transform.parent = UI.instance.transform;
-			tk2dCameraAnchor[] componentsInChildren2 = GetComponentsInChildren<tk2dCameraAnchor>();
-			int num2 = componentsInChildren2.Length;
-			if (num2 > 0)
+			tk2dCameraAnchor[] anchors = GetComponentsInChildren<tk2dCameraAnchor>();
+			int anchorCount = anchors.Length;
+			if (anchorCount > 0)
 			{
 				base.transform.parent = UI.camera.transform;
-				while (num2-- > 0)
+				while (anchorCount-- > 0)
 				{
-					componentsInChildren2[num2].AnchorCamera = UI.camera;
+					anchors[anchorCount].AnchorCamera = UI.camera;
 				}
 			}
-			if (gameObject != null)
+			if (formerParent != null)
 			{
 				// The former parent is destroyed once emptied of this pack.
-				UnityEngine.Object.Destroy(gameObject);
+				UnityEngine.Object.Destroy(formerParent);
 			}
 			// The component removes itself after setup; Destroy is deferred, so the code below
 			// still runs this frame.
 			UnityEngine.Object.Destroy(this);
-			Puppet component = GetComponent<Puppet>();
-			if (component != null)
+			Puppet puppet = GetComponent<Puppet>();
+			if (puppet != null)
 			{
-				PuppetMaster.WaitToDo(component.UpdateBehaviours, 0);
+				PuppetMaster.WaitToDo(puppet.UpdateBehaviours);
 			}
 			// Restores the serialized local position, which reparenting would otherwise change.
 			base.transform.localPosition = localPosition;

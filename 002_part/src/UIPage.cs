@@ -49,7 +49,7 @@ public class UIPage : UIGrouped
 			{
 				GetComponent<Puppet>().UnPoolSpecial();
 			}
-			Transform transform = null;
+			Transform formerParent = null;
 			onFinishCallback = ShowFinished;
 			Vector3 localScale = base.transform.localScale;
 			Vector3 localPosition = base.transform.localPosition;
@@ -58,13 +58,13 @@ public class UIPage : UIGrouped
 			// its local transform restored afterwards.
 			if (!base.gameObject.activeInHierarchy)
 			{
-				transform = base.transform.parent;
+				formerParent = base.transform.parent;
 				base.transform.parent = null;
 			}
 			SendMessage("OnShow", instant, SendMessageOptions.DontRequireReceiver);
-			if (transform != null)
+			if (formerParent != null)
 			{
-				base.transform.parent = transform;
+				base.transform.parent = formerParent;
 				base.transform.localRotation = localRotation;
 				base.transform.localPosition = localPosition;
 				base.transform.localScale = localScale;
@@ -99,10 +99,10 @@ public class UIPage : UIGrouped
 		// Instant hides also act on an active page already marked hidden, to force it off.
 		if (_isShown || (instant && base.gameObject.activeSelf))
 		{
-			Transform transform = null;
+			Transform formerParent = null;
 			if (!base.gameObject.activeInHierarchy)
 			{
-				transform = base.transform.parent;
+				formerParent = base.transform.parent;
 				base.transform.parent = null;
 				instant = true;
 			}
@@ -139,9 +139,9 @@ public class UIPage : UIGrouped
 				// Animated hide completes when a reaction reports ReactionFinished.
 				onFinishCallback = HideFinish;
 			}
-			if (transform != null)
+			if (formerParent != null)
 			{
-				base.transform.parent = transform;
+				base.transform.parent = formerParent;
 			}
 		}
 	}
