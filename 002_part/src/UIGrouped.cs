@@ -34,9 +34,9 @@ public class UIGrouped : UIReacting
 		// Unregistered items (empty group) never take part in selection.
 		if (myGroup != null)
 		{
-			UIGrouped uIGrouped;
-			groupSelected.TryGetValue(group, out uIGrouped);
-			if (!(uIGrouped == this))
+			UIGrouped selected;
+			groupSelected.TryGetValue(group, out selected);
+			if (!(selected == this))
 			{
 				// Instant selection hides every other member, not just the last selected, so the
 				// group ends in a known state.
@@ -46,35 +46,35 @@ public class UIGrouped : UIReacting
 					{
 						for (int i = myGroup.Count; i-- > 0; i = i)
 						{
-							string text = myGroup[i];
-							if (!(text == base.name))
+							string memberName = myGroup[i];
+							if (!(memberName == base.name))
 							{
 								// Pages are found by name through UI, since the group list stores
 								// names rather than references.
-								UIGrouped uIGrouped2 = UI.Get(text) as UIGrouped;
-								if (uIGrouped2 != null)
+								UIGrouped page = UI.Get(memberName) as UIGrouped;
+								if (page != null)
 								{
-									uIGrouped2.UnGroupSelect(instant);
+									page.UnGroupSelect(instant);
 								}
 							}
 						}
 					}
 					else
 					{
-						List<UIGrouped> list = groupsBt[group];
-						for (int j = list.Count; j-- > 0; j = j)
+						List<UIGrouped> members = groupsBt[group];
+						for (int j = members.Count; j-- > 0; j = j)
 						{
-							UIGrouped uIGrouped3 = list[j];
-							if (!(uIGrouped3 == this))
+							UIGrouped member = members[j];
+							if (!(member == this))
 							{
-								uIGrouped3.UnGroupSelect(instant);
+								member.UnGroupSelect(instant);
 							}
 						}
 					}
 				}
-				else if (uIGrouped != null)
+				else if (selected != null)
 				{
-					uIGrouped.UnGroupSelect(instant);
+					selected.UnGroupSelect(instant);
 				}
 				groupSelected[group] = this;
 			}
@@ -85,13 +85,13 @@ public class UIGrouped : UIReacting
 	{
 	}
 
-	internal void RegisterToGroup(string str = "")
+	internal void RegisterToGroup(string groupName = "")
 	{
 		if (myGroup != null)
 		{
 			UnregisterToGroup();
 		}
-		group = str;
+		group = groupName;
 		if (string.IsNullOrEmpty(group))
 		{
 			return;

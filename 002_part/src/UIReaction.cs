@@ -162,22 +162,21 @@ public class UIReaction : MonoBehaviour
 		UIReaction[] components = GetComponents<UIReaction>();
 		for (int i = components.Length; i-- > 0; i = i)
 		{
-			UIReaction uIReaction = components[i];
+			UIReaction peer = components[i];
 			// Only reactions of the same concrete type cancel each other; bilateral ones skip
 			// themselves so their tween can reverse.
-			if (GetType() != uIReaction.GetType())
+			if (GetType() != peer.GetType())
 			{
 				continue;
 			}
-			UIReaction tWin = uIReaction;
 			if (isBilateral)
 			{
-				if (tWin == this)
+				if (peer == this)
 				{
 					continue;
 				}
 			}
-			tWin.KillCall();
+			peer.KillCall();
 		}
 	}
 
@@ -210,18 +209,18 @@ public class UIReaction : MonoBehaviour
 		{
 			reacting = false;
 			UIReaction[] components = GetComponents<UIReaction>();
-			bool flag = true;
+			bool allFinished = true;
 			for (int i = components.Length; i-- > 0; i = i)
 			{
 				// The item hears ReactionFinished only once no interrupting reaction is still
 				// running.
 				if (components[i].reacting && components[i].interrupt)
 				{
-					flag = false;
+					allFinished = false;
 					break;
 				}
 			}
-			if (flag)
+			if (allFinished)
 			{
 				myItem.SendMessage("ReactionFinished", SendMessageOptions.DontRequireReceiver);
 			}
