@@ -350,7 +350,7 @@ public class PuppetMaster : MonoBehaviour
     /// Entries are merged in the order they were queued, and each search starts from the previous
     /// insert position; entries that stopped being runnable while waiting are dropped.
     /// </summary>
-    private void AddTasks(List<PuppetAction> tasksO)
+    private void AddTasks(List<PuppetAction> queued)
     {
         List<PuppetAction> tasksToInsert = null;
         switch (updatePhase)
@@ -368,10 +368,10 @@ public class PuppetMaster : MonoBehaviour
 
         int i = -1;
         int lastIndex = -1;
-        int taskCount = tasksO.Count;
+        int taskCount = queued.Count;
         while (++i < taskCount)
         {
-            PuppetAction task = tasksO[i];
+            PuppetAction task = queued[i];
             if (task.canExec)
             {
                 // Starting from lastIndex is only faster, not a requirement; an entry with a lower
@@ -392,7 +392,7 @@ public class PuppetMaster : MonoBehaviour
         }
 
         // Cleared after the merge so anything queued during it would be lost, not carried over.
-        tasksO.Clear();
+        queued.Clear();
     }
 
     public static void Clear(GameState state)
@@ -457,29 +457,29 @@ public class PuppetAction
     /// </summary>
     public static PuppetAction Get(System.Action act, int order, string tag, UpdatePhase phase = UpdatePhase.Update)
     {
-        PuppetAction puppet;
+        PuppetAction task;
         if (cache.Count > 0)
         {
-            puppet = cache.Pop();
+            task = cache.Pop();
         }
         else
         {
-            puppet = new PuppetAction();
-            puppet.index = PuppetMaster.index++;
+            task = new PuppetAction();
+            task.index = PuppetMaster.index++;
         }
 
-        puppet.tag = tag;
-        puppet._phase = phase;
-        puppet.destroyed = puppet.destroyed2 = false;
-        puppet.action = act;
-        puppet._order = order;
+        task.tag = tag;
+        task._phase = phase;
+        task.destroyed = task.destroyed2 = false;
+        task.action = act;
+        task._order = order;
         // Set suspended first then paused false: unpausing a suspended action leaves canExec false
         // and does not queue it, so a new action waits until someone clears suspended.
-        puppet.suspended = true;
-        puppet.paused = false;
+        task.suspended = true;
+        task.paused = false;
 
 
-        return puppet;
+        return task;
     }
 
     public bool paused
@@ -603,26 +603,26 @@ public class PuppetLimitedAction : PuppetAction
     public static PuppetLimitedAction Get(Puppet pup, System.Action act, int order, string tag,
         UpdatePhase phase = UpdatePhase.Update)
     {
-        PuppetLimitedAction puppet;
+        PuppetLimitedAction task;
         if (cache.Count > 0)
         {
-            puppet = cache.Pop();
+            task = cache.Pop();
         }
         else
         {
-            puppet = new PuppetLimitedAction();
-            puppet.index = PuppetMaster.index++;
+            task = new PuppetLimitedAction();
+            task.index = PuppetMaster.index++;
         }
 
-        puppet.pup = pup;
-        puppet.tag = tag;
-        puppet.destroyed = puppet.destroyed2 = false;
-        puppet.action = act;
-        puppet._order = order;
-        puppet._phase = phase;
-        puppet.suspended = true;
-        puppet.paused = false;
-        return puppet;
+        task.pup = pup;
+        task.tag = tag;
+        task.destroyed = task.destroyed2 = false;
+        task.action = act;
+        task._order = order;
+        task._phase = phase;
+        task.suspended = true;
+        task.paused = false;
+        return task;
     }
 
     public override void Exec()
