@@ -173,19 +173,19 @@ public class SaveObjectIngameInspector : MonoBehaviour
             int fisLength = fis.Length;
             while (++loop2 < fisLength)
             {
-                FieldInfo prop = fis[loop2];
+                FieldInfo field = fis[loop2];
 
                 // Only public instance fields are shown; properties are never listed.
-                if (!prop.IsPublic || prop.IsStatic || !SearchOkay(prop.Name, mbName))
+                if (!field.IsPublic || field.IsStatic || !SearchOkay(field.Name, mbName))
                 {
                     continue;
                 }
-                Func<object, object> myFunction = GetHowToShowVariableFromType(prop.FieldType);
+                Func<object, object> myFunction = GetHowToShowVariableFromType(field.FieldType);
                 if (myFunction == null)
                 {
                     continue;
                 }
-                FieldInfoWrapper(mb, prop, myFunction);
+                FieldInfoWrapper(mb, field, myFunction);
 
             }
             GUIDrawRectOnNext(new Vector2(x - indent, thisY), new Vector2(x + 250, y), new Color(0, 0, 0, 0.2f));
@@ -208,32 +208,32 @@ public class SaveObjectIngameInspector : MonoBehaviour
 
     /// <summary>
     /// Matching is case-insensitive. An empty search shows everything. When a field name matches,
-    /// its component name p2 is also recorded, so the component's header survives once renewSearch
+    /// its componentName is also recorded, so the component's header survives once renewSearch
     /// is false again.
     /// </summary>
-    bool SearchOkay(string p, string p2 = "")
+    bool SearchOkay(string itemName, string componentName = "")
     {
-        p = p.ToLower();
+        itemName = itemName.ToLower();
         if (searchString == "")
         {
             return true;
         }
         if (renewSearch)
         {
-            bool ret = p.Contains(searchString2);
+            bool ret = itemName.Contains(searchString2);
             if (ret)
             {
-                shownItems.Add(p);
-                if (p2 != "")
+                shownItems.Add(itemName);
+                if (componentName != "")
                 {
-                    shownItems.Add(p2.ToLower());
+                    shownItems.Add(componentName.ToLower());
                 }
             }
             return ret;
         }
         else
         {
-            return shownItems.Contains(p);
+            return shownItems.Contains(itemName);
         }
     }
 
@@ -257,45 +257,45 @@ public class SaveObjectIngameInspector : MonoBehaviour
             {
                 // Assumes the dictionary type has exactly two generic arguments, key then value. A
                 // non-generic IDictionary would throw here.
-                Type type1 = type.GetGenericArguments()[0];
-                Type type2 = type.GetGenericArguments()[1];
+                Type keyType = type.GetGenericArguments()[0];
+                Type valueType = type.GetGenericArguments()[1];
                 // The element drawers are resolved inside the lambda on each call, not captured up
                 // front. Self-referencing types would otherwise recurse forever while this type's
                 // entry is still being built.
-                var minf = this.GetType().GetMethod("ShowDictionary", BindingFlags.Instance | BindingFlags.NonPublic).MakeGenericMethod(type1, type2, type);
+                var minf = this.GetType().GetMethod("ShowDictionary", BindingFlags.Instance | BindingFlags.NonPublic).MakeGenericMethod(keyType, valueType, type);
                 ret = (o) =>
                 {
                     return minf.Invoke(this, new object[]
                     {
                             o,
-                            GetHowToShowVariableFromType(type1),
-                            GetHowToShowVariableFromType(type2)
+                            GetHowToShowVariableFromType(keyType),
+                            GetHowToShowVariableFromType(valueType)
                     });
                 };
             }
             else if (ImplementsInterfaces(type, typeof(IList<>)))
             {
-                Type type1 = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                var minf = this.GetType().GetMethod("ShowList", BindingFlags.Instance | BindingFlags.NonPublic).MakeGenericMethod(type1, type);
+                Type elementType = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+                var minf = this.GetType().GetMethod("ShowList", BindingFlags.Instance | BindingFlags.NonPublic).MakeGenericMethod(elementType, type);
                 ret = (o) =>
                 {
                     return minf.Invoke(this, new object[]
                     {
                             o,
-                            GetHowToShowVariableFromType(type1)
+                            GetHowToShowVariableFromType(elementType)
                     });
                 };
             }
             else if (ImplementsInterfaces(type, typeof(ICollection<>)))
             {
-                Type type1 = type.GetGenericArguments()[0];
-                var minf = this.GetType().GetMethod("ShowCollection", BindingFlags.Instance | BindingFlags.NonPublic).MakeGenericMethod(type1, type);
+                Type elementType = type.GetGenericArguments()[0];
+                var minf = this.GetType().GetMethod("ShowCollection", BindingFlags.Instance | BindingFlags.NonPublic).MakeGenericMethod(elementType, type);
                 ret = (o) =>
                 {
                     return minf.Invoke(this, new object[]
                     {
                             o,
-                            GetHowToShowVariableFromType(type1)
+                            GetHowToShowVariableFromType(elementType)
                     });
                 };
             }
@@ -422,24 +422,24 @@ public class SaveObjectIngameInspector : MonoBehaviour
 
     object ShowInt(object orig)
     {
-        int myET;
-        if (!int.TryParse(CacheFocus((str) => GUI.TextField(new Rect(x + 200, y, 50, 20), str), orig.ToString()), out myET))
+        int myInt;
+        if (!int.TryParse(CacheFocus((str) => GUI.TextField(new Rect(x + 200, y, 50, 20), str), orig.ToString()), out myInt))
         {
-            myET = (int)orig;
+            myInt = (int)orig;
         }
-        return myET;
+        return myInt;
     }
     object ShowObscuredInt(object orig)
     {
-        ObscuredInt myET;
+        ObscuredInt myInt;
         if (!int.TryParse(CacheFocus((str) => GUI.TextField(new Rect(x + 200, y, 50, 20), str), orig.ToString()), out int parsed))
         {
-            myET = (ObscuredInt)orig;
+            myInt = (ObscuredInt)orig;
         } else
         {
-            myET = parsed;
+            myInt = parsed;
         }
-        return myET;
+        return myInt;
     }
 
     object ShowLong(object orig)
@@ -718,8 +718,8 @@ public class SaveObjectIngameInspector : MonoBehaviour
                 continue;
             }
             GUI.Label(new Rect(x, y, 200, 20), "itm" + loop);
-            IList dictList = (IList)myList;
-            dictList[loop] = (T)showType1.Invoke(dictList[loop]);
+            IList items = (IList)myList;
+            items[loop] = (T)showType1.Invoke(items[loop]);
         }
         x -= indent;
         GUIDrawRectOnNext(new Vector2(x, yThis), new Vector2(x + 270, y + lineHeight), new Color(0, 0, 0, 0.2f));
