@@ -101,7 +101,7 @@ public class TextMeshProOutline :  MonoBehaviour {
 			
 			
 			// Each layer sits further back in z. For example, layer 2 is at local z 0.04.
-			offset.z = 0.02f * (float)layer;
+			offset.z = 0.02f * layer;
 			
 			GameObject o = new GameObject ();
 			
@@ -170,15 +170,15 @@ public class TextMeshProOutline :  MonoBehaviour {
 	void SyncComp(Component from,Component to){
 		
 		foreach (int j in Enumerable.Range(0,((from.GetType().GetProperties())).Length).Reverse()) {
-			var i = ((from.GetType().GetProperties())[j] );
+			var property = ((from.GetType().GetProperties())[j] );
 			
-			if (i.Name!="name" && i.CanWrite && i.Name !="material")
+			if (property.Name!="name" && property.CanWrite && property.Name !="material")
 				try{
 				
-				i.SetValue (to,i.GetValue (from));
+				property.SetValue (to,property.GetValue (from));
 			} catch (Exception e){
 				
-				Debug.LogError (e + " and The name was " + i.Name);
+				Debug.LogError (e + " and The name was " + property.Name);
 			}
 		}
 		
@@ -186,12 +186,12 @@ public class TextMeshProOutline :  MonoBehaviour {
 		foreach (int j in Enumerable.Range(0,((from.GetType().GetFields())).Length).Reverse()) {
 			
 			try{
-				var i = ((from.GetType().GetFields())[j] );
+				var field = ((from.GetType().GetFields())[j] );
 				
 				
-				if (i.Name!="name" && i.Name != "m_meshFilter" && i.Name != "m_renderer")
+				if (field.Name!="name" && field.Name != "m_meshFilter" && field.Name != "m_renderer")
 					
-					i.SetValue (to,i.GetValue (from));
+					field.SetValue (to,field.GetValue (from));
 				
 				
 				

@@ -54,17 +54,17 @@ public class TextWidthLimiter : MonoBehaviour {
 	/// a space of 11. This must run only once, because dict.Add throws on a duplicate key.
 	/// </summary>
 	void getSpace(){
-		string lastText = textMesh.text;
-		var r = renderer.transform.rotation;
+		string savedText = textMesh.text;
+		var rotation = renderer.transform.rotation;
 		renderer.transform.rotation = Quaternion.identity;
 		textMesh.text = "a";
-		float sp = renderer.bounds.size.x;
+		float aWidth = renderer.bounds.size.x;
 		textMesh.text = "a a";
-		float spa = renderer.bounds.size.x - 2 * sp + 6; 
-		renderer.transform.rotation = r;
-		dict.Add (' ', spa);
-		dict.Add ('a', sp);
-		textMesh.text = lastText;
+		float spaceWidth = renderer.bounds.size.x - 2 * aWidth + 6; 
+		renderer.transform.rotation = rotation;
+		dict.Add (' ', spaceWidth);
+		dict.Add ('a', aWidth);
+		textMesh.text = savedText;
 	}
 
 	//will return the length of the text if it was in 1 line only
