@@ -90,15 +90,15 @@ public static class SaveObjectCustomSerializations
 
     public static string HashSetStringSerialize(HashSet<string> input)
     {
-        string toR = "";
-        foreach (string q in input)
+        string joined = "";
+        foreach (string element in input)
         {
-            toR += q + splitO;
+            joined += element + splitO;
         }
 
         // Drops the trailing separator. Example: {"a","b"} gives "aþb" and an empty set gives "".
         // A set holding only "" also gives "" and reads back empty.
-        return toR == "" ? toR : toR.Substring(0, toR.Length - 1);
+        return joined == "" ? joined : joined.Substring(0, joined.Length - 1);
     }
 
     public static Vector2 Vector2Deserialize(string input)

@@ -101,10 +101,7 @@ public class SerializedDictionary<T, T2>: IDictionary, ICollection, IEnumerable 
     }
 
     public bool TryGetValue (T key, out T2 returned) {
-        T2 val;
-        bool success = this.lud.TryGetValue(key, out val);
-        returned = val;
-        return success;
+        return this.lud.TryGetValue(key, out returned);
     }
 
     /// <summary>
@@ -155,7 +152,7 @@ public class SerializedDictionary<T, T2>: IDictionary, ICollection, IEnumerable 
 
     public IDictionaryEnumerator GetEnumerator()
     {
-        return (IDictionaryEnumerator)this.lud.GetEnumerator();
+        return this.lud.GetEnumerator();
     }
 
     public void Remove(object key) {
@@ -193,7 +190,7 @@ public class SerializedDictionary<T, T2>: IDictionary, ICollection, IEnumerable 
 
     IEnumerator IEnumerable.GetEnumerator()
     {
-        return (IEnumerator)this.lud.GetEnumerator();
+        return this.lud.GetEnumerator();
     }
     #endregion
 
