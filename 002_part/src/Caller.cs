@@ -152,7 +152,7 @@ public class Caller
 			return;
 		}
 		// Iterating backwards lets entries be removed mid-loop without skipping others.
-		for (int i = signals.Count; i-- > 0; i = i)
+		for (int i = signals.Count; i-- > 0;)
 		{
 			Signal listener = signals[i];
 			if (listener.act == null)
@@ -174,7 +174,7 @@ public class Caller
 		{
 			return;
 		}
-		for (int i = signals.Count; i-- > 0; i = i)
+		for (int i = signals.Count; i-- > 0;)
 		{
 			Signal listener = signals[i];
 			if (listener.act == null)
@@ -197,7 +197,7 @@ public class Caller
 		List<Signal> signals;
 		if (fakeEvents.TryGetValue(signal, out signals))
 		{
-			for (int i = signals.Count; i-- > 0; i = i)
+			for (int i = signals.Count; i-- > 0;)
 			{
 				Signal listener = signals[i];
 				if (listener.act == null)
@@ -220,7 +220,7 @@ public class Caller
 		List<Signal> signals;
 		if (fakeEvents.TryGetValue(signal, out signals))
 		{
-			for (int i = signals.Count; i-- > 0; i = i)
+			for (int i = signals.Count; i-- > 0;)
 			{
 				Signal listener = signals[i];
 				if (listener.act == null)

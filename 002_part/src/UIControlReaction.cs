@@ -43,9 +43,9 @@ public class UIControlReaction : MonoBehaviour
 	private void OnEnable()
 	{
 		unregisters = new List<Action>();
-		for (int i = buttons.Length; i-- > 0; i = i)
+		for (int i = buttons.Length; i-- > 0;)
 		{
-			for (int j = controls.controlSwitch.Length; j-- > 0; j = j)
+			for (int j = controls.controlSwitch.Length; j-- > 0;)
 			{
 				if (controls.controlSwitch[j])
 				{
@@ -74,7 +74,7 @@ public class UIControlReaction : MonoBehaviour
 
 	private void OnDisable()
 	{
-		for (int i = unregisters.Count; i-- > 0; i = i)
+		for (int i = unregisters.Count; i-- > 0;)
 		{
 			unregisters[i]();
 		}

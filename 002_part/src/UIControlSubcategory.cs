@@ -14,7 +14,7 @@ public class UIControlSubcategory : UIButton
 			base.Awake2();
 			// Excludes itself, since GetComponentsInChildren includes components on this object.
 			myButtons = Array.FindAll(GetComponentsInChildren<UIButton>(), (UIButton x) => x != this);
-			for (int i = myButtons.Length; i-- > 0; i = i)
+			for (int i = myButtons.Length; i-- > 0;)
 			{
 				UIButton button = myButtons[i];
 				// Children naming this subcategory as their group, or having none, are moved into
@@ -35,7 +35,7 @@ public class UIControlSubcategory : UIButton
 			Awake2();
 		}
 		base.SetMyControl(myControl);
-		for (int i = myButtons.Length; i-- > 0; i = i)
+		for (int i = myButtons.Length; i-- > 0;)
 		{
 			myButtons[i].SetMyControl(myControl);
 		}

@@ -44,7 +44,7 @@ public class UIGrouped : UIReacting
 				{
 					if (this is UIPage)
 					{
-						for (int i = myGroup.Count; i-- > 0; i = i)
+						for (int i = myGroup.Count; i-- > 0;)
 						{
 							string memberName = myGroup[i];
 							if (!(memberName == base.name))
@@ -62,7 +62,7 @@ public class UIGrouped : UIReacting
 					else
 					{
 						List<UIGrouped> members = groupsBt[group];
-						for (int j = members.Count; j-- > 0; j = j)
+						for (int j = members.Count; j-- > 0;)
 						{
 							UIGrouped member = members[j];
 							if (!(member == this))

@@ -43,7 +43,7 @@ public class UIPack : MonoBehaviour
 		{
 			instantiatedPacks.Add(base.name, base.gameObject);
 			UIItem[] items = GetComponentsInChildren<UIItem>();
-			for (int i = items.Length; i-- > 0; i = i)
+			for (int i = items.Length; i-- > 0;)
 			{
 				items[i].Register();
 			}

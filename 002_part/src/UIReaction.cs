@@ -160,7 +160,7 @@ public class UIReaction : MonoBehaviour
 	private void CancelMyPeers()
 	{
 		UIReaction[] components = GetComponents<UIReaction>();
-		for (int i = components.Length; i-- > 0; i = i)
+		for (int i = components.Length; i-- > 0;)
 		{
 			UIReaction peer = components[i];
 			// Only reactions of the same concrete type cancel each other; bilateral ones skip
@@ -210,7 +210,7 @@ public class UIReaction : MonoBehaviour
 			reacting = false;
 			UIReaction[] components = GetComponents<UIReaction>();
 			bool allFinished = true;
-			for (int i = components.Length; i-- > 0; i = i)
+			for (int i = components.Length; i-- > 0;)
 			{
 				// The item hears ReactionFinished only once no interrupting reaction is still
 				// running.
